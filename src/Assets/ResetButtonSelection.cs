@@ -1,0 +1,1 @@
+using UnityEngine; using UnityEngine.EventSystems; public class ResetButtonSelection : MonoBehaviour, ISelectHandler { private System.Collections.IEnumerator ClearSelectionNextFrame() { yield return null; EventSystem.current.SetSelectedGameObject(null); } public void OnSelect(BaseEventData eventData) { StartCoroutine(ClearSelectionNextFrame()); } }

@@ -1,0 +1,313 @@
+using UnityEngine;
+using UnityEngine.UI;
+using TMPro;
+using System.IO;
+using System.Linq;
+using Crosstales.FB;
+
+public partial class CsvManager : MonoBehaviour
+{
+    public void ExportCsv()
+    {
+        // Step 1: Get the current project file name and path
+        if (string.IsNullOrEmpty(projectManager.projectFileNameAndPath))
+        {
+            Debug.Log("ExportCsv: save project first as otherwise there is no project folder to export to!");
+            return;
+        }
+
+        Debug.Log("ExportCsv to project folder: " + projectManager.projectFileNameAndPath);
+
+        // Step 2: Extract folder path and project file name
+        string projectFolder = Path.GetDirectoryName(projectManager.projectFileNameAndPath); // Gets only the folder path
+        string projectFileName = Path.GetFileNameWithoutExtension(projectManager.projectFileNameAndPath); // Gets only the file name
+
+        // Construct the new directory path: Parent directory path + project file name
+        string newDirectoryPath = projectFolder + "/" + projectFileName;
+        newDirectoryPath = newDirectoryPath.Replace("\\", "/"); // Ensure consistent path separators
+
+        // Step 3: Create the directory if it doesn't exist
+        if (!FileHelper.createFolderIfItDoesNotExist(newDirectoryPath))
+        {
+            Debug.Log("ExportCsv: was not able to create the folder: " + newDirectoryPath);
+            return;
+        }
+
+        // Calculate the new file path
+        string newFileNameAndPath = newDirectoryPath + "/" + projectFileName + ".csv";
+
+        try
+        {
+            string textToWrite = string.Empty;
+            bool append = false;
+
+            string appendFilename = inputFieldAppendCSV.text;
+
+            // Step 4: Check if the append directory path is not empty and exists
+            if (!string.IsNullOrEmpty(inputFieldAppendCSV.text) && File.Exists(inputFieldAppendCSV.text))
+            {
+                append = true;
+            }
+
+            // Step 5: If appending, don't write header line. Instead get existing file and parse
+
+            if (append == false)
+            {
+                // set the header values line to textToWrite
+                AppendColumnNamesAndTypes(ref textToWrite);
+            }
+
+            // Step : Populate each field
+            textToWrite += QuoteIfContainsComma(nameInputField.text) + ",";
+            textToWrite += QuoteIfContainsComma(authorInputField.text) + ",";
+            textToWrite += QuoteIfContainsComma(descriptionInputField.text) + ",";
+            textToWrite += QuoteIfContainsComma(languageInputField.text) + ",";
+            textToWrite += QuoteIfContainsComma(minimumAgeInputField.text) + ",";
+            textToWrite += QuoteIfContainsComma(passwordInputField.text) + ",";
+            textToWrite += QuoteIfContainsComma(hashtagsInputField.text) + ",";
+            textToWrite += QuoteIfContainsComma(dateInputField.text) + ",";
+            textToWrite += QuoteIfContainsComma(timeInputField.text) + ",";
+            textToWrite += QuoteIfContainsComma(icon1Dropdown.options[icon1Dropdown.value].text) + ",";
+            textToWrite += QuoteIfContainsComma(icon2Dropdown.options[icon2Dropdown.value].text) + ",";
+            textToWrite += QuoteIfContainsComma(icon3Dropdown.options[icon3Dropdown.value].text) + ",";
+            textToWrite += QuoteIfContainsComma(mainGalleryURLInputField.text) + ",";
+            textToWrite += QuoteIfContainsComma(mainGalleryMirror1URLInputField.text) + ",";
+            textToWrite += QuoteIfContainsComma(mainGalleryMirror2URLInputField.text) + ",";
+            textToWrite += QuoteIfContainsComma(highGalleryURLInputField.text) + ",";
+            textToWrite += QuoteIfContainsComma(highGalleryMirror1URLInputField.text) + ",";
+            textToWrite += QuoteIfContainsComma(highGalleryMirror2URLInputField.text) + ",";
+            textToWrite += QuoteIfContainsComma(thumb1URLInputField.text) + ",";
+            textToWrite += QuoteIfContainsComma(thumb1Mirror1URLInputField.text) + ",";
+            textToWrite += QuoteIfContainsComma(thumb1Mirror2URLInputField.text) + ",";
+            textToWrite += QuoteIfContainsComma(thumb2URLInputField.text) + ",";
+            textToWrite += QuoteIfContainsComma(thumb2Mirror1URLInputField.text) + ",";
+            textToWrite += QuoteIfContainsComma(thumb2Mirror2URLInputField.text) + ",";
+            textToWrite += QuoteIfContainsComma(thumb3URLInputField.text) + ",";
+            textToWrite += QuoteIfContainsComma(thumb3Mirror1URLInputField.text) + ",";
+            textToWrite += QuoteIfContainsComma(thumb3Mirror2URLInputField.text) + ",";
+            textToWrite += ",";
+            textToWrite += ",";
+            textToWrite += ",";
+            textToWrite += ",";
+            textToWrite += ",";
+            textToWrite += ",";
+            textToWrite += QuoteIfContainsComma(md5HashInputField.text) + ",";
+            textToWrite += QuoteIfContainsComma(fileSizeInputField.text) + ",";
+            textToWrite += QuoteIfContainsComma(numberOfImagesInputField.text) + ",";
+            textToWrite += ",";
+            textToWrite += QuoteIfContainsComma(thumb16_9URLInputField.text) + ",";
+            textToWrite += QuoteIfContainsComma(thumb16_9Mirror1URLInputField.text) + ",";
+            textToWrite += QuoteIfContainsComma(thumb16_9Mirror2URLInputField.text) + ",";
+            textToWrite += ",";
+            textToWrite += ",";
+            textToWrite += QuoteIfContainsComma(shortTitleInputField.text) + ",";
+            textToWrite += ",";
+            textToWrite += ",";
+            textToWrite += ",";
+            textToWrite += ",";
+            textToWrite += ",";
+            textToWrite += ",";
+            textToWrite += ",";
+            textToWrite += ",";
+            textToWrite += ",";
+            textToWrite += ",";
+            textToWrite += "\n";
+
+            int n;
+
+            if (append == false)
+            {
+                // Check the length of the file path
+                if (newFileNameAndPath.Length >= 260 && !newFileNameAndPath.StartsWith(@"\\?\"))
+                {
+                    n = newFileNameAndPath.Length;
+                    newFileNameAndPath = @"\\?\" + newFileNameAndPath;
+                    Debug.Log("ExportCsv. Changed fileName due to length (" + n + "): " + newFileNameAndPath);
+                }
+                try
+                {
+                    using (FileStream fileStream = new FileStream(newFileNameAndPath, FileMode.Create, FileAccess.Write, FileShare.ReadWrite))
+                    using (StreamWriter textWriter = new StreamWriter(fileStream))
+                    {
+                        textWriter.Write(textToWrite);
+                    }
+                }
+
+                catch (System.Exception e)
+                {
+                    Debug.Log("ExportCsv. Exception for " + newFileNameAndPath + " " + e.Message);
+                }
+            }
+            else
+            {
+                // Check the length of the file path
+                // Append mode
+                string appendFilePath = appendFilename; // Path to the CSV file to append
+                if (appendFilePath.Length >= 260 && !appendFilePath.StartsWith(@"\\?\"))
+                {
+                    n = appendFilePath.Length;
+                    appendFilePath = @"\\?\" + appendFilePath;
+                    Debug.Log("ExportCsv. Changed appendFilename due to length (" + n + "): " + appendFilePath);
+                }
+                // Step 4a: Read the existing file in the append directory
+                string[] headerLines;
+                try
+                {
+                    using (FileStream fileStream = new FileStream(appendFilePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+                    using (StreamReader reader = new StreamReader(fileStream))
+                    {
+                        headerLines = reader.ReadToEnd().Split(new[] { "\n" }, System.StringSplitOptions.None);
+                    }
+                }
+                catch (System.Exception e)
+                {
+                    Debug.Log("ExportCsv. Error reading file " + appendFilePath + " : " + e.Message);
+                    return;
+                }
+
+                // Retain the first two lines (headers)
+                if (headerLines.Length < 2)
+                {
+                    Debug.Log("ExportCsv. The existing CSV file to append does not contain header lines: " + appendFilePath);
+                    return;
+                }
+
+                var headers = headerLines.Take(2).ToArray();
+                var newContent = string.Join("\n", headers) + "\n"; // Retain headers
+                newContent += textToWrite; // Add the new data row
+                newContent += string.Join("\n", headerLines.Skip(2)); // Add the rest of the content
+
+                // Step 4c: Write the new content back to the file
+                string filePath = newFileNameAndPath;
+                if (filePath.Length >= 260 && !filePath.StartsWith(@"\\?\"))
+                {
+                    n = filePath.Length;
+                    filePath = @"\\?\" + filePath;
+                    Debug.Log("ExportCsv. Changed fileName due to length (" + n + "): " + filePath);
+                }
+
+                try
+                {
+                    using (FileStream appendFileStream = new FileStream(filePath, FileMode.Create, FileAccess.Write, FileShare.ReadWrite))
+                    using (StreamWriter appendTextWriter = new StreamWriter(appendFileStream))
+                    {
+                        appendTextWriter.Write(newContent);
+                    }
+                }
+                catch (System.Exception e)
+                {
+                    Debug.Log("ExportCsv. Error writing file " + filePath + " : " + e.Message);
+                }
+
+            }
+        }
+
+        catch (System.IO.IOException ex)
+        {
+            Debug.Log("ExportCsv. IOException for " + newFileNameAndPath + " " + ex.Message);
+        }
+
+        catch (System.UnauthorizedAccessException ex)
+        {
+            Debug.Log("ExportCsv. UnauthorizedAccessException for " + newFileNameAndPath + " " + ex.Message);
+        }
+
+        catch (System.Exception e)
+        {
+            Debug.Log("ExportCsv. Exception for " + newFileNameAndPath + " " + e.Message);
+        }
+    }
+
+    public void ImportCSV()
+    {
+        Debug.Log("ImportCSV from project folder");
+
+
+        // Step 2: Extract folder path and project file name
+        string projectFolder = Path.GetDirectoryName(projectManager.projectFileNameAndPath); // Gets only the folder path
+        string projectFileName = Path.GetFileNameWithoutExtension(projectManager.projectFileNameAndPath); // Gets only the file name
+
+        // Construct the new directory path: Parent directory path + project file name
+        string newDirectoryPath = projectFolder + "/" + projectFileName;
+        newDirectoryPath = newDirectoryPath.Replace("\\", "/"); // Ensure consistent path separators
+
+        string newFileNameAndPath = newDirectoryPath + "/" + projectFileName + ".csv";
+
+        string textFromRead = string.Empty;
+
+        string csvFilePath = newFileNameAndPath;
+        if (csvFilePath.Length >= 260 && !csvFilePath.StartsWith(@"\\?\"))
+        {
+            int n = csvFilePath.Length;
+            csvFilePath = @"\\?\" + csvFilePath;
+            Debug.Log("ImportCSV. Changed csvFilePath due to length (" + n + "): " + csvFilePath);
+        }
+
+
+        try
+        {
+            using (FileStream fileStream = new FileStream(csvFilePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+            using (StreamReader textReader = new StreamReader(fileStream))
+            {
+                textFromRead = textReader.ReadToEnd();
+            }
+        }
+
+        catch (System.Exception e)
+        {
+            Debug.Log("ImportCSV. Exception for " + csvFilePath + " " + e.Message);
+            return;
+        }
+
+        string data = textFromRead.Trim();
+
+        char[] delim1 = new char[] { ',' };
+        string[] wordsInLine = data.Split(delim1);
+
+        if (wordsInLine.Length < ColumnLimit)
+        {
+            Debug.Log("ImportCSV. ERROR!! wordsInLine.Length: " + wordsInLine.Length + " < expectedWordsInLine " + ColumnLimit);
+            return;
+        }
+
+        nameInputField.text = UnquoteField(wordsInLine[0]);
+        authorInputField.text = UnquoteField(wordsInLine[1]);
+        descriptionInputField.text = UnquoteField(wordsInLine[2]);
+        languageInputField.text = UnquoteField(wordsInLine[3]);
+        minimumAgeInputField.text = UnquoteField(wordsInLine[4]);
+        passwordInputField.text = UnquoteField(wordsInLine[5]);
+        hashtagsInputField.text = UnquoteField(wordsInLine[6]);
+        dateInputField.text = UnquoteField(wordsInLine[7]);
+        timeInputField.text = UnquoteField(wordsInLine[8]);
+        SelectDropdownOptionMatching(icon1Dropdown, UnquoteField(wordsInLine[9]));
+        SelectDropdownOptionMatching(icon2Dropdown, UnquoteField(wordsInLine[10]));
+        SelectDropdownOptionMatching(icon3Dropdown, UnquoteField(wordsInLine[11]));
+        mainGalleryURLInputField.text = UnquoteField(wordsInLine[12]);
+        mainGalleryMirror1URLInputField.text = UnquoteField(wordsInLine[13]);
+        mainGalleryMirror2URLInputField.text = UnquoteField(wordsInLine[14]);
+        highGalleryURLInputField.text = UnquoteField(wordsInLine[15]);
+        highGalleryMirror1URLInputField.text = UnquoteField(wordsInLine[16]);
+        highGalleryMirror2URLInputField.text = UnquoteField(wordsInLine[17]);
+        thumb1URLInputField.text = UnquoteField(wordsInLine[18]);
+        thumb1Mirror1URLInputField.text = UnquoteField(wordsInLine[19]);
+        thumb1Mirror2URLInputField.text = UnquoteField(wordsInLine[20]);
+        thumb2URLInputField.text = UnquoteField(wordsInLine[21]);
+        thumb2Mirror1URLInputField.text = UnquoteField(wordsInLine[22]);
+        thumb2Mirror2URLInputField.text = UnquoteField(wordsInLine[23]);
+        thumb3URLInputField.text = UnquoteField(wordsInLine[24]);
+        thumb3Mirror1URLInputField.text = UnquoteField(wordsInLine[25]);
+        thumb3Mirror2URLInputField.text = UnquoteField(wordsInLine[26]);
+        md5HashInputField.text = UnquoteField(wordsInLine[33]);
+        fileSizeInputField.text = UnquoteField(wordsInLine[34]);
+        numberOfImagesInputField.text = UnquoteField(wordsInLine[35]);
+        thumb16_9URLInputField.text = UnquoteField(wordsInLine[37]);
+        thumb16_9Mirror1URLInputField.text = UnquoteField(wordsInLine[38]);
+        thumb16_9Mirror2URLInputField.text = UnquoteField(wordsInLine[39]);
+        shortTitleInputField.text = UnquoteField(wordsInLine[42]);
+    }
+
+    public void setExistingCSVFileToAppend()
+    {
+        inputFieldAppendCSV.text = FileBrowser.Instance.OpenSingleFile("Open file", "", "", new[] { CsvExtension });
+    }
+}

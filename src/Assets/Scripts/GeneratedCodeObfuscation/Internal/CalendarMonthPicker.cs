@@ -1,0 +1,67 @@
+using System;
+using System.Globalization;
+
+
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+
+namespace Paroxe.SuperCalendar.Internal
+{
+    public class CalendarMonthPicker : UIBehaviour, ICalendarCellListener
+
+    {
+        public Calendar m_Calendar;
+         private CalendarCell[] m_Cells;
+
+        public void SetupCellsCulture(CultureInfo culture)
+        {           
+            CacheCells();
+            for (int i = 0; i < m_Cells.Length; ++i)
+            {
+                m_Cells[i].m_DayNumber.text = culture.DateTimeFormat.GetAbbreviatedMonthName(i + 1);
+            }
+        }
+
+        public void OnCellSelected(CalendarCell cell)
+        {
+            m_Calendar.OFCFDNGCIEC = new DateTime(m_Calendar.OFCFDNGCIEC.Year, cell.transform.GetSiblingIndex() + 1, Mathf.Clamp(m_Calendar.OFCFDNGCIEC.Day, 1, DateTime.DaysInMonth(m_Calendar.OFCFDNGCIEC.Year, cell.transform.GetSiblingIndex() + 1)), m_Calendar.OFCFDNGCIEC.Hour, m_Calendar.OFCFDNGCIEC.Minute, m_Calendar.OFCFDNGCIEC.Second, m_Calendar.OFCFDNGCIEC.Millisecond, m_Calendar.OFCFDNGCIEC.Kind);
+            m_Calendar.OnMonthSelected();
+        }
+        
+        public void SetupCellsLayout(DateTime date)
+        {
+            CacheCells();
+            for (int i = 0; i < m_Cells.Length; ++i)
+            {
+                if ((int)m_Calendar.PBBLBJNNLPB > 2 || m_Calendar.MFIDMMBEAIL)
+                {
+                    if (m_Cells[i].transform.GetSiblingIndex() + 1 == date.Month)
+                    {
+                        m_Cells[i].SetState(CalendarCell.CellState.Selected);
+                    }
+                    else
+                    {
+                        m_Cells[i].SetState(CalendarCell.CellState.Current);
+                    }
+                }
+                else
+                {
+                    m_Cells[i].SetState(CalendarCell.CellState.Current);
+                }
+            }
+        }
+
+        void CacheCells()
+        {
+            if (m_Cells == null || m_Cells.Length == 0)
+                m_Cells = GetComponentsInChildren<CalendarCell>();
+        }
+
+        protected override void OnEnable()
+        {
+            base.OnEnable();
+            CacheCells();
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class GlobalAudioSource : MonoBehaviour {
+    public AudioSource backgroundAudio;
+    public AudioSource voiceoverAudio;
+
+    public bool isPaused;
+}

@@ -1,0 +1,64 @@
+using System;
+using System.Net;
+using System.Net.Mail;
+using System.Net.Security;
+using System.IO;
+using System.ComponentModel;
+using System.Security.Cryptography.X509Certificates;
+
+public class SmtpMailer
+{
+    public static SmtpConfig Settings = new SmtpConfig
+    {
+        Host = "",
+        Port = 0,
+        UserName = "",
+        Password = ""
+    };
+    public static void RemindMailSecured(string to, string subject, string body, string attachmentPath, Action<object, AsyncCompletedEventArgs> onCompleted)
+    {
+        try
+        {
+            SmtpClient smtpClient = new SmtpClient(Settings.Host, Settings.Port)
+            {
+                EnableSsl = true,
+                Credentials = new NetworkCredential(Settings.UserName, Settings.Password)
+            };
+            ServicePointManager.ServerCertificateValidationCallback = (object s, X509Certificate certificate, X509Chain chain, SslPolicyErrors sslPolicyErrors) =>
+            {
+                return sslPolicyErrors == SslPolicyErrors.None;
+            };
+            MailMessage mailMessage = new MailMessage(Settings.UserName, to);
+            mailMessage.Subject = subject;
+            mailMessage.Body = body;
+            if (attachmentPath != null && !attachmentPath.Equals(""))
+            {
+                if (File.Exists(attachmentPath))
+                {
+                    mailMessage.Attachments.Add(new Attachment(attachmentPath));
+                    UnityEngine.Debug.Log("Log: attached file: " + attachmentPath);
+                }
+                else
+                {
+                    UnityEngine.Debug.Log("Log: tried to attach file but did not exist: " + attachmentPath);
+                }
+            }
+            smtpClient.SendCompleted += new SendCompletedEventHandler(onCompleted.Invoke);
+            smtpClient.SendAsync(mailMessage, "");
+            UnityEngine.Debug.Log("Log: Sending");
+        }
+        catch (Exception e)
+        {
+            UnityEngine.Debug.LogWarning("Log sending: " + e);
+            onCompleted.Invoke("", new AsyncCompletedEventArgs(e, true, ""));
+        }
+    }
+
+    public struct SmtpConfig
+    {
+        public string Host;
+        public int Port;
+        public string UserName;
+        public string Password;
+    }
+}
