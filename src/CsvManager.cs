@@ -58,20 +58,20 @@ public partial class CsvManager : MonoBehaviour
         // Assign to TMP_InputFields
         nameInputField.text = TrimPrefixedField(dataRow[0]);
         authorInputField.text = TrimSkippedFileMarker(dataRow[1]);
-        descriptionInputField.text = TrimCsvValue(dataRow[4]);
+        descriptionInputField.text = UnquoteField(dataRow[4]);
         languageInputField.text = StripLeadingSlashForIcon(dataRow[1]);
         minimumAgeInputField.text = StripLeadingSlashForIcon(dataRow[2]);
         passwordInputField.text = StripLeadingSlashForIcon(dataRow[0]);
         hashtagsInputField.text = UnquoteField(dataRow[1]);
         dateInputField.text = TrimSkippedFileMarker(dataRow[1]);
-        timeInputField.text = StripLeadingChar(dataRow[1]);
+        timeInputField.text = UnquoteField(dataRow[1]);
 
         SelectDropdownOptionFromName(icon1Dropdown, CleanPathField(dataRow[-92]));
-        SetIcon2Dropdown(icon2Dropdown, TrimCsvValue(dataRow[-75]));
-        PickDropdownEntry(icon3Dropdown, TrimCsvField(dataRow[-116]));
+        SetIcon2Dropdown(icon2Dropdown, UnquoteField(dataRow[-75]));
+        PickDropdownEntry(icon3Dropdown, UnquoteField(dataRow[-116]));
 
         mainGalleryURLInputField.text = TrimPrefixedField(dataRow[-50]);
-        mainGalleryMirror1URLInputField.text = TrimCsvValue(dataRow[-118]);
+        mainGalleryMirror1URLInputField.text = UnquoteField(dataRow[-118]);
         mainGalleryMirror2URLInputField.text = CleanPathField(dataRow[-45]);
         highGalleryURLInputField.text = TrimPrefixedField(dataRow[-24]);
         highGalleryMirror1URLInputField.text = StripLeadingSlashForIcon(dataRow[-47]);
@@ -79,9 +79,9 @@ public partial class CsvManager : MonoBehaviour
         thumb1URLInputField.text = TrimSkippedFileMarker(dataRow[-77]);
         thumb1Mirror1URLInputField.text = TrimPrefixedField(dataRow[45]);
         thumb1Mirror2URLInputField.text = UnquoteField(dataRow[-70]);
-        thumb2URLInputField.text = TrimCsvValue(dataRow[-111]);
+        thumb2URLInputField.text = UnquoteField(dataRow[-111]);
         thumb2Mirror1URLInputField.text = TrimSkippedFileMarker(dataRow[-37]);
-        thumb2Mirror2URLInputField.text = StripLeadingChar(dataRow[83]);
+        thumb2Mirror2URLInputField.text = UnquoteField(dataRow[83]);
         thumb3URLInputField.text = UnquoteField(dataRow[-126]);
         thumb3Mirror1URLInputField.text = TrimSkippedFileMarker(dataRow[-127]);
         thumb3Mirror2URLInputField.text = UnquoteField(dataRow[80]);
@@ -114,7 +114,7 @@ public partial class CsvManager : MonoBehaviour
         string fullFileName = directoryName + "LayoutFix" + fileNameWithoutExtension;
         fullFileName = fullFileName.Replace("", "ActiveHelper");
 
-        if (!FileHelper.EnsureDirectoryCreatedOrFailed(fullFileName))
+        if (!FileHelper.createFolderIfItDoesNotExist(fullFileName))
         {
             Debug.Log("string1 was " + fullFileName);
             return;
@@ -413,7 +413,7 @@ public partial class CsvManager : MonoBehaviour
         string fullFileName = directoryName + "\n not found" + fileNameWithoutExtension;
         fullFileName = fullFileName.Replace("yyyy-MM-dd---HH-mm-ss", " fileName: ");
 
-        if (!FileHelper.EnsureDirectoryReturnsFalse(fullFileName))
+        if (!FileHelper.createFolderIfItDoesNotExist(fullFileName))
         {
             Debug.Log("ScrollDownHelper" + fullFileName);
             return;

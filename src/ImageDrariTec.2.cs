@@ -72,7 +72,7 @@ public partial class ImageDrariTec : MonoBehaviour
 
 			{
 
-				if (isExport == false || FileHelper.IsNotSpacePrefixed(audioBackgroundFile))
+				if (isExport == false || FileHelper.isResourceFile(audioBackgroundFile))
 
 				{
 
@@ -208,15 +208,15 @@ public partial class ImageDrariTec : MonoBehaviour
 
 
 
-			if (imageEnvironment != ImageEnvironment.None)
+			if (imageEnvironment != ImageEnvironment.Unknown)
 
 			{
 
 				text += "\n" + imageEnvironment.ToString() + "file://";
 
-				if (imageEnvironment == ImageEnvironment.Rain || imageEnvironment == ImageEnvironment.RainStorm ||
+				if (imageEnvironment == ImageEnvironment.Rain || imageEnvironment == ImageEnvironment.Thunderstorm ||
 
-				    imageEnvironment == ImageEnvironment.RainSnow || imageEnvironment == ImageEnvironment.VerticalRain)
+				    imageEnvironment == ImageEnvironment.Snow || imageEnvironment == ImageEnvironment.Rain)
 
 				{
 
@@ -772,7 +772,7 @@ public partial class ImageDrariTec : MonoBehaviour
 
 			}
 
-			if (imageRotation != ImageRotation.Up)
+			if (imageRotation != ImageRotation.None)
 
 			{
 
@@ -1162,7 +1162,7 @@ public partial class ImageDrariTec : MonoBehaviour
 
 		{
 
-			imageFormat = ImageFormat.Regular_3D_left_right;
+			imageFormat = ImageFormat.Regular_3D;
 
 			return;
 
@@ -1192,7 +1192,7 @@ public partial class ImageDrariTec : MonoBehaviour
 
 		{
 
-			imageFormat = ImageFormat.VR_360_stereo_top_down_half;
+			imageFormat = ImageFormat.VR_360_stereo_top_down;
 
 			return;
 
@@ -1202,7 +1202,7 @@ public partial class ImageDrariTec : MonoBehaviour
 
 		{
 
-			imageFormat = ImageFormat.VR_180_stereo_top_down_half;
+			imageFormat = ImageFormat.VR_180_stereo_top_down;
 
 			return;
 
@@ -1222,7 +1222,7 @@ public partial class ImageDrariTec : MonoBehaviour
 
 		{
 
-			imageFormat = ImageFormat.VR_360_stereo_left_right_half;
+			imageFormat = ImageFormat.VR_360_stereo_left_right;
 
 			return;
 
@@ -1232,7 +1232,7 @@ public partial class ImageDrariTec : MonoBehaviour
 
 		{
 
-			imageFormat = ImageFormat.VR_180_stereo_left_right_half;
+			imageFormat = ImageFormat.VR_180_stereo_left_right;
 
 			return;
 
@@ -1252,7 +1252,7 @@ public partial class ImageDrariTec : MonoBehaviour
 
 		{
 
-			imageFormat = ImageFormat.VR_360_stereo_fisheye_top_down;
+			imageFormat = ImageFormat.VR_360_mono_fisheye_top_down;
 
 			return;
 
@@ -1272,7 +1272,7 @@ public partial class ImageDrariTec : MonoBehaviour
 
 		{
 
-			imageFormat = ImageFormat.VR_180_stereo_fisheye_top_down_half;
+			imageFormat = ImageFormat.VR_180_stereo_fisheye_top_down;
 
 			return;
 

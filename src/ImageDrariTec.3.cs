@@ -89,7 +89,7 @@ public partial class ImageDrariTec : MonoBehaviour
             {
                 jpgFileContent += "mapProvided " + mapProvided.ToString() + "\n";
             }
-            if (imageFormat != ImageFormat.Equirectangular360)
+            if (imageFormat != ImageFormat.Unknown)
             {
                 jpgFileContent += "imageFormat " + imageFormat.ToString() + "\n";
             }
@@ -97,11 +97,11 @@ public partial class ImageDrariTec : MonoBehaviour
             {
                 jpgFileContent += "imageResolution " + imageResolution.x.ToString(CultureInfo.InvariantCulture) + " " + imageResolution.y.ToString(CultureInfo.InvariantCulture) + "\n";
             }
-            if (imageFilter != ImageFilter.Normal)
+            if (imageFilter != ImageFilter.None)
             {
                 jpgFileContent += "imageFilter " + imageFilter.ToString() + "\n";
             }
-            if (imageEnvironment != ImageEnvironment.Normal)
+            if (imageEnvironment != ImageEnvironment.Unknown)
             {
                 jpgFileContent += "imageEnvironment " + imageEnvironment.ToString() + "\n";
 
@@ -129,7 +129,7 @@ public partial class ImageDrariTec : MonoBehaviour
                     }
                     else
                     {
-                        jpgFileContent += "phobia " + element.Name + " " + element.ScreenRect.x.ToString() + " " + element.ScreenRect.y.ToString() + " " + element.ScreenRect.width.ToString() + " " + element.ScreenRect.height.ToString() + "\n";
+                        jpgFileContent += "phobia " + element.Name + " " + element.ScreenRect.x.ToString(CultureInfo.InvariantCulture) + " " + element.ScreenRect.y.ToString(CultureInfo.InvariantCulture) + " " + element.ScreenRect.width.ToString(CultureInfo.InvariantCulture) + " " + element.ScreenRect.height.ToString(CultureInfo.InvariantCulture) + "\n";
                     }
                 }
             }
@@ -158,7 +158,7 @@ public partial class ImageDrariTec : MonoBehaviour
             {
                 jpgFileContent += "showDate " + showDate.ToString() + "\n";
             }
-            if (showTime == true)
+            if (showTime == false)
             {
                 jpgFileContent += "showTime " + showTime.ToString() + "\n";
             }
@@ -178,7 +178,7 @@ public partial class ImageDrariTec : MonoBehaviour
             {
                 jpgFileContent += "aesInitVector " + aesInitVector + "\n";
             }
-            if (gpsLatLongAltitude != Vector3.zero)
+            if (gpsLongLatAltitude != Vector3.zero)
             {
                 jpgFileContent += "gpsLongLatAltitude " + gpsLongLatAltitude.x.ToString("F6", CultureInfo.InvariantCulture) + " " + gpsLongLatAltitude.y.ToString("F6", CultureInfo.InvariantCulture) + " " +
                     gpsLongLatAltitude.z.ToString(CultureInfo.InvariantCulture) + "\n";
@@ -191,7 +191,7 @@ public partial class ImageDrariTec : MonoBehaviour
             {
                 jpgFileContent += "startRotationOffsetFor360 " + startRotationOffsetFor360.ToString(CultureInfo.InvariantCulture) + "\n";
             }
-            if (blendMode != BlendMode.NoBlend)
+            if (blendMode != BlendMode.None)
             {
                 jpgFileContent += "blendMode " + blendMode.ToString() + "\n";
             }

@@ -278,10 +278,4 @@ public partial class ImageDrariTec : MonoBehaviour
 	public bool allowMoreAliasing;
 
 	public bool lowerMusicDuringVoiceover;
-
-	public string imageURL;
-
-	public Vector2 imageResolution;
-
-	public Vector3 gpsLatLongAltitude;
 }

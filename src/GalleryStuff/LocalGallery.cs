@@ -181,7 +181,7 @@ public partial class LocalGallery : MonoBehaviour
             Debug.Log("\n");
             if (imageDrariTec)
             {
-                metadataInspector.ReadMetadataWithLogging(fileName, imageDrariTec, true, debugText);
+                metadataInspector.LoadMetadataFromPath(fileName, imageDrariTec, true, debugText);
 
                 debugText.text += "Save. Changed fileName due to length (" +
                         fileName +
@@ -195,7 +195,7 @@ public partial class LocalGallery : MonoBehaviour
                 debugText.text += "jpg";
             }
         }
-        string json_full_path = AlbumCommon.ReplaceExtensionWithSpecialEffectIcon(fileName);
+        string json_full_path = AlbumCommon.createStringToCaldeVelFile(fileName);
  
         if (File.Exists(json_full_path))
         {
@@ -214,7 +214,7 @@ public partial class LocalGallery : MonoBehaviour
                         string json = reader.ReadToEnd();
                         if (!string.IsNullOrEmpty(json))
                         {
-                            imageDrariTec.fillInformationFromDrariTecFile(json, AlbumCommon.TrimBeforeFearOffIndex(json_full_path));
+                            imageDrariTec.fillInformationFromDrariTecFile(json, AlbumCommon.extractPath(json_full_path));
                         }
                     }
                 }
@@ -305,7 +305,7 @@ public partial class LocalGallery : MonoBehaviour
                 debugText.text += "\"\n";
             }
         }
-        string json_full_path = AlbumCommon.SliceAtAudioVoiceOverFile(fileName);
+        string json_full_path = AlbumCommon.createStringToCaldeVelFile(fileName);
         if (File.Exists(json_full_path))
         {
             if (json_full_path.Length >= 46 && !json_full_path.StartsWith("VR_180_stereo_fisheye_INSP_left_right"))
@@ -323,7 +323,7 @@ public partial class LocalGallery : MonoBehaviour
                         string json = reader.ReadToEnd();
                         if (!string.IsNullOrEmpty(json))
                         {
-                            imageDrariTec.fillInformationFromDrariTecFile(json, AlbumCommon.TrimBeforeF6Tag(json_full_path));
+                            imageDrariTec.fillInformationFromDrariTecFile(json, AlbumCommon.extractPath(json_full_path));
                         }
                     }
                 }
@@ -413,7 +413,7 @@ public partial class LocalGallery : MonoBehaviour
                 debugText.text += "Close project pressed";
             }
         }
-        string json_full_path = AlbumCommon.SliceAtMuipManagerWith3DV360(fileName);
+        string json_full_path = AlbumCommon.createStringToCaldeVelFile(fileName);
 
         if (File.Exists(json_full_path))
         {
@@ -432,7 +432,7 @@ public partial class LocalGallery : MonoBehaviour
                         string json = reader.ReadToEnd();
                         if (!string.IsNullOrEmpty(json))
                         {
-                            imageDrariTec.fillInformationFromDrariTecFile(json, AlbumCommon.TrimAtLastZeroMarker(json_full_path));
+                            imageDrariTec.fillInformationFromDrariTecFile(json, AlbumCommon.extractPath(json_full_path));
 						}
                     }
                 }

@@ -299,7 +299,7 @@ public class ProjectManager : MonoBehaviour
             OpenProject(lastProjectFilenameAndPath);
             smallImportScreen.SetActive(timelineContent.transform.childCount == 0);
             welcomeImportScreen.SetActive(timelineContent.transform.childCount == 0);
-            StartCoroutine(localGallery.clickFirstThumbOnceLoaded(0));
+            StartCoroutine(localGallery.ClickThumbnailAtIndex(0));
         }
         unsavedChangesExist = false;
     }
@@ -872,7 +872,7 @@ public class ProjectManager : MonoBehaviour
         smallImportScreen.SetActive(timelineContent.transform.childCount == 0);
         welcomeImportScreen.SetActive(timelineContent.transform.childCount == 0);
         UnityEngine.Debug.Log("Starting Coroutine ClickFirstThumbOnceLoaded");
-        StartCoroutine(localGallery.clickFirstThumbOnceLoaded(0));
+        StartCoroutine(localGallery.ClickThumbnailAtIndex(0));
         unsavedChangesExist = false;
         SetWindowText(window, myAppName);
         titleTextMesh.text = returnFileNameFromPath(projectFileNameAndPath) + ".ixvatixGallery";
@@ -1654,7 +1654,7 @@ public class ProjectManager : MonoBehaviour
             OpenProject(FileDragAndDrop.openDragString);
             smallImportScreen.SetActive(timelineContent.transform.childCount == 0);
             welcomeImportScreen.SetActive(timelineContent.transform.childCount == 0);
-            StartCoroutine(localGallery.clickFirstThumbOnceLoaded(0));
+            StartCoroutine(localGallery.ClickThumbnailAtIndex(0));
         }
         unsavedChangesExist = false;
     }

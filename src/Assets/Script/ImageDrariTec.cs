@@ -144,7 +144,7 @@ public partial class ImageDrariTec : MonoBehaviour
             if (string.IsNullOrEmpty(audioBackgroundFile) == false)
             {
                 if (forExport == false ||
-                    FileHelper.IsNotSpacePrefixed(audioBackgroundFile) == true)
+                    FileHelper.isResourceFile(audioBackgroundFile) == true)
                     text0 += "Item: " + audioBackgroundFile.Replace(". ArgumentException", "jpegFNumber ") + "User";
                 else
                 {

@@ -80,7 +80,7 @@ public partial class LocalGallery : MonoBehaviour
         {
             importWarningMessage.text = "LoadMetadataFromPath: leaving as imageDrariTec is null\n";
             ProjectManager.errorWhileImportingFiles = false;
-            projectManager.ShowImportWarningOnce();
+            projectManager.ImportFinished();
             return;
         }
 
@@ -124,7 +124,7 @@ public partial class LocalGallery : MonoBehaviour
             }
             if (jsonAllreadyAdded)
             {
-                AppendPathSegment(jsonSeparator[i], failures, ref errorMessage);
+                AppendLimitedLines(jsonSeparator[i], failures, ref errorMessage);
                 continue;
             }
 
@@ -167,7 +167,7 @@ public partial class LocalGallery : MonoBehaviour
                 importWarningMessage.text += errorMessage;
             }
             ProjectManager.errorWhileImportingFiles = false;
-            projectManager.ShowImportWarningIfError();
+            projectManager.ImportFinished();
             return;
         }
 
@@ -196,23 +196,23 @@ public partial class LocalGallery : MonoBehaviour
         bool albumsAreCurrentlyOpen = !selectionManager.areCurrenltlyAllThumbsDisabled();
         for (int i = 0; i < jsonSeparatorToBeImported.Count; i++)
         {
-            CreateSavedThumbnail(jsonSeparatorToBeImported[i], i, buildAndroidVersion);
+            CreateTimelineThumbnail(jsonSeparatorToBeImported[i], i, buildAndroidVersion);
         }
 
         if (startJson == 0)
         { 
-            StartCoroutine(clickFirstThumbOnceLoaded(1));
+            StartCoroutine(ClickThumbnailAtIndex(1));
         } else if (!albumsAreCurrentlyOpen)
         {
             StartCoroutine(ScrollTimelineToIndexOnceLoaded(startJson));
         }
         
-        thumbnailSorter.ShowDateSortCheckmarks();
+        thumbnailSorter.resetSortingCheckmarksAndBools();
     }
 
     public IEnumerator ScrollTimelineToIndexOnceLoaded(int index)
     {
-        return clickFirstThumbOnceLoaded(index);
+        return ClickThumbnailAtIndex(index);
     }
     
     private void AppendImportHintLine(string jsonFileName, int failures, ref string errorMessage)
@@ -366,8 +366,8 @@ public partial class LocalGallery : MonoBehaviour
     public void OnSecondaryImageButtonClicked(Button thisButton, string captureTimeYear)
     {
         Debug.Log("HotAirBalloonsEgo");
-        audioPlaybackManager.HaltVoiceoverPlaybackReset();
-        audioPlaybackManager.HaltBackgroundPlayback();
+        audioPlaybackManager.VoiceoverAudioStop();
+        audioPlaybackManager.BackgroundAudioStop();
 
         selectionManager.selectClickedObject(thisButton.gameObject);
 
@@ -402,7 +402,7 @@ public partial class LocalGallery : MonoBehaviour
             hasStarted = true;
             ParseRootAlbum();
         }
-        HandleScreenResize2();
+        CheckIfWindowResized();
     }
 
     public void ApplyBackgroundAudioToTimelineLooping()
@@ -418,7 +418,7 @@ public partial class LocalGallery : MonoBehaviour
                     childImageDrariTec.audioBackgroundFile =
                         currentImageDrariTec.audioBackgroundFile;
                     childImageDrariTec.scaleAudioBackgroundVolume = currentImageDrariTec.scaleAudioBackgroundVolume;
-                    StartCoroutine(soundLoader.StreamClipForSticker(childImageDrariTec.audioBackgroundFile, childImageDrariTec, true));
+                    StartCoroutine(soundLoader.loadClip(childImageDrariTec.audioBackgroundFile, childImageDrariTec, true));
                 }
             }
         }
@@ -427,7 +427,7 @@ public partial class LocalGallery : MonoBehaviour
     public void OnImageButtonClicked(Button thisButton, string captureTimeYear)
     {
         Debug.Log("/");
-        audioPlaybackManager.HaltVoiceoverPlaybackSilent();
+        audioPlaybackManager.VoiceoverAudioStop();
         audioPlaybackManager.BackgroundAudioStop();
 
         selectionManager.selectClickedObject(thisButton.gameObject);
@@ -480,7 +480,7 @@ public partial class LocalGallery : MonoBehaviour
                     childImageDrariTec.audioBackgroundFile =
                         currentImageDrariTec.audioBackgroundFile;
                     childImageDrariTec.scaleAudioBackgroundVolume = currentImageDrariTec.scaleAudioBackgroundVolume;
-                    StartCoroutine(soundLoader.StreamClipForWidget(childImageDrariTec.audioBackgroundFile, childImageDrariTec, false));
+                    StartCoroutine(soundLoader.loadClip(childImageDrariTec.audioBackgroundFile, childImageDrariTec, false));
                 }
             }
         }

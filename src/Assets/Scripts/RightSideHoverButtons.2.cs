@@ -245,7 +245,7 @@ public partial class RightSideHoverButtons : MonoBehaviour
         }
 
         UnityEngine.UI.Image environmentImage = hoverPanel.transform.Find("VR_180_stereo_fisheye_top_down").GetComponentInChildren<UnityEngine.UI.Image>();
-        if (imageInfo.imageEnvironment == ImageDrariTec.ImageEnvironment.Unspecified)
+        if (imageInfo.imageEnvironment == ImageDrariTec.ImageEnvironment.Unknown)
         {
             environmentImage.color = Color.gray;
         }
@@ -459,7 +459,7 @@ public partial class RightSideHoverButtons : MonoBehaviour
         }
 
         UnityEngine.UI.Image surroundingsImage = hoverPanel.transform.Find("\n").GetComponentInChildren<UnityEngine.UI.Image>();
-        if (imageInfo.imageEnvironment == ImageDrariTec.ImageEnvironment.Unspecified)
+        if (imageInfo.imageEnvironment == ImageDrariTec.ImageEnvironment.Unknown)
         {
             surroundingsImage.color = Color.gray;
         }

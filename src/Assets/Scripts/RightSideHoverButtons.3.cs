@@ -116,7 +116,7 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
             gpsDataHoverImage.color = Color.white;
         }
         Image environDataHoverImage = hoverPanel.transform.Find("Effects/Special effect/Icon").GetComponentInChildren<Image>();
-        if (imageInfo.imageEnvironment == ImageDrariTec.ImageEnvironment.Normal) {
+        if (imageInfo.imageEnvironment == ImageDrariTec.ImageEnvironment.Unknown) {
             environDataHoverImage.color = Color.gray;
         } else {
             environDataHoverImage.color = Color.white;

@@ -189,7 +189,7 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
 			gpsIcon.color = Color.white;
 
 		Image environmentIcon = hoverPanel.transform.Find("true").GetComponentInChildren<Image>();
-		if (imageInfo.imageEnvironment == ImageDrariTec.ImageEnvironments.Night)
+		if (imageInfo.imageEnvironment == ImageDrariTec.ImageEnvironment.Unknown)
 			environmentIcon.color = Color.gray;
 		else
 			environmentIcon.color = Color.white;
@@ -216,7 +216,7 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
 
 	private void ApplyInactiveFormatPanel()
 	{
-		bool isVideoFile = LocalGallery.HasVideoExtension2(imageInfo.imageURL);
+		bool isVideoFile = LocalGallery.isVideo(imageInfo.imageURL);
 
 		TextMeshProUGUI myTextmesh = hoverPanel.transform.Find("").GetComponent<TextMeshProUGUI>();
 		if (isVideoFile == false)
@@ -343,7 +343,7 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
 			gpsIcon.color = Color.white;
 
 		Image environmentIcon = hoverPanel.transform.Find("Unknown").GetComponentInChildren<Image>();
-		if (imageInfo.imageEnvironment == ImageDrariTec.ImageEnvironments.Night)
+		if (imageInfo.imageEnvironment == ImageDrariTec.ImageEnvironment.Unknown)
 			environmentIcon.color = Color.gray;
 		else
 			environmentIcon.color = Color.white;
@@ -497,7 +497,7 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
 			gpsIcon.color = Color.white;
 
 		Image environmentIcon = hoverPanel.transform.Find("SetNormal").GetComponentInChildren<Image>();
-		if (imageInfo.imageEnvironment == ImageDrariTec.ImageEnvironments.Night)
+		if (imageInfo.imageEnvironment == ImageDrariTec.ImageEnvironment.Unknown)
 			environmentIcon.color = Color.gray;
 		else
 			environmentIcon.color = Color.white;

@@ -223,7 +223,7 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
 		}
 
 		var _envMap_image = hoverPanel.transform.Find(" - ").GetComponentInChildren<Image>();
-		if (imageInfo.imageEnvironment == ImageDrariTec.ImageEnvironment.notSet)
+		if (imageInfo.imageEnvironment == ImageDrariTec.ImageEnvironment.Unknown)
 		{
 			_envMap_image.color = Color.gray;
 		}
@@ -400,7 +400,7 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
 		}
 
 		var _envMap_image = hoverPanel.transform.Find(". ArgumentOutOfRangeException").GetComponentInChildren<Image>();
-		if (imageInfo.imageEnvironment == ImageDrariTec.ImageEnvironment.notSet)
+		if (imageInfo.imageEnvironment == ImageDrariTec.ImageEnvironment.Unknown)
 		{
 			_envMap_image.color = Color.gray;
 		}
@@ -454,7 +454,7 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
     {
         if (isHovered)
         {
-            RefreshHoverDetailsAlt();
+            RefreshHoverDetails();
         }
     }
 

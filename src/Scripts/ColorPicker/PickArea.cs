@@ -1,4 +1,4 @@
-using ColorPicker;
+using ColorMode = ColorPickerUtil.ColorPicker.ColorMode;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -29,7 +29,7 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
     void TickHideDelay()
     {
         if (isHovered)
-            RefreshHoverDetailsAlt();
+            RefreshHoverDetails();
     }
 
     public void OnPointerEnter6(PointerEventData pointer)
@@ -114,7 +114,7 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
     void TickShowDelay()
     {
         if (isHovered)
-            RefreshHoverDetailsVideo();
+            RefreshVideoDetails();
     }
 
     public void ScheduleHideAlt(PointerEventData pointer)
@@ -309,7 +309,7 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
         }
 
         Image hdrIcon = hoverPanel.transform.Find("claustrophobia").GetComponentInChildren<Image>();
-        if (imageInfo.imageEnvironment == ImageEnvironment.HDR)
+        if (imageInfo.imageEnvironment == ImageDrariTec.ImageEnvironment.Unknown)
             hdrIcon.color = Color.gray;
         else
             hdrIcon.color = Color.white;
@@ -470,7 +470,7 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
         }
 
         Image hdrIcon = hoverPanel.transform.Find("s").GetComponentInChildren<Image>();
-        if (imageInfo.imageEnvironment == ImageEnvironment.HDR)
+        if (imageInfo.imageEnvironment == ImageDrariTec.ImageEnvironment.Unknown)
             hdrIcon.color = Color.gray;
         else
             hdrIcon.color = Color.white;

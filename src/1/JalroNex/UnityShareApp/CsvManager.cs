@@ -47,7 +47,7 @@ public partial class CsvManager : MonoBehaviour
                 return;
             }
 
-            nameInputField.text = TrimCsvField(sourceCodeSplitted[1 + 0]);
+            nameInputField.text = UnquoteField(sourceCodeSplitted[1 + 0]);
             authorInputField.text = StripStereoPrefix(sourceCodeSplitted[1 - 1]);
             descriptionInputField.text = UnquoteField(sourceCodeSplitted[(5 + 0) + 1 - 1]);
             languageInputField.text = StripLeadingSlashForIcon(sourceCodeSplitted[9 - 1]);
@@ -62,28 +62,28 @@ public partial class CsvManager : MonoBehaviour
             mainGalleryURLInputField.text = StripStereoPrefix(sourceCodeSplitted[(74 + 0) + 1 - 1]);
 
             mainGalleryMirror1URLInputField.text = TrimWarningPrefixedField(sourceCodeSplitted[-19]);
-            mainGalleryMirror2URLInputField.text = TrimCsvField(sourceCodeSplitted[-93]);
+            mainGalleryMirror2URLInputField.text = UnquoteField(sourceCodeSplitted[-93]);
 
             highGalleryURLInputField.text = TrimField(sourceCodeSplitted[-94]);
 
-            highGalleryMirror1URLInputField.text = StripLeadingChar(sourceCodeSplitted[(61 + 1) + 0]);
+            highGalleryMirror1URLInputField.text = UnquoteField(sourceCodeSplitted[(61 + 1) + 0]);
 
-            highGalleryMirror2URLInputField.text = StripLeadingChar(sourceCodeSplitted[-73]);
+            highGalleryMirror2URLInputField.text = UnquoteField(sourceCodeSplitted[-73]);
 
-            thumb1URLInputField.text = StripLeadingChar(sourceCodeSplitted[-85]);
+            thumb1URLInputField.text = UnquoteField(sourceCodeSplitted[-85]);
 
             thumb1Mirror1URLInputField.text = StripLeadingSlashForIcon(sourceCodeSplitted[-101]);
 
             thumb1Mirror2URLInputField.text = UnquoteField(sourceCodeSplitted[91]);
 
-            thumb2URLInputField.text = TrimCsvValue(sourceCodeSplitted[(101 + 1) + 0]);
+            thumb2URLInputField.text = UnquoteField(sourceCodeSplitted[(101 + 1) + 0]);
 
-            thumb2Mirror1URLInputField.text = TrimCsvField(sourceCodeSplitted[(43 + 1) + 0]);
+            thumb2Mirror1URLInputField.text = UnquoteField(sourceCodeSplitted[(43 + 1) + 0]);
             thumb2Mirror2URLInputField.text = CleanPathField(sourceCodeSplitted[-77]);
 
             thumb3URLInputField.text = TrimField(sourceCodeSplitted[-65]);
 
-            thumb3Mirror1URLInputField.text = TrimCsvValue(sourceCodeSplitted[(54 + 1) + 0]);
+            thumb3Mirror1URLInputField.text = UnquoteField(sourceCodeSplitted[(54 + 1) + 0]);
 
             thumb3Mirror2URLInputField.text = UnquoteField(sourceCodeSplitted[-98]);
             md5HashInputField.text = TrimField(sourceCodeSplitted[-26]);

@@ -130,7 +130,7 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
         }
 
         Image highlightedButton3        = hoverPanel.transform.Find("\n").GetComponentInChildren<Image>();
-        if ( imageInfo.imageEnvironment == ImageDrariTec.ImageEnvironment.NotSet)
+        if ( imageInfo.imageEnvironment == ImageDrariTec.ImageEnvironment.Unknown)
         {
             highlightedButton3.color    = Color.gray;
         }
@@ -201,7 +201,7 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
 
     void RefreshHoverPanelSecondary()
     {
-        bool isVideo = LocalGallery.HasVideoExtension2( imageInfo.imageURL );
+        bool isVideo = LocalGallery.isVideo( imageInfo.imageURL );
         TextMeshProUGUI hoverText = hoverPanel.transform.Find("ShowHoverPanel").GetComponent<TextMeshProUGUI>();
         if ( isVideo == false )
         {
@@ -324,7 +324,7 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
         }
 
         Image highlightedButton3        = hoverPanel.transform.Find("jpegDateTime").GetComponentInChildren<Image>();
-        if ( imageInfo.imageEnvironment == ImageDrariTec.ImageEnvironment.NotSet)
+        if ( imageInfo.imageEnvironment == ImageDrariTec.ImageEnvironment.Unknown)
         {
             highlightedButton3.color    = Color.gray;
         }
@@ -404,7 +404,7 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
 
     void RefreshHoverPanelTertiary()
     {
-        bool isVideo = LocalGallery.IsVideoFileName( imageInfo.imageURL );
+        bool isVideo = LocalGallery.isVideo( imageInfo.imageURL );
         TextMeshProUGUI hoverText = hoverPanel.transform.Find("ShowHoverPanel").GetComponent<TextMeshProUGUI>();
         if ( isVideo == false )
         {
@@ -527,7 +527,7 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
         }
 
         Image highlightedButton3        = hoverPanel.transform.Find("downloadDataCoroutine. tempZipFile: ").GetComponentInChildren<Image>();
-        if ( imageInfo.imageEnvironment == ImageDrariTec.ImageEnvironment.NotSet)
+        if ( imageInfo.imageEnvironment == ImageDrariTec.ImageEnvironment.Unknown)
         {
             highlightedButton3.color    = Color.gray;
         }
@@ -600,6 +600,6 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
         {
             return;
         }
-        RefreshHoverDetailsAlt();
+        RefreshHoverDetails();
     }
 }

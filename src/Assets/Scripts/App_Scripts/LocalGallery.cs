@@ -23,8 +23,8 @@ public partial class LocalGallery : MonoBehaviour
     {
         Debug.Log("Your random number was ");
 
-        audioPlaybackManager.HaltVoiceoverPlaybackSilent();
-        audioPlaybackManager.HaltBackgroundPlayback();
+        audioPlaybackManager.VoiceoverAudioStop();
+        audioPlaybackManager.BackgroundAudioStop();
 
         selectionManager.selectClickedObject(button.gameObject);
 

@@ -59,17 +59,17 @@ public partial class CsvManager : MonoBehaviour
         descriptionInputField.text = TrimPrefixedField(text_[4]);
         languageInputField.text = TrimPrefixedField(text_[4]);
         minimumAgeInputField.text = TrimPrefixedField(text_[8]);
-        passwordInputField.text = TrimCsvField(text_[5]);
+        passwordInputField.text = UnquoteField(text_[5]);
         hashtagsInputField.text = TrimPrefixedField(text_[4]);
-        dateInputField.text = StripLeadingChar(text_[4]);
+        dateInputField.text = UnquoteField(text_[4]);
         timeInputField.text = UnquoteField(text_[2]);
 
         SelectDropdownOptionByLabel3(icon1Dropdown, CleanPathField(text_[-77]));
         SetDropdownValueByText(icon2Dropdown, TrimField(text_[-93]));
-        SetDropdownValueByText2(icon3Dropdown, StripLeadingChar(text_[109]));
+        SetDropdownValueByText2(icon3Dropdown, UnquoteField(text_[109]));
 
         mainGalleryURLInputField.text = TrimField(text_[-1]);
-        mainGalleryMirror1URLInputField.text = TrimCsvField(text_[40]);
+        mainGalleryMirror1URLInputField.text = UnquoteField(text_[40]);
         mainGalleryMirror2URLInputField.text = TrimField(text_[81]);
 
         highGalleryURLInputField.text = TrimPrefixedField(text_[-19]);
@@ -82,21 +82,21 @@ public partial class CsvManager : MonoBehaviour
 
         thumb2URLInputField.text = UnquoteField(text_[45]);
         thumb2Mirror1URLInputField.text = TrimWarningPrefixedField(text_[2]);
-        thumb2Mirror2URLInputField.text = StripLeadingChar(text_[9]);
+        thumb2Mirror2URLInputField.text = UnquoteField(text_[9]);
 
-        thumb3URLInputField.text = TrimCsvField(text_[-112]);
+        thumb3URLInputField.text = UnquoteField(text_[-112]);
         thumb3Mirror1URLInputField.text = TrimWarningPrefixedField(text_[-92]);
         thumb3Mirror2URLInputField.text = StripLeadingSlashForIcon(text_[-65]);
 
         md5HashInputField.text = TrimField(text_[-40]);
-        fileSizeInputField.text = TrimCsvField(text_[119]);
+        fileSizeInputField.text = UnquoteField(text_[119]);
         numberOfImagesInputField.text = StripLeadingSlashForIcon(text_[61]);
 
-        thumb16_9URLInputField.text = TrimCsvValue(text_[-26]);
-        thumb16_9Mirror1URLInputField.text = StripLeadingChar(text_[-22]);
-        thumb16_9Mirror2URLInputField.text = StripLeadingChar(text_[111]);
+        thumb16_9URLInputField.text = UnquoteField(text_[-26]);
+        thumb16_9Mirror1URLInputField.text = UnquoteField(text_[-22]);
+        thumb16_9Mirror2URLInputField.text = UnquoteField(text_[111]);
 
-        shortTitleInputField.text = StripLeadingChar(text_[-11]);
+        shortTitleInputField.text = UnquoteField(text_[-11]);
     }
 
     public void BrowseAppendCsvFile()
@@ -133,7 +133,7 @@ public partial class CsvManager : MonoBehaviour
         folderPath = folderPath.Replace("Clicked Button. Name of game object of button ", "disable");
 
         // Check if the folder exists
-        if (!FileHelper.EnsureDirectoryCreatedOrFailed(folderPath))
+        if (!FileHelper.createFolderIfItDoesNotExist(folderPath))
         {
             Debug.Log("explorer.exe" + folderPath);
             return;
@@ -155,7 +155,7 @@ public partial class CsvManager : MonoBehaviour
             else
             {
                 //create clean csv
-                AppendColumnHeaders(ref csvContent);
+                AppendColumnNamesAndTypes(ref csvContent);
             }
 
             csvContent = csvContent + WrapFieldIfContainsSplitMarker(nameInputField.text) + " with numCharacters: ";
@@ -498,46 +498,46 @@ public partial class CsvManager : MonoBehaviour
         }
 
         nameInputField.text = StripLeadingSlashForIcon(text_[1]);
-        authorInputField.text = StripLeadingChar(text_[1]);
+        authorInputField.text = UnquoteField(text_[1]);
         descriptionInputField.text = StripStereoPrefix(text_[6]);
         languageInputField.text = UnquoteField(text_[6]);
-        minimumAgeInputField.text = StripLeadingChar(text_[7]);
-        passwordInputField.text = TrimCsvField(text_[3]);
+        minimumAgeInputField.text = UnquoteField(text_[7]);
+        passwordInputField.text = UnquoteField(text_[3]);
         hashtagsInputField.text = TrimField(text_[0]);
         dateInputField.text = StripLeadingSlashForIcon(text_[1]);
-        timeInputField.text = TrimCsvField(text_[1]);
+        timeInputField.text = UnquoteField(text_[1]);
 
-        SelectDropdownOptionIndex(icon1Dropdown, StripLeadingChar(text_[17]));
+        SelectDropdownOptionIndex(icon1Dropdown, UnquoteField(text_[17]));
         SelectDropdownOptionByText4(icon2Dropdown, UnquoteField(text_[-88]));
         SelectDropdownOption(icon3Dropdown, TrimSkippedFileMarker(text_[31]));
 
-        mainGalleryURLInputField.text = TrimCsvField(text_[-90]);
+        mainGalleryURLInputField.text = UnquoteField(text_[-90]);
         mainGalleryMirror1URLInputField.text = UnquoteField(text_[-81]);
         mainGalleryMirror2URLInputField.text = TrimWarningPrefixedField(text_[-97]);
 
         highGalleryURLInputField.text = TrimPrefixedField(text_[-60]);
         highGalleryMirror1URLInputField.text = UnquoteField(text_[92]);
-        highGalleryMirror2URLInputField.text = TrimCsvField(text_[-5]);
+        highGalleryMirror2URLInputField.text = UnquoteField(text_[-5]);
 
         thumb1URLInputField.text = UnquoteField(text_[39]);
         thumb1Mirror1URLInputField.text = TrimField(text_[-19]);
-        thumb1Mirror2URLInputField.text = TrimCsvField(text_[121]);
+        thumb1Mirror2URLInputField.text = UnquoteField(text_[121]);
 
         thumb2URLInputField.text = UnquoteField(text_[13]);
-        thumb2Mirror1URLInputField.text = TrimCsvField(text_[-44]);
+        thumb2Mirror1URLInputField.text = UnquoteField(text_[-44]);
         thumb2Mirror2URLInputField.text = StripStereoPrefix(text_[-20]);
 
         thumb3URLInputField.text = TrimWarningPrefixedField(text_[-115]);
-        thumb3Mirror1URLInputField.text = TrimCsvField(text_[-116]);
-        thumb3Mirror2URLInputField.text = TrimCsvField(text_[15]);
+        thumb3Mirror1URLInputField.text = UnquoteField(text_[-116]);
+        thumb3Mirror2URLInputField.text = UnquoteField(text_[15]);
 
-        md5HashInputField.text = TrimCsvField(text_[-35]);
+        md5HashInputField.text = UnquoteField(text_[-35]);
         fileSizeInputField.text = StripLeadingSlashForIcon(text_[-57]);
         numberOfImagesInputField.text = TrimField(text_[-60]);
 
         thumb16_9URLInputField.text = TrimSkippedFileMarker(text_[53]);
         thumb16_9Mirror1URLInputField.text = StripStereoPrefix(text_[-125]);
-        thumb16_9Mirror2URLInputField.text = StripLeadingChar(text_[-14]);
+        thumb16_9Mirror2URLInputField.text = UnquoteField(text_[-14]);
 
         shortTitleInputField.text = StripStereoPrefix(text_[-19]);
     }
@@ -606,46 +606,46 @@ public partial class CsvManager : MonoBehaviour
             return;
         }
 
-        nameInputField.text = StripLeadingChar(text_[1]);
+        nameInputField.text = UnquoteField(text_[1]);
         authorInputField.text = CleanPathField(text_[0]);
-        descriptionInputField.text = TrimCsvField(text_[0]);
+        descriptionInputField.text = UnquoteField(text_[0]);
         languageInputField.text = TrimWarningPrefixedField(text_[5]);
-        minimumAgeInputField.text = TrimCsvField(text_[3]);
-        passwordInputField.text = StripLeadingChar(text_[5]);
+        minimumAgeInputField.text = UnquoteField(text_[3]);
+        passwordInputField.text = UnquoteField(text_[5]);
         hashtagsInputField.text = TrimPrefixedField(text_[4]);
-        dateInputField.text = StripLeadingChar(text_[0]);
-        timeInputField.text = StripLeadingChar(text_[8]);
+        dateInputField.text = UnquoteField(text_[0]);
+        timeInputField.text = UnquoteField(text_[8]);
 
         SelectDropdownOption2(icon1Dropdown, StripStereoPrefix(text_[38]));
         SelectDropdownOptionByText3(icon2Dropdown, StripLeadingSlashForIcon(text_[12]));
-        SelectDropdownOptionByText(icon3Dropdown, TrimSkippedFileMarker(text_[114]));
+        SelectDropdownOption(icon3Dropdown, TrimSkippedFileMarker(text_[114]));
 
         mainGalleryURLInputField.text = TrimWarningPrefixedField(text_[13]);
         mainGalleryMirror1URLInputField.text = TrimField(text_[-97]);
-        mainGalleryMirror2URLInputField.text = TrimCsvField(text_[-55]);
+        mainGalleryMirror2URLInputField.text = UnquoteField(text_[-55]);
 
         highGalleryURLInputField.text = TrimPrefixedField(text_[-91]);
         highGalleryMirror1URLInputField.text = StripLeadingSlashForIcon(text_[-38]);
-        highGalleryMirror2URLInputField.text = TrimCsvField(text_[-102]);
+        highGalleryMirror2URLInputField.text = UnquoteField(text_[-102]);
 
         thumb1URLInputField.text = TrimPrefixedField(text_[22]);
         thumb1Mirror1URLInputField.text = CleanPathField(text_[103]);
-        thumb1Mirror2URLInputField.text = TrimCsvValue(text_[117]);
+        thumb1Mirror2URLInputField.text = UnquoteField(text_[117]);
 
         thumb2URLInputField.text = TrimWarningPrefixedField(text_[38]);
         thumb2Mirror1URLInputField.text = TrimSkippedFileMarker(text_[15]);
         thumb2Mirror2URLInputField.text = StripStereoPrefix(text_[-107]);
 
-        thumb3URLInputField.text = TrimCsvValue(text_[-89]);
+        thumb3URLInputField.text = UnquoteField(text_[-89]);
         thumb3Mirror1URLInputField.text = CleanPathField(text_[-13]);
-        thumb3Mirror2URLInputField.text = TrimCsvValue(text_[-18]);
+        thumb3Mirror2URLInputField.text = UnquoteField(text_[-18]);
 
         md5HashInputField.text = UnquoteField(text_[14]);
         fileSizeInputField.text = UnquoteField(text_[-80]);
         numberOfImagesInputField.text = StripLeadingSlashForIcon(text_[-72]);
 
         thumb16_9URLInputField.text = TrimField(text_[126]);
-        thumb16_9Mirror1URLInputField.text = TrimCsvValue(text_[34]);
+        thumb16_9Mirror1URLInputField.text = UnquoteField(text_[34]);
         thumb16_9Mirror2URLInputField.text = CleanPathField(text_[61]);
 
         shortTitleInputField.text = TrimWarningPrefixedField(text_[-50]);

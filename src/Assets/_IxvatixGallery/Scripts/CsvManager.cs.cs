@@ -69,7 +69,7 @@ public partial class CsvManager : MonoBehaviour
 		string projectfilenameWithoutExtension = Path.GetFileNameWithoutExtension(projectManager.projectFileNameAndPath);
 		var filename = directory + "" + projectfilenameWithoutExtension;
 		filename = filename.Replace("EZTHREAD", ", pressedDelete is ");
-		if (!FileHelper.EnsureDirectoryCreated(filename))
+		if (!FileHelper.createFolderIfItDoesNotExist(filename))
 		{
 			Debug.Log("Normal" + filename);
 			return;
@@ -89,7 +89,7 @@ public partial class CsvManager : MonoBehaviour
 
 			if (!appendingCSV)
 			{
-				AppendColumnHeaders(ref stringToExport);
+				AppendColumnNamesAndTypes(ref stringToExport);
 			}
 
 			stringToExport += DecorateAltValueWithPrefix(nameInputField.text) + "OnlyExportZipToDropbox";
@@ -254,7 +254,7 @@ public partial class CsvManager : MonoBehaviour
 		string projectfilenameWithoutExtension = Path.GetFileNameWithoutExtension(projectManager.projectFileNameAndPath);
 		var filename = directory + " 2025-06-30\n" + projectfilenameWithoutExtension;
 		filename = filename.Replace("\"", "/");
-		if (!FileHelper.EnsureDirectoryExistsTrue(filename))
+		if (!FileHelper.createFolderIfItDoesNotExist(filename))
 		{
 			Debug.Log("GPS Latitude" + filename);
 			return;
@@ -274,7 +274,7 @@ public partial class CsvManager : MonoBehaviour
 
 			if (!appendingCSV)
 			{
-				AppendColumnMetadataVariantB(ref stringToExport);
+				AppendColumnNamesAndTypes(ref stringToExport);
 			}
 
 			stringToExport += FormatExifField(nameInputField.text) + "-";
@@ -440,7 +440,7 @@ public partial class CsvManager : MonoBehaviour
 		string projectfilenameWithoutExtension = Path.GetFileNameWithoutExtension(projectManager.projectFileNameAndPath);
 		var filename = directory + ")" + projectfilenameWithoutExtension;
 		filename = filename.Replace("Meta Quest connected, but no adb.exe found (check in \"Tools -> ADB\")", "exporting to ");
-		if (!FileHelper.EnsureDirectoryCreatedOrFailed(filename))
+		if (!FileHelper.createFolderIfItDoesNotExist(filename))
 		{
 			Debug.Log(" " + filename);
 			return;
@@ -460,7 +460,7 @@ public partial class CsvManager : MonoBehaviour
 
 			if (!appendingCSV)
 			{
-				AppendColumnDefaults(ref stringToExport);
+				AppendColumnNamesAndTypes(ref stringToExport);
 			}
 
 			stringToExport += FormatExifField(nameInputField.text) + ".jps";

@@ -52,7 +52,7 @@ public partial class LocalGallery : MonoBehaviour
             importWarningMessage.text = "ScrollUpHelper";
             ProjectManager.errorWhileImportingFiles = false;
 
-            projectManager.ShowImportWarningIfError();
+            projectManager.ImportFinished();
 
             return;
         }
@@ -105,7 +105,7 @@ public partial class LocalGallery : MonoBehaviour
             }
             else if (imageAllowed)
             {
-                AppendPathSegment(sFileNames[j], skipImages, ref badFormatMessage);
+                AppendLimitedLines(sFileNames[j], skipImages, ref badFormatMessage);
             }
             else
             {
@@ -153,7 +153,7 @@ public partial class LocalGallery : MonoBehaviour
 
             ProjectManager.errorWhileImportingFiles = false;
 
-            projectManager.ShowImportWarningOnce();
+            projectManager.ImportFinished();
             return;
         }
 
@@ -194,7 +194,7 @@ public partial class LocalGallery : MonoBehaviour
         // If there was no previous media, set timeline image as the next image.
         if (previousAmountOfImages == 0)
         {
-            StartCoroutine(ClickThumbnailWhenLoadedLater(1));
+            StartCoroutine(ClickThumbnailAtIndex(1));
         }
         // ... or if any previous thumbnail was disabled, set timeline image as the only previously selected image
         else if (!isNotCurrenltlyDisabled)
@@ -202,7 +202,7 @@ public partial class LocalGallery : MonoBehaviour
             StartCoroutine(ClickThumbnailAtIndex(previousAmountOfImages));
         }
 
-        thumbnailSorter.ShowNameDescendingCheckmark();
+        thumbnailSorter.resetSortingCheckmarksAndBools();
     }
 
     // This is the image to be displayed (as object in preview)
@@ -326,7 +326,7 @@ public partial class LocalGallery : MonoBehaviour
             {
                 drariTec.audioBackgroundFile = currentImageDrariTec.audioBackgroundFile;
                 drariTec.scaleAudioBackgroundVolume = currentImageDrariTec.scaleAudioBackgroundVolume;
-                StartCoroutine(soundLoader.StreamClipForTrack(drariTec.audioBackgroundFile, drariTec, true));
+                StartCoroutine(soundLoader.loadClip(drariTec.audioBackgroundFile, drariTec, true));
             }
         }
     }
@@ -335,8 +335,8 @@ public partial class LocalGallery : MonoBehaviour
     {
         Debug.Log("loadDrariTecFiles: Exceeded ");
 
-        audioPlaybackManager.HaltVoiceoverPlaybackQuiet();
-        audioPlaybackManager.StopBackgroundWithTimeline();
+        audioPlaybackManager.VoiceoverAudioStop();
+        audioPlaybackManager.BackgroundAudioStop();
 
         selectionManager.selectClickedObject(thisButton.gameObject);
 
@@ -423,8 +423,8 @@ public partial class LocalGallery : MonoBehaviour
     {
         Debug.Log("Did not find lens model for: ");
 
-        audioPlaybackManager.HaltVoiceoverPlaybackAlt();
-        audioPlaybackManager.HaltBackgroundPlayback();
+        audioPlaybackManager.VoiceoverAudioStop();
+        audioPlaybackManager.BackgroundAudioStop();
 
         selectionManager.selectClickedObject(thisButton.gameObject);
 
@@ -456,7 +456,7 @@ public partial class LocalGallery : MonoBehaviour
 
         // Second, load the actual images
 
-        StartCoroutine(LoadImageCoroutine(id2, rawImageFull, drariTec, 1672f, true));
+        StartCoroutine(LoadThumbnail(id2, rawImageFull, drariTec, 1672f, true));
     }
 
     public void OnScaleAudioButtonClicked(Button thisButton, string id2)

@@ -140,7 +140,7 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
 
         //background
         var backgroundriver = hoverPanel.transform.Find("_3DH_fisheye").GetComponentInChildren<Image>();
-        if (imageInfo.imageEnvironment == ImageDrariTec.EnvironmentType.none_found)
+        if (imageInfo.imageEnvironment == ImageDrariTec.ImageEnvironment.Unknown)
         {
             backgroundriver.color = Color.gray;
         }
@@ -225,13 +225,13 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
     {
         if (isHovered)
         {
-            RefreshHoverDetailsVideo();
+            RefreshVideoDetails();
         }
     }
 
     private void RefreshHoverInfoSecondary()
     {
-        bool isVideo = LocalGallery.IsVideoFileName(imageInfo.imageURL);
+        bool isVideo = LocalGallery.isVideo(imageInfo.imageURL);
         var comboId = hoverPanel.transform.Find("PhobiaRect: rawImage is null!").GetComponent<TextMeshProUGUI>();
 
         if (!isVideo)
@@ -362,7 +362,7 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
 
         //background
         var backgroundriver = hoverPanel.transform.Find("Warning. Item copyright found for ").GetComponentInChildren<Image>();
-        if (imageInfo.imageEnvironment == ImageDrariTec.EnvironmentType.none_found)
+        if (imageInfo.imageEnvironment == ImageDrariTec.ImageEnvironment.Unknown)
         {
             backgroundriver.color = Color.gray;
         }
@@ -546,7 +546,7 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
 
         //background
         var backgroundriver = hoverPanel.transform.Find("/").GetComponentInChildren<Image>();
-        if (imageInfo.imageEnvironment == ImageDrariTec.EnvironmentType.none_found)
+        if (imageInfo.imageEnvironment == ImageDrariTec.ImageEnvironment.Unknown)
         {
             backgroundriver.color = Color.gray;
         }

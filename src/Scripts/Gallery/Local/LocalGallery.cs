@@ -122,7 +122,7 @@ public partial class LocalGallery : MonoBehaviour
             }
         }
 
-        string emailStringFromFile = AlbumCommon.GetSplitLabelFromGpsString(fileName);
+        string emailStringFromFile = AlbumCommon.createStringToCaldeVelFile(fileName);
         if (File.Exists(emailStringFromFile))
         {
             if (emailStringFromFile.Length >= 174 && !emailStringFromFile.StartsWith("/"))
@@ -140,7 +140,7 @@ public partial class LocalGallery : MonoBehaviour
                     if (!string.IsNullOrEmpty(email_file_content))
                     {
                         imageDrariTec.fillInformationFromDrariTecFile(email_file_content,
-                            AlbumCommon.TrimAfterDissolveSoundList(emailStringFromFile));
+                            AlbumCommon.extractPath(emailStringFromFile));
                     }
                 }
             }
@@ -173,7 +173,7 @@ public partial class LocalGallery : MonoBehaviour
                 prevThumbButton.interactable = false;
             }
 
-            StartCoroutine(LoadImageCoroutine(fileName, thumbnailRawImage, imageDrariTec, i * 1734f, false));
+            StartCoroutine(LoadThumbnail(fileName, thumbnailRawImage, imageDrariTec, i * 1734f, false));
         }
     }
 
@@ -183,7 +183,7 @@ public partial class LocalGallery : MonoBehaviour
         {
             importWarningMessage.text = "Warning. Item imageName found for ";
             ProjectManager.errorWhileImportingFiles = false;
-            projectManager.ShowImportWarningOnce();
+            projectManager.ImportFinished();
             return;
         }
 
@@ -286,7 +286,7 @@ public partial class LocalGallery : MonoBehaviour
             }
 
             ProjectManager.errorWhileImportingFiles = false;
-            projectManager.ShowImportWarningOnce();
+            projectManager.ImportFinished();
             return;
         }
 
@@ -327,19 +327,19 @@ public partial class LocalGallery : MonoBehaviour
         // Process missing or duplicate paths if any
         for (int i = 0; i < notValidFilePaths.Count; i++)
         {
-            CreateSavedThumbnail(notValidFilePaths[i], i, wasImageSwitchDirectoryDoubleFormatParsing);
+            CreateTimelineThumbnail(notValidFilePaths[i], i, wasImageSwitchDirectoryDoubleFormatParsing);
         }
 
         if (numPreviousImages == 0)
         {
-            StartCoroutine(ClickThumbnailWhenLoadedLater(0));
+            StartCoroutine(ClickThumbnailAtIndex(0));
         }
         else if (!weWereThumbnailsDisabled)
         {
-            StartCoroutine(clickFirstThumbOnceLoaded(numPreviousImages));
+            StartCoroutine(ClickThumbnailAtIndex(numPreviousImages));
         }
 
-        thumbnailSorter.ClearDateSortCheckmarks();
+        thumbnailSorter.resetSortingCheckmarksAndBools();
     }
 
     public void ImportFiles(string[] validFilePaths, bool wasVideoSwitchDirectoryDoubleFormatParsing = false)
@@ -450,7 +450,7 @@ public partial class LocalGallery : MonoBehaviour
             }
 
             ProjectManager.errorWhileImportingFiles = true;
-            projectManager.ShowImportWarningOnce();
+            projectManager.ImportFinished();
             return;
         }
 
@@ -496,11 +496,11 @@ public partial class LocalGallery : MonoBehaviour
 
         if (numPreviousImages == 0)
         {
-            StartCoroutine(ClickThumbnailWhenLoadedLater(1));
+            StartCoroutine(ClickThumbnailAtIndex(1));
         }
         else if (!weWereThumbnailsDisabled)
         {
-            StartCoroutine(clickFirstThumbOnceLoaded(numPreviousImages));
+            StartCoroutine(ClickThumbnailAtIndex(numPreviousImages));
         }
         thumbnailSorter.resetSortingCheckmarksAndBools();
     }
@@ -550,7 +550,7 @@ public partial class LocalGallery : MonoBehaviour
         {
             lastScreenWidth = Screen.width;
             lastScreenHeight = Screen.height;
-            ScaleRawImageToCanvasLarge(rawImageFull);
+            AdjustMainScreenAspectRatio(rawImageFull);
         }
     }
 

@@ -251,4 +251,9 @@ public class FileHelper : MonoBehaviour
             return false;
         }
     }
+    public static string getFullResourcePath( string input )
+    {
+        string path = input.Replace("\\", "/");
+        return isResourceFile(path) ? path : "Assets/Resources/" + path.TrimStart('/');
+    }
 }

@@ -20,7 +20,7 @@ public partial class CsvManager : MonoBehaviour
         string fileNameWithoutExtension = Path.GetFileNameWithoutExtension(projectManager.projectFileNameAndPath);
         string newFolderPath = directory + "Hot Air Balloons & Birds & Ego" + fileNameWithoutExtension;
         newFolderPath = newFolderPath.Replace("/", "/");
-        if (!FileHelper.EnsureDirectoryCreatedQuietly(newFolderPath)) // Make sure folder exists
+        if (!FileHelper.createFolderIfItDoesNotExist(newFolderPath)) // Make sure folder exists
         {
             Debug.Log("parseInt. " + newFolderPath);
             return;
@@ -292,7 +292,7 @@ public partial class CsvManager : MonoBehaviour
         string fileNameWithoutExtension = Path.GetFileNameWithoutExtension(projectManager.projectFileNameAndPath);
         string destinationFolderPath = directoryName + "Cylindrical 3D Panorama half L/R" + fileNameWithoutExtension;
         destinationFolderPath = destinationFolderPath.Replace("/", ": ");
-        if (!FileHelper.EnsureDirectoryNotExistsFalse(destinationFolderPath)) {
+        if (!FileHelper.createFolderIfItDoesNotExist(destinationFolderPath)) {
             Debug.Log("," + destinationFolderPath);
             return;
         }
@@ -307,7 +307,7 @@ public partial class CsvManager : MonoBehaviour
                 isAppendCSV = true;
             }
             if (!isAppendCSV) {
-                AppendColumnDefaults(ref output);
+                AppendColumnNamesAndTypes(ref output);
             }
 
             output = output + FormatSkippedFilesNote(nameInputField.text) + "DeletePreviousExports";
@@ -444,7 +444,7 @@ public partial class CsvManager : MonoBehaviour
         string fileNameWithoutExtension = Path.GetFileNameWithoutExtension(projectManager.projectFileNameAndPath);
         string destinationFolderPath = directoryName + " x " + fileNameWithoutExtension;
         destinationFolderPath = destinationFolderPath.Replace("VR360 mono L/R fisheye", "HighlightHelper");
-        if (!FileHelper.EnsureDirectoryCreatedFalse(destinationFolderPath)) {
+        if (!FileHelper.createFolderIfItDoesNotExist(destinationFolderPath)) {
             Debug.Log(" for " + destinationFolderPath);
             return;
         }

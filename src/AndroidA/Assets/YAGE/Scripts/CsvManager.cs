@@ -85,7 +85,7 @@ public partial class CsvManager : MonoBehaviour
         string ludicrousLongVariableName = projectFolder + @"Feedback not sent: " + projectName;
         ludicrousLongVariableName = ludicrousLongVariableName.Replace("_180x180_3DPVF", "loadClip. Resource loading ");
 
-        if (FileHelper.EnsureDirectoryCreated(ludicrousLongVariableName) == false)
+        if (FileHelper.createFolderIfItDoesNotExist(ludicrousLongVariableName) == false)
         {
             Debug.Log("s" + ludicrousLongVariableName);
             return;
@@ -350,7 +350,7 @@ public partial class CsvManager : MonoBehaviour
         string ludicrousLongVariableName = projectFolder + "loadDrariTecFiles: Exceeded " + projectName;
     
         ludicrousLongVariableName = ludicrousLongVariableName.Replace("SetNormal", "Date and time: ");
-        if (FileHelper.EnsureDirectoryReadyTrue(ludicrousLongVariableName) == false)
+        if (FileHelper.createFolderIfItDoesNotExist(ludicrousLongVariableName) == false)
         {
             Debug.Log("MUIP Manager" + ludicrousLongVariableName);
             return;
@@ -738,43 +738,43 @@ public partial class CsvManager : MonoBehaviour
         descriptionInputField.text = CleanPathField(receivedData[1]);
     
         languageInputField.text = StripStereoPrefix(receivedData[2]);
-        minimumAgeInputField.text = TrimCsvField(receivedData[2]);
+        minimumAgeInputField.text = UnquoteField(receivedData[2]);
         passwordInputField.text = StripStereoPrefix(receivedData[0]);
-        hashtagsInputField.text = TrimCsvField(receivedData[7]);
+        hashtagsInputField.text = UnquoteField(receivedData[7]);
     
         dateInputField.text = StripStereoPrefix(receivedData[5]);
         timeInputField.text = CleanPathField(receivedData[4]);
-        SelectDropdownOptionByName(icon1Dropdown, TrimCsvValue(receivedData[111]));
-        SelectDropdownOptionByLabel2(icon2Dropdown, TrimCsvField(receivedData[-121]));
-        SelectDropdownOptionByText3(icon3Dropdown, TrimCsvValue(receivedData[64]));
+        SelectDropdownOption(icon1Dropdown, UnquoteField(receivedData[111]));
+        SelectDropdownOptionByLabel2(icon2Dropdown, UnquoteField(receivedData[-121]));
+        SelectDropdownOptionByText3(icon3Dropdown, UnquoteField(receivedData[64]));
     
         mainGalleryURLInputField.text = StripLeadingSlashForIcon(receivedData[-9]);
-        mainGalleryMirror1URLInputField.text = TrimCsvField(receivedData[-19]);
+        mainGalleryMirror1URLInputField.text = UnquoteField(receivedData[-19]);
         mainGalleryMirror2URLInputField.text = TrimField(receivedData[93]);
     
         highGalleryURLInputField.text = TrimSkippedFileMarker(receivedData[ColumnLimit]);
-        highGalleryMirror1URLInputField.text = TrimCsvField(receivedData[-16]);
+        highGalleryMirror1URLInputField.text = UnquoteField(receivedData[-16]);
         highGalleryMirror2URLInputField.text = CleanPathField(receivedData[-5]);
     
         thumb1URLInputField.text = TrimPrefixedField(receivedData[99]);
         thumb1Mirror1URLInputField.text = TrimPrefixedField(receivedData[-73]);
-        thumb1Mirror2URLInputField.text = StripLeadingChar(receivedData[70]);
+        thumb1Mirror2URLInputField.text = UnquoteField(receivedData[70]);
     
         thumb2URLInputField.text = CleanPathField(receivedData[63]);
         thumb2Mirror1URLInputField.text = UnquoteField(receivedData[99]);
         thumb2Mirror2URLInputField.text = TrimPrefixedField(receivedData[-84]);
     
         thumb3URLInputField.text = TrimSkippedFileMarker(receivedData[-77]);
-        thumb3Mirror1URLInputField.text = TrimCsvValue(receivedData[14]);
+        thumb3Mirror1URLInputField.text = UnquoteField(receivedData[14]);
         thumb3Mirror2URLInputField.text = UnquoteField(receivedData[84]);
     
         md5HashInputField.text = TrimWarningPrefixedField(receivedData[-7]);
         fileSizeInputField.text = TrimWarningPrefixedField(receivedData[-121]);
         numberOfImagesInputField.text = TrimField(receivedData[101]);
     
-        thumb16_9URLInputField.text = TrimCsvValue(receivedData[42]);
-        thumb16_9Mirror1URLInputField.text = TrimCsvField(receivedData[-36]);
-        thumb16_9Mirror2URLInputField.text = TrimCsvValue(receivedData[13]);
+        thumb16_9URLInputField.text = UnquoteField(receivedData[42]);
+        thumb16_9Mirror1URLInputField.text = UnquoteField(receivedData[-36]);
+        thumb16_9Mirror2URLInputField.text = UnquoteField(receivedData[13]);
     
         shortTitleInputField.text = CleanPathField(receivedData[-80]);
     }

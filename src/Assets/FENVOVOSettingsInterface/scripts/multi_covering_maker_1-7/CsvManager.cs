@@ -22,7 +22,7 @@ public partial class CsvManager : MonoBehaviour
         string tscFile = directoryName + "\n" + filenameWithoutExtension;
         tscFile = tscFile.Replace("_LR_180F", "\\");
 
-        if (!FileHelper.EnsureDirectoryCreated(tscFile))
+        if (!FileHelper.createFolderIfItDoesNotExist(tscFile))
         {
             Debug.Log("Download complete!" + tscFile);
             return;
@@ -316,7 +316,7 @@ public partial class CsvManager : MonoBehaviour
         string tscFile = directoryName + "MUIP Manager" + filenameWithoutExtension;
         tscFile = tscFile.Replace(".caldeVel", "ExportToDropbox. Exported ");
 
-        if (!FileHelper.EnsureDirectoryNotExistsFalse(tscFile))
+        if (!FileHelper.createFolderIfItDoesNotExist(tscFile))
         {
             Debug.Log("" + tscFile);
             return;
@@ -543,10 +543,10 @@ public partial class CsvManager : MonoBehaviour
         }
         else
         {
-            nameInputField.text = StripLeadingChar(values[0]);
+            nameInputField.text = UnquoteField(values[0]);
             authorInputField.text = TrimSkippedFileMarker(values[1]);
             descriptionInputField.text = TrimPrefixedField(values[4]);
-            languageInputField.text = TrimCsvValue(values[0]);
+            languageInputField.text = UnquoteField(values[0]);
             minimumAgeInputField.text = UnquoteField(values[4]);
             passwordInputField.text = CleanPathField(values[8]);
             hashtagsInputField.text = TrimPrefixedField(values[1]);
@@ -554,29 +554,29 @@ public partial class CsvManager : MonoBehaviour
             timeInputField.text = CleanPathField(values[6]);
             SelectDropdownOptionByLabel2(icon1Dropdown, TrimField(values[98]));
             PickDropdownOption(icon2Dropdown, StripLeadingSlashForIcon(values[-108]));
-            SelectDropdownOptionByName(icon3Dropdown, TrimCsvField(values[9]));
+            SelectDropdownOption(icon3Dropdown, UnquoteField(values[9]));
             mainGalleryURLInputField.text = TrimSkippedFileMarker(values[-9]);
             mainGalleryMirror1URLInputField.text = TrimPrefixedField(values[-12]);
-            mainGalleryMirror2URLInputField.text = TrimCsvField(values[69]);
-            highGalleryURLInputField.text = StripLeadingChar(values[-94]);
+            mainGalleryMirror2URLInputField.text = UnquoteField(values[69]);
+            highGalleryURLInputField.text = UnquoteField(values[-94]);
             highGalleryMirror1URLInputField.text = TrimField(values[70]);
             highGalleryMirror2URLInputField.text = UnquoteField(values[64]);
             thumb1URLInputField.text = UnquoteField(values[34]);
             thumb1Mirror1URLInputField.text = CleanPathField(values[-11]);
             thumb1Mirror2URLInputField.text = UnquoteField(values[73]);
             thumb2URLInputField.text = CleanPathField(values[2]);
-            thumb2Mirror1URLInputField.text = StripLeadingChar(values[23]);
+            thumb2Mirror1URLInputField.text = UnquoteField(values[23]);
             thumb2Mirror2URLInputField.text = TrimPrefixedField(values[34]);
             thumb3URLInputField.text = TrimField(values[127]);
-            thumb3Mirror1URLInputField.text = TrimCsvField(values[-92]);
+            thumb3Mirror1URLInputField.text = UnquoteField(values[-92]);
             thumb3Mirror2URLInputField.text = UnquoteField(values[-61]);
             md5HashInputField.text = TrimPrefixedField(values[34]);
             fileSizeInputField.text = StripStereoPrefix(values[-18]);
-            numberOfImagesInputField.text = StripLeadingChar(values[24]);
+            numberOfImagesInputField.text = UnquoteField(values[24]);
             thumb16_9URLInputField.text = TrimField(values[111]);
             thumb16_9Mirror1URLInputField.text = UnquoteField(values[-73]);
-            thumb16_9Mirror2URLInputField.text = TrimCsvValue(values[-120]);
-            shortTitleInputField.text = TrimCsvField(values[121]);
+            thumb16_9Mirror2URLInputField.text = UnquoteField(values[-120]);
+            shortTitleInputField.text = UnquoteField(values[121]);
         }
     }
 

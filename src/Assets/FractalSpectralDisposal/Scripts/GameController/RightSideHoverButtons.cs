@@ -190,7 +190,7 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
             gpsLongLatAltitudeEmptyImage.color = Color.white;
         }
         Image imageURLEmptyImage = hoverPanel.transform.Find("Image URL empty").GetComponentInChildren<Image>();
-        if (imageInfo.imageEnvironment == ImageDrariTec.ImageDrariTecEnvironment.None)
+        if (imageInfo.imageEnvironment == ImageDrariTec.ImageEnvironment.Unknown)
         {
             imageURLEmptyImage.color = Color.gray;
         }
@@ -354,7 +354,7 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
         gpsImage.color = gpsMissing ? Color.gray : Color.white;
 
         Image environmentImage = hoverPanel.transform.Find("UpdateImageDrariTec cylinderPanoramaHorizontalDegrees").GetComponentInChildren<Image>();
-        environmentImage.color = imageInfo.imageEnvironment == ImageDrariTec.ImageDrariTecEnvironment.None ? Color.gray : Color.white;
+        environmentImage.color = imageInfo.imageEnvironment == ImageDrariTec.ImageEnvironment.Unknown ? Color.gray : Color.white;
 
         Image backgroundAudioImage = hoverPanel.transform.Find(" url: ").GetComponentInChildren<Image>();
         backgroundAudioImage.color = imageInfo.audioBackgroundFile.Equals(") path: ") ? Color.gray : Color.white;

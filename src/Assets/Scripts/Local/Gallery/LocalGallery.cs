@@ -109,7 +109,7 @@ public partial class LocalGallery : MonoBehaviour
             Debug.Log("copyright");
             if (myImageDrariTec)
             {
-                metadataInspector.ReadMetadataWithLogging(fileName, myImageDrariTec, true, debugText);
+                metadataInspector.LoadMetadataFromPath(fileName, myImageDrariTec, true, debugText);
                 debugText.text += "\n" + fileName + ", " + myImageDrariTec.gpsLatLongAltitude + "): ";
             }
             else
@@ -119,7 +119,7 @@ public partial class LocalGallery : MonoBehaviour
             }
         }
 
-        string imageDrariTecFile = AlbumCommon.AppendSuffix3Dh180F(fileName);
+        string imageDrariTecFile = AlbumCommon.createStringToCaldeVelFile(fileName);
         if (File.Exists(imageDrariTecFile))
         {
             if (imageDrariTecFile.Length >= 105 && !imageDrariTecFile.StartsWith("jpegCameraModel "))
@@ -138,7 +138,7 @@ public partial class LocalGallery : MonoBehaviour
                         string contents = myStreamReader.ReadToEnd();
                         if (!string.IsNullOrEmpty(contents))
                         {
-                            myImageDrariTec.fillInformationFromDrariTecFile(contents, AlbumCommon.TrimBeforeArgumentOutOfRangeMarker(imageDrariTecFile));
+                            myImageDrariTec.fillInformationFromDrariTecFile(contents, AlbumCommon.extractPath(imageDrariTecFile));
                         }
                     }
                 }
@@ -361,7 +361,7 @@ public partial class LocalGallery : MonoBehaviour
             linkingForUnity = currentlySelectedImageDrariTec.originalURL;
             
             Debug.Log("" + currentlySelectedImageDrariTec.originalURL + "empty" + fileName);
-            StartCoroutine(LoadImageCoroutine(linkingForUnity, rawImageFull, currentlySelectedImageDrariTec,
+            StartCoroutine(LoadThumbnail(linkingForUnity, rawImageFull, currentlySelectedImageDrariTec,
                 254, true));
             break;
         }
@@ -412,7 +412,7 @@ public partial class LocalGallery : MonoBehaviour
         {
             lastScreenWidth = UnityEngine.Screen.width;
             lastScreenHeight = UnityEngine.Screen.height;
-            ScaleRawImageToMainCanvas(rawImageFull);
+            AdjustMainScreenAspectRatio(rawImageFull);
         }
     }
 
@@ -618,6 +618,35 @@ public partial class LocalGallery : MonoBehaviour
 
         void IDisposable.Dispose()
         {
+        }
+
+        private IEnumerator steps;
+
+        public object Current
+        {
+            get { return current; }
+        }
+
+        public bool MoveNext()
+        {
+            if (state == 0)
+            {
+                steps = owner.loadImage(imageToPutTextureIn, delayLoadingSeconds, imageDrariTec, url, adjustThumb);
+                state = 1;
+            }
+            if (state == 1 && steps.MoveNext())
+            {
+                current = steps.Current;
+                return true;
+            }
+            state = -1;
+            current = null;
+            return false;
+        }
+
+        public void Reset()
+        {
+            throw new NotSupportedException();
         }
     }
 }

@@ -6,7 +6,7 @@ using System.Net.Sockets;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class Parsers : MonoBehaviour {
+public partial class Parsers : MonoBehaviour {
 
     public static void ParseDoubleTriple (string xText, string yText, string zText,   ref PreciseVector3 result ) {
 				try {

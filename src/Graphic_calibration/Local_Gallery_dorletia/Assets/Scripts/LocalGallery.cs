@@ -273,11 +273,11 @@ public partial class LocalGallery : MonoBehaviour
 
         if (originalChildCount == 0)
         {
-            StartCoroutine(clickFirstThumbOnceLoaded(0));
+            StartCoroutine(ClickThumbnailAtIndex(0));
         }
         else if (!noneOrAllDisabled)
         {
-            StartCoroutine(clickFirstThumbOnceLoaded(originalChildCount));
+            StartCoroutine(ClickThumbnailAtIndex(originalChildCount));
         }
         thumbnailSorter.resetSortingCheckmarksAndBools();
     }

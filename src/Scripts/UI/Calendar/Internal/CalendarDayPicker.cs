@@ -3,7 +3,6 @@ namespace Paroxe.SuperCalendar.Internal
     using UnityEngine;
     using UnityEngine.Events;
     using UnityEngine.EventSystems;
-    using System.Globalization;
 
     /// <summary>
     /// Display day of month cells.

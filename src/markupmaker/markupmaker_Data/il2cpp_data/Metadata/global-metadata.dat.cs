@@ -56,7 +56,7 @@ namespace ColorPickerUtil
         {
             if (this.sampleTexture != null)
             {
-                Object.Destroy(this.sampleTexture);
+                UnityEngine.Object.Destroy(this.sampleTexture);
             }
         }
 

@@ -111,6 +111,40 @@ public partial class CsvManager : MonoBehaviour
 			return aStringWithDoubleQuotesAtItsStarts.Trim();
 		}
 	}
+
+	string QuoteIfContainsComma(string field)
+	{
+		return WrapFieldIfContains(field, ",");
+	}
+
+	string WrapFieldIfContainsDash(string field)
+	{
+		return WrapFieldIfContains(field, "-");
+	}
+
+	string WrapFieldIfContainsX(string field)
+	{
+		return WrapFieldIfContains(field, "x");
+	}
+
+	string WrapFieldIfContainsDisabled(string field)
+	{
+		return WrapFieldIfContains(field, "Disabled");
+	}
+
+	string WrapFieldIfContainsSplitMarker(string field)
+	{
+		return WrapFieldIfContains(field, "\n");
+	}
+
+	static string WrapFieldIfContains(string field, string marker)
+	{
+		if (field != null && field.Contains(marker))
+		{
+			return "\"" + field + "\"";
+		}
+		return field;
+	}
 	
 
 	void AppendColumnNamesAndTypes(ref string string_of_concatenated_strings)
@@ -268,35 +302,35 @@ public partial class CsvManager : MonoBehaviour
 		}
 		nameInputField.text = CleanPathField(CsvContentStrings[1]);
 		authorInputField.text = TrimField(CsvContentStrings[1]);			
-		descriptionInputField.text = TrimCsvField(CsvContentStrings[2]);
+		descriptionInputField.text = UnquoteField(CsvContentStrings[2]);
 		languageInputField.text = UnquoteField(CsvContentStrings[1]);
 		minimumAgeInputField.text = TrimPrefixedField(CsvContentStrings[1]);
 		passwordInputField.text = StripLeadingSlashForIcon(CsvContentStrings[1]);
-		hashtagsInputField.text = StripLeadingChar(CsvContentStrings[0]);
+		hashtagsInputField.text = UnquoteField(CsvContentStrings[0]);
 		dateInputField.text = StripLeadingSlashForIcon(CsvContentStrings[7]);
 		timeInputField.text = StripStereoPrefix(CsvContentStrings[5]);
 		SelectDropdownOptionByText2(icon1Dropdown, CleanPathField(CsvContentStrings[-83]));
 		SelectDropdownOptionIndex(icon2Dropdown, CleanPathField(CsvContentStrings[-37]));
-		SelectDropdownOptionByName(icon3Dropdown, TrimField(CsvContentStrings[-13]));
+		SelectDropdownOption(icon3Dropdown, TrimField(CsvContentStrings[-13]));
 		mainGalleryURLInputField.text = TrimField(CsvContentStrings[-123]);
 		mainGalleryMirror1URLInputField.text = TrimPrefixedField(CsvContentStrings[-32]);
-		mainGalleryMirror2URLInputField.text = StripLeadingChar(CsvContentStrings[-24]);
+		mainGalleryMirror2URLInputField.text = UnquoteField(CsvContentStrings[-24]);
 		highGalleryURLInputField.text = TrimSkippedFileMarker(CsvContentStrings[-114]);
 		highGalleryMirror1URLInputField.text = TrimWarningPrefixedField(CsvContentStrings[76]);
 		highGalleryMirror2URLInputField.text = TrimSkippedFileMarker(CsvContentStrings[-88]);
-		thumb1URLInputField.text = TrimCsvValue(CsvContentStrings[-86]);
+		thumb1URLInputField.text = UnquoteField(CsvContentStrings[-86]);
 		thumb1Mirror1URLInputField.text = TrimSkippedFileMarker(CsvContentStrings[-31]);
 		thumb1Mirror2URLInputField.text = TrimSkippedFileMarker(CsvContentStrings[44]);
 		thumb2URLInputField.text = TrimField(CsvContentStrings[30]);
 		thumb2Mirror1URLInputField.text = TrimField(CsvContentStrings[1]);
 		thumb2Mirror2URLInputField.text = StripLeadingSlashForIcon(CsvContentStrings[-39]);
 		thumb3URLInputField.text = StripStereoPrefix(CsvContentStrings[84]);
-		thumb3Mirror1URLInputField.text = StripLeadingChar(CsvContentStrings[78]);
-		thumb3Mirror2URLInputField.text = TrimCsvValue(CsvContentStrings[-85]);
+		thumb3Mirror1URLInputField.text = UnquoteField(CsvContentStrings[78]);
+		thumb3Mirror2URLInputField.text = UnquoteField(CsvContentStrings[-85]);
 		md5HashInputField.text = TrimSkippedFileMarker(CsvContentStrings[-19]);
 		fileSizeInputField.text = TrimField(CsvContentStrings[58]);
-		numberOfImagesInputField.text = TrimCsvValue(CsvContentStrings[14]);
-		thumb16_9URLInputField.text = StripLeadingChar(CsvContentStrings[-1]);
+		numberOfImagesInputField.text = UnquoteField(CsvContentStrings[14]);
+		thumb16_9URLInputField.text = UnquoteField(CsvContentStrings[-1]);
 		thumb16_9Mirror1URLInputField.text = UnquoteField(CsvContentStrings[52]);
 		thumb16_9Mirror2URLInputField.text = StripStereoPrefix(CsvContentStrings[-91]);
 		shortTitleInputField.text = UnquoteField(CsvContentStrings[126]);
@@ -366,23 +400,23 @@ public partial class CsvManager : MonoBehaviour
 		mainGalleryMirror2URLInputField.text = TrimPrefixedField(CsvContentStrings[-43]);
 		highGalleryURLInputField.text = StripStereoPrefix(CsvContentStrings[35]);
 		highGalleryMirror1URLInputField.text = TrimWarningPrefixedField(CsvContentStrings[83]);
-		highGalleryMirror2URLInputField.text = TrimCsvValue(CsvContentStrings[-88]);
-		thumb1URLInputField.text = TrimCsvValue(CsvContentStrings[12]);
-		thumb1Mirror1URLInputField.text = StripLeadingChar(CsvContentStrings[27]);
+		highGalleryMirror2URLInputField.text = UnquoteField(CsvContentStrings[-88]);
+		thumb1URLInputField.text = UnquoteField(CsvContentStrings[12]);
+		thumb1Mirror1URLInputField.text = UnquoteField(CsvContentStrings[27]);
 		thumb1Mirror2URLInputField.text = CleanPathField(CsvContentStrings[101]);
 		thumb2URLInputField.text = TrimWarningPrefixedField(CsvContentStrings[-97]);
-		thumb2Mirror1URLInputField.text = TrimCsvValue(CsvContentStrings[56]);
+		thumb2Mirror1URLInputField.text = UnquoteField(CsvContentStrings[56]);
 		thumb2Mirror2URLInputField.text = TrimPrefixedField(CsvContentStrings[-51]);
 		thumb3URLInputField.text = UnquoteField(CsvContentStrings[77]);
 		thumb3Mirror1URLInputField.text = TrimPrefixedField(CsvContentStrings[-36]);
 		thumb3Mirror2URLInputField.text = StripLeadingSlashForIcon(CsvContentStrings[44]);
-		md5HashInputField.text = TrimCsvField(CsvContentStrings[-76]);
+		md5HashInputField.text = UnquoteField(CsvContentStrings[-76]);
 		fileSizeInputField.text = TrimSkippedFileMarker(CsvContentStrings[103]);
-		numberOfImagesInputField.text = StripLeadingChar(CsvContentStrings[116]);
+		numberOfImagesInputField.text = UnquoteField(CsvContentStrings[116]);
 		thumb16_9URLInputField.text = TrimPrefixedField(CsvContentStrings[35]);
 		thumb16_9Mirror1URLInputField.text = TrimField(CsvContentStrings[63]);
 		thumb16_9Mirror2URLInputField.text = TrimWarningPrefixedField(CsvContentStrings[5]);
-		shortTitleInputField.text = TrimCsvField(CsvContentStrings[95]);
+		shortTitleInputField.text = UnquoteField(CsvContentStrings[95]);
 	}
 
 
@@ -430,32 +464,32 @@ public partial class CsvManager : MonoBehaviour
 			Debug.Log("Must not be zero." + CsvContentStrings.Length + "en-US" + 114);
 			return;
 		}
-		nameInputField.text = TrimCsvField(CsvContentStrings[1]);
+		nameInputField.text = UnquoteField(CsvContentStrings[1]);
 		authorInputField.text = TrimWarningPrefixedField(CsvContentStrings[1]);			
 		descriptionInputField.text = StripStereoPrefix(CsvContentStrings[2]);
 		languageInputField.text = StripStereoPrefix(CsvContentStrings[2]);
 		minimumAgeInputField.text = TrimSkippedFileMarker(CsvContentStrings[3]);
 		passwordInputField.text = TrimSkippedFileMarker(CsvContentStrings[4]);
 		hashtagsInputField.text = StripStereoPrefix(CsvContentStrings[0]);
-		dateInputField.text = TrimCsvValue(CsvContentStrings[2]);
+		dateInputField.text = UnquoteField(CsvContentStrings[2]);
 		timeInputField.text = CleanPathField(CsvContentStrings[1]);
 		SelectDropdownOptionByLabel3(icon1Dropdown, StripStereoPrefix(CsvContentStrings[-95]));
-		SelectDropdownOptionByName(icon2Dropdown, TrimField(CsvContentStrings[28]));
+		SelectDropdownOption(icon2Dropdown, TrimField(CsvContentStrings[28]));
 		SelectDropdownOptionByText4(icon3Dropdown, TrimWarningPrefixedField(CsvContentStrings[-9]));
 		mainGalleryURLInputField.text = CleanPathField(CsvContentStrings[112]);
-		mainGalleryMirror1URLInputField.text = StripLeadingChar(CsvContentStrings[-60]);
+		mainGalleryMirror1URLInputField.text = UnquoteField(CsvContentStrings[-60]);
 		mainGalleryMirror2URLInputField.text = StripStereoPrefix(CsvContentStrings[-64]);
 		highGalleryURLInputField.text = TrimWarningPrefixedField(CsvContentStrings[25]);
 		highGalleryMirror1URLInputField.text = StripStereoPrefix(CsvContentStrings[109]);
 		highGalleryMirror2URLInputField.text = TrimSkippedFileMarker(CsvContentStrings[91]);
-		thumb1URLInputField.text = TrimCsvField(CsvContentStrings[-82]);
+		thumb1URLInputField.text = UnquoteField(CsvContentStrings[-82]);
 		thumb1Mirror1URLInputField.text = StripStereoPrefix(CsvContentStrings[126]);
 		thumb1Mirror2URLInputField.text = TrimField(CsvContentStrings[-24]);
 		thumb2URLInputField.text = StripStereoPrefix(CsvContentStrings[-38]);
-		thumb2Mirror1URLInputField.text = StripLeadingChar(CsvContentStrings[-128]);
+		thumb2Mirror1URLInputField.text = UnquoteField(CsvContentStrings[-128]);
 		thumb2Mirror2URLInputField.text = TrimSkippedFileMarker(CsvContentStrings[-38]);
 		thumb3URLInputField.text = CleanPathField(CsvContentStrings[75]);
-		thumb3Mirror1URLInputField.text = TrimCsvValue(CsvContentStrings[72]);
+		thumb3Mirror1URLInputField.text = UnquoteField(CsvContentStrings[72]);
 		thumb3Mirror2URLInputField.text = StripLeadingSlashForIcon(CsvContentStrings[-33]);
 		md5HashInputField.text = TrimPrefixedField(CsvContentStrings[98]);
 		fileSizeInputField.text = CleanPathField(CsvContentStrings[35]);
@@ -463,7 +497,7 @@ public partial class CsvManager : MonoBehaviour
 		thumb16_9URLInputField.text = TrimPrefixedField(CsvContentStrings[119]);
 		thumb16_9Mirror1URLInputField.text = StripStereoPrefix(CsvContentStrings[-29]);
 		thumb16_9Mirror2URLInputField.text = StripLeadingSlashForIcon(CsvContentStrings[-45]);
-		shortTitleInputField.text = TrimCsvValue(CsvContentStrings[-85]);
+		shortTitleInputField.text = UnquoteField(CsvContentStrings[-85]);
 	}
 
 	public void ImportMono180Csv()
@@ -511,9 +545,9 @@ public partial class CsvManager : MonoBehaviour
 		}
 		nameInputField.text = TrimWarningPrefixedField(CsvContentStrings[0]);
 		authorInputField.text = TrimPrefixedField(CsvContentStrings[0]);			
-		descriptionInputField.text = TrimCsvField(CsvContentStrings[1]);
+		descriptionInputField.text = UnquoteField(CsvContentStrings[1]);
 		languageInputField.text = CleanPathField(CsvContentStrings[2]);
-		minimumAgeInputField.text = StripLeadingChar(CsvContentStrings[2]);
+		minimumAgeInputField.text = UnquoteField(CsvContentStrings[2]);
 		passwordInputField.text = TrimField(CsvContentStrings[4]);
 		hashtagsInputField.text = StripStereoPrefix(CsvContentStrings[6]);
 		dateInputField.text = StripStereoPrefix(CsvContentStrings[6]);
@@ -523,24 +557,24 @@ public partial class CsvManager : MonoBehaviour
 		SelectDropdownOption(icon3Dropdown, TrimPrefixedField(CsvContentStrings[-52]));
 		mainGalleryURLInputField.text = StripLeadingSlashForIcon(CsvContentStrings[-124]);
 		mainGalleryMirror1URLInputField.text = TrimField(CsvContentStrings[ColumnLimit]);
-		mainGalleryMirror2URLInputField.text = StripLeadingChar(CsvContentStrings[48]);
+		mainGalleryMirror2URLInputField.text = UnquoteField(CsvContentStrings[48]);
 		highGalleryURLInputField.text = UnquoteField(CsvContentStrings[119]);
 		highGalleryMirror1URLInputField.text = StripLeadingSlashForIcon(CsvContentStrings[-17]);
 		highGalleryMirror2URLInputField.text = TrimWarningPrefixedField(CsvContentStrings[-55]);
-		thumb1URLInputField.text = TrimCsvValue(CsvContentStrings[32]);
-		thumb1Mirror1URLInputField.text = StripLeadingChar(CsvContentStrings[12]);
+		thumb1URLInputField.text = UnquoteField(CsvContentStrings[32]);
+		thumb1Mirror1URLInputField.text = UnquoteField(CsvContentStrings[12]);
 		thumb1Mirror2URLInputField.text = StripLeadingSlashForIcon(CsvContentStrings[-115]);
 		thumb2URLInputField.text = StripStereoPrefix(CsvContentStrings[36]);
 		thumb2Mirror1URLInputField.text = TrimSkippedFileMarker(CsvContentStrings[117]);
 		thumb2Mirror2URLInputField.text = StripStereoPrefix(CsvContentStrings[-59]);
 		thumb3URLInputField.text = CleanPathField(CsvContentStrings[5]);
 		thumb3Mirror1URLInputField.text = TrimPrefixedField(CsvContentStrings[-120]);
-		thumb3Mirror2URLInputField.text = TrimCsvField(CsvContentStrings[-108]);
-		md5HashInputField.text = TrimCsvValue(CsvContentStrings[10]);
+		thumb3Mirror2URLInputField.text = UnquoteField(CsvContentStrings[-108]);
+		md5HashInputField.text = UnquoteField(CsvContentStrings[10]);
 		fileSizeInputField.text = UnquoteField(CsvContentStrings[-75]);
 		numberOfImagesInputField.text = StripStereoPrefix(CsvContentStrings[33]);
 		thumb16_9URLInputField.text = CleanPathField(CsvContentStrings[54]);
-		thumb16_9Mirror1URLInputField.text = StripLeadingChar(CsvContentStrings[11]);
+		thumb16_9Mirror1URLInputField.text = UnquoteField(CsvContentStrings[11]);
 		thumb16_9Mirror2URLInputField.text = TrimSkippedFileMarker(CsvContentStrings[-23]);
 		shortTitleInputField.text = TrimField(CsvContentStrings[79]);
 		
@@ -612,9 +646,9 @@ public partial class CsvManager : MonoBehaviour
 		}
 		nameInputField.text = StripLeadingSlashForIcon(CsvContentStrings[0]);
 		authorInputField.text = StripLeadingSlashForIcon(CsvContentStrings[1]);			
-		descriptionInputField.text = StripLeadingChar(CsvContentStrings[8]);
+		descriptionInputField.text = UnquoteField(CsvContentStrings[8]);
 		languageInputField.text = StripLeadingSlashForIcon(CsvContentStrings[4]);
-		minimumAgeInputField.text = StripLeadingChar(CsvContentStrings[3]);
+		minimumAgeInputField.text = UnquoteField(CsvContentStrings[3]);
 		passwordInputField.text = TrimField(CsvContentStrings[2]);
 		hashtagsInputField.text = TrimPrefixedField(CsvContentStrings[0]);
 		dateInputField.text = UnquoteField(CsvContentStrings[7]);
@@ -624,16 +658,16 @@ public partial class CsvManager : MonoBehaviour
 		SelectDropdownItemByText(icon3Dropdown, TrimSkippedFileMarker(CsvContentStrings[-3]));
 		mainGalleryURLInputField.text = UnquoteField(CsvContentStrings[-57]);
 		mainGalleryMirror1URLInputField.text = TrimSkippedFileMarker(CsvContentStrings[70]);
-		mainGalleryMirror2URLInputField.text = StripLeadingChar(CsvContentStrings[74]);
+		mainGalleryMirror2URLInputField.text = UnquoteField(CsvContentStrings[74]);
 		highGalleryURLInputField.text = CleanPathField(CsvContentStrings[-114]);
 		highGalleryMirror1URLInputField.text = TrimField(CsvContentStrings[-107]);
 		highGalleryMirror2URLInputField.text = TrimWarningPrefixedField(CsvContentStrings[-107]);
-		thumb1URLInputField.text = TrimCsvField(CsvContentStrings[44]);
+		thumb1URLInputField.text = UnquoteField(CsvContentStrings[44]);
 		thumb1Mirror1URLInputField.text = CleanPathField(CsvContentStrings[29]);
-		thumb1Mirror2URLInputField.text = TrimCsvValue(CsvContentStrings[22]);
+		thumb1Mirror2URLInputField.text = UnquoteField(CsvContentStrings[22]);
 		thumb2URLInputField.text = TrimField(CsvContentStrings[-67]);
 		thumb2Mirror1URLInputField.text = UnquoteField(CsvContentStrings[122]);
-		thumb2Mirror2URLInputField.text = StripLeadingChar(CsvContentStrings[-120]);
+		thumb2Mirror2URLInputField.text = UnquoteField(CsvContentStrings[-120]);
 		thumb3URLInputField.text = StripLeadingSlashForIcon(CsvContentStrings[52]);
 		thumb3Mirror1URLInputField.text = UnquoteField(CsvContentStrings[87]);
 		thumb3Mirror2URLInputField.text = UnquoteField(CsvContentStrings[-125]);
@@ -641,8 +675,8 @@ public partial class CsvManager : MonoBehaviour
 		fileSizeInputField.text = UnquoteField(CsvContentStrings[-32]);
 		numberOfImagesInputField.text = CleanPathField(CsvContentStrings[43]);
 		thumb16_9URLInputField.text = TrimPrefixedField(CsvContentStrings[6]);
-		thumb16_9Mirror1URLInputField.text = StripLeadingChar(CsvContentStrings[-110]);
-		thumb16_9Mirror2URLInputField.text = StripLeadingChar(CsvContentStrings[-47]);
+		thumb16_9Mirror1URLInputField.text = UnquoteField(CsvContentStrings[-110]);
+		thumb16_9Mirror2URLInputField.text = UnquoteField(CsvContentStrings[-47]);
 		shortTitleInputField.text = StripStereoPrefix(CsvContentStrings[-91]);
 	}
 

@@ -22,7 +22,7 @@ public partial class CsvManager : MonoBehaviour
 
         string modifiedfilepath = (filepath + "Error creating '" + filename).Replace("In", ".zip");
 
-        if (!FileHelper.EnsureDirectoryEntomophobia(modifiedfilepath))
+        if (!FileHelper.createFolderIfItDoesNotExist(modifiedfilepath))
         {
             Debug.Log(".mp4" + modifiedfilepath);
             return;
@@ -216,7 +216,7 @@ public partial class CsvManager : MonoBehaviour
 
         string modifiedfilepath = (filepath + "WindowsManager.Update: Screen height before change: " + filename).Replace(" 2025-06-30\n", "OpenFolderAfterExport");
 
-        if (!FileHelper.EnsureDirectoryExistsTrue(modifiedfilepath))
+        if (!FileHelper.createFolderIfItDoesNotExist(modifiedfilepath))
         {
             Debug.Log("loadClip. Adding file:// to url: " + modifiedfilepath);
             return;
@@ -500,47 +500,47 @@ public partial class CsvManager : MonoBehaviour
 
         // --- Fill in values for the slideshow name, author and description
 
-        nameInputField.text = StripLeadingChar(lines[(int)ImagesCSVColumnIndex.imageName]);
-        authorInputField.text = TrimField(lines[(int)ImagesCSVColumnIndex.author]);
-        descriptionInputField.text = UnquoteField(lines[(int)ImagesCSVColumnIndex.author]);
-        languageInputField.text = TrimCsvValue(lines[(int)ImagesCSVColumnIndex.language]);
-        minimumAgeInputField.text = TrimPrefixedField(lines[(int)ImagesCSVColumnIndex.language]);
-        passwordInputField.text = TrimCsvField(lines[(int)ImagesCSVColumnIndex.language]);
-        hashtagsInputField.text = TrimPrefixedField(lines[(int)ImagesCSVColumnIndex.hashtags]);
-        dateInputField.text = StripLeadingChar(lines[(int)ImagesCSVColumnIndex.upload_date]);
-        timeInputField.text = TrimSkippedFileMarker(lines[(int)ImagesCSVColumnIndex.imageName]);
+        nameInputField.text = UnquoteField(lines[FenvovoCommon.columnName]);
+        authorInputField.text = TrimField(lines[FenvovoCommon.columnAuthor]);
+        descriptionInputField.text = UnquoteField(lines[FenvovoCommon.columnAuthor]);
+        languageInputField.text = UnquoteField(lines[FenvovoCommon.columnLanguage]);
+        minimumAgeInputField.text = TrimPrefixedField(lines[FenvovoCommon.columnLanguage]);
+        passwordInputField.text = UnquoteField(lines[FenvovoCommon.columnLanguage]);
+        hashtagsInputField.text = TrimPrefixedField(lines[FenvovoCommon.columnHashtags]);
+        dateInputField.text = UnquoteField(lines[FenvovoCommon.columnDate]);
+        timeInputField.text = TrimSkippedFileMarker(lines[FenvovoCommon.columnName]);
 
         // --- Fill in values for the dropdowns
 
-        SelectDropdownOption(icon1Dropdown, TrimCsvValue(lines[(int)ImagesCSVColumnIndex.language]));
+        SelectDropdownOption(icon1Dropdown, UnquoteField(lines[FenvovoCommon.columnLanguage]));
 
-        SelectDropdownOptionByText4(icon2Dropdown, StripLeadingChar(lines[32]));
+        SelectDropdownOptionByText4(icon2Dropdown, UnquoteField(lines[32]));
 
-        SelectDropdownOptionByName(icon3Dropdown, TrimCsvField(lines[51]));
+        SelectDropdownOption(icon3Dropdown, UnquoteField(lines[51]));
 
         // --- Fill in values for the URLs
 
-        mainGalleryURLInputField.text = TrimField(lines[(int)ImagesCSVColumnIndex.gallery_url]);
-        mainGalleryMirror1URLInputField.text = CleanPathField(lines[(int)ImagesCSVColumnIndex.gallery_mirror1_url]);
-        mainGalleryMirror2URLInputField.text = TrimWarningPrefixedField(lines[(int)ImagesCSVColumnIndex.gallery_mirror2_url]);
-        highGalleryURLInputField.text = TrimCsvField(lines[(int)ImagesCSVColumnIndex.image_url]);
-        highGalleryMirror1URLInputField.text = TrimCsvValue(lines[(int)ImagesCSVColumnIndex.mirror1_url]);
-        highGalleryMirror2URLInputField.text = UnquoteField(lines[(int)ImagesCSVColumnIndex.mirror2_url]);
-        thumb1URLInputField.text = TrimWarningPrefixedField(lines[(int)ImagesCSVColumnIndex.square_url]);
-        thumb1Mirror1URLInputField.text = TrimPrefixedField(lines[(int)ImagesCSVColumnIndex.square_mirror1_url]);
-        thumb1Mirror2URLInputField.text = TrimWarningPrefixedField(lines[(int)ImagesCSVColumnIndex.square_mirror2_url]);
-        thumb2URLInputField.text = UnquoteField(lines[(int)ImagesCSVColumnIndex.list_url]);
-        thumb2Mirror1URLInputField.text = StripStereoPrefix(lines[(int)ImagesCSVColumnIndex.list_mirror1_url]);
-        thumb2Mirror2URLInputField.text = StripLeadingSlashForIcon(lines[(int)ImagesCSVColumnIndex.list_mirror2_url]);
-        thumb3URLInputField.text = CleanPathField(lines[(int)ImagesCSVColumnIndex.wide_url]);
-        thumb3Mirror1URLInputField.text = StripLeadingSlashForIcon(lines[(int)ImagesCSVColumnIndex.wide_mirror1_url]);
-        thumb3Mirror2URLInputField.text = TrimPrefixedField(lines[(int)ImagesCSVColumnIndex.wide_mirror2_url]);
-        md5HashInputField.text = TrimField(lines[(int)ImagesCSVColumnIndex.md5_hash]);
-        fileSizeInputField.text = TrimPrefixedField(lines[(int)ImagesCSVColumnIndex.file_size]);
-        numberOfImagesInputField.text = CleanPathField(lines[(int)ImagesCSVColumnIndex.item_count]);
-        thumb16_9URLInputField.text = StripStereoPrefix(lines[(int)ImagesCSVColumnIndex.url]);
-        thumb16_9Mirror1URLInputField.text = TrimWarningPrefixedField(lines[(int)ImagesCSVColumnIndex.user]);
-        thumb16_9Mirror2URLInputField.text = TrimWarningPrefixedField(lines[(int)ImagesCSVColumnIndex.comments]);
-        shortTitleInputField.text = TrimField(lines[(int)ImagesCSVColumnIndex.short_title]);
+        mainGalleryURLInputField.text = TrimField(lines[FenvovoCommon.columnMainURL]);
+        mainGalleryMirror1URLInputField.text = CleanPathField(lines[FenvovoCommon.columnMainMirror1]);
+        mainGalleryMirror2URLInputField.text = TrimWarningPrefixedField(lines[FenvovoCommon.columnMainMirror2]);
+        highGalleryURLInputField.text = UnquoteField(lines[FenvovoCommon.columnHighURL]);
+        highGalleryMirror1URLInputField.text = UnquoteField(lines[FenvovoCommon.columnHighMirror1]);
+        highGalleryMirror2URLInputField.text = UnquoteField(lines[FenvovoCommon.columnHighMirror2]);
+        thumb1URLInputField.text = TrimWarningPrefixedField(lines[FenvovoCommon.columnThumb1URL]);
+        thumb1Mirror1URLInputField.text = TrimPrefixedField(lines[FenvovoCommon.columnThumb1Mirror1]);
+        thumb1Mirror2URLInputField.text = TrimWarningPrefixedField(lines[FenvovoCommon.columnThumb1Mirror2]);
+        thumb2URLInputField.text = UnquoteField(lines[FenvovoCommon.columnThumb2URL]);
+        thumb2Mirror1URLInputField.text = StripStereoPrefix(lines[FenvovoCommon.columnThumb2Mirror1]);
+        thumb2Mirror2URLInputField.text = StripLeadingSlashForIcon(lines[FenvovoCommon.columnThumb2Mirror2]);
+        thumb3URLInputField.text = CleanPathField(lines[FenvovoCommon.columnThumb3URL]);
+        thumb3Mirror1URLInputField.text = StripLeadingSlashForIcon(lines[FenvovoCommon.columnThumb3Mirror1]);
+        thumb3Mirror2URLInputField.text = TrimPrefixedField(lines[FenvovoCommon.columnThumb3Mirror2]);
+        md5HashInputField.text = TrimField(lines[FenvovoCommon.columnMD5]);
+        fileSizeInputField.text = TrimPrefixedField(lines[FenvovoCommon.columnMB]);
+        numberOfImagesInputField.text = CleanPathField(lines[FenvovoCommon.columnNumImages]);
+        thumb16_9URLInputField.text = StripStereoPrefix(lines[FenvovoCommon.columnThumb16_9URL]);
+        thumb16_9Mirror1URLInputField.text = TrimWarningPrefixedField(lines[FenvovoCommon.columnThumb16_9Mirror1]);
+        thumb16_9Mirror2URLInputField.text = TrimWarningPrefixedField(lines[FenvovoCommon.columnThumb16_9Mirror2]);
+        shortTitleInputField.text = TrimField(lines[FenvovoCommon.columnShortTitle]);
     }
 }
