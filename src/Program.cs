@@ -3,6 +3,7 @@ public static class Program
 {
     public static void Main(string[] args)
     {
+        MainScene.Build();
         UnityEngine.Player.Run();
     }
 }
