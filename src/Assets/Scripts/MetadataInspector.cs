@@ -155,15 +155,15 @@ public class MetadataInspector : MonoBehaviour
                 foreach (var xmpProp in xmpDirectory.XmpMeta.Properties) {
                     if (!String.IsNullOrEmpty (xmpProp.Path) && !String.IsNullOrEmpty (xmpProp.Value)) {
                         // XMP is only used as a fallback! For example, for .insp files.
-                        if (xmpProp.Path.Equals ("exif:ISOSpeedRatings[1]", StringComparison.OrdinalIgnoreCase) && imageDrariTec.jpegISO == "empty") {
+                        if (xmpProp.Path.Equals ("exif:ISOSpeedRatings[1]", StringComparison.OrdinalIgnoreCase) && string.IsNullOrEmpty (imageDrariTec.jpegISO)) {
                             imageDrariTec.jpegISO = xmpProp.Value.Trim ();
-                        } else if (xmpProp.Path.Equals ("exifEX:LensModel", StringComparison.OrdinalIgnoreCase) && imageDrariTec.jpegLensModel == "empty") {
+                        } else if (xmpProp.Path.Equals ("exifEX:LensModel", StringComparison.OrdinalIgnoreCase) && string.IsNullOrEmpty (imageDrariTec.jpegLensModel)) {
                             if (xmpProp.Value != "-- mm f/--") {
                                 imageDrariTec.jpegLensModel = xmpProp.Value.Trim ();
                             }
-                        } else if (xmpProp.Path.Equals ("tiff:Make", StringComparison.OrdinalIgnoreCase) && imageDrariTec.jpegCameraMake == "empty") {
+                        } else if (xmpProp.Path.Equals ("tiff:Make", StringComparison.OrdinalIgnoreCase) && string.IsNullOrEmpty (imageDrariTec.jpegCameraMake)) {
                             imageDrariTec.jpegCameraMake = xmpProp.Value.Trim ();
-                        } else if (xmpProp.Path.Equals ("tiff:Model", StringComparison.OrdinalIgnoreCase) && imageDrariTec.jpegCameraModel == "empty") {
+                        } else if (xmpProp.Path.Equals ("tiff:Model", StringComparison.OrdinalIgnoreCase) && string.IsNullOrEmpty (imageDrariTec.jpegCameraModel)) {
                             imageDrariTec.jpegCameraModel = xmpProp.Value.Trim ();
                         } else if (xmpProp.Path.Equals ("xmp:MetadataDate", StringComparison.OrdinalIgnoreCase) && imageDrariTec.jpegDateTimeOriginal == "empty") {
                             imageDrariTec.jpegDateTimeOriginal = xmpProp.Value.Trim ();
@@ -171,13 +171,13 @@ public class MetadataInspector : MonoBehaviour
                             imageDrariTec.jpegDateTimeOriginal = xmpProp.Value.Trim ();
                         } else if (xmpProp.Path.Equals ("exif:DateTimeOriginal", StringComparison.OrdinalIgnoreCase)) {
                             imageDrariTec.jpegDateTimeOriginal = xmpProp.Value.Trim ();
-                        } else if (xmpProp.Path.Equals ("aux:Lens", StringComparison.OrdinalIgnoreCase) && imageDrariTec.jpegFocalLength == "empty") {
+                        } else if (xmpProp.Path.Equals ("aux:Lens", StringComparison.OrdinalIgnoreCase) && string.IsNullOrEmpty (imageDrariTec.jpegFocalLength)) {
                             imageDrariTec.jpegFocalLength = xmpProp.Value.Trim ();
-                        } else if (xmpProp.Path.Equals ("exif:ExposureTime", StringComparison.OrdinalIgnoreCase) && imageDrariTec.jpegExposureTime == "empty") {
+                        } else if (xmpProp.Path.Equals ("exif:ExposureTime", StringComparison.OrdinalIgnoreCase) && string.IsNullOrEmpty (imageDrariTec.jpegExposureTime)) {
                             imageDrariTec.jpegExposureTime = xmpProp.Value.Trim ();
-                        } else if (xmpProp.Path.Equals ("exif:FNumber", StringComparison.OrdinalIgnoreCase) && imageDrariTec.jpegFNumber == "empty") {
+                        } else if (xmpProp.Path.Equals ("exif:FNumber", StringComparison.OrdinalIgnoreCase) && string.IsNullOrEmpty (imageDrariTec.jpegFNumber)) {
                             imageDrariTec.jpegFNumber = FormatFNumber (xmpProp.Value.Trim ());
-                        } else if (xmpProp.Path.Equals ("exif:FocalLength", StringComparison.OrdinalIgnoreCase) && imageDrariTec.jpegFocalLength == "empty") {
+                        } else if (xmpProp.Path.Equals ("exif:FocalLength", StringComparison.OrdinalIgnoreCase) && string.IsNullOrEmpty (imageDrariTec.jpegFocalLength)) {
                             imageDrariTec.jpegFocalLength = FormatFocalLength (xmpProp.Value.Trim ());
                         } else if (xmpProp.Path.Equals ("exif:ExposureBiasValue", StringComparison.OrdinalIgnoreCase) && imageDrariTec.jpegExposureOffset == "empty") {
                             imageDrariTec.jpegExposureOffset = xmpProp.Value.Trim ();
@@ -482,7 +482,7 @@ public class MetadataInspector : MonoBehaviour
          return;
         }
         // jpegGPSDate != "empty" && jpegGPSTime
-        if (imageDrariTec.jpegGPSDate != "empty" && imageDrariTec.jpegGPSTime != "empty") {
+        if (!string.IsNullOrEmpty (imageDrariTec.jpegGPSDate) && !string.IsNullOrEmpty (imageDrariTec.jpegGPSTime)) {
             string gpsDate = imageDrariTec.jpegGPSDate;
             string gpsTime = imageDrariTec.jpegGPSTime;
             var debugOutput = false;
