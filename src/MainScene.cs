@@ -1,6 +1,5 @@
 // The start: what the Unity editor's scene held, built in code: one object per project component, its fields wired by name.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -23,13 +22,14 @@ public static class MainScene
         typeof(CalendarCell), typeof(CalendarBottomContent), typeof(MenuStripItemUI), typeof(MenuBarItemUI), typeof(MenuStripUI), typeof(LocalAlbum),
         typeof(Michsky.MUIP.ListViewRow), typeof(Michsky.MUIP.UIManagerDropdownItem), typeof(Michsky.MUIP.DemoElementSway),
         typeof(Michsky.MUIP.DemoElementSwayParent), typeof(CalendarEventExample), typeof(ColorPickerUtil.Demo.FloatingWindow),
-        typeof(GlobalClickListener), typeof(ColorSwatchButton)
+        typeof(GlobalClickListener), typeof(ColorSwatchButton), typeof(PhobiaButtonColorChanger)
     };
 
     // Components that sit on a UI object of the scene rather than on their own object.
     static readonly Dictionary<Type, string> hosts = new Dictionary<Type, string>
     {
-        { typeof(ThumbnailSorter), "timelineContent" }, { typeof(ColorPickingButton), "environmentEffectColor" }
+        { typeof(ThumbnailSorter), "timelineContent" }, { typeof(ColorPickingButton), "environmentEffectColor" }, { typeof(StartRotationLine), "startRotationSlider" },
+        { typeof(Michsky.MUIP.SliderInput), "CustomInputField" }
     };
 
     const string startInactive = "saveBeforeClosingDialogue saveBeforeNewProjectDialogue saveBeforeOpenLastProjectDialogue saveBeforeOpenOtherProjectDialogue "
@@ -43,7 +43,6 @@ public static class MainScene
     static Dictionary<Type, ScriptableObject> assets;
     static GameObject canvas, prefabs;
 
-    public static GameObject Find(string name) => ui.TryGetValue(name, out GameObject go) ? go : Player.Find(name);
     public static T Get<T>() where T : Component => (T)components[typeof(T)];
 
     public static void Build()
@@ -59,28 +58,46 @@ public static class MainScene
         prefabs.SetActive(false);
         foreach (Type t in project.GetTypes().Where(t => t.IsSubclassOf(typeof(MonoBehaviour)) && !t.IsAbstract && !t.IsGenericType && !notInScene.Contains(t)).OrderBy(t => t.Name))
         {
-            GameObject go = hosts.TryGetValue(t, out string host) ? Ui(host, null, canvas) : Child(t.Name, canvas);
+            GameObject go = !hosts.TryGetValue(t, out string host) ? Child(t.Name, canvas)
+                : components.Values.FirstOrDefault(c => c.GetType().Name == host)?.gameObject ?? Ui(host, null, canvas);
             components[t] = go.AddComponent(t);
         }
+        MenuBarUI bar = Get<MenuBarUI>();
+        ui["content"] = Ui("header", null, bar.gameObject);
+        ui["canvasTransform"] = Ui("menuBarContent", null, bar.gameObject);
+        ui["mainCanvasRectTransform"] = canvas;
+        ((RectTransform)canvas.transform).sizeDelta = new Vector2(1920, 1080);
+        RightSideToggleButtons section = Get<RightSideToggleButtons>();
+        section.content = Child("sectionContent", section.gameObject);
+        section.gameObject.AddComponent<Image>();
+        section.gameObject.AddComponent<Button>().onClick.AddListener(section.ToggleMenu);
         foreach (Component c in components.Values.ToList())
         {
-            Wire(c);
+            Wire(c, hosts.ContainsKey(c.GetType()) ? canvas : c.gameObject);
         }
         BuildPrefabs();
         BuildMenus();
         BuildCalendar();
+        BuildColorPicker();
+        BuildPhobias();
         FillDropdowns();
         InputFieldNavigation nav = Get<InputFieldNavigation>();
         GrayOutButtons properties = Get<GrayOutButtons>();
         nav.inputFields = Fields<TMP_InputField>(properties);
         nav.dropdowns = Fields<TMP_Dropdown>(properties);
         nav.sliders = Fields<Slider>(properties);
+        properties.startRotationSlider.minValue = -180;
+        properties.startRotationSlider.maxValue = 180;
         properties.startRotationSlider.fillRect = Child("Fill", properties.startRotationSlider.gameObject, typeof(Image)).GetComponent<RectTransform>();
+        foreach (Type t in new[] { typeof(Image), typeof(TextMeshProUGUI) })
+        {
+            Child(t.Name, properties.exportToDropboxStatus, t);
+        }
         Get<LocalGallery>().loadingCircle = new Texture2D(64, 64) { name = "loadingCircle" };
         Get<SelectionManager>().textureBlack = new Texture2D(4, 4) { name = "textureBlack" };
         foreach (string name in startInactive.Split(' '))
         {
-            Find(name).SetActive(false);
+            ui[name].SetActive(false);
         }
         canvas.SetActive(true);
     }
@@ -114,20 +131,20 @@ public static class MainScene
     }
 
     // Fills the serialized fields the way the editor's inspector had them: project components, UI objects by field name, assets, empty values.
-    static void Wire(Component c)
+    static void Wire(Component c, GameObject owner)
     {
         for (Type t = c.GetType(); t != null && t.Assembly == project; t = t.BaseType)
         {
             foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
-                if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute)) || !(f.IsPublic || f.IsDefined(typeof(SerializeField))))
+                if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute)) || f.IsDefined(typeof(HideInInspector)) || !(f.IsPublic || f.IsDefined(typeof(SerializeField))))
                 {
                     continue;
                 }
                 object v = f.GetValue(c);
                 if (v == null || (v is Object o && !o))
                 {
-                    object value = Value(f.FieldType, f.Name, c.gameObject);
+                    object value = Value(f.FieldType, f.Name, owner);
                     if (value != null)
                     {
                         f.SetValue(c, value);
@@ -180,7 +197,8 @@ public static class MainScene
         return owner.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public).Where(f => f.FieldType == typeof(T)).Select(f => (T)f.GetValue(owner)).ToArray();
     }
 
-    // The thumbnail prefab: Button, ImageDrariTec, ImageSelector, ThumbnailButtons and hover details on the root, the picture in a RawImage child, the "Status" button.
+    // The thumbnail prefab: Button, ImageDrariTec, ImageSelector, ThumbnailButtons and hover details on the root, the picture in the RawImage "Image",
+    // the state images and drop indicators the selection code looks up by name, the "Status" button; the hover panel rows the hover details fill in.
     static void BuildPrefabs()
     {
         GameObject thumb = Get<LocalGallery>().thumbnailPrefab;
@@ -188,16 +206,31 @@ public static class MainScene
         {
             thumb.AddComponent(t);
         }
-        Child("RawImage", thumb, typeof(RawImage));
-        GameObject status = Child("Status", thumb, typeof(Image), typeof(Button));
-        Child("Normal", thumb, typeof(Image));
-        Child("Highlighted", thumb, typeof(Image)).GetComponent<Image>().enabled = false;
-        Child("Selected", thumb, typeof(Image)).GetComponent<Image>().enabled = false;
+        Child("Image", thumb, typeof(RawImage));
+        foreach (string state in new[] { "Normal", "Highlighted", "Selected", "Disabled" })
+        {
+            Child(state, thumb, typeof(Image)).GetComponent<Image>().enabled = state == "Normal";
+        }
+        foreach (string indicator in new[] { "leftIndicator", "rightIndicator" })
+        {
+            Child(indicator, thumb, typeof(RawImage)).GetComponent<RawImage>().enabled = false;
+        }
+        ThumbnailButtons buttons = thumb.GetComponent<ThumbnailButtons>();
+        buttons.statusButton = Child("Status", thumb, typeof(Image), typeof(Button)).GetComponent<Button>();
+        Child("Light icon", buttons.statusButton.gameObject, typeof(Image)).GetComponent<Image>().color = Color.green;
+        buttons.selectionManager = Get<SelectionManager>();
         foreach (Component c in thumb.GetComponents<MonoBehaviour>())
         {
-            Wire(c);
+            Wire(c, Get<LocalGallery>().gameObject);
         }
-        thumb.GetComponent<ThumbnailButtons>().statusButton = status.GetComponent<Button>();
+        GameObject hover = ui["hoverPanel"], status = Child("Status", hover), effects = Child("Effects", hover);
+        Child("Number", Child("Resolution", hover), typeof(TextMeshProUGUI));
+        Child("Light", status, typeof(Image));
+        Child("Text", status, typeof(TextMeshProUGUI));
+        foreach (string effect in new[] { "GPS", "Special effect", "Audio Background", "Audio Voiceover", "Time and date" })
+        {
+            Child("Icon", Child(effect, effects), typeof(Image));
+        }
     }
 
     // The menu strip: the menus and items that MenuHandler handles, each click handed to MenuHandler.
@@ -205,7 +238,6 @@ public static class MainScene
     {
         MenuBarUI bar = Get<MenuBarUI>();
         MenuStripEventSystem events = Get<MenuStripEventSystem>();
-        bar.canvasTransform = events.canvasTransform = (RectTransform)canvas.transform;
         bar.menuTemplate.AddComponent<MenuStripUI>();
         bar.menuBarItemTemplate.AddComponent<TextMeshProUGUI>();
         bar.menuBarItemTemplate.AddComponent<MenuBarItemUI>();
@@ -240,18 +272,54 @@ public static class MainScene
         Calendar calendar = Get<Calendar>();
         var pickers = new Component[] { Get<CalendarMonthPicker>(), Get<CalendarDayPicker>(), Get<CalendarYearPicker>() };
         int[] cells = { 12, 42, 12 };
+        foreach (Component c in components.Values.Where(c => c.GetType().Namespace == typeof(CalendarDayPicker).Namespace))
+        {
+            c.transform.SetParent(calendar.transform, false);
+        }
         calendar.m_Panels = new CalendarBottomContent[3];
         for (int p = 0; p < 3; p++)
         {
-            pickers[p].transform.SetParent(calendar.transform, false);
+            pickers[p].gameObject.AddComponent<CanvasGroup>();
             calendar.m_Panels[p] = pickers[p].gameObject.AddComponent<CalendarBottomContent>();
-            Wire(calendar.m_Panels[p]);
+            Wire(calendar.m_Panels[p], calendar.gameObject);
             for (int i = 0; i < cells[p]; i++)
             {
                 CalendarCell cell = Child("Cell " + i, pickers[p].gameObject, typeof(Image), typeof(Button), typeof(CalendarCell)).GetComponent<CalendarCell>();
                 cell.m_DayNumber = Child("Text", cell.gameObject, typeof(Text)).GetComponent<Text>();
                 cell.cal = calendar;
                 cell.GetComponent<Button>().onClick.AddListener(cell.Select);
+            }
+        }
+    }
+
+    // The colour picker: pick area and bar draw into their RawImage, the swatch holds its buttons in a grid.
+    static void BuildColorPicker()
+    {
+        Get<PickArea>().gameObject.AddComponent<RawImage>().rectTransform.sizeDelta = new Vector2(256, 256);
+        Get<PickBar>().gameObject.AddComponent<RawImage>().rectTransform.sizeDelta = new Vector2(20, 256);
+        GameObject holder = ui["buttonHolder"];
+        holder.AddComponent<GridLayoutGroup>();
+        for (int i = 0; i < 8; i++)
+        {
+            Child("Swatch " + i, holder, typeof(Image), typeof(Button), typeof(ColorSwatchButton));
+        }
+    }
+
+    // The phobia rectangles lie on the main image; one draw button and one delete button per phobia kind.
+    static void BuildPhobias()
+    {
+        PhobiaRect rects = Get<PhobiaRect>();
+        rects.transform.SetParent(Get<LocalGallery>().rawImageFull.transform, false);
+        GameObject buttons = Child("phobiaButtons", Get<GrayOutButtons>().gameObject);
+        foreach (PhobiaRect.PhobiaKind kind in Enum.GetValues(typeof(PhobiaRect.PhobiaKind)))
+        {
+            for (int x = 0; x < 2 && kind != PhobiaRect.PhobiaKind.None; x++)
+            {
+                var changer = Child(kind + (x == 1 ? " X" : ""), buttons, typeof(Image), typeof(Button), typeof(PhobiaButtonColorChanger)).GetComponent<PhobiaButtonColorChanger>();
+                changer.phobiaType = kind;
+                changer.isXButton = x == 1;
+                changer.phobiaRectManager = rects;
+                changer.GetComponent<Button>().onClick.AddListener(changer.ButtonPressed);
             }
         }
     }
