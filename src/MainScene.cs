@@ -75,6 +75,7 @@ public static class MainScene
         {
             Wire(c, hosts.ContainsKey(c.GetType()) ? canvas : c.gameObject);
         }
+        BuildButtons();
         BuildPrefabs();
         BuildMenus();
         BuildCalendar();
@@ -190,6 +191,21 @@ public static class MainScene
             return Activator.CreateInstance(type);
         }
         return null;
+    }
+
+    // The buttons whose onClick the editor's inspector wired: one per public parameterless method of a scene component, named after the method, on its component.
+    static void BuildButtons()
+    {
+        foreach (Component c in components.Values.ToList())
+        {
+            foreach (MethodInfo m in c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly).Where(m => m.ReturnType == typeof(void) && m.GetParameters().Length == 0 && !m.IsSpecialName && !m.IsGenericMethod))
+            {
+                if (c.transform.Find(m.Name) == null && !"Awake OnEnable Start Update LateUpdate OnDisable OnDestroy OnApplicationQuit".Split(' ').Contains(m.Name))
+                {
+                    Child(m.Name, c.gameObject, typeof(Image), typeof(Button)).GetComponent<Button>().onClick.AddListener((UnityEngine.Events.UnityAction)Delegate.CreateDelegate(typeof(UnityEngine.Events.UnityAction), c, m));
+                }
+            }
+        }
     }
 
     static T[] Fields<T>(object owner)
