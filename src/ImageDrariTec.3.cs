@@ -380,7 +380,7 @@ public partial class ImageDrariTec : MonoBehaviour
             }
 
             // limit to 260chars as needed for Windows
-            if (fileName.Length >= 260)
+            if (fileName.Length >= 260 && Path.DirectorySeparatorChar == '\\')
             {
                 if (fileName.StartsWith("\\\\?\\") == false)
                 {

@@ -29,7 +29,7 @@ public static class MainScene
     static readonly Dictionary<Type, string> hosts = new Dictionary<Type, string>
     {
         { typeof(ThumbnailSorter), "timelineContent" }, { typeof(ColorPickingButton), "environmentEffectColor" }, { typeof(StartRotationLine), "startRotationSlider" },
-        { typeof(Michsky.MUIP.SliderInput), "CustomInputField" }
+        { typeof(Michsky.MUIP.SliderInput), "CustomInputField" }, { typeof(SupportEmailChecker), "GallerySubmitter" }
     };
 
     const string startInactive = "saveBeforeClosingDialogue saveBeforeNewProjectDialogue saveBeforeOpenLastProjectDialogue saveBeforeOpenOtherProjectDialogue "
@@ -81,6 +81,13 @@ public static class MainScene
         BuildCalendar();
         BuildColorPicker();
         BuildPhobias();
+        BuildProjectDialogs();
+        BuildProperties();
+        BuildDeviceExport();
+        BuildExport();
+        BuildGalleryForm();
+        BuildSubmission();
+        BuildConverter();
         FillDropdowns();
         InputFieldNavigation nav = Get<InputFieldNavigation>();
         GrayOutButtons properties = Get<GrayOutButtons>();
@@ -96,6 +103,8 @@ public static class MainScene
         }
         Get<LocalGallery>().loadingCircle = new Texture2D(64, 64) { name = "loadingCircle" };
         Get<SelectionManager>().textureBlack = new Texture2D(4, 4) { name = "textureBlack" };
+        Get<DebugLogToScreen>().gameObject.AddComponent<TextMeshProUGUI>();
+        Resources.Register("Textures/clapper2", new Texture2D(64, 64) { name = "clapper2" });
         foreach (string name in startInactive.Split(' '))
         {
             ui[name].SetActive(false);
@@ -198,11 +207,13 @@ public static class MainScene
     {
         foreach (Component c in components.Values.ToList())
         {
+            // a component hosted on a UI object (e.g. the timeline content) keeps its buttons beside it, not among that object's items
+            GameObject owner = hosts.ContainsKey(c.GetType()) ? Child(c.GetType().Name, canvas) : c.gameObject;
             foreach (MethodInfo m in c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly).Where(m => m.ReturnType == typeof(void) && m.GetParameters().Length == 0 && !m.IsSpecialName && !m.IsGenericMethod))
             {
-                if (c.transform.Find(m.Name) == null && !"Awake OnEnable Start Update LateUpdate OnDisable OnDestroy OnApplicationQuit".Split(' ').Contains(m.Name))
+                if (owner.transform.Find(m.Name) == null && !"Awake OnEnable Start Update LateUpdate OnDisable OnDestroy OnApplicationQuit".Split(' ').Contains(m.Name))
                 {
-                    Child(m.Name, c.gameObject, typeof(Image), typeof(Button)).GetComponent<Button>().onClick.AddListener((UnityEngine.Events.UnityAction)Delegate.CreateDelegate(typeof(UnityEngine.Events.UnityAction), c, m));
+                    Child(m.Name, owner, typeof(Image), typeof(Button)).GetComponent<Button>().onClick.AddListener((UnityEngine.Events.UnityAction)Delegate.CreateDelegate(typeof(UnityEngine.Events.UnityAction), c, m));
                 }
             }
         }
@@ -340,6 +351,134 @@ public static class MainScene
         }
     }
 
+    // The export window: opening it starts the headset poll, closing it stops it; the Dropbox and VR export buttons; the ADB screen's path field,
+    // where the stored adb path comes back; the "only zip" toggle remembered.
+    static void BuildDeviceExport()
+    {
+        ProjectManager pm = Get<ProjectManager>();
+        ADBManager adb = Get<ADBManager>();
+        GlobalConfig config = Get<GlobalConfig>();
+        Child("openExportScreen", Get<ExportButton>().gameObject, typeof(Image), typeof(Button)).GetComponent<Button>().onClick.AddListener(() => { pm.exportScreen.SetActive(true); adb.SetExportWindowOpen(true); });
+        Child("closeExportScreen", pm.exportScreen, typeof(Image), typeof(Button)).GetComponent<Button>().onClick.AddListener(() => { pm.exportScreen.SetActive(false); adb.SetExportWindowOpen(false); });
+        Get<GrayOutButtons>().exportToDropbox.onClick.AddListener(pm.ExportToDropboxOrSaveProject);
+        adb.vrExportButton.onClick.AddListener(pm.ExportToQuestOrSaveProject);
+        config.adbInputPath = adb.pathInputField;
+        pm.dropboxZipToggle.onValueChanged.AddListener(config.setExportZipOnlyForDropbox);
+    }
+
+    // The export to a folder: the export options remembered in PlayerPrefs, and the one audio path field (per kind) that the audio file dialog fills, the player clears and the property panel reads.
+    static void BuildExport()
+    {
+        ProjectManager pm = Get<ProjectManager>();
+        GlobalConfig config = Get<GlobalConfig>();
+        pm.exportToProjectButton.onClick.AddListener(pm.ExportOrSaveProject);
+        pm.deletionToggle.onValueChanged.AddListener(config.setDelPrevExports);
+        pm.renameToggle.onValueChanged.AddListener(config.setRenameImagePref);
+        pm.trimOriginalPrefixToggle.onValueChanged.AddListener(config.setTrimOriginalPrefix);
+        pm.hidePrefixToggle.onValueChanged.AddListener(config.setHidePrefixPref);
+        pm.zipToggle.onValueChanged.AddListener(config.setIncludeZipFiles);
+        pm.openFolderToggle.onValueChanged.AddListener(config.setOpenFolderToggle);
+        pm.sendGalleryToggle.onValueChanged.AddListener(config.setOpenSendGalleryDialogue);
+        Get<AudioFileBrowser>().backgroundAudioInputField = Get<AudioPlaybackManager>().backgroundAudioInputField = Get<GrayOutButtons>().backgroundAudioPath;
+        Get<AudioFileBrowser>().voiceoverInputField = Get<AudioPlaybackManager>().voiceoverAudioInputField = Get<GrayOutButtons>().voiceoverAudioPath;
+    }
+
+    // The gallery form (CsvManager): its own name and description fields, apart from the image's and the user's fields of the same names;
+    // thumbnails 2 and 3 in the rows GalleryPropertiesThumbnailManager shows with its plus and minus buttons, starting with one row.
+    static void BuildGalleryForm()
+    {
+        CsvManager csv = Get<CsvManager>();
+        ui["nameInputField"].transform.SetParent(Get<GlobalConfig>().transform, false);
+        ui["descriptionInputField"].transform.SetParent(Get<GrayOutButtons>().transform, false);
+        csv.nameInputField = Child("nameInputField", csv.gameObject, typeof(TMP_InputField)).GetComponent<TMP_InputField>();
+        csv.descriptionInputField = Child("descriptionInputField", csv.gameObject, typeof(TMP_InputField)).GetComponent<TMP_InputField>();
+        csv.nameInputField.transform.SetSiblingIndex(0);
+        csv.descriptionInputField.transform.SetSiblingIndex(csv.authorInputField.transform.GetSiblingIndex() + 1);
+        GalleryPropertiesThumbnailManager rows = Get<GalleryPropertiesThumbnailManager>();
+        foreach (TMP_InputField f in new[] { csv.thumb2URLInputField, csv.thumb2Mirror1URLInputField, csv.thumb2Mirror2URLInputField })
+        {
+            f.transform.SetParent(ui["Input2"].transform, false);
+        }
+        foreach (TMP_InputField f in new[] { csv.thumb3URLInputField, csv.thumb3Mirror1URLInputField, csv.thumb3Mirror2URLInputField })
+        {
+            f.transform.SetParent(ui["Input3"].transform, false);
+        }
+        ui["Input2"].SetActive(false);
+        ui["Input3"].SetActive(false);
+        ui["buttonPlus"].GetComponent<Button>().onClick.AddListener(rows.PlusButtonPressed);
+        ui["buttonMinus"].GetComponent<Button>().onClick.AddListener(rows.MinusButtonPressed);
+        ui["buttonMinus"].GetComponent<Button>().interactable = false;
+    }
+
+    // The property panel: the GPS fields that the EXIF reader and the paste button fill, the colour sources of the effect colour, the audio sliders
+    // and dropdowns the inspector wired, and a silent placeholder clip for the built-in sound whose art is missing.
+    static void BuildProperties()
+    {
+        GrayOutButtons p = Get<GrayOutButtons>();
+        AudioPlaybackManager player = Get<AudioPlaybackManager>();
+        ColorPicker picker = Get<ColorPicker>();
+        ColorSwatch swatch = Get<ColorSwatch>();
+        Eyedropper eyedropper = Get<Eyedropper>();
+        Get<DataUpdater>().inputGpsLat = Get<GPSPasteManager>().latitudeInputField = p.LatitudeInputField;
+        Get<DataUpdater>().inputGpsLong = Get<GPSPasteManager>().longitudeInputField = p.LongitudeInputField;
+        Get<DataUpdater>().inputGpsAlt = p.altitudeInputField;
+        Get<ColorPickingButton>().targetGraphic = eyedropper.targetGraphic = p.environmentEffectColor;
+        eyedropper.onEndSampling.AddListener(color => p.ChangeSelectedSFXColor());
+        swatch.sourceGraphic = swatch.targetGraphic = picker.previewGraphic;
+        swatch.onPickColor.AddListener(color => picker.initColor = color);
+        p.sfxDropdown.onValueChanged.AddListener(p.SpecialEffectsDisableButton);
+        p.builtInSounds.onValueChanged.AddListener(p.BuiltInAudioSelection);
+        p.backgroundVolumeSlider.onValueChanged.AddListener(v => player.AdjustBackgroundVolume());
+        p.voiceoverVolumeSlider.onValueChanged.AddListener(v => player.AdjustVoiceoverVolume());
+        p.backgroundTimelineSlider.onValueChanged.AddListener(v => player.OnBackgroundTimelineSliderValueChanged());
+        p.voiceoverTimelineSlider.onValueChanged.AddListener(v => player.OnVoiceoverTimelineSliderValueChanged());
+        Resources.Register("backgroundAudio/Silence", AudioClip.Create("Silence", 44100, 1, 44100, false));
+    }
+
+    // The save-first dialogs: the new-project dialog's Save, Don't save and Cancel buttons, and a cancel button in each other dialog (cancelClosing, cancelOpenLastProject, ...) that closes it
+    // (their Save and Don't save are the ProjectManager buttons SaveProject, SaveAndClose, CloseWithoutSaving, OpenLastProject, OpenProject, ...).
+    static void BuildProjectDialogs()
+    {
+        ProjectManager pm = Get<ProjectManager>();
+        pm.saveBeforeNewProject.onClick.AddListener(pm.SaveProject);
+        pm.dontSaveBeforeNewProject.onClick.AddListener(pm.NewProject);
+        foreach (Button b in new[] { pm.saveBeforeNewProject, pm.dontSaveBeforeNewProject, pm.cancelNewProject })
+        {
+            b.transform.SetParent(pm.saveBeforeNewProjectDialogue.transform, false);
+        }
+        foreach (GameObject dialog in new[] { pm.saveBeforeClosingDialogue, pm.saveBeforeNewProjectDialogue, pm.saveBeforeOpenLastProjectDialogue, pm.saveBeforeOpenOtherProjectDialogue,
+            pm.saveBeforeDragOpenOtherProjectDialogue, pm.saveBeforeClosingProjectDialogue })
+        {
+            Button cancel = dialog == pm.saveBeforeNewProjectDialogue ? pm.cancelNewProject : Child("cancel" + dialog.name.Replace("saveBefore", "").Replace("Dialogue", ""), dialog, typeof(Image), typeof(Button)).GetComponent<Button>();
+            cancel.onClick.AddListener(() => dialog.SetActive(false));
+        }
+    }
+
+    // The send dialog: its cooldown checker sits on the submitter and holds the send button; the settings' send-gallery fields are the dialog's fields.
+    static void BuildSubmission()
+    {
+        GallerySubmitter submitter = Get<GallerySubmitter>();
+        SupportEmailChecker checker = Get<SupportEmailChecker>();
+        GlobalConfig config = Get<GlobalConfig>();
+        checker.isGallerySubmitterEmailChecker = true;
+        checker.emailButton.onClick.AddListener(submitter.SendEmail);
+        config.sendGalleryNameInputField = submitter.senderName;
+        config.sendGalleryEmailInputField = submitter.senderEmail;
+        config.sendGalleryAuthorInputField = submitter.galleryAuthor;
+    }
+
+    // The converter's buttons call its methods; the download button's label shows the download progress.
+    static void BuildConverter()
+    {
+        IxvatixConverter converter = Get<IxvatixConverter>();
+        converter.downloadDataButton.onClick.AddListener(converter.downloadData);
+        converter.deleteDownloadedDataButton.onClick.AddListener(converter.deleteDownloadedData);
+        converter.browseButton.onClick.AddListener(converter.browse);
+        converter.executeButton.onClick.AddListener(converter.execute);
+        converter.openFolderButton.onClick.AddListener(converter.openFolder);
+        Child("Text (TMP)", converter.downloadDataButton.gameObject, typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>().text = "Download";
+    }
+
     // The dropdown options the code maps by text or index.
     static void FillDropdowns()
     {
@@ -356,8 +495,9 @@ public static class MainScene
         {
             Options(d, "Off", "High");
         }
-        Options(p.builtInSounds, "None");
+        Options(p.builtInSounds, "None", "Silence");
         CsvManager csv = Get<CsvManager>();
+        // The gallery icons (CSV columns Format1-3): the code writes and selects the option text as it is and names no options; these stand in.
         foreach (TMP_Dropdown d in new[] { csv.icon1Dropdown, csv.icon2Dropdown, csv.icon3Dropdown })
         {
             Options(d, "None", "VR180", "VR360", "2D", "3D");

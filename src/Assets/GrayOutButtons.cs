@@ -1136,8 +1136,8 @@ public class GrayOutButtons : MonoBehaviour
         if(imageFormat.Equals( ImageDrariTec.ImageFormat.VR_360_stereo_VR_DOT_JPG_left_right.ToString()  )) return "VR360 stereo from .vr.jpg";
         if(imageFormat.Equals( ImageDrariTec.ImageFormat.Regular_3D.ToString()  )) return "Regular 3D L/R";
         if(imageFormat.Equals( ImageDrariTec.ImageFormat.Regular_3D_half.ToString()  )) return "Regular 3D half L/R";
-        if(imageFormat.Equals( ImageDrariTec.ImageFormat.Regular_3D_top_down.ToString()  )) return "Regular 3D FOV T/B";
-        if(imageFormat.Equals( ImageDrariTec.ImageFormat.Regular_3D_top_down_half.ToString()  )) return "Regular 3D half FOV T/B";
+        if(imageFormat.Equals( ImageDrariTec.ImageFormat.Regular_3D_top_down.ToString()  )) return "Regular 3D T/B";
+        if(imageFormat.Equals( ImageDrariTec.ImageFormat.Regular_3D_top_down_half.ToString()  )) return "Regular 3D half T/B";
         if(imageFormat.Equals( ImageDrariTec.ImageFormat.Regular_3D_anaglyph.ToString()  )) return "Regular 3D red/blue anaglyph";
         if(imageFormat.Equals( ImageDrariTec.ImageFormat.Cylinder_mono.ToString()  )) return "Cylindrical 2D Panorama";
         if(imageFormat.Equals( ImageDrariTec.ImageFormat.Cylinder_stereo_left_right.ToString()  )) return "Cylindrical 3D Panorama L/R";

@@ -557,14 +557,13 @@ public class ProjectManager : MonoBehaviour
 
         partialSaveProjectCoroutineRunning = false;
 
-        projectFileNameAndPath = filename;
+        filename = ensureFileEndingHasNoTrailingDot(filename);
 
-        projectFileNameAndPath = ensureFileEndingHasNoTrailingDot(projectFileNameAndPath);
-
-        if (string.IsNullOrEmpty(projectFileNameAndPath))
+        if (string.IsNullOrEmpty(filename))
         {
             return;
         }
+        projectFileNameAndPath = filename;
 
         saveProjectText.text = "Save project             Ctrl+S";
 
@@ -595,7 +594,7 @@ public class ProjectManager : MonoBehaviour
             string path = projectFileNameAndPath;
 
             // Check if the path is too long and if so start it with \\?\ so it will work
-            if (path.Length >= 260 && !path.StartsWith("\\\\?\\"))
+            if (path.Length >= 260 && Path.DirectorySeparatorChar == '\\' && !path.StartsWith("\\\\?\\"))
             {
                 int oldLength = path.Length;
                 path = "\\\\?\\" + path;
@@ -706,7 +705,7 @@ public class ProjectManager : MonoBehaviour
         SyncWithSavingDots(false);
 
         string trimmedFileName = fileNameAndPath;
-        if (trimmedFileName.Length >= 260 && !trimmedFileName.StartsWith("\\\\?\\"))
+        if (trimmedFileName.Length >= 260 && Path.DirectorySeparatorChar == '\\' && !trimmedFileName.StartsWith("\\\\?\\"))
         {
             int oldLength = trimmedFileName.Length;
             trimmedFileName = "\\\\?\\" + trimmedFileName;

@@ -71,9 +71,21 @@ namespace UnityEngine.UI
             }
         }
 
+        // A clickable object known by its label rather than its name (bar entries are clones of one template): the label, or its part before the tab-set shortcut column.
+        static GameObject Labelled(string name)
+        {
+            return name.Length == 0 ? null : Player.AllObjects.FirstOrDefault(g => g && g.activeInHierarchy && g.GetComponent<IEventSystemHandler>() != null
+                && (Label(g) == name || Label(g).Split('\t')[0].Trim() == name));
+        }
+
         internal static void Click(string arg)
         {
-            GameObject go = Resolve("click", arg);
+            // click Shift+NAME, Ctrl+NAME: the modifier keys held during this click
+            for (int plus; (plus = (arg ?? "").IndexOf('+')) > 0 && "shift ctrl alt".Split(' ').Contains(arg.Substring(0, plus).Trim().ToLowerInvariant()); arg = arg.Substring(plus + 1))
+            {
+                Input.Hold(Input.ParseKey(arg.Substring(0, plus).Trim().ToLowerInvariant()));
+            }
+            GameObject go = Player.Find(Unquote(arg ?? "")) ?? Labelled(Unquote(arg ?? "")) ?? Resolve("click", arg);
             if (go == null)
             {
                 return;

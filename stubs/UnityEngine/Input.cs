@@ -78,6 +78,7 @@ namespace UnityEngine
         }
 
         public static void Scroll(Vector2 delta) => s_pendingScroll += delta;
+        internal static void Hold(KeyCode key) => s_held.Add(key);
 
         internal static void BeginFrame()
         {

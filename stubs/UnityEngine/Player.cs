@@ -78,9 +78,12 @@ namespace UnityEngine
         internal static int RootIndex(GameObject go) => s_objects.Where(g => g.transform.parent == null).ToList().IndexOf(go);
         public static GameObject Find(string nameOrPath) => FindObject(nameOrPath, true);
 
+        // NAME#n (or a/b#n): the n-th match (from 1) in hierarchy order, for objects that share a name such as clones.
         internal static GameObject FindObject(string nameOrPath, bool includeInactive)
         {
             if (string.IsNullOrEmpty(nameOrPath)) return null;
+            int hash = nameOrPath.LastIndexOf('#'), nth = 0;
+            if (hash > 0 && int.TryParse(nameOrPath.Substring(hash + 1), out nth)) nameOrPath = nameOrPath.Substring(0, hash);
             string[] parts = nameOrPath.Trim('/').Split('/');
             var found = new List<GameObject>();
             foreach (GameObject g in s_objects.ToList())
@@ -89,7 +92,15 @@ namespace UnityEngine
                 Transform t = parts.Length == 1 ? g.transform : g.transform.Find(string.Join("/", parts.Skip(1)));
                 if (t != null) found.Add(t.gameObject);
             }
+            if (nth > 0) return found.Where(g => includeInactive || g.activeInHierarchy).OrderBy(HierarchyOrder, StringComparer.Ordinal).Skip(nth - 1).FirstOrDefault();
             return found.FirstOrDefault(g => g.activeInHierarchy) ?? (includeInactive ? found.FirstOrDefault() : null);
+        }
+
+        static string HierarchyOrder(GameObject g)
+        {
+            var keys = new List<string>();
+            for (Transform t = g.transform; t != null; t = t.parent) keys.Insert(0, (t.parent == null ? RootIndex(t.gameObject) : t.GetSiblingIndex()).ToString("D6"));
+            return string.Join(".", keys);
         }
 
         public static void Post(Action action) => s_posted.Enqueue(action);
@@ -165,6 +176,10 @@ namespace UnityEngine
                             StartCoroutine(mb, e, "Start");
                         }
                     }
+                }
+                foreach (Behaviour b in all)
+                {
+                    if (b.m_started && b.isActiveAndEnabled) Lifecycle.Call(b, "FixedUpdate");
                 }
                 foreach (Behaviour b in all)
                 {

@@ -40,6 +40,7 @@ public static class FileDropNotifier
     {
         hooked = false;
         Player.FilesDropped -= OnDropped;
+        FilesDropped = null;
     }
 
     private static void OnDropped(List<string> files)

@@ -322,6 +322,10 @@ public partial class ImageDrariTec : MonoBehaviour
                 {
                     forceKeepRotationOff = lInformation[1].Equals("true", StringComparison.OrdinalIgnoreCase);
                 }
+                else if (lInformation[0].Equals("swapLeftRight", StringComparison.OrdinalIgnoreCase))
+                {
+                    swapLeftRight = lInformation[1].Equals("true", StringComparison.OrdinalIgnoreCase);
+                }
                 else if (lInformation[0].Equals("forceHighestResolution", StringComparison.OrdinalIgnoreCase))
                 {
                     forceHighestResolution = lInformation[1].Equals("true", StringComparison.OrdinalIgnoreCase);

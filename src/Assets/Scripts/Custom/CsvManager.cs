@@ -261,8 +261,8 @@ public partial class CsvManager : MonoBehaviour
 
         string data = textFromRead.Trim();
 
-        char[] delim1 = new char[] { ',' };
-        string[] wordsInLine = data.Split(delim1);
+        System.Collections.Generic.List<string[]> records = SplitCsvRecords(data);
+        string[] wordsInLine = data.Split(new[] { (char)44 });
 
         if (wordsInLine.Length < ColumnLimit)
         {
@@ -304,6 +304,47 @@ public partial class CsvManager : MonoBehaviour
         thumb16_9Mirror1URLInputField.text = UnquoteField(wordsInLine[38]);
         thumb16_9Mirror2URLInputField.text = UnquoteField(wordsInLine[39]);
         shortTitleInputField.text = UnquoteField(wordsInLine[42]);
+    }
+
+    // The records of a CSV text, split at commas and line ends outside double-quoted fields; each field as written, for UnquoteField.
+    static System.Collections.Generic.List<string[]> SplitCsvRecords(string text)
+    {
+        var records = new System.Collections.Generic.List<string[]>();
+        var fields = new System.Collections.Generic.List<string>();
+        var field = new System.Text.StringBuilder();
+        bool quoted = false;
+        text = text.Replace("\r\n", "\n");
+        for (int i = 0; i < text.Length; i++)
+        {
+            char c = text[i];
+            if (quoted)
+            {
+                quoted = c != '"' || (i + 1 < text.Length && text[i + 1] == '"');
+                field.Append(c);
+                if (quoted && c == '"')
+                {
+                    field.Append(text[++i]);
+                }
+            }
+            else if (c == ',' || c == '\n')
+            {
+                fields.Add(field.ToString());
+                field.Clear();
+                if (c == '\n')
+                {
+                    records.Add(fields.ToArray());
+                    fields.Clear();
+                }
+            }
+            else
+            {
+                quoted = c == '"' && field.Length == 0;
+                field.Append(c);
+            }
+        }
+        fields.Add(field.ToString());
+        records.Add(fields.ToArray());
+        return records;
     }
 
     public void setExistingCSVFileToAppend()

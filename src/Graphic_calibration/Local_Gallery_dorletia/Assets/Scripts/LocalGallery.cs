@@ -150,7 +150,7 @@ public partial class LocalGallery : MonoBehaviour
                 {
                     ImageDrariTec image = timelineContent.transform.GetChild(j).GetComponent<ImageDrariTec>();
 
-                    if (image != null && images[i].Equals(image.imageURL.Replace("/", "\\")))
+                    if (image != null && images[i].Replace("/", "\\").Equals(image.imageURL.Replace("/", "\\")))
                     {
                         UnityEngine.Debug.Log("File with path: " + images[i] + " could not be loaded (already exists)");
                         

@@ -99,7 +99,7 @@ public partial class CsvManager : MonoBehaviour
 		{
 			if(aStringWithDoubleQuotesAtItsStarts.StartsWith("\"") && aStringWithDoubleQuotesAtItsStarts.EndsWith("\""))
 			{
-				return (aStringWithDoubleQuotesAtItsStarts.Substring(1, aStringWithDoubleQuotesAtItsStarts.Length -2)).Trim();;
+				return (aStringWithDoubleQuotesAtItsStarts.Substring(1, aStringWithDoubleQuotesAtItsStarts.Length -2)).Replace("\"\"", "\"").Trim();;
 			}
 			else
 			{
