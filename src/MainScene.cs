@@ -86,6 +86,7 @@ public static class MainScene
         BuildDeviceExport();
         BuildExport();
         BuildGalleryForm();
+        BuildTimeline();
         BuildSubmission();
         BuildConverter();
         FillDropdowns();
@@ -260,6 +261,33 @@ public static class MainScene
         }
     }
 
+    // The timeline's sort menu: name and date, ascending and descending, each item with its checkmark; the import warning's message on its screen;
+    // the hover panel's file-kind and format icons.
+    static void BuildTimeline()
+    {
+        ThumbnailSorter sorter = Get<ThumbnailSorter>();
+        GameObject menu = Child("sortMenu", canvas);
+        foreach ((string name, GameObject check, UnityEngine.Events.UnityAction sort) in new (string, GameObject, UnityEngine.Events.UnityAction)[]
+        {
+            ("sortNameAsc", sorter.nameAscCheck, () => sorter.SortName(true)), ("sortNameDesc", sorter.nameDescCheck, () => sorter.SortName(false)),
+            ("sortDateAsc", sorter.dateAscCheck, () => sorter.SortByDate(true)), ("sortDateDesc", sorter.dateDescCheck, () => sorter.SortByDate(false))
+        })
+        {
+            GameObject item = Child(name, menu, typeof(Image), typeof(Button));
+            item.GetComponent<Button>().onClick.AddListener(sort);
+            check.transform.SetParent(item.transform, false);
+        }
+        LocalGallery gallery = Get<LocalGallery>();
+        gallery.importWarningMessage.transform.SetParent(gallery.importWarningScreen.transform, false);
+        RightSideHoverButtons hover = gallery.thumbnailPrefab.GetComponent<RightSideHoverButtons>();
+        GameObject format = Child("Format", hover.hoverPanel);
+        foreach (Image icon in new[] { hover.imageFileIcon, hover.videoFileIcon, hover.automaticFormat, hover.regular2DFormat, hover.regular3DFormat, hover.vr180Format,
+            hover.vr1803DFormat, hover.vr360Format, hover.vr3603DFormat, hover.cylindricalFormat })
+        {
+            icon.transform.SetParent(format.transform, false);
+        }
+    }
+
     // The menu strip: the menus and items that MenuHandler handles, each click handed to MenuHandler.
     static void BuildMenus()
     {
@@ -328,7 +356,8 @@ public static class MainScene
         holder.AddComponent<GridLayoutGroup>();
         for (int i = 0; i < 8; i++)
         {
-            Child("Swatch " + i, holder, typeof(Image), typeof(Button), typeof(ColorSwatchButton));
+            GameObject swatchButton = Child("Swatch " + i, holder, typeof(Image), typeof(Button), typeof(ColorSwatchButton));
+            swatchButton.GetComponent<Button>().targetGraphic = swatchButton.GetComponent<Image>();
         }
     }
 
@@ -366,11 +395,13 @@ public static class MainScene
         pm.dropboxZipToggle.onValueChanged.AddListener(config.setExportZipOnlyForDropbox);
     }
 
-    // The export to a folder: the export options remembered in PlayerPrefs, and the one audio path field (per kind) that the audio file dialog fills, the player clears and the property panel reads.
+    // The export to a folder: the export button is the first button inside ExportButton (greyed while no image is active); the export options
+    // remembered in PlayerPrefs; one audio path field per kind, which the audio file dialog fills, the player clears and the property panel reads.
     static void BuildExport()
     {
         ProjectManager pm = Get<ProjectManager>();
         GlobalConfig config = Get<GlobalConfig>();
+        Get<ExportButton>().transform.Find("openExportScreen").SetAsFirstSibling();
         pm.exportToProjectButton.onClick.AddListener(pm.ExportOrSaveProject);
         pm.deletionToggle.onValueChanged.AddListener(config.setDelPrevExports);
         pm.renameToggle.onValueChanged.AddListener(config.setRenameImagePref);
@@ -410,8 +441,8 @@ public static class MainScene
         ui["buttonMinus"].GetComponent<Button>().interactable = false;
     }
 
-    // The property panel: the GPS fields that the EXIF reader and the paste button fill, the colour sources of the effect colour, the audio sliders
-    // and dropdowns the inspector wired, and a silent placeholder clip for the built-in sound whose art is missing.
+    // The property panel: the GPS fields that the EXIF reader and the paste button fill, the colour sources of the effect colour, the 360 start
+    // rotation text and marker, the audio sliders and dropdowns the inspector wired, and a silent placeholder clip for the built-in sound whose art is missing.
     static void BuildProperties()
     {
         GrayOutButtons p = Get<GrayOutButtons>();
@@ -426,6 +457,10 @@ public static class MainScene
         eyedropper.onEndSampling.AddListener(color => p.ChangeSelectedSFXColor());
         swatch.sourceGraphic = swatch.targetGraphic = picker.previewGraphic;
         swatch.onPickColor.AddListener(color => picker.initColor = color);
+        p.colorPicker.onClick.AddListener(() => { picker.gameObject.SetActive(true); Get<ColorPickingButton>().OnColorPickerOpen(); });
+        p.eyeDropper.onClick.AddListener(eyedropper.StartSampling);
+        Get<StartRotationLine>().degreesText = p.startRotationValue;
+        Get<StartRotationLine>().lineMarker = p.startRotationLine;
         p.sfxDropdown.onValueChanged.AddListener(p.SpecialEffectsDisableButton);
         p.builtInSounds.onValueChanged.AddListener(p.BuiltInAudioSelection);
         p.backgroundVolumeSlider.onValueChanged.AddListener(v => player.AdjustBackgroundVolume());

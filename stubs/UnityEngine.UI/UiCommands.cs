@@ -121,6 +121,8 @@ namespace UnityEngine.UI
                 es.SetSelectedGameObject(null, ev);
             }
             GameObject pressed = ExecuteEvents.ExecuteHierarchy(go, ev, ExecuteEvents.pointerDownHandler);
+            Input.PressKeys(KeyCode.Mouse0);
+            Player.Frame(); // the press frame: Update sees GetMouseButtonDown(0) after the pointer-down, the click comes on release
             ev.pointerPress = pressed ?? clickHandler;
             ev.pointerClick = clickHandler;
             if (ev.pointerPress == null)
@@ -334,6 +336,8 @@ namespace UnityEngine.UI
                     case Scrollbar sc: d = "scrollbar " + sc.value.ToString("0.###", CultureInfo.InvariantCulture); break;
                     case TMP_Text tt when tt.text.Length > 0: d = "text " + Quote(tt.text); break;
                     case Text tx when tx.text.Length > 0: d = "text " + Quote(tx.text); break;
+                    case Image im when !im.enabled: d = "image"; break;
+                    case RawImage ri when ri.texture != null: d = "image " + ri.texture.width + "x" + ri.texture.height; break;
                 }
                 if (d == null)
                 {

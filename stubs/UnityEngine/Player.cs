@@ -200,17 +200,22 @@ namespace UnityEngine
                     Guard(() => done = op.PollCompleted());
                     if (done) s_ops.Remove(op);
                 }
-                foreach (var d in s_destroy.Where(d => d.at <= Time.timeAsDouble).ToList())
-                {
-                    s_destroy.Remove(d);
-                    if (Object.IsAlive(d.obj)) Guard(d.obj.DestroyNow);
-                }
+                DestroyDue();
             }
             finally
             {
                 s_inFrame = false;
             }
             ProcessQuit();
+        }
+
+        static void DestroyDue()
+        {
+            foreach (var d in s_destroy.Where(d => d.at <= Time.timeAsDouble).ToList())
+            {
+                s_destroy.Remove(d);
+                if (Object.IsAlive(d.obj)) Guard(d.obj.DestroyNow);
+            }
         }
 
         static void RunInvokes()
@@ -303,6 +308,8 @@ namespace UnityEngine
             {
                 Debug.LogException(e);
             }
+            // a command acts inside a frame in Unity: what it destroyed is gone at that frame's end, before the next frame's events
+            if (!s_inFrame) DestroyDue();
         }
 
         public static string Answer(string title)

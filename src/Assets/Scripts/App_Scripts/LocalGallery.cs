@@ -130,7 +130,7 @@ public partial class LocalGallery : MonoBehaviour
         {
             if (childButtons[j].gameObject.name == "Status")
             {
-                childButtons[j].onClick.AddListener(delegate { OnThumbnailClicked2(thumbButton, fileName); });
+                childButtons[j].onClick.AddListener(delegate { ClickedStatusButton(thumbButton, fileName); });
                 break;
             }
         }

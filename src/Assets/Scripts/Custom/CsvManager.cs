@@ -262,7 +262,7 @@ public partial class CsvManager : MonoBehaviour
         string data = textFromRead.Trim();
 
         System.Collections.Generic.List<string[]> records = SplitCsvRecords(data);
-        string[] wordsInLine = data.Split(new[] { (char)44 });
+        string[] wordsInLine = records.Count > 2 ? records[2] : new string[0];
 
         if (wordsInLine.Length < ColumnLimit)
         {

@@ -141,7 +141,7 @@ public partial class CsvManager : MonoBehaviour
 	{
 		if (field != null && field.Contains(marker))
 		{
-			return "\"" + field + "\"";
+			return "\"" + field.Replace("\"", "\"\"") + "\"";
 		}
 		return field;
 	}
