@@ -557,7 +557,7 @@ public class ProjectManager : MonoBehaviour
 
         partialSaveProjectCoroutineRunning = false;
 
-        filename = ensureFileEndingHasNoTrailingDot(filename);
+        projectFileNameAndPath = filename = ensureFileEndingHasNoTrailingDot(filename);
 
         if (string.IsNullOrEmpty(filename))
         {

@@ -81,10 +81,12 @@ namespace UnityEngine.UI
         internal static void Click(string arg)
         {
             // click Shift+NAME, Ctrl+NAME: the modifier keys held during this click
+            var mods = new List<KeyCode>();
             for (int plus; (plus = (arg ?? "").IndexOf('+')) > 0 && "shift ctrl alt".Split(' ').Contains(arg.Substring(0, plus).Trim().ToLowerInvariant()); arg = arg.Substring(plus + 1))
             {
-                Input.Hold(Input.ParseKey(arg.Substring(0, plus).Trim().ToLowerInvariant()));
+                mods.Add(Input.ParseKey(arg.Substring(0, plus).Trim().ToLowerInvariant()));
             }
+            mods.ForEach(Input.Hold);
             GameObject go = Player.Find(Unquote(arg ?? "")) ?? Labelled(Unquote(arg ?? "")) ?? Resolve("click", arg);
             if (go == null)
             {
@@ -121,8 +123,9 @@ namespace UnityEngine.UI
                 es.SetSelectedGameObject(null, ev);
             }
             GameObject pressed = ExecuteEvents.ExecuteHierarchy(go, ev, ExecuteEvents.pointerDownHandler);
-            Input.PressKeys(KeyCode.Mouse0);
+            Input.PressKeys(mods.Append(KeyCode.Mouse0).ToArray());
             Player.Frame(); // the press frame: Update sees GetMouseButtonDown(0) after the pointer-down, the click comes on release
+            mods.ForEach(Input.Hold);
             ev.pointerPress = pressed ?? clickHandler;
             ev.pointerClick = clickHandler;
             if (ev.pointerPress == null)
