@@ -262,7 +262,7 @@ public static class MainScene
     }
 
     // The timeline's sort menu: name and date, ascending and descending, each item with its checkmark; the import warning's message on its screen;
-    // the hover panel's file-kind and format icons.
+    // the close-all and close-inactive buttons the thumbnails enable; the hover panel's file-kind and format icons.
     static void BuildTimeline()
     {
         ThumbnailSorter sorter = Get<ThumbnailSorter>();
@@ -279,6 +279,9 @@ public static class MainScene
         }
         LocalGallery gallery = Get<LocalGallery>();
         gallery.importWarningMessage.transform.SetParent(gallery.importWarningScreen.transform, false);
+        ThumbnailButtons closing = gallery.thumbnailPrefab.GetComponent<ThumbnailButtons>();
+        closing.closeAllImages.onClick.AddListener(Get<SelectionManager>().CloseAllImages);
+        closing.closeInactiveImages.onClick.AddListener(Get<SelectionManager>().CloseInactiveImages);
         RightSideHoverButtons hover = gallery.thumbnailPrefab.GetComponent<RightSideHoverButtons>();
         GameObject format = Child("Format", hover.hoverPanel);
         foreach (Image icon in new[] { hover.imageFileIcon, hover.videoFileIcon, hover.automaticFormat, hover.regular2DFormat, hover.regular3DFormat, hover.vr180Format,
@@ -288,7 +291,7 @@ public static class MainScene
         }
     }
 
-    // The menu strip: the menus and items that MenuHandler handles, each click handed to MenuHandler.
+    // The menu strip: the menus and items that MenuHandler handles, each click handed to MenuHandler; the About text on the About screen.
     static void BuildMenus()
     {
         MenuBarUI bar = Get<MenuBarUI>();
@@ -314,6 +317,7 @@ public static class MainScene
             Menu("Help", "Report a bug...\nAbout ixvatixGenerator...")
         };
         events.MenuClickHandler.AddListener(Get<MenuHandler>().GetMenuClickInfoFile);
+        Get<ProjectManager>().aboutIxvatixGeneratorText.transform.SetParent(Get<MenuHandler>().aboutScreen.transform, false);
     }
 
     static MenuBarData Menu(string name, string items)
@@ -489,28 +493,29 @@ public static class MainScene
         }
     }
 
-    // The send dialog: its cooldown checker sits on the submitter and holds the send button; the settings' send-gallery fields are the dialog's fields.
+    // The send dialog: its cooldown checker sits on the submitter and holds the send button (SendEmail); the settings' send-gallery fields are the dialog's fields.
     static void BuildSubmission()
     {
         GallerySubmitter submitter = Get<GallerySubmitter>();
         SupportEmailChecker checker = Get<SupportEmailChecker>();
         GlobalConfig config = Get<GlobalConfig>();
         checker.isGallerySubmitterEmailChecker = true;
-        checker.emailButton.onClick.AddListener(submitter.SendEmail);
+        checker.emailButton = submitter.transform.Find("SendEmail").GetComponent<Button>();
         config.sendGalleryNameInputField = submitter.senderName;
         config.sendGalleryEmailInputField = submitter.senderEmail;
         config.sendGalleryAuthorInputField = submitter.galleryAuthor;
     }
 
-    // The converter's buttons call its methods; the download button's label shows the download progress.
+    // The converter's buttons are the ones named after its methods (downloadData, deleteDownloadedData, browse, execute, openFolder); the download button's label shows the progress.
     static void BuildConverter()
     {
         IxvatixConverter converter = Get<IxvatixConverter>();
-        converter.downloadDataButton.onClick.AddListener(converter.downloadData);
-        converter.deleteDownloadedDataButton.onClick.AddListener(converter.deleteDownloadedData);
-        converter.browseButton.onClick.AddListener(converter.browse);
-        converter.executeButton.onClick.AddListener(converter.execute);
-        converter.openFolderButton.onClick.AddListener(converter.openFolder);
+        Button Method(string name) => converter.transform.Find(name).GetComponent<Button>();
+        converter.downloadDataButton = Method("downloadData");
+        converter.deleteDownloadedDataButton = Method("deleteDownloadedData");
+        converter.browseButton = Method("browse");
+        converter.executeButton = Method("execute");
+        converter.openFolderButton = Method("openFolder");
         Child("Text (TMP)", converter.downloadDataButton.gameObject, typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>().text = "Download";
     }
 

@@ -557,7 +557,7 @@ public class ProjectManager : MonoBehaviour
 
         partialSaveProjectCoroutineRunning = false;
 
-        projectFileNameAndPath = filename = ensureFileEndingHasNoTrailingDot(filename);
+        filename = ensureFileEndingHasNoTrailingDot(filename);
 
         if (string.IsNullOrEmpty(filename))
         {

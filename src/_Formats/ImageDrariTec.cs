@@ -655,7 +655,7 @@ public partial class ImageDrariTec : MonoBehaviour
 
     public void Load(string fileName){
         string internetPath = Path.GetDirectoryName(fileName);
-        if ( fileName.Length >= 260 && !fileName.StartsWith("\\\\?\\") )
+        if ( fileName.Length >= 260 && Path.DirectorySeparatorChar == '\\' && !fileName.StartsWith("\\\\?\\") )
         {
             UnityEngine.Debug.Log("Load. fileName Length: " + fileName.Length.ToString());
             fileName = "\\\\?\\" + fileName;

@@ -71,6 +71,13 @@ namespace StandIns
             Task.Run(AcceptLoop);
         }
 
+        // the file that a client trusts (SSL_CERT_FILE) for the servers started with this folder
+        public static string AuthorityFile(string folder)
+        {
+            LoadOrCreateAuthority(folder).Dispose();
+            return Path.Combine(folder, "ca.pem");
+        }
+
         // the certificate authority that signs the server's certificate: kept in folder/ca.pfx (reused next time) and folder/ca.pem, the file a client trusts (SSL_CERT_FILE)
         static X509Certificate2 LoadOrCreateAuthority(string folder)
         {
@@ -229,6 +236,9 @@ namespace StandIns
                                 break;
                         }
                     }
+                }
+                catch (IOException)
+                {
                 }
                 catch (Exception e)
                 {

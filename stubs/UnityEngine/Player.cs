@@ -78,12 +78,12 @@ namespace UnityEngine
         internal static int RootIndex(GameObject go) => s_objects.Where(g => g.transform.parent == null).ToList().IndexOf(go);
         public static GameObject Find(string nameOrPath) => FindObject(nameOrPath, true);
 
-        // NAME#n (or a/b#n): the n-th match (from 1) in hierarchy order, for objects that share a name such as clones.
+        // NAME#n (or NAME#n/child, a/b#n): the n-th match (from 1) in hierarchy order, for objects that share a name such as clones.
         internal static GameObject FindObject(string nameOrPath, bool includeInactive)
         {
             if (string.IsNullOrEmpty(nameOrPath)) return null;
-            int hash = nameOrPath.LastIndexOf('#'), nth = 0;
-            if (hash > 0 && int.TryParse(nameOrPath.Substring(hash + 1), out nth)) nameOrPath = nameOrPath.Substring(0, hash);
+            int hash = nameOrPath.IndexOf('#'), slash = hash < 0 ? -1 : nameOrPath.IndexOf('/', hash), end = slash < 0 ? nameOrPath.Length : slash, nth = 0;
+            if (hash > 0 && int.TryParse(nameOrPath.Substring(hash + 1, end - hash - 1), out nth)) nameOrPath = nameOrPath.Remove(hash, end - hash);
             string[] parts = nameOrPath.Trim('/').Split('/');
             var found = new List<GameObject>();
             foreach (GameObject g in s_objects.ToList())

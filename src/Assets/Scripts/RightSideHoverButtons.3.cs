@@ -109,31 +109,31 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
                 automaticFormat.enabled = true;
                 break;
         }
-        Image gpsDataHoverImage = hoverPanel.transform.Find("Effects/GPS/Icon").GetComponentInChildren<Image>();
+        Image gpsDataHoverImage = hoverPanel.transform.Find("Effects/GPS/Icon").GetComponentInChildren<Image>(true);
         if (imageInfo.gpsLongLatAltitude.y == 0 && imageInfo.gpsLongLatAltitude.x == 0 && imageInfo.jpegGPSLatitude == 0 && imageInfo.jpegGPSLongitude == 0) {
             gpsDataHoverImage.color = Color.gray;
         } else {
             gpsDataHoverImage.color = Color.white;
         }
-        Image environDataHoverImage = hoverPanel.transform.Find("Effects/Special effect/Icon").GetComponentInChildren<Image>();
+        Image environDataHoverImage = hoverPanel.transform.Find("Effects/Special effect/Icon").GetComponentInChildren<Image>(true);
         if (imageInfo.imageEnvironment == ImageDrariTec.ImageEnvironment.Unknown) {
             environDataHoverImage.color = Color.gray;
         } else {
             environDataHoverImage.color = Color.white;
         }
-        Image audioBackgroundHoverImage = hoverPanel.transform.Find("Effects/Audio Background/Icon").GetComponentInChildren<Image>();
+        Image audioBackgroundHoverImage = hoverPanel.transform.Find("Effects/Audio Background/Icon").GetComponentInChildren<Image>(true);
         if (imageInfo.audioBackgroundFile.Equals("")) {
             audioBackgroundHoverImage.color = Color.gray;
         } else {
             audioBackgroundHoverImage.color = Color.white;
         }
-        Image audioVoiceOverHoverImage = hoverPanel.transform.Find("Effects/Audio Voiceover/Icon").GetComponentInChildren<Image>();
+        Image audioVoiceOverHoverImage = hoverPanel.transform.Find("Effects/Audio Voiceover/Icon").GetComponentInChildren<Image>(true);
         if (imageInfo.audioVoiceOverClip == null) {
             audioVoiceOverHoverImage.color = Color.gray;
         } else {
             audioVoiceOverHoverImage.color = Color.white;
         }
-        Image timeDateHoverImage = hoverPanel.transform.Find("Effects/Time and date/Icon").GetComponentInChildren<Image>();
+        Image timeDateHoverImage = hoverPanel.transform.Find("Effects/Time and date/Icon").GetComponentInChildren<Image>(true);
         if (imageInfo.captureTimeYear == -1 && imageInfo.captureTimeMonth == -1 && imageInfo.captureTimeMonth == -1 && imageInfo.captureTimeDay == -1 && imageInfo.captureTimeHour == -1 && imageInfo.captureTimeMinute == -1 && imageInfo.captureTimeSecond == -1 ) {
             timeDateHoverImage.color = Color.gray;
         } else {

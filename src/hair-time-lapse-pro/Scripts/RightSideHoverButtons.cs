@@ -76,7 +76,7 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
 
     void Update()
     {
-        if (isHovered && hoverPanel.activeSelf)
+        if (isHovered)
             RefreshHoverDetails();
     }
 

@@ -16,7 +16,7 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
     {
         if (this.isHovered)
         {
-            this.RefreshHoverInfoPrimary();
+            this.RefreshHoverDetails();
         }
     }
 

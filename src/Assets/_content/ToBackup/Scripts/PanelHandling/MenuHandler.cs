@@ -212,7 +212,7 @@ public class MenuHandler : MonoBehaviour
     public void CheckForMissingFiles(List<string> fileDestinationArray, int fileDestinationArrayCounter) {
         this.fileDestinationArrayCounter = fileDestinationArrayCounter;
         this.fileDestinationArray = fileDestinationArray;
-        if (!File.Exists(this.fileDestinationArray[this.fileDestinationArrayCounter]))
+        if (this.fileDestinationArrayCounter < this.fileDestinationArray.Count && !File.Exists(this.fileDestinationArray[this.fileDestinationArrayCounter]))
         {
             fileNotFoundText.text = "File: \n" + this.fileDestinationArray[this.fileDestinationArrayCounter] + "\n not found";
             fileNotFoundScreen.SetActive(true);
