@@ -474,13 +474,14 @@ public static class MainScene
         Resources.Register("backgroundAudio/Silence", AudioClip.Create("Silence", 44100, 1, 44100, false));
     }
 
-    // The save-first dialogs: the new-project dialog's Save, Don't save and Cancel buttons, and a cancel button in each other dialog (cancelClosing, cancelOpenLastProject, ...) that closes it
+    // The start screen's open-last-project button; the save-first dialogs: the new-project dialog's Save, Don't save and Cancel buttons, and a cancel button in each other dialog (cancelClosing, cancelOpenLastProject, ...) that closes it
     // (their Save and Don't save are the ProjectManager buttons SaveProject, SaveAndClose, CloseWithoutSaving, OpenLastProject, OpenProject, ...).
     static void BuildProjectDialogs()
     {
         ProjectManager pm = Get<ProjectManager>();
         pm.saveBeforeNewProject.onClick.AddListener(pm.SaveProject);
         pm.dontSaveBeforeNewProject.onClick.AddListener(pm.NewProject);
+        pm.openLastProjectButton.onClick.AddListener(pm.RequestOpenLastProject);
         foreach (Button b in new[] { pm.saveBeforeNewProject, pm.dontSaveBeforeNewProject, pm.cancelNewProject })
         {
             b.transform.SetParent(pm.saveBeforeNewProjectDialogue.transform, false);

@@ -128,7 +128,7 @@ namespace UnityEngine.UI
             mods.ForEach(Input.Hold);
             ev.pointerPress = pressed ?? clickHandler;
             ev.pointerClick = clickHandler;
-            if (ev.pointerPress == null)
+            if (ReferenceEquals(ev.pointerPress, null))
             {
                 Note("click: '" + arg.Trim() + "' has no click handler");
                 return;

@@ -162,6 +162,7 @@ namespace UnityEngine
             s_inFrame = true;
             try
             {
+                DestroyDue(); // what was destroyed between frames (a console action, a test) went at the end of the frame it happened in
                 Time.Advance(dt);
                 Input.BeginFrame();
                 while (s_posted.TryDequeue(out Action a)) Guard(a);
@@ -308,7 +309,6 @@ namespace UnityEngine
             {
                 Debug.LogException(e);
             }
-            // a command acts inside a frame in Unity: what it destroyed is gone at that frame's end, before the next frame's events
             if (!s_inFrame) DestroyDue();
         }
 
