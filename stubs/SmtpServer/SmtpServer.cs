@@ -25,11 +25,10 @@ namespace StandIns
     {
         readonly TcpListener listener;
         readonly string user, password, folder;
-        readonly X509Certificate2 serverCertificate;
+        readonly X509Certificate2 authority, serverCertificate;
         readonly List<ReceivedMail> received = new List<ReceivedMail>();
 
         public int Port { get; }
-        public X509Certificate2 Authority { get; }
 
         // the mails received so far
         public List<ReceivedMail> Received
@@ -49,7 +48,7 @@ namespace StandIns
             this.user = user;
             this.password = password;
             this.folder = folder;
-            Authority = LoadOrCreateAuthority(folder);
+            authority = LoadOrCreateAuthority(folder);
             using (RSA key = RSA.Create(2048))
             {
                 var request = new CertificateRequest("CN=localhost", key, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
@@ -60,7 +59,7 @@ namespace StandIns
                 request.CertificateExtensions.Add(new X509EnhancedKeyUsageExtension(new OidCollection { new Oid("1.3.6.1.5.5.7.3.1") }, false));
                 byte[] serial = new byte[8];
                 RandomNumberGenerator.Fill(serial);
-                using (X509Certificate2 signed = request.Create(Authority, DateTimeOffset.UtcNow.AddDays(-1), DateTimeOffset.UtcNow.AddMonths(6), serial))
+                using (X509Certificate2 signed = request.Create(authority, DateTimeOffset.UtcNow.AddDays(-1), DateTimeOffset.UtcNow.AddMonths(6), serial))
                 {
                     serverCertificate = signed.CopyWithPrivateKey(key);
                 }
