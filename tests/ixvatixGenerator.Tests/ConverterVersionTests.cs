@@ -1,18 +1,15 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
-using System.Threading;
-using ExifLibrary;
 using OpenCVForUnity.CoreModule;
 using OpenCVForUnity.ImgcodecsModule;
 using StandIns;
 using TMPro;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
+using static SceneEnv;
 
 // J21 the dual-fisheye converter (maps downloaded from the web stand-in) and J22 the version check (page on the web stand-in).
 public class ConverterVersionTests
@@ -22,7 +19,7 @@ public class ConverterVersionTests
     [Fact]
     public void ConverterDownloadsTheMapsConvertsAPhotoWithItsTagsOpensTheFolderAndDeletesTheMaps()
     {
-        using var env = new Scene();
+        using var env = new SceneEnv();
         string served = Directory.CreateDirectory(Path.Combine(env.Dir, "served")).FullName;
         string maps = Directory.CreateDirectory(Path.Combine(env.Dir, "maps")).FullName;
         WriteMirrorMap(Path.Combine(maps, "R5_5.2mm.pfm"), 32, 16);
@@ -30,7 +27,7 @@ public class ConverterVersionTests
         string shots = Directory.CreateDirectory(Path.Combine(env.Dir, "shots")).FullName;
         WritePhoto(Path.Combine(shots, "photo.jpg"));
         using var server = new WebServer(served);
-        env.Start(server);
+        env.Set(("IXVATIX_HOST_MAP", server.HostMap(Hosts))).Start();
         IxvatixConverter converter = MainScene.Get<IxvatixConverter>();
         TextMeshProUGUI label = converter.downloadDataButton.GetComponentInChildren<TextMeshProUGUI>();
         string mapFile = Path.Combine(Application.temporaryCachePath, "ixvatixConverter", "exr-maps", "2025-04", "R5_5.2mm.pfm");
@@ -74,9 +71,9 @@ public class ConverterVersionTests
     [Fact]
     public void FailedMapDownloadLeavesNoMapsAndNoTemporaryZip()
     {
-        using var env = new Scene();
+        using var env = new SceneEnv();
         using var server = new WebServer(Directory.CreateDirectory(Path.Combine(env.Dir, "empty")).FullName);
-        env.Start(server);
+        env.Set(("IXVATIX_HOST_MAP", server.HostMap(Hosts))).Start();
         IxvatixConverter converter = MainScene.Get<IxvatixConverter>();
         var logs = new List<string>();
         Application.logMessageReceived += (text, stack, type) => logs.Add(text);
@@ -97,13 +94,13 @@ public class ConverterVersionTests
         string newer = string.Join(".", parts);
         foreach (string version in new[] { newer, Application.version, null })
         {
-            using var env = new Scene();
+            using var env = new SceneEnv();
             string served = Directory.CreateDirectory(Path.Combine(env.Dir, "served")).FullName;
             File.WriteAllText(Path.Combine(served, "ixvatixGenerator.html"), version == null ? "<html><body>Downloads</body></html>"
                 : "<html><body><h2>Download ixvatixGenerator " + version + " for Microsoft Windows</h2></body></html>");
             using var server = new WebServer(served);
             var exceptions = new List<string>();
-            env.Start(server, () => Application.logMessageReceived += (text, stack, type) =>
+            env.Set(("IXVATIX_HOST_MAP", server.HostMap(Hosts))).Start(2, () => Application.logMessageReceived += (text, stack, type) =>
             {
                 if (type == LogType.Exception)
                 {
@@ -155,59 +152,12 @@ public class ConverterVersionTests
             }
         }
         Assert.True(Imgcodecs.imwrite(path, photo));
-        ImageFile image = ImageFile.FromFile(path);
-        image.Properties.Set(ExifTag.Make, "Canon");
-        image.Properties.Set(ExifTag.Model, "Canon EOS R5");
-        image.Properties.Set(ExifTag.LensModel, "RF5.2mm F2.8 L DUAL FISHEYE");
-        image.Properties.Set(ExifTag.GPSLatitude, 48f, 30f, 0f);
-        image.Properties.Set(ExifTag.GPSLatitudeRef, GPSLatitudeRef.South);
-        image.Properties.Set(ExifTag.GPSLongitude, 11f, 15f, 0f);
-        image.Properties.Set(ExifTag.GPSLongitudeRef, GPSLongitudeRef.East);
-        image.Save(path);
+        Exif(path, "Canon", "Canon EOS R5", "RF5.2mm F2.8 L DUAL FISHEYE", null, -48.5f, 11.25f);
     }
 
     static void AssertColor(Mat image, int row, int col, double b, double g, double r)
     {
         double[] bgr = image.get(row, col);
         Assert.True(Math.Abs(bgr[0] - b) < 40 && Math.Abs(bgr[1] - g) < 40 && Math.Abs(bgr[2] - r) < 40, $"({row},{col}) = {string.Join(",", bgr)}, not {b},{g},{r}");
-    }
-
-    static bool RunUntil(Func<bool> done, double seconds = 30)
-    {
-        var clock = Stopwatch.StartNew();
-        while (!done() && clock.Elapsed.TotalSeconds < seconds)
-        {
-            Player.Frame();
-            Thread.Sleep(5);
-        }
-        return done();
-    }
-
-    // A fresh root and the web hosts of the code sent to the stand-in (IXVATIX_HOST_MAP), as a user's try sets them; the scene built with them.
-    sealed class Scene : IDisposable
-    {
-        static readonly string[] names = { "IXVATIX_ROOT", "IXVATIX_HOST_MAP" };
-        readonly string[] saved = Array.ConvertAll(names, Environment.GetEnvironmentVariable);
-        public readonly string Dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "ixvatix-converter-" + Guid.NewGuid())).FullName;
-
-        public void Start(WebServer server, Action beforeFirstFrame = null)
-        {
-            Environment.SetEnvironmentVariable("IXVATIX_ROOT", Path.Combine(Dir, "root"));
-            Environment.SetEnvironmentVariable("IXVATIX_HOST_MAP", server.HostMap(Hosts));
-            Player.Reset();
-            MainScene.Build();
-            beforeFirstFrame?.Invoke();
-            Player.Frames(2);
-        }
-
-        public void Dispose()
-        {
-            Player.Reset();
-            for (int i = 0; i < names.Length; i++)
-            {
-                Environment.SetEnvironmentVariable(names[i], saved[i]);
-            }
-            Directory.Delete(Dir, true);
-        }
     }
 }

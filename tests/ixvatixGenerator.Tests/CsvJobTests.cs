@@ -7,11 +7,11 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static SceneEnv;
 
 public class CsvJobTests : IDisposable
 {
-    readonly string saved = Environment.GetEnvironmentVariable("IXVATIX_ROOT");
-    readonly string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "ixv-csv-" + Guid.NewGuid())).FullName;
+    readonly SceneEnv env = new SceneEnv().Start(1);
 
     // What the user types into the gallery form, by field (a path a/b where the image form has a field of the same name).
     static readonly (string field, int column, string value)[] Typed =
@@ -35,34 +35,14 @@ public class CsvJobTests : IDisposable
 
     public CsvJobTests()
     {
-        Environment.SetEnvironmentVariable("IXVATIX_ROOT", Path.Combine(dir, "root"));
-        Player.Reset();
-        MainScene.Build();
-        Player.Frame();
-        Player.Answers.Enqueue(Path.Combine(dir, "Alps.ixvatixGallery"));
-        Player.Execute("click RequestNewProject");
-        Player.Execute("wait 0.2");
-        Assert.Equal(Path.Combine(dir, "Alps.ixvatixGallery"), MainScene.Get<ProjectManager>().projectFileNameAndPath);
+        env.NewProject("Alps");
     }
 
-    public void Dispose()
-    {
-        Player.Reset();
-        Environment.SetEnvironmentVariable("IXVATIX_ROOT", saved);
-        Directory.Delete(dir, true);
-    }
+    public void Dispose() => env.Dispose();
 
-    string Csv => Path.Combine(dir, "Alps", "Alps.csv");
+    string Csv => Path.Combine(env.Dir, "Alps", "Alps.csv");
 
-    static void FillForm()
-    {
-        Player.Execute("click buttonPlus");
-        Player.Execute("click buttonPlus");
-        foreach (var (field, _, value) in Typed)
-        {
-            Player.Execute("set " + field + " " + value);
-        }
-    }
+    static void FillForm() => SceneEnv.FillForm(Typed.Select(t => (t.field, t.value)));
 
     static List<string[]> ReadCsv(string path)
     {
@@ -75,9 +55,6 @@ public class CsvJobTests : IDisposable
         }
         return rows;
     }
-
-    static string Text(string field) => Player.Find(field).GetComponent<TMP_InputField>()?.text
-        ?? Player.Find(field).GetComponent<TMP_Dropdown>().options[Player.Find(field).GetComponent<TMP_Dropdown>().value].text;
 
     [Fact]
     public void ExportWritesTheFenvovoHeadersAndOneRowThatACsvReaderReadsBackAsTyped()
@@ -105,7 +82,7 @@ public class CsvJobTests : IDisposable
     [Fact]
     public void ExportAppendingToAGalleryCsvWritesItsHeadersThenTheNewRowThenItsOldRows()
     {
-        string all = Path.Combine(dir, "all galleries.csv");
+        string all = Path.Combine(env.Dir, "all galleries.csv");
         string oldRows = "Old One,Bob,\"old, desc\",de\nOld Two,Cy,plain,fr\n";
         File.WriteAllText(all, "Name,Author,Description,Language\nstring,string,string,string\n" + oldRows);
         FillForm();
@@ -130,7 +107,7 @@ public class CsvJobTests : IDisposable
         Player.Execute("click ExportCsv");
         Player.Execute("click CloseProject");
         Assert.Equal("", Text("CsvManager/nameInputField"));
-        Player.Answers.Enqueue(Path.Combine(dir, "Alps.ixvatixGallery"));
+        Player.Answers.Enqueue(Path.Combine(env.Dir, "Alps.ixvatixGallery"));
         Player.Execute("click RequestOpenProject");
         Player.Execute("wait 0.2");
         Player.Execute("click ImportCSV");

@@ -1,13 +1,12 @@
 using System;
 using System.IO;
-using TMPro;
 using UnityEngine;
 using Xunit;
+using static SceneEnv;
 
 public class CsvVariantsTests : IDisposable
 {
-    readonly string saved = Environment.GetEnvironmentVariable("IXVATIX_ROOT");
-    readonly string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "ixv-csvvar-" + Guid.NewGuid())).FullName;
+    readonly SceneEnv env = new SceneEnv().Start(1);
 
     // The gallery form as typed; commas (quoted in the CSV) in fields that each variant reads through a different unquoting helper.
     static readonly (string field, string value)[] Typed =
@@ -36,37 +35,18 @@ public class CsvVariantsTests : IDisposable
 
     public CsvVariantsTests()
     {
-        Environment.SetEnvironmentVariable("IXVATIX_ROOT", Path.Combine(dir, "root"));
-        Player.Reset();
-        MainScene.Build();
-        Player.Frame();
-        Player.Answers.Enqueue(Path.Combine(dir, "Alps.ixvatixGallery"));
-        Player.Execute("click RequestNewProject");
-        Player.Execute("wait 0.2");
+        env.NewProject("Alps");
     }
 
-    public void Dispose()
-    {
-        Player.Reset();
-        Environment.SetEnvironmentVariable("IXVATIX_ROOT", saved);
-        Directory.Delete(dir, true);
-    }
-
-    static string Text(string field) => Player.Find(field).GetComponent<TMP_InputField>()?.text
-        ?? Player.Find(field).GetComponent<TMP_Dropdown>().options[Player.Find(field).GetComponent<TMP_Dropdown>().value].text;
+    public void Dispose() => env.Dispose();
 
     // No export variant could be mended in a few lines (each row line has a garbled separator), so only the import variants are here.
     [Fact]
     public void MendedImportVariantsFillTheFormFromTheDataRowLikeImportCsv()
     {
-        Player.Execute("click buttonPlus");
-        Player.Execute("click buttonPlus");
-        foreach (var (field, value) in Typed)
-        {
-            Player.Execute("set " + field + " " + value);
-        }
+        FillForm(Typed);
         Player.Execute("click ExportCsv");
-        Assert.True(File.Exists(Path.Combine(dir, "Alps", "Alps.csv")));
+        Assert.True(File.Exists(Path.Combine(env.Dir, "Alps", "Alps.csv")));
 
         foreach (string import in new[] { "ImportCSV", "LoadProjectFields" })
         {

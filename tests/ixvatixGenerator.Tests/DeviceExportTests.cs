@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
-using System.Reflection;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -15,11 +14,11 @@ public class DeviceExportTests
     [Fact]
     public void DropboxExportLandsInTheDropboxProjectFolderWithItsZipOnlyZipAndDeletePreviousDoWhatTheySay()
     {
-        using var env = new Env();
+        using var env = Env();
         string dropbox = Directory.CreateDirectory(Path.Combine(env.Dir, "My Dropbox")).FullName;
         File.WriteAllText(Path.Combine(Directory.CreateDirectory(Path.Combine(env.Dir, "local", "Dropbox")).FullName, "info.json"),
             "{\"personal\":{\"path\":\"" + dropbox + "\"},\"business\":{\"path\":\"/nowhere\"}}");
-        env.StartWithSavedProject("Trip");
+        StartWithSavedProject(env, "Trip");
         Player.Execute("click openExportScreen");
         Player.Execute("click exportToDropbox");
 
@@ -51,8 +50,8 @@ public class DeviceExportTests
     [Fact]
     public void WithoutADropboxFolderTheDropboxExportIsDisabledAndExportsNothing()
     {
-        using var env = new Env();
-        env.StartWithSavedProject("Trip");
+        using var env = Env();
+        StartWithSavedProject(env, "Trip");
 
         Assert.False(Player.Find("exportToDropbox").GetComponent<Button>().interactable);
         GameObject status = Player.Find("exportToDropboxStatus");
@@ -67,8 +66,8 @@ public class DeviceExportTests
     [Fact]
     public void QuestExportPushesTheGalleryFolderToTheHeadsetAndDeletesTheLocalCopy()
     {
-        using var env = new Env();
-        env.StartWithSavedProject("Holiday");
+        using var env = Env();
+        StartWithSavedProject(env, "Holiday");
         SetAdbPath(AdbStandIn());
         Assert.True(Player.Find("adbFound").activeSelf);
         Assert.False(Player.Find("adbNotFound").activeSelf);
@@ -78,7 +77,7 @@ public class DeviceExportTests
         Assert.True(Player.Find("connectedPointGreen").activeSelf);
         Player.Execute("click vrExportButton");
 
-        string pushed = Assert.Single(Directory.GetDirectories(Path.Combine(env.Quest, "storage", "emulated", "0", "Pictures")));
+        string pushed = Assert.Single(Directory.GetDirectories(Path.Combine(Quest(env), "storage", "emulated", "0", "Pictures")));
         Assert.Matches(@"^Holid \d{4}-\d\d-\d\d---\d\d-\d\d-\d\d$", Path.GetFileName(pushed));
         Assert.Equal(Gallery, Names(pushed));
         Assert.Empty(Directory.GetFileSystemEntries(Path.Combine(env.Dir, "Holiday", "Export")));
@@ -89,9 +88,9 @@ public class DeviceExportTests
     [Fact]
     public void WithoutAnAdbExeOrAHeadsetTheVrExportStaysOffUntilThePollFindsTheQuest()
     {
-        using var env = new Env();
+        using var env = Env();
         Environment.SetEnvironmentVariable("IXVATIX_QUEST_CONNECTED", "0");
-        env.StartWithSavedProject("Holiday");
+        StartWithSavedProject(env, "Holiday");
         string notAdbExe = Path.Combine(env.Dir, "adb");
         File.Copy(AdbStandIn(), notAdbExe);
         SetAdbPath(notAdbExe);
@@ -105,7 +104,7 @@ public class DeviceExportTests
         Player.Execute("click openExportScreen");
         Assert.Equal("Meta Quest not connected", VrExport());
         Player.Execute("click vrExportButton");
-        Assert.Empty(Directory.GetFileSystemEntries(Path.Combine(env.Quest, "storage", "emulated", "0", "Pictures")));
+        Assert.Empty(Directory.GetFileSystemEntries(Path.Combine(Quest(env), "storage", "emulated", "0", "Pictures")));
 
         Environment.SetEnvironmentVariable("IXVATIX_QUEST_CONNECTED", "1");
         Player.Execute("wait 1.1");
@@ -151,56 +150,23 @@ public class DeviceExportTests
     }
 
     // A temp folder for the program's root, the user's data folders (no Dropbox unless a test writes info.json) and the headset storage.
-    sealed class Env : IDisposable
+    static SceneEnv Env()
     {
-        static readonly string[] names = { "IXVATIX_ROOT", "XDG_DATA_HOME", "XDG_CONFIG_HOME", "IXVATIX_QUEST_DIR", "IXVATIX_QUEST_CONNECTED" };
-        readonly string[] saved = Array.ConvertAll(names, Environment.GetEnvironmentVariable);
-        public readonly string Dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "ixv-dev-" + Guid.NewGuid())).FullName;
-        public string Quest => Path.Combine(Dir, "quest");
+        var env = new SceneEnv();
+        return env.Set(("XDG_DATA_HOME", Path.Combine(env.Dir, "local")), ("XDG_CONFIG_HOME", Path.Combine(env.Dir, "roaming")), ("IXVATIX_QUEST_DIR", Quest(env)),
+            ("IXVATIX_QUEST_CONNECTED", null));
+    }
 
-        public Env()
-        {
-            string[] values = { Path.Combine(Dir, "root"), Path.Combine(Dir, "local"), Path.Combine(Dir, "roaming"), Quest, null };
-            for (int i = 0; i < names.Length; i++)
-            {
-                Environment.SetEnvironmentVariable(names[i], values[i]);
-            }
-            // the headset poll's state is static: a poll left running by an earlier scene is gone with that scene
-            foreach (string field in new[] { "coroutineRunning", "exitCoroutine" })
-            {
-                typeof(ADBManager).GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-            }
-            Player.Reset();
-        }
+    static string Quest(SceneEnv env) => Path.Combine(env.Dir, "quest");
 
-        // The scene started, two images imported through the file dialog, the project saved as <Dir>/<name>.ixvatixGallery.
-        public void StartWithSavedProject(string name)
-        {
-            MainScene.Build();
-            Player.Frame();
-            string media = Directory.CreateDirectory(Path.Combine(Dir, "media")).FullName;
-            foreach (string image in new[] { "alpha", "beta" })
-            {
-                File.WriteAllBytes(Path.Combine(media, image + ".jpg"), new Texture2D(8, 4).EncodeToJPG());
-            }
-            Player.Answers.Enqueue(Path.Combine(media, "alpha.jpg") + "|" + Path.Combine(media, "beta.jpg"));
-            Player.Execute("click FileDialogAsync/OpenFiles");
-            Player.Execute("wait 1");
-            Assert.Equal(2, MainScene.Get<ProjectManager>().timelineContent.transform.childCount);
-            Player.Answers.Enqueue(Path.Combine(Dir, name + ".ixvatixGallery"));
-            Player.Execute("click ProjectManager/SaveProject");
-            Player.Frame();
-            Assert.Equal(Path.Combine(Dir, name + ".ixvatixGallery"), MainScene.Get<ProjectManager>().projectFileNameAndPath);
-        }
-
-        public void Dispose()
-        {
-            Player.Reset();
-            for (int i = 0; i < names.Length; i++)
-            {
-                Environment.SetEnvironmentVariable(names[i], saved[i]);
-            }
-            Directory.Delete(Dir, true);
-        }
+    // The scene started, two images imported through the file dialog, the project saved as <Dir>/<name>.ixvatixGallery.
+    static void StartWithSavedProject(SceneEnv env, string name)
+    {
+        env.Start(1);
+        Player.Answers.Enqueue(string.Join("|", env.Images("alpha", "beta")));
+        Player.Execute("click FileDialogAsync/OpenFiles");
+        Player.Execute("wait 1");
+        Assert.Equal(2, MainScene.Get<ProjectManager>().timelineContent.transform.childCount);
+        env.Save(name + ".ixvatixGallery");
     }
 }

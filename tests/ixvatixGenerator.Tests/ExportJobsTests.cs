@@ -1,22 +1,21 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Text;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static SceneEnv;
 
 public class ExportJobsTests
 {
     [Fact]
     public void ExportToTheProjectFolderSavesAnUnsavedProjectFirstThenWritesTheActiveImagesAndTheirAudio()
     {
-        using var env = new Env();
+        using var env = new SceneEnv().Start(1);
         Assert.False(Player.Find("openExportScreen").GetComponent<Button>().interactable);
-        env.ImportWithAudio("001 Alpha", "002 Beta", "003 Gamma");
-        env.Deactivate(2);
+        ImportWithAudio(env, "001 Alpha", "002 Beta", "003 Gamma");
+        Deactivate(2);
         Player.Frame();
         Assert.True(Player.Find("openExportScreen").GetComponent<Button>().interactable);
         Assert.Equal(("2", "ITEMS"), (Player.Find("numberOfImagesText").GetComponent<TextMeshProUGUI>().text, Player.Find("imagesText").GetComponent<TextMeshProUGUI>().text));
@@ -46,9 +45,9 @@ public class ExportJobsTests
     [Fact]
     public void RenameTrimPrefixAndHidePrefixShapeTheExportedNamesAndRepeatedNamesAreNumbered()
     {
-        using var env = new Env();
-        env.Import("001 Alpha", "002 Beta", "003 Gamma", "other/001 Alpha");
-        env.Deactivate(1);
+        using var env = new SceneEnv().Start(1);
+        Import(env, "001 Alpha", "002 Beta", "003 Gamma", "other/001 Alpha");
+        Deactivate(1);
         env.Save("Trip");
         string exports = Path.Combine(env.Dir, "Trip", "Export");
 
@@ -56,7 +55,7 @@ public class ExportJobsTests
         Assert.Equal(new[] { "01 001 Alpha.caldeVel", "01 001 Alpha.jpg", "02 003 Gamma.caldeVel", "02 003 Gamma.jpg", "03 001 Alpha.caldeVel", "03 001 Alpha.jpg" },
             Tree(Assert.Single(Directory.GetDirectories(exports))));
 
-        env.Deactivate(3);
+        Deactivate(3);
         Player.Execute("set trimOriginalPrefixToggle on");
         Player.Execute("set hidePrefixToggle on");
         Player.Execute("set deletionToggle on");
@@ -73,8 +72,8 @@ public class ExportJobsTests
     [Fact]
     public void DeletePreviousZipOpenFolderAndSendDialogOptionsActAndAreRememberedAtTheNextStart()
     {
-        using var env = new Env();
-        env.Import("001 Alpha", "002 Beta");
+        using var env = new SceneEnv().Start(1);
+        Import(env, "001 Alpha", "002 Beta");
         env.Save("Trip");
         string old = Directory.CreateDirectory(Path.Combine(env.Dir, "Trip", "Export", "2020-01-01---00-00-00")).FullName;
         Player.Execute("click ProjectManager/ExportOrSaveProject");
@@ -97,9 +96,7 @@ public class ExportJobsTests
         Assert.True(Player.Find("sendGalleryDialogue").activeSelf);
         Assert.False(Player.Find("exportScreen").activeSelf);
 
-        Player.Reset();
-        MainScene.Build();
-        Player.Frame();
+        env.Start(1);
         ProjectManager pm = MainScene.Get<ProjectManager>();
         Assert.Equal((true, true, true, true, false), (pm.deletionToggle.isOn, pm.zipToggle.isOn, pm.openFolderToggle.isOn, pm.sendGalleryToggle.isOn, pm.renameToggle.isOn));
     }
@@ -107,9 +104,9 @@ public class ExportJobsTests
     [Fact]
     public void ExportToAChosenFolderWritesTheSameGalleryThereWithoutTimestampAndACancelWritesNothing()
     {
-        using var env = new Env();
-        env.ImportWithAudio("001 Alpha", "002 Beta", "003 Gamma");
-        env.Deactivate(1);
+        using var env = new SceneEnv().Start(1);
+        ImportWithAudio(env, "001 Alpha", "002 Beta", "003 Gamma");
+        Deactivate(1);
         string chosen = Directory.CreateDirectory(Path.Combine(env.Dir, "chosen")).FullName;
 
         Player.Answers.Enqueue("");
@@ -132,8 +129,8 @@ public class ExportJobsTests
     [Fact]
     public void TheZippedExportExtractsToTheExportedTreeAndANonZipGivesMinus41()
     {
-        using var env = new Env();
-        env.ImportWithAudio("001 Alpha", "002 Beta");
+        using var env = new SceneEnv().Start(1);
+        ImportWithAudio(env, "001 Alpha", "002 Beta");
         env.Save("Trip");
         Player.Execute("set zipToggle on");
         Player.Execute("click ProjectManager/ExportOrSaveProject");
@@ -157,100 +154,34 @@ public class ExportJobsTests
             .OrderBy(n => n, StringComparer.Ordinal).ToArray();
     }
 
-    // A temp folder for the program's root and the media; the scene started.
-    sealed class Env : IDisposable
+    // images (8x4 jpgs, names may hold a subfolder) dropped on the window in this order
+    static void Import(SceneEnv env, params string[] names)
     {
-        readonly string savedRoot = Environment.GetEnvironmentVariable("IXVATIX_ROOT");
-        public readonly string Dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "ixv-exp-" + Guid.NewGuid())).FullName;
-        public string Media => Path.Combine(Dir, "media");
+        Player.Execute("drop " + string.Join(" | ", env.Images(names)));
+        Player.Execute("wait 1");
+        Assert.Equal(names.Length, MainScene.Get<ProjectManager>().timelineContent.transform.childCount);
+    }
 
-        public Env()
+    // the images imported, and the first one (selected after the import) given background audio and a voice-over through the audio dialogs
+    static void ImportWithAudio(SceneEnv env, params string[] names)
+    {
+        Import(env, names);
+        Assert.EndsWith(names[0] + ".jpg", LocalGallery.currentImageDrariTec.imageURL);
+        foreach (var (button, file, seconds) in new[] { ("OpenBackgroundAudioFile", "music.wav", 0.2), ("OpenVoiceOverAudioFile", "voice.wav", 0.1) })
         {
-            Environment.SetEnvironmentVariable("IXVATIX_ROOT", Path.Combine(Dir, "root"));
-            // static state of the headset poll and of the image loads: a poll or load left running by an earlier scene is gone with that scene
-            foreach (string field in new[] { "coroutineRunning", "exitCoroutine" })
-            {
-                typeof(ADBManager).GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-            }
-            LocalGallery.numLoadingImages = 0;
-            Player.Reset();
-            MainScene.Build();
+            Player.Answers.Enqueue(Wav(Path.Combine(env.Media, file), seconds));
+            Player.Execute("click " + button);
             Player.Frame();
         }
+        Player.Execute("wait 0.2");
+        Assert.Equal(Path.Combine(env.Media, "voice.wav"), LocalGallery.currentImageDrariTec.audioVoiceOverFile);
+    }
 
-        // images (8x4 jpgs, names may hold a subfolder) dropped on the window in this order
-        public void Import(params string[] names)
-        {
-            string[] paths = names.Select(n => Path.Combine(Media, n + ".jpg")).ToArray();
-            foreach (string path in paths)
-            {
-                Directory.CreateDirectory(Path.GetDirectoryName(path));
-                File.WriteAllBytes(path, new Texture2D(8, 4).EncodeToJPG());
-            }
-            Player.Execute("drop " + string.Join(" | ", paths));
-            Player.Execute("wait 1");
-            Assert.Equal(names.Length, MainScene.Get<ProjectManager>().timelineContent.transform.childCount);
-        }
-
-        // the images imported, and the first one (selected after the import) given background audio and a voice-over through the audio dialogs
-        public void ImportWithAudio(params string[] names)
-        {
-            Import(names);
-            Assert.EndsWith(names[0] + ".jpg", LocalGallery.currentImageDrariTec.imageURL);
-            foreach (var (button, file, seconds) in new[] { ("OpenBackgroundAudioFile", "music.wav", 0.2), ("OpenVoiceOverAudioFile", "voice.wav", 0.1) })
-            {
-                Player.Answers.Enqueue(Wav(Path.Combine(Media, file), seconds));
-                Player.Execute("click " + button);
-                Player.Frame();
-            }
-            Player.Execute("wait 0.2");
-            Assert.Equal(Path.Combine(Media, "voice.wav"), LocalGallery.currentImageDrariTec.audioVoiceOverFile);
-        }
-
-        // the thumbnail's status button: the image is deactivated
-        public void Deactivate(int index)
-        {
-            Transform thumb = MainScene.Get<ProjectManager>().timelineContent.transform.GetChild(index);
-            MainScene.Get<LocalGallery>().ClickedStatusButton(thumb.GetComponent<Button>(), thumb.GetComponent<ImageDrariTec>().imageURL);
-            Assert.False(thumb.GetComponent<Button>().interactable);
-        }
-
-        public void Save(string name)
-        {
-            Player.Answers.Enqueue(Path.Combine(Dir, name));
-            Player.Execute("click ProjectManager/SaveProject");
-            Player.Frame();
-            Assert.Equal(Path.Combine(Dir, name + ".ixvatixGallery"), MainScene.Get<ProjectManager>().projectFileNameAndPath);
-        }
-
-        static string Wav(string path, double seconds)
-        {
-            int samples = (int)(8000 * seconds);
-            using var w = new BinaryWriter(File.Create(path), Encoding.ASCII);
-            w.Write("RIFF".ToCharArray());
-            w.Write(36 + samples * 2);
-            w.Write("WAVEfmt ".ToCharArray());
-            w.Write(16);
-            w.Write((short)1);
-            w.Write((short)1);
-            w.Write(8000);
-            w.Write(16000);
-            w.Write((short)2);
-            w.Write((short)16);
-            w.Write("data".ToCharArray());
-            w.Write(samples * 2);
-            for (int i = 0; i < samples; i++)
-            {
-                w.Write((short)(i % 100 * 50));
-            }
-            return path;
-        }
-
-        public void Dispose()
-        {
-            Player.Reset();
-            Environment.SetEnvironmentVariable("IXVATIX_ROOT", savedRoot);
-            Directory.Delete(Dir, true);
-        }
+    // the thumbnail's status button: the image is deactivated
+    static void Deactivate(int index)
+    {
+        Transform thumb = MainScene.Get<ProjectManager>().timelineContent.transform.GetChild(index);
+        MainScene.Get<LocalGallery>().ClickedStatusButton(thumb.GetComponent<Button>(), thumb.GetComponent<ImageDrariTec>().imageURL);
+        Assert.False(thumb.GetComponent<Button>().interactable);
     }
 }

@@ -9,6 +9,7 @@ using Brabefen.UI.MenuStripUI;
 using TMPro;
 using UnityEngine;
 using Xunit;
+using static SceneEnv;
 using Shortcut = Brabefen.UI.MenuStripUI.MenuStripItemData.ShortcutModifier;
 
 public class MenuWindowTests
@@ -26,15 +27,6 @@ public class MenuWindowTests
         return title.ToString();
     }
 
-    static void Start(Action beforeFirstFrame = null)
-    {
-        Player.Reset();
-        MenuBarItemUI.clickedMenuActive = false;
-        MainScene.Build();
-        beforeFirstFrame?.Invoke();
-        Player.Frames(2);
-    }
-
     static bool Active(string name) => Player.Find(name).activeInHierarchy;
 
     static string[] OpenItems() => Player.AllObjects.Where(g => g.activeInHierarchy && g.GetComponent<MenuStripItemUI>() != null).Select(g => g.name).ToArray();
@@ -42,7 +34,7 @@ public class MenuWindowTests
     [Fact]
     public void EachToolsAndHelpItemOpensItsScreenAndTheWebsiteButtonsOpenTheirPages()
     {
-        Start();
+        using var env = new SceneEnv(false).Start();
         Player.Execute("click Help");
         Assert.Equal(new[] { "Report a bug...", "About ixvatixGenerator..." }, OpenItems());
         Player.Execute("click About ixvatixGenerator...");
@@ -70,14 +62,13 @@ public class MenuWindowTests
         }
         Assert.Equal(new[] { "https://vendor.example", "https://androidmtk.com/download-minimal-adb-and-fastboot-tool", "https://stereo.jpn.org/stereoautoalign/index_wine.html",
             "https://github.example/vr180-converter", "https://vendor.example/generator.html" }, Application.OpenedUrls);
-        Player.Reset();
     }
 
     // The menu text of this program writes "Ctrl+N" into the item name; a shortcut in the parser's own column reaches MenuHandler by key while its menu is open.
     [Fact]
     public void ShortcutInItsOwnColumnOpensTheItemByKeyWhileTheMenuIsOpenAndDisabledItemsDoNothing()
     {
-        Start(() => MainScene.Get<MenuBarUI>().menuBarData[1].itemText = "Android Debug Bridge (ADB)...,Ctrl+D\nixvatixConverter for 3D Canon...,disable,Ctrl+K");
+        using var env = new SceneEnv(false).Start(2, () => MainScene.Get<MenuBarUI>().menuBarData[1].itemText = "Android Debug Bridge (ADB)...,Ctrl+D\nixvatixConverter for 3D Canon...,disable,Ctrl+K");
 
         Player.Execute("key Ctrl+D");
         Assert.False(Active("adbDialogue"));
@@ -93,56 +84,44 @@ public class MenuWindowTests
         Player.Execute("key Ctrl+D");
         Assert.True(Active("adbDialogue"));
         Assert.Empty(OpenItems());
-        Player.Reset();
     }
 
     [Fact]
     public void WindowTitleShowsTheProgramAndMarksUnsavedChangesOfTheOpenedProject()
     {
-        string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "ixv-menu-" + Guid.NewGuid())).FullName;
-        string saved = Environment.GetEnvironmentVariable("IXVATIX_ROOT");
-        Environment.SetEnvironmentVariable("IXVATIX_ROOT", Path.Combine(dir, "root"));
-        try
-        {
-            string image = Path.Combine(dir, "a.jpg"), project = Path.Combine(dir, "Trip.ixvatixGallery");
-            File.WriteAllBytes(image, new Texture2D(8, 4).EncodeToJPG());
-            File.Copy(image, image.Replace("a.jpg", "b.jpg"));
-            File.WriteAllLines(project, new[] { "// ixvatixGenerator Project File. Company: Ixvatix Product: ixvatixGenerator Version: 1.0.0 11 2025-06-30", image });
-            SetWindowText((IntPtr)1, "ixvatixGenerator"); // the window of a fresh start, titled by the player with the product name
-            Start();
-            Assert.Equal("ixvatixGenerator 1.0.0", WindowTitle());
+        using var env = new SceneEnv();
+        string image = Path.Combine(env.Dir, "a.jpg"), project = Path.Combine(env.Dir, "Trip.ixvatixGallery");
+        Jpeg(image, 8, 4);
+        File.Copy(image, image.Replace("a.jpg", "b.jpg"));
+        File.WriteAllLines(project, new[] { Header, image });
+        SetWindowText((IntPtr)1, "ixvatixGenerator"); // the window of a fresh start, titled by the player with the product name
+        env.Start();
+        Assert.Equal("ixvatixGenerator 1.0.0", WindowTitle());
 
-            Player.Answers.Enqueue(project);
-            Player.Execute("click File");
-            Player.Execute("click Open project...");
-            Player.Execute("wait 0.5");
-            Assert.Equal("Trip.ixvatixGallery", Player.Find("titleTextMesh").GetComponent<TextMeshProUGUI>().text);
-            Assert.Equal("ixvatixGenerator 1.0.0", WindowTitle());
+        Player.Answers.Enqueue(project);
+        Player.Execute("click File");
+        Player.Execute("click Open project...");
+        Player.Execute("wait 0.5");
+        Assert.Equal("Trip.ixvatixGallery", Player.Find("titleTextMesh").GetComponent<TextMeshProUGUI>().text);
+        Assert.Equal("ixvatixGenerator 1.0.0", WindowTitle());
 
-            Player.Execute("wait 1");
-            Player.Answers.Enqueue(image.Replace("a.jpg", "b.jpg"));
-            Player.Execute("click File");
-            Player.Execute("click Import media...");
-            Player.Execute("wait 0.5");
-            Assert.Equal("*ixvatixGenerator 1.0.0", WindowTitle());
+        Player.Execute("wait 1");
+        Player.Answers.Enqueue(image.Replace("a.jpg", "b.jpg"));
+        Player.Execute("click File");
+        Player.Execute("click Import media...");
+        Player.Execute("wait 0.5");
+        Assert.Equal("*ixvatixGenerator 1.0.0", WindowTitle());
 
-            Player.Execute("click File");
-            Player.Execute("click Save project");
-            Assert.Equal("ixvatixGenerator 1.0.0", WindowTitle());
-            Assert.Equal("Trip.ixvatixGallery", Player.Find("titleTextMesh").GetComponent<TextMeshProUGUI>().text);
-        }
-        finally
-        {
-            Player.Reset();
-            Environment.SetEnvironmentVariable("IXVATIX_ROOT", saved);
-            Directory.Delete(dir, true);
-        }
+        Player.Execute("click File");
+        Player.Execute("click Save project");
+        Assert.Equal("ixvatixGenerator 1.0.0", WindowTitle());
+        Assert.Equal("Trip.ixvatixGallery", Player.Find("titleTextMesh").GetComponent<TextMeshProUGUI>().text);
     }
 
     [Fact]
     public void LoopSlowsAfterTenSecondsWithoutInputAndSpeedsUpOnAKeyOrClick()
     {
-        Start();
+        using var env = new SceneEnv(false).Start();
         double Fastest(int frames)
         {
             double best = double.MaxValue;
@@ -166,7 +145,6 @@ public class MenuWindowTests
         Assert.True(Fastest(1) >= 0.12);
         Player.Execute("click Help");
         Assert.True(Fastest(3) < 0.1);
-        Player.Reset();
     }
 
     [Fact]

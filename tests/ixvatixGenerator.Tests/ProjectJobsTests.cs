@@ -2,66 +2,64 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using TMPro;
 using UnityEngine;
 using Xunit;
+using static SceneEnv;
 
 public class ProjectJobsTests
 {
-    const string Header = "// ixvatixGenerator Project File. Company: Ixvatix Product: ixvatixGenerator Version: 1.0.0 11 2025-06-30";
-
     [Fact]
     public void NewProjectAsksToSaveFirstThenWritesAHeaderOnlyFileClearsTitleAndFormAndOpensAgainWithoutError()
     {
-        using var env = new Env();
-        env.Import("a1", "a2");
+        using var env = new SceneEnv().Start();
+        Import(env, "a1", "a2");
         Player.Execute("set CsvManager/nameInputField My gallery");
-        Assert.Equal("Untitled.ixvatixGallery*", env.Title);
+        Assert.Equal("Untitled.ixvatixGallery*", Title);
 
-        env.Menu("New project...");
+        Menu("New project...");
         Assert.True(Player.Find("saveBeforeNewProjectDialogue").activeSelf);
         Player.Execute("click cancelNewProject");
         Assert.False(Player.Find("saveBeforeNewProjectDialogue").activeSelf);
-        Assert.Equal(2, env.Urls().Length);
+        Assert.Equal(2, Urls().Length);
 
-        env.Menu("New project...");
+        Menu("New project...");
         Player.Answers.Enqueue(Path.Combine(env.Dir, "Fresh"));
         Player.Execute("click dontSaveBeforeNewProject");
         Player.Execute("wait 0.2");
         string file = Path.Combine(env.Dir, "Fresh.ixvatixGallery");
         Assert.Equal(new[] { Header }, File.ReadAllLines(file));
         Assert.True(Directory.Exists(Path.Combine(env.Dir, "Fresh")));
-        Assert.Equal("Fresh.ixvatixGallery", env.Title);
-        Assert.Empty(env.Urls());
+        Assert.Equal("Fresh.ixvatixGallery", Title);
+        Assert.Empty(Urls());
         Assert.Equal("", MainScene.Get<CsvManager>().nameInputField.text);
         Assert.False(Player.Find("saveBeforeNewProjectDialogue").activeSelf);
 
-        env.Open(file);
-        Assert.Equal("Fresh.ixvatixGallery", env.Title);
-        Assert.Empty(env.Urls());
+        Open(file);
+        Assert.Equal("Fresh.ixvatixGallery", Title);
+        Assert.Empty(Urls());
 
-        env.Import("a3");
-        env.Menu("Save project");
+        Import(env, "a3");
+        Menu("Save project");
         Assert.False(MainScene.Get<ProjectManager>().unsavedChangesExist);
         Player.Answers.Enqueue(Path.Combine(env.Dir, "Next"));
-        env.Menu("New project...");
+        Menu("New project...");
         Player.Execute("wait 0.2");
         Assert.Equal(new[] { Header }, File.ReadAllLines(Path.Combine(env.Dir, "Next.ixvatixGallery")));
-        Assert.Equal("Next.ixvatixGallery", env.Title);
-        Assert.Empty(env.Urls());
-        Assert.Empty(env.Errors);
+        Assert.Equal("Next.ixvatixGallery", Title);
+        Assert.Empty(Urls());
+        Assert.Empty(Errors(env));
     }
 
     [Fact]
     public void SavedProjectListsTheImagesWithTheirPropertiesAndReopensByDialogLastProjectAndDrop()
     {
-        using var env = new Env();
-        string[] images = env.Import("c3", "a1", "b2");
-        env.SelectAndSetMinimumAge(0, "12");
-        env.SelectAndSetMinimumAge(2, "16");
+        using var env = new SceneEnv().Start();
+        string[] images = Import(env, "c3", "a1", "b2");
+        SelectAndSetMinimumAge(0, "12");
+        SelectAndSetMinimumAge(2, "16");
         Player.Answers.Enqueue(Path.Combine(env.Dir, "Trip"));
-        env.Menu("Save project as...");
+        Menu("Save project as...");
         Player.Frame();
 
         string project = Path.Combine(env.Dir, "Trip.ixvatixGallery");
@@ -70,40 +68,40 @@ public class ProjectJobsTests
         Assert.Equal(images.Select(i => i.Replace('/', '_') + ".caldeVel").OrderBy(f => f), caldeVels.Select(Path.GetFileName));
         Assert.Contains("minimumAgeRequiredToWatch 12\n", File.ReadAllText(Path.Combine(env.Dir, "Trip", images[0].Replace('/', '_') + ".caldeVel")));
         Assert.Contains("minimumAgeRequiredToWatch 16\n", File.ReadAllText(Path.Combine(env.Dir, "Trip", images[2].Replace('/', '_') + ".caldeVel")));
-        Assert.Equal("Trip.ixvatixGallery", env.Title);
+        Assert.Equal("Trip.ixvatixGallery", Title);
 
         Player.Answers.Enqueue("");
-        env.Menu("Save project as...");
+        Menu("Save project as...");
         Player.Frame();
         Assert.Equal(project, MainScene.Get<ProjectManager>().projectFileNameAndPath);
-        Assert.Equal("Trip.ixvatixGallery", env.Title);
+        Assert.Equal("Trip.ixvatixGallery", Title);
 
         var ways = new Dictionary<string, Action>
         {
-            ["dialog"] = () => env.Open(project),
-            ["last project"] = () => env.Menu("Open last project"),
+            ["dialog"] = () => Open(project),
+            ["last project"] = () => Menu("Open last project"),
             ["drop"] = () => Player.Execute("drop " + project),
             ["start screen button"] = () => Player.Execute("click openLastProjectButton"),
         };
         foreach (var way in ways)
         {
-            env.Menu("Close project");
+            Menu("Close project");
             Player.Execute("wait 0.2");
-            Assert.Empty(env.Urls());
+            Assert.Empty(Urls());
             way.Value();
             Player.Execute("wait 1");
-            Assert.True(images.SequenceEqual(env.Urls()), way.Key);
-            Assert.Equal(new[] { 12, 0, 16 }, env.Thumbs().Select(t => t.minimumAgeRequiredToWatch));
-            Assert.Equal("Trip.ixvatixGallery", env.Title);
+            Assert.True(images.SequenceEqual(Urls()), way.Key);
+            Assert.Equal(new[] { 12, 0, 16 }, Thumbs().Select(t => t.minimumAgeRequiredToWatch));
+            Assert.Equal("Trip.ixvatixGallery", Title);
             Assert.False(MainScene.Get<ProjectManager>().unsavedChangesExist, way.Key);
         }
-        Assert.Empty(env.Errors);
+        Assert.Empty(Errors(env));
     }
 
     [Fact]
     public void MissingFileDialogIgnoresRemovesBrowsesIgnoresAllOrCancels()
     {
-        using var env = new Env();
+        using var env = new SceneEnv().Start();
         string[] images = env.Images("a1", "a3", "moved/a2");
         string gone2 = Path.Combine(env.Dir, "gone", "a2.jpg"), gone4 = Path.Combine(env.Dir, "gone", "a4.jpg");
         string project = Path.Combine(env.Dir, "Missing.ixvatixGallery");
@@ -118,7 +116,7 @@ public class ProjectJobsTests
         };
         foreach (var (clicks, browse, urls, unsaved) in answers)
         {
-            env.Open(project);
+            Open(project);
             Assert.True(Player.Find("fileNotFoundScreen").activeSelf);
             Assert.Equal("File: \n" + gone2 + "\n not found", Player.Find("fileNotFoundText").GetComponent<TextMeshProUGUI>().text);
             if (browse != null)
@@ -134,9 +132,9 @@ public class ProjectJobsTests
             Player.Execute("wait 1");
             string label = string.Join(",", clicks);
             Assert.False(Player.Find("fileNotFoundScreen").activeSelf, label);
-            Assert.True(urls.SequenceEqual(env.Urls()), label + ": " + string.Join(",", env.Urls()));
+            Assert.True(urls.SequenceEqual(Urls()), label + ": " + string.Join(",", Urls()));
             Assert.Equal(unsaved, MainScene.Get<ProjectManager>().unsavedChangesExist);
-            Assert.Equal(urls.Length == 0 ? "Untitled.ixvatixGallery" : "Missing.ixvatixGallery" + (unsaved ? "*" : ""), env.Title);
+            Assert.Equal(urls.Length == 0 ? "Untitled.ixvatixGallery" : "Missing.ixvatixGallery" + (unsaved ? "*" : ""), Title);
             Player.Execute("click ProjectManager/CloseProject");
             Player.Execute("wait 0.2");
         }
@@ -145,14 +143,14 @@ public class ProjectJobsTests
     [Fact]
     public void CloseAndQuitWithUnsavedChangesAskFirstAndSaveDiscardOrCancelQuittingWithNothingUnsavedQuits()
     {
-        using (var env = new Env())
+        using (var env = new SceneEnv().Start())
         {
-            env.Import("a1");
-            env.Menu("Close project");
+            Import(env, "a1");
+            Menu("Close project");
             Assert.True(Player.Find("saveBeforeClosingProjectDialogue").activeSelf);
             Player.Execute("click cancelClosingProject");
             Assert.False(Player.Find("saveBeforeClosingProjectDialogue").activeSelf);
-            Assert.Single(env.Urls());
+            Assert.Single(Urls());
 
             Player.Execute("quit");
             Player.Frame();
@@ -168,18 +166,18 @@ public class ProjectJobsTests
             Player.Execute("click SaveAndClose");
             Player.Frame();
             Assert.True(Player.HasQuit);
-            Assert.Equal(new[] { Header, env.Urls()[0] }, File.ReadAllLines(Path.Combine(env.Dir, "Kept.ixvatixGallery")));
+            Assert.Equal(new[] { Header, Urls()[0] }, File.ReadAllLines(Path.Combine(env.Dir, "Kept.ixvatixGallery")));
         }
-        using (var env = new Env())
+        using (var env = new SceneEnv().Start())
         {
-            env.Import("a1");
+            Import(env, "a1");
             Player.Execute("quit");
             Player.Execute("click CloseWithoutSaving");
             Player.Frame();
             Assert.True(Player.HasQuit);
             Assert.Empty(Directory.GetFiles(env.Dir, "*.ixvatixGallery"));
         }
-        using (var env = new Env())
+        using (var env = new SceneEnv().Start())
         {
             Player.Execute("quit");
             Player.Frame();
@@ -191,164 +189,106 @@ public class ProjectJobsTests
     [Fact]
     public void CancelledDialogsChangeNothingAndAnUntitledProjectStaysUnsaved()
     {
-        using var env = new Env();
-        env.Import("a1");
+        using var env = new SceneEnv().Start();
+        Import(env, "a1");
         Player.Answers.Enqueue("");
-        env.Menu("Save project...");
+        Menu("Save project...");
         Player.Frame();
         Assert.Equal("", MainScene.Get<ProjectManager>().projectFileNameAndPath);
         Assert.True(MainScene.Get<ProjectManager>().unsavedChangesExist);
-        Assert.Equal("Untitled.ixvatixGallery*", env.Title);
+        Assert.Equal("Untitled.ixvatixGallery*", Title);
 
-        env.Menu("Open project...");
+        Menu("Open project...");
         Assert.True(Player.Find("saveBeforeOpenOtherProjectDialogue").activeSelf);
         Player.Answers.Enqueue("");
         Player.Execute("click ProjectManager/OpenProject");
         Player.Frame();
-        Assert.Single(env.Urls());
-        Assert.Equal("Untitled.ixvatixGallery*", env.Title);
+        Assert.Single(Urls());
+        Assert.Equal("Untitled.ixvatixGallery*", Title);
         Assert.Empty(Directory.GetFiles(env.Dir, "*.ixvatixGallery"));
-        Assert.Empty(env.Errors);
+        Assert.Empty(Errors(env));
     }
 
     [Fact]
     public void ANameEndingInADotLosesTheExtraDotAndALongPathSavesAndReopens()
     {
-        using var env = new Env();
-        string[] images = env.Import("a1");
-        env.SelectAndSetMinimumAge(0, "18");
+        using var env = new SceneEnv().Start();
+        string[] images = Import(env, "a1");
+        SelectAndSetMinimumAge(0, "18");
         Player.Answers.Enqueue(Path.Combine(env.Dir, "Dotted."));
-        env.Menu("Save project as...");
+        Menu("Save project as...");
         Player.Frame();
         Assert.Equal(Path.Combine(env.Dir, "Dotted.ixvatixGallery"), MainScene.Get<ProjectManager>().projectFileNameAndPath);
         Assert.Equal(new[] { "Dotted.ixvatixGallery" }, Directory.GetFiles(env.Dir, "*.ixvatixGallery").Select(Path.GetFileName));
         Assert.Single(Directory.GetFiles(Path.Combine(env.Dir, "Dotted")));
-        Assert.Equal("Dotted.ixvatixGallery", env.Title);
+        Assert.Equal("Dotted.ixvatixGallery", Title);
 
         string deep = Path.Combine(env.Dir, new string('d', 120), new string('e', 120));
         Directory.CreateDirectory(deep);
         string project = Path.Combine(deep, "Long.ixvatixGallery");
         Assert.True(project.Length >= 260);
         Player.Answers.Enqueue(project);
-        env.Menu("Save project as...");
+        Menu("Save project as...");
         Player.Frame();
         Assert.Equal(new[] { Header, images[0] }, File.ReadAllLines(project));
         Assert.Contains("minimumAgeRequiredToWatch 18\n", File.ReadAllText(Assert.Single(Directory.GetFiles(Path.Combine(deep, "Long")))));
 
-        env.Menu("Close project");
-        env.Open(project);
+        Menu("Close project");
+        Open(project);
         Player.Execute("wait 1");
-        Assert.Equal(images, env.Urls());
-        Assert.Equal(18, env.Thumbs()[0].minimumAgeRequiredToWatch);
-        Assert.Equal("Long.ixvatixGallery", env.Title);
+        Assert.Equal(images, Urls());
+        Assert.Equal(18, Thumbs()[0].minimumAgeRequiredToWatch);
+        Assert.Equal("Long.ixvatixGallery", Title);
     }
 
-    sealed class Env : IDisposable
+    // the exceptions thrown in the project and menu code
+    static IEnumerable<string> Errors(SceneEnv env) => env.Errors.Where(e => e.type == LogType.Exception
+        && ((e.text + e.stack).Contains("ProjectManager.") || (e.text + e.stack).Contains("MenuHandler."))).Select(e => e.text + "\n" + e.stack);
+
+    static string Title => Player.Find("titleTextMesh").GetComponent<TextMeshProUGUI>().text;
+
+    static ImageDrariTec[] Thumbs() => MainScene.Get<ProjectManager>().timelineContent.transform.Cast<Transform>()
+        .Select(t => t.GetComponent<ImageDrariTec>()).Where(i => i != null).ToArray();
+
+    static string[] Urls() => Thumbs().Select(i => i.imageURL).ToArray();
+
+    // a File menu item, the menu opened first when it is closed
+    static void Menu(string item)
     {
-        readonly string savedRoot = Environment.GetEnvironmentVariable("IXVATIX_ROOT");
-        public readonly string Dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "ixv-prj-" + Guid.NewGuid())).FullName;
-        public readonly List<string> Errors = new List<string>();
-
-        public Env()
+        for (int i = 0; i < 2 && !Labelled(item); i++)
         {
-            Environment.SetEnvironmentVariable("IXVATIX_ROOT", Path.Combine(Dir, "root"));
-            Player.Reset();
-            Clear();
-            Application.logMessageReceived += OnLog;
-            MainScene.Build();
-            Player.Frames(2);
+            Player.Execute("click File");
         }
+        Player.Execute("click " + item);
+    }
 
-        // static state a scene leaves behind: the flags an opened project keeps until its images are loaded (an empty or cancelled project
-        // never clears them) and the count and lock of image loads that a reset cut short
-        static void Clear()
-        {
-            ProjectManager.justOpenedAProject = false;
-            MenuHandler.somethingChangeDuringOpeningProject = false;
-            ImageSelector.currentlySelected.Clear();
-            LocalGallery.numLoadingImages = 0;
-            typeof(ImageLoader).GetField("isLoadingImage", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-        }
+    static bool Labelled(string item) => Player.AllObjects.Any(g => g.activeInHierarchy && g.name.Split('\t')[0].Trim() == item);
 
-        void OnLog(string condition, string stack, LogType type)
-        {
-            if (type == LogType.Exception && ((condition + stack).Contains("ProjectManager.") || (condition + stack).Contains("MenuHandler.")))
-            {
-                Errors.Add(condition + "\n" + stack);
-            }
-        }
+    static void Open(string path)
+    {
+        Player.Answers.Enqueue(path);
+        Menu("Open project...");
+        Player.Frame();
+    }
 
-        public string Title => Player.Find("titleTextMesh").GetComponent<TextMeshProUGUI>().text;
+    // images chosen in the import dialog, in this order
+    static string[] Import(SceneEnv env, params string[] names)
+    {
+        string[] paths = env.Images(names);
+        Player.Answers.Enqueue(string.Join("|", paths));
+        Menu("Import media...");
+        Player.Execute("wait 1");
+        Assert.Equal(paths, Urls());
+        return paths;
+    }
 
-        public ImageDrariTec[] Thumbs() => MainScene.Get<ProjectManager>().timelineContent.transform.Cast<Transform>()
-            .Select(t => t.GetComponent<ImageDrariTec>()).Where(i => i != null).ToArray();
-
-        public string[] Urls() => Thumbs().Select(i => i.imageURL).ToArray();
-
-        // a File menu item, the menu opened first when it is closed
-        public void Menu(string item)
-        {
-            for (int i = 0; i < 2 && !Labelled(item); i++)
-            {
-                Player.Execute("click File");
-            }
-            Player.Execute("click " + item);
-        }
-
-        static bool Labelled(string item) => Player.AllObjects.Any(g => g.activeInHierarchy && g.name.Split('\t')[0].Trim() == item);
-
-        public void Open(string path)
-        {
-            Player.Answers.Enqueue(path);
-            Menu("Open project...");
-            Player.Frame();
-        }
-
-        public string[] Images(params string[] names)
-        {
-            string[] paths = names.Select(n => Path.Combine(Dir, "media", n + ".jpg")).ToArray();
-            foreach (string path in paths)
-            {
-                Directory.CreateDirectory(Path.GetDirectoryName(path));
-                File.WriteAllBytes(path, new Texture2D(8, 4).EncodeToJPG());
-            }
-            return paths;
-        }
-
-        // images chosen in the import dialog, in this order
-        public string[] Import(params string[] names)
-        {
-            string[] paths = Images(names);
-            Player.Answers.Enqueue(string.Join("|", paths));
-            Menu("Import media...");
-            Player.Execute("wait 1");
-            Assert.Equal(paths, Urls());
-            return paths;
-        }
-
-        // the thumbnail clicked (named for the console, as all thumbnails share the prefab's name), then the minimum age typed into the property panel
-        public void SelectAndSetMinimumAge(int index, string age)
-        {
-            Thumbs()[index].name = "thumb " + index;
-            Player.Execute("click thumb " + index);
-            Player.Frames(2);
-            Player.Execute("set minimumAge " + age);
-            Player.Execute("click ChangeSelectedMinimumAge");
-        }
-
-        public void Dispose()
-        {
-            Application.logMessageReceived -= OnLog;
-            Player.Reset();
-            Clear();
-            Environment.SetEnvironmentVariable("IXVATIX_ROOT", savedRoot);
-            try
-            {
-                Directory.Delete(Dir, true);
-            }
-            catch (IOException)
-            {
-            }
-        }
+    // the thumbnail clicked (named for the console, as all thumbnails share the prefab's name), then the minimum age typed into the property panel
+    static void SelectAndSetMinimumAge(int index, string age)
+    {
+        Thumbs()[index].name = "thumb " + index;
+        Player.Execute("click thumb " + index);
+        Player.Frames(2);
+        Player.Execute("set minimumAge " + age);
+        Player.Execute("click ChangeSelectedMinimumAge");
     }
 }

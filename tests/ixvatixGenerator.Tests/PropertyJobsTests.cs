@@ -3,68 +3,23 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using ColorPickerUtil;
-using ExifLibrary;
 using Paroxe.SuperCalendar;
 using TMPro;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
+using static SceneEnv;
 
 // Issue 11 (jobs J8-J13): image properties, GPS, effects, phobias, audio and capture time, from the built scene with imported images.
 public class PropertyJobsTests
 {
-    static string NewDir()
+    // The scene started and a.jpg and b.jpg (64x32) imported through the file dialog; a.jpg, the current image, carries EXIF GPS (48.5 N, 11.25 E)
+    // and a capture date, b.jpg none.
+    static List<ImageDrariTec> Import(SceneEnv env)
     {
-        string dir = Path.Combine(Path.GetTempPath(), "ixvatix-props-" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(dir);
-        return dir;
-    }
-
-    // a.jpg carries EXIF GPS (48.5 N, 11.25 E) and a capture date; b.jpg carries none.
-    static string[] MakeImages(string dir)
-    {
-        string a = Path.Combine(dir, "a.jpg"), b = Path.Combine(dir, "b.jpg");
-        File.WriteAllBytes(a, new Texture2D(64, 32).EncodeToJPG());
-        File.WriteAllBytes(b, new Texture2D(64, 32).EncodeToJPG());
-        ImageFile image = ImageFile.FromFile(a);
-        image.Properties.Set(ExifTag.DateTimeOriginal, new DateTime(2024, 5, 6, 7, 8, 9));
-        image.Properties.Set(ExifTag.GPSLatitude, 48f, 30f, 0f);
-        image.Properties.Set(ExifTag.GPSLatitudeRef, GPSLatitudeRef.North);
-        image.Properties.Set(ExifTag.GPSLongitude, 11f, 15f, 0f);
-        image.Properties.Set(ExifTag.GPSLongitudeRef, GPSLongitudeRef.East);
-        image.Save(a);
-        return new[] { a, b };
-    }
-
-    static string Wav(string dir, string name, int samples)
-    {
-        var ms = new MemoryStream();
-        var w = new BinaryWriter(ms);
-        w.Write("RIFF".ToCharArray());
-        w.Write(36 + samples * 2);
-        w.Write("WAVEfmt ".ToCharArray());
-        w.Write(16);
-        w.Write((short)1);
-        w.Write((short)1);
-        w.Write(8000);
-        w.Write(16000);
-        w.Write((short)2);
-        w.Write((short)16);
-        w.Write("data".ToCharArray());
-        w.Write(samples * 2);
-        w.Write(new byte[samples * 2]);
-        string path = Path.Combine(dir, name);
-        File.WriteAllBytes(path, ms.ToArray());
-        return path;
-    }
-
-    // The scene started and the files imported through the file dialog; the first image is the current one.
-    static List<ImageDrariTec> Import(params string[] paths)
-    {
-        Player.Reset();
-        MainScene.Build();
-        Player.Frames(2);
-        Player.Answers.Enqueue(string.Join("|", paths));
+        string a = Jpeg(Path.Combine(env.Dir, "a.jpg"), 64, 32), b = Jpeg(Path.Combine(env.Dir, "b.jpg"), 64, 32);
+        Exif(a, null, null, null, new DateTime(2024, 5, 6, 7, 8, 9), 48.5f, 11.25f);
+        env.Start();
+        Player.Answers.Enqueue(a + "|" + b);
         Player.Execute("click OpenFiles");
         Player.Execute("wait 1");
         return Images();
@@ -108,9 +63,8 @@ public class PropertyJobsTests
     [Fact]
     public void PropertiesPanelChangesGoToEverySelectedImageAndSurviveSaveAndReopen()
     {
-        string dir = NewDir();
-        string[] files = MakeImages(dir);
-        List<ImageDrariTec> images = Import(files);
+        using var env = new SceneEnv(false);
+        List<ImageDrariTec> images = Import(env);
         Player.Execute("key LeftControl+A");
         Player.Frame();
         Assert.Equal(2, ImageSelector.currentlySelected.Count);
@@ -150,7 +104,7 @@ public class PropertyJobsTests
         Player.Frame();
         Assert.Equal(("Second", 90f), (images[1].imageName, images[1].startRotationOffsetFor360));
 
-        string project = Path.Combine(dir, "P.ixvatixGallery");
+        string project = Path.Combine(env.Dir, "P.ixvatixGallery");
         images = SaveAndReopen(project);
         Assert.Equal(("a", ImageDrariTec.ImageFormat.Cylinder_mono, 200f, true), (images[0].imageName, images[0].imageFormat, images[0].cylinderPanoramaHorizontalDegrees, images[0].swapLeftRight));
         Assert.Equal(("Second", ImageDrariTec.ImageFormat.VR_360_mono, 90f, "A long day"), (images[1].imageName, images[1].imageFormat, images[1].startRotationOffsetFor360, images[1].description));
@@ -159,15 +113,13 @@ public class PropertyJobsTests
         Select(images[1]);
         Assert.Equal(("Second", "VR360 mono equirect.", "ACME Corp", true, "12"), (Panel.nameInputField.text, Panel.imageFormatDropdown.options[Panel.imageFormatDropdown.value].text, Panel.copyrightInputField.text, Panel.swapLRToggle.isOn, Panel.minimumAge.text));
         Assert.Equal((false, true, false, false, true), (Panel.ambientBackgroundForLovFovToggle.isOn, Panel.allowMoreAliasingToggle.isOn, Panel.showExifInformationToggle.isOn, Panel.showDateToggle.isOn, Panel.showOnlyYearToggle.isOn));
-        Player.Reset();
-        Directory.Delete(dir, true);
     }
 
     [Fact]
     public void EveryFormatLabelMapsToItsImageFormatAndShowsAgainAfterAnImageSwitch()
     {
-        string dir = NewDir();
-        List<ImageDrariTec> images = Import(MakeImages(dir));
+        using var env = new SceneEnv(false);
+        List<ImageDrariTec> images = Import(env);
         var expected = new Dictionary<string, ImageDrariTec.ImageFormat>
         {
             { "Automatic", ImageDrariTec.ImageFormat.Unknown }, { "Regular 2D", ImageDrariTec.ImageFormat.Regular_mono },
@@ -189,15 +141,13 @@ public class PropertyJobsTests
             Select(images[0]);
             Assert.Equal(option.text, dropdown.options[dropdown.value].text);
         }
-        Player.Reset();
-        Directory.Delete(dir, true);
     }
 
     [Fact]
     public void GpsFromExifTypedResetAppliedToAllCopiedAndOpenedInMapsSurvivesSaveAndReopen()
     {
-        string dir = NewDir();
-        List<ImageDrariTec> images = Import(MakeImages(dir));
+        using var env = new SceneEnv(false);
+        List<ImageDrariTec> images = Import(env);
         Assert.Equal(("48.500000", "11.250000"), (Panel.LatitudeInputField.text, Panel.LongitudeInputField.text));
         Player.Execute("set LatitudeInputField 40.25");
         Player.Execute("set LongitudeInputField -3.5");
@@ -219,23 +169,19 @@ public class PropertyJobsTests
         Player.Execute("click OnPasteButtonClicked");
         Player.Frame();
         Assert.Equal(new Vector3(151.25f, -33.75f, 0), images[1].gpsLongLatAltitude);
-        string project = Path.Combine(dir, "G.ixvatixGallery");
+        string project = Path.Combine(env.Dir, "G.ixvatixGallery");
         images = SaveAndReopen(project);
         string[] saved = Saved(project, images[1].imageURL);
         Assert.True(saved.Contains("gpsLongLatAltitude 151.250000 -33.750000 0"), string.Join("\n", saved));
         Assert.Equal((new Vector3(11.25f, 48.5f, 0), false), (images[0].gpsLongLatAltitude, images[0].showGPS));
         Select(images[1]);
         Assert.Equal(("-33.750000", "151.250000", false), (Panel.LatitudeInputField.text, Panel.LongitudeInputField.text, Panel.showGpsToggleButton.isOn));
-        Player.Reset();
-        Directory.Delete(dir, true);
     }
 
     [Fact]
     public void GpsPasteTakesAPairWithCommaOrSpaceOrOneValueIntoAnEmptyFieldAndRejectsTheRest()
     {
-        Player.Reset();
-        MainScene.Build();
-        Player.Frame();
+        using var env = new SceneEnv(false).Start(1);
         TMP_InputField lat = Panel.LatitudeInputField, lon = Panel.LongitudeInputField;
         var cases = new (string clip, string lat0, string lon0, string lat1, string lon1)[]
         {
@@ -260,14 +206,13 @@ public class PropertyJobsTests
             Player.Execute("click OnPasteButtonClicked");
             Assert.True((c.lat1, c.lon1) == (lat.text, lon.text), "'" + c.clip + "' gave " + lat.text + " / " + lon.text);
         }
-        Player.Reset();
     }
 
     [Fact]
     public void EnvironmentEffectColourFromPickerSwatchAndEyedropperIsSavedAndReopened()
     {
-        string dir = NewDir();
-        List<ImageDrariTec> images = Import(MakeImages(dir));
+        using var env = new SceneEnv(false);
+        List<ImageDrariTec> images = Import(env);
         Assert.False(Panel.colorPicker.interactable);
         Player.Execute("set sfxDropdown Snow");
         Assert.Equal(ImageDrariTec.ImageEnvironment.Snow, images[0].imageEnvironment);
@@ -299,23 +244,21 @@ public class PropertyJobsTests
         Player.Frames(2);
         Assert.Equal(Color.black, images[1].imageEnvironmentEffectColor with { a = 1 });
 
-        string project = Path.Combine(dir, "E.ixvatixGallery");
+        string project = Path.Combine(env.Dir, "E.ixvatixGallery");
         images = SaveAndReopen(project);
         Assert.Contains("imageEnvironmentEffectColor 20 120 220", Saved(project, images[0].imageURL));
         Assert.Equal((ImageDrariTec.ImageEnvironment.Snow, new Color32(20, 120, 220, 255)), (images[0].imageEnvironment, (Color32)images[0].imageEnvironmentEffectColor));
         Assert.Equal((ImageDrariTec.ImageEnvironment.Underwater, Color.black), (images[1].imageEnvironment, images[1].imageEnvironmentEffectColor with { a = 1 }));
         Assert.Equal("Snow", Panel.sfxDropdown.options[Panel.sfxDropdown.value].text);
         Assert.Equal(new Color32(20, 120, 220, 255), (Color32)Panel.environmentEffectColor.color);
-        Player.Reset();
-        Directory.Delete(dir, true);
     }
 
     [Fact]
     public void PhobiaLevelsBecomePhobiaLinesOffRemovesThem()
     {
-        string dir = NewDir();
-        List<ImageDrariTec> images = Import(MakeImages(dir));
-        string project = Path.Combine(dir, "L.ixvatixGallery");
+        using var env = new SceneEnv(false);
+        List<ImageDrariTec> images = Import(env);
+        string project = Path.Combine(env.Dir, "L.ixvatixGallery");
         var steps = new (string dropdown, string level, string line)[]
         {
             ("acrophobiaDropdown", "Medium", "phobia acrophobia medium"), ("acrophobiaDropdown", "High", "phobia acrophobia high"),
@@ -335,15 +278,13 @@ public class PropertyJobsTests
         Player.Execute("click SaveProjectAs");
         Player.Execute("wait 0.3");
         Assert.Equal(new[] { "phobia claustrophobia high" }, Saved(project, images[0].imageURL).Where(l => l.StartsWith("phobia")));
-        Player.Reset();
-        Directory.Delete(dir, true);
     }
 
     [Fact]
     public void PhobiaDropdownsAndADrawnRectangleAreSavedAndComeBackOnReopen()
     {
-        string dir = NewDir();
-        List<ImageDrariTec> images = Import(MakeImages(dir));
+        using var env = new SceneEnv(false);
+        List<ImageDrariTec> images = Import(env);
         Player.Execute("set arachnophobiaDropdown High");
         Player.Execute("set acrophobiaDropdown Medium");
         RectTransform full = (RectTransform)MainScene.Get<LocalGallery>().rawImageFull.transform;
@@ -358,7 +299,7 @@ public class PropertyJobsTests
         GraphicsOption rect = images[0].phobiaElements.Single(e => e.Name == "cynophobia");
         Assert.Equal(new Rect(0.25f, 0.25f, 0.5f, 0.5f), rect.ScreenRect);
 
-        string project = Path.Combine(dir, "F.ixvatixGallery");
+        string project = Path.Combine(env.Dir, "F.ixvatixGallery");
         images = SaveAndReopen(project);
         Assert.Equal(new[] { "phobia arachnophobia high", "phobia acrophobia medium", "phobia cynophobia 0.25 0.25 0.5 0.5" }, Saved(project, images[0].imageURL).Where(l => l.StartsWith("phobia")));
         Assert.Equal(("High", "Medium"), (Panel.arachnophobiaDropdown.options[Panel.arachnophobiaDropdown.value].text, Panel.acrophobiaDropdown.options[Panel.acrophobiaDropdown.value].text));
@@ -368,16 +309,14 @@ public class PropertyJobsTests
         Player.Execute("click Cynophobia X");
         Assert.DoesNotContain(images[0].phobiaElements, e => e.Name == "cynophobia");
         Assert.Empty(PhobiaRect.currentActiveRects);
-        Player.Reset();
-        Directory.Delete(dir, true);
     }
 
     [Fact]
     public void BackgroundAudioAndVoiceOverLoadPlaySeekClearApplyToAllAndSurviveSaveAndReopen()
     {
-        string dir = NewDir();
-        List<ImageDrariTec> images = Import(MakeImages(dir));
-        string music = Wav(dir, "music.wav", 8000 * 75), voice = Wav(dir, "voice.wav", 8000 * 3);
+        using var env = new SceneEnv(false);
+        List<ImageDrariTec> images = Import(env);
+        string music = Wav(Path.Combine(env.Dir, "music.wav"), 75), voice = Wav(Path.Combine(env.Dir, "voice.wav"), 3);
         AudioSource background = MainScene.Get<GlobalAudioSource>().backgroundAudio;
 
         Player.Execute("set builtInSounds Silence");
@@ -412,7 +351,7 @@ public class PropertyJobsTests
         Player.Execute("click ClearVoiceoverdAudio");
         Assert.Equal(("", ""), (images[0].audioVoiceOverFile, Panel.voiceoverAudioPath.text));
 
-        string project = Path.Combine(dir, "A.ixvatixGallery");
+        string project = Path.Combine(env.Dir, "A.ixvatixGallery");
         images = SaveAndReopen(project);
         Assert.Contains("audioBackgroundFile " + music, Saved(project, images[0].imageURL));
         Assert.Equal((music, 0.4f, false, ""), (images[0].audioBackgroundFile, images[0].scaleAudioBackgroundVolume, images[0].loopAudioBackground, images[0].audioVoiceOverFile));
@@ -420,15 +359,13 @@ public class PropertyJobsTests
         Assert.Equal((music, 0.4f, false), (Panel.backgroundAudioPath.text, Panel.backgroundVolumeSlider.value, Panel.backgroundLoopButton.isOn));
         Player.Execute("click ClearBackgroundAudio");
         Assert.Equal(("", 0), (images[0].audioBackgroundFile, Panel.builtInSounds.value));
-        Player.Reset();
-        Directory.Delete(dir, true);
     }
 
     [Fact]
     public void CaptureDateFromExifCalendarApplyClearAndDefaultAreSavedAndReopened()
     {
-        string dir = NewDir();
-        List<ImageDrariTec> images = Import(MakeImages(dir));
+        using var env = new SceneEnv(false);
+        List<ImageDrariTec> images = Import(env);
         Assert.Equal((2024, 5, 6, 7, 8, 9), (images[0].captureTimeYear, images[0].captureTimeMonth, images[0].captureTimeDay, images[0].captureTimeHour, images[0].captureTimeMinute, images[0].captureTimeSecond));
         Assert.Equal(-1, images[1].captureTimeYear);
         Calendar calendar = MainScene.Get<Calendar>();
@@ -445,13 +382,11 @@ public class PropertyJobsTests
         calendar.CurrentDate = new DateTime(1999, 12, 31, 23, 59, 58);
         Player.Execute("click ApplyTimeAndDateToImage");
 
-        string project = Path.Combine(dir, "C.ixvatixGallery");
+        string project = Path.Combine(env.Dir, "C.ixvatixGallery");
         images = SaveAndReopen(project);
         Assert.Equal((2024, 5, 20, 7, 8, 9), (images[0].captureTimeYear, images[0].captureTimeMonth, images[0].captureTimeDay, images[0].captureTimeHour, images[0].captureTimeMinute, images[0].captureTimeSecond));
         Assert.Equal((1999, 12, 31, 23, 59, 58), (images[1].captureTimeYear, images[1].captureTimeMonth, images[1].captureTimeDay, images[1].captureTimeHour, images[1].captureTimeMinute, images[1].captureTimeSecond));
         Player.Execute("click SetDefaultTimeAndDate");
         Assert.Equal((2024, 5, 6), (images[0].captureTimeYear, images[0].captureTimeMonth, images[0].captureTimeDay));
-        Player.Reset();
-        Directory.Delete(dir, true);
     }
 }

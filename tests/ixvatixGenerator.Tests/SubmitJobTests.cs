@@ -1,17 +1,16 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Text;
 using System.Text.RegularExpressions;
-using System.Threading;
 using StandIns;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static SceneEnv;
 
 // J20: the send dialog mails the submission through the SMTP stand-in (STARTTLS, AUTH LOGIN) or shows why it does not.
 public class SubmitJobTests
@@ -35,7 +34,7 @@ public class SubmitJobTests
     public void ValidSubmissionIsMailedShowsSuccessCoolsDownTheSendButtonAndKeepsTheSender()
     {
         using var server = new SmtpServer(0, User, Password, authorityFolder);
-        using var env = new Scene(server.Port, Password);
+        using var env = Scene(server.Port, Password);
         Player.Execute("set sendGalleryToggle on");
         Player.Execute("click ActivateSendGalleryScreen");
         Fill("Ann Example", "ann@example.com", "Ann", "Alps", "https://www.dropbox.com/scl/fi/abc/g.zip?rlkey=x&dl=0", true);
@@ -64,9 +63,7 @@ public class SubmitJobTests
         Assert.True(send.interactable);
         Assert.False(Active("successNotif"));
 
-        Player.Reset();
-        MainScene.Build();
-        Player.Frames(2);
+        env.Start();
         GallerySubmitter form = MainScene.Get<GallerySubmitter>();
         Assert.Equal(("Ann Example", "ann@example.com", "Ann"), (form.senderName.text, form.senderEmail.text, form.galleryAuthor.text));
     }
@@ -75,7 +72,7 @@ public class SubmitJobTests
     public void RefusedMailShowsTheErrorMessage()
     {
         using var server = new SmtpServer(0, User, Password, authorityFolder);
-        using var env = new Scene(server.Port, "wrong");
+        using var env = Scene(server.Port, "wrong");
         Fill("Ann", "ann@example.com", "Ann", "Alps", "https://example.com/g.zip", true);
         Player.Execute("click SendEmail");
 
@@ -89,7 +86,7 @@ public class SubmitJobTests
     public void IncompleteInvalidFolderLinkOrUnacceptedSubmissionsAndOfflineShowTheirMessageAndSendNothing()
     {
         using var server = new SmtpServer(0, User, Password, authorityFolder);
-        using var env = new Scene(server.Port, Password);
+        using var env = Scene(server.Port, Password);
         var sending = new List<string>();
         Application.logMessageReceived += (text, stack, type) =>
         {
@@ -147,17 +144,6 @@ public class SubmitJobTests
         return Player.Find(name).activeSelf;
     }
 
-    static bool RunUntil(Func<bool> done, double seconds = 30)
-    {
-        var clock = Stopwatch.StartNew();
-        while (!done() && clock.Elapsed.TotalSeconds < seconds)
-        {
-            Player.Frame();
-            Thread.Sleep(5);
-        }
-        return done();
-    }
-
     static string QuotedPrintable(string data)
     {
         string body = data.Substring(data.IndexOf("\r\n\r\n") + 4).Replace("=\r\n", "");
@@ -166,30 +152,8 @@ public class SubmitJobTests
     }
 
     // The settings a user's try gives the program (mail server, online check, a fresh root), and the scene built with them.
-    sealed class Scene : IDisposable
+    static SceneEnv Scene(int port, string password)
     {
-        static readonly string[] names = { "IXVATIX_ROOT", "IXVATIX_SMTP", "IXVATIX_ONLINECHECK_URL" };
-        readonly string[] saved = Array.ConvertAll(names, Environment.GetEnvironmentVariable);
-        readonly string root = Path.Combine(Path.GetTempPath(), "ixvatix-submit-" + Guid.NewGuid());
-
-        public Scene(int port, string password)
-        {
-            Environment.SetEnvironmentVariable("IXVATIX_ROOT", root);
-            Environment.SetEnvironmentVariable("IXVATIX_SMTP", "127.0.0.1:" + port + ":" + User + ":" + password);
-            Environment.SetEnvironmentVariable("IXVATIX_ONLINECHECK_URL", "tcp://127.0.0.1:" + port);
-            Player.Reset();
-            MainScene.Build();
-            Player.Frames(2);
-        }
-
-        public void Dispose()
-        {
-            Player.Reset();
-            for (int i = 0; i < names.Length; i++)
-            {
-                Environment.SetEnvironmentVariable(names[i], saved[i]);
-            }
-            Directory.Delete(root, true);
-        }
+        return new SceneEnv().Set(("IXVATIX_SMTP", "127.0.0.1:" + port + ":" + User + ":" + password), ("IXVATIX_ONLINECHECK_URL", "tcp://127.0.0.1:" + port)).Start();
     }
 }

@@ -1,25 +1,22 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using ExifLibrary;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static SceneEnv;
 
 public class TimelineJobsTests
 {
     const string Thumb = "thumbnailPrefab(Clone)";
-    readonly List<string> errors = new List<string>();
 
     [Fact]
     public void DialogImportMakesThumbnailsInOrderWithExifSidecarAndTextureSkipsADuplicateAndInsertsAfterTheSelection()
     {
-        string dir = Start();
-        File.WriteAllText(Path.Combine(dir, "img2.caldeVel"), "imageFormat VR_360_mono\n");
-        Import(dir, "img10.jpg", "img2.jpg", "pic.png", "clip.mp4");
+        using var env = Start();
+        File.WriteAllText(Path.Combine(env.Dir, "img2.caldeVel"), "imageFormat VR_360_mono\n");
+        Import(env.Dir, "img10.jpg", "img2.jpg", "pic.png", "clip.mp4");
 
         Assert.Equal(new[] { "img10.jpg", "img2.jpg", "pic.png", "clip.mp4" }, Names());
         Assert.Equal(new[] { "64x32", "40x30", "24x24", "64x64" }, Timeline().Select(t => t.GetComponentInChildren<RawImage>().texture).Select(t => t.width + "x" + t.height));
@@ -31,65 +28,62 @@ public class TimelineJobsTests
 
         Player.Execute("click " + Thumb + "#2");
         Player.Execute("click File");
-        Player.Answers.Enqueue(Path.Combine(dir, "img10.jpg") + "|" + Path.Combine(dir, "img1.jpg"));
+        Player.Answers.Enqueue(Path.Combine(env.Dir, "img10.jpg") + "|" + Path.Combine(env.Dir, "img1.jpg"));
         Player.Execute("click Import media after selection...");
         Player.Execute("wait 3");
 
         Assert.Equal(new[] { "img10.jpg", "img2.jpg", "img1.jpg", "pic.png", "clip.mp4" }, Names());
         Assert.True(Player.Find("importWarningScreen").activeSelf);
         Assert.Contains("already imported", Player.Find("importWarningMessage").GetComponent<TextMeshProUGUI>().text);
-        Assert.Empty(errors);
-        Player.Reset();
+        Assert.Empty(env.Errors);
     }
 
     [Fact]
     public void MissingFilesShowTheImportWarningAndTheRestStillImport()
     {
-        string dir = Start();
-        Import(dir, "gone.jpg", "img1.jpg");
+        using var env = Start();
+        Import(env.Dir, "gone.jpg", "img1.jpg");
 
         Assert.Equal(new[] { "img1.jpg" }, Names());
         Assert.True(Player.Find("importWarningScreen").activeSelf);
         Assert.StartsWith("1 file was skipped during Import.\n\nBecause the file does not exist.", Player.Find("importWarningMessage").GetComponent<TextMeshProUGUI>().text);
 
         Player.Find("importWarningScreen").SetActive(false);
-        Import(dir, "gone.jpg", "img1.jpg");
+        Import(env.Dir, "gone.jpg", "img1.jpg");
         Assert.Equal(new[] { "img1.jpg" }, Names());
         Assert.True(Player.Find("importWarningScreen").activeSelf);
         Assert.StartsWith("All files were skipped during import.\n\nBecause 1 file does not exist and 1 file is already imported.",
             Player.Find("importWarningMessage").GetComponent<TextMeshProUGUI>().text);
-        Player.Reset();
     }
 
     [Fact]
     public void DroppedMediaImportInNaturalOrderAndADroppedProjectFileOpensThatProject()
     {
-        string dir = Start();
-        Player.Execute("drop " + string.Join(" | ", new[] { "img10.jpg", "pic.png", "img2.jpg", "notes.txt" }.Select(f => Path.Combine(dir, f))));
+        using var env = Start();
+        Player.Execute("drop " + string.Join(" | ", new[] { "img10.jpg", "pic.png", "img2.jpg", "notes.txt" }.Select(f => Path.Combine(env.Dir, f))));
         Player.Execute("wait 3");
 
         Assert.Equal(new[] { "img2.jpg", "img10.jpg", "pic.png" }, Names());
         Assert.Same(Timeline()[0], MainScene.Get<SelectionManager>().currentSelectedGameObject);
 
-        string project = Path.Combine(dir, "Trip.ixvatixGallery");
-        File.WriteAllLines(project, new[] { "// ixvatixGenerator Project File. Company: Ixvatix Product: ixvatixGenerator Version: 1.0.0 11 2025-06-30",
-            Path.Combine(dir, "clip.mp4"), Path.Combine(dir, "img1.jpg") });
+        string project = Path.Combine(env.Dir, "Trip.ixvatixGallery");
+        File.WriteAllLines(project, new[] { Header,
+            Path.Combine(env.Dir, "clip.mp4"), Path.Combine(env.Dir, "img1.jpg") });
         MainScene.Get<ProjectManager>().unsavedChangesExist = false;
         Player.Execute("drop " + project);
         Player.Execute("wait 3");
 
         Assert.Equal(new[] { "clip.mp4", "img1.jpg" }, Names());
         Assert.Equal("Trip.ixvatixGallery", Player.Find("titleTextMesh").GetComponent<TextMeshProUGUI>().text);
-        Assert.Empty(errors);
-        Player.Reset();
+        Assert.Empty(env.Errors);
     }
 
     [Fact]
     public void ClicksKeysAndStatusSelectDeactivateAndCloseThumbnailsAndTheHoverPanelShowsTheDetails()
     {
-        string dir = Start();
-        File.WriteAllText(Path.Combine(dir, "img2.caldeVel"), "imageFormat VR_360_mono\n");
-        Import(dir, "img10.jpg", "img2.jpg", "pic.png", "clip.mp4");
+        using var env = Start();
+        File.WriteAllText(Path.Combine(env.Dir, "img2.caldeVel"), "imageFormat VR_360_mono\n");
+        Import(env.Dir, "img10.jpg", "img2.jpg", "pic.png", "clip.mp4");
 
         Player.Execute("click " + Thumb + "#2");
         Player.Execute("click shift+" + Thumb + "#4");
@@ -132,21 +126,20 @@ public class TimelineJobsTests
         Player.Frame();
         Assert.Empty(Timeline());
         Assert.True(Player.Find("importScreen").activeSelf);
-        Assert.Empty(errors);
-        Player.Reset();
+        Assert.Empty(env.Errors);
     }
 
     [Fact]
     public void SortByNameAndByDateReordersTheThumbnailsAndTicksTheChosenOrder()
     {
-        string dir = Start();
+        using var env = Start();
         string[] files = { "img10.jpg", "img2.jpg", "pic.png", "clip.mp4" };
         int[] years = { 2020, 2021, 2019, 2022 };
         for (int i = 0; i < files.Length; i++)
         {
-            File.SetLastWriteTime(Path.Combine(dir, files[i]), new DateTime(years[i], 1, 1));
+            File.SetLastWriteTime(Path.Combine(env.Dir, files[i]), new DateTime(years[i], 1, 1));
         }
-        Import(dir, files);
+        Import(env.Dir, files);
 
         Player.Execute("click sortNameAsc");
         Assert.Equal(new[] { "clip.mp4", "img10.jpg", "img2.jpg", "pic.png" }, Names());
@@ -156,47 +149,20 @@ public class TimelineJobsTests
         Player.Execute("click sortDateAsc");
         Assert.Equal(new[] { "pic.png", "img10.jpg", "img2.jpg", "clip.mp4" }, Names());
         Assert.Equal((false, true), (Player.Find("nameAscCheck").activeSelf, Player.Find("dateAscCheck").activeSelf));
-        Player.Reset();
     }
 
     // A fresh scene and a folder of media: JPEGs with EXIF (camera, capture time, GPS), a PNG, an .mp4 name.
-    string Start()
+    static SceneEnv Start()
     {
-        Player.Reset();
-        Application.logMessageReceived += (condition, stack, type) =>
+        SceneEnv env = new SceneEnv(false).Start();
+        foreach (var (name, width, height, year, latitude) in new[] { ("img10", 64, 32, 2020, 48f), ("img2", 40, 30, 2021, 40f), ("img1", 30, 20, 2022, 45f) })
         {
-            if (type == LogType.Exception || type == LogType.Error)
-            {
-                errors.Add(condition);
-            }
-        };
-        // loads cut off by an earlier test's Reset leave the loader's lock and counters set: a fresh program starts without them
-        typeof(ImageLoader).GetField("isLoadingImage", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
-        LocalGallery.numLoadingImages = 0;
-        ProjectManager.justOpenedAProject = false;
-        MainScene.Build();
-        Player.Frames(2);
-        string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "ixv-timeline-" + Guid.NewGuid())).FullName;
-        Jpeg(Path.Combine(dir, "img10.jpg"), 64, 32, 2020, 48f);
-        Jpeg(Path.Combine(dir, "img2.jpg"), 40, 30, 2021, 40f);
-        Jpeg(Path.Combine(dir, "img1.jpg"), 30, 20, 2022, 45f);
-        File.WriteAllBytes(Path.Combine(dir, "pic.png"), new Texture2D(24, 24).EncodeToPNG());
-        File.WriteAllBytes(Path.Combine(dir, "clip.mp4"), new byte[] { 0, 0, 0, 0x18, (byte)'f', (byte)'t', (byte)'y', (byte)'p' });
-        File.WriteAllText(Path.Combine(dir, "notes.txt"), "not media");
-        return dir;
-    }
-
-    static void Jpeg(string path, int width, int height, int year, float latitude)
-    {
-        File.WriteAllBytes(path, new Texture2D(width, height).EncodeToJPG());
-        ImageFile image = ImageFile.FromFile(path);
-        image.Properties.Set(ExifTag.Make, "Acme");
-        image.Properties.Set(ExifTag.DateTimeOriginal, new DateTime(year, 6, 1, 12, 0, 0));
-        image.Properties.Set(ExifTag.GPSLatitude, latitude, 0f, 0f);
-        image.Properties.Set(ExifTag.GPSLatitudeRef, GPSLatitudeRef.North);
-        image.Properties.Set(ExifTag.GPSLongitude, 11f, 0f, 0f);
-        image.Properties.Set(ExifTag.GPSLongitudeRef, GPSLongitudeRef.East);
-        image.Save(path);
+            Exif(Jpeg(Path.Combine(env.Dir, name + ".jpg"), width, height), "Acme", null, null, new DateTime(year, 6, 1, 12, 0, 0), latitude, 11f);
+        }
+        File.WriteAllBytes(Path.Combine(env.Dir, "pic.png"), new Texture2D(24, 24).EncodeToPNG());
+        File.WriteAllBytes(Path.Combine(env.Dir, "clip.mp4"), new byte[] { 0, 0, 0, 0x18, (byte)'f', (byte)'t', (byte)'y', (byte)'p' });
+        File.WriteAllText(Path.Combine(env.Dir, "notes.txt"), "not media");
+        return env;
     }
 
     static void Import(string dir, params string[] files)

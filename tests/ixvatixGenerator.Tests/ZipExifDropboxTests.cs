@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Text;
-using ExifLibrary;
 using Unity.SharpZipLib.Zip;
 using UnityEngine;
 using Xunit;
@@ -88,16 +87,7 @@ public class ZipExifDropboxTests
         Player.Reset();
         string dir = TempDir();
         string path = Path.Combine(dir, "photo.jpg");
-        File.WriteAllBytes(path, new Texture2D(16, 8).EncodeToJPG());
-        ImageFile image = ImageFile.FromFile(path);
-        image.Properties.Set(ExifTag.Make, "Acme ");
-        image.Properties.Set(ExifTag.Model, "Cam 1");
-        image.Properties.Set(ExifTag.DateTimeOriginal, new DateTime(2024, 5, 6, 7, 8, 9));
-        image.Properties.Set(ExifTag.GPSLatitude, 48f, 30f, 0f);
-        image.Properties.Set(ExifTag.GPSLatitudeRef, GPSLatitudeRef.South);
-        image.Properties.Set(ExifTag.GPSLongitude, 11f, 15f, 0f);
-        image.Properties.Set(ExifTag.GPSLongitudeRef, GPSLongitudeRef.West);
-        image.Save(path);
+        SceneEnv.Exif(SceneEnv.Jpeg(path, 16, 8), "Acme ", "Cam 1", null, new DateTime(2024, 5, 6, 7, 8, 9), -48.5f, -11.25f);
 
         ImageDrariTec target = new GameObject("image").AddComponent<ImageDrariTec>();
         new GameObject("inspector").AddComponent<MetadataInspector>().LoadMetadataFromPath(path, target, false);
