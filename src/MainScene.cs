@@ -356,6 +356,14 @@ public static class MainScene
     {
         Get<PickArea>().gameObject.AddComponent<RawImage>().rectTransform.sizeDelta = new Vector2(256, 256);
         Get<PickBar>().gameObject.AddComponent<RawImage>().rectTransform.sizeDelta = new Vector2(20, 256);
+        // the area and the bar each move their own indicator (from their lower left corner), not the swatch's
+        foreach (Component c in new Component[] { Get<PickArea>(), Get<PickBar>() })
+        {
+            RectTransform indicator = Child("indicator", c.gameObject, typeof(Image)).GetComponent<RectTransform>();
+            indicator.anchorMin = indicator.anchorMax = Vector2.zero;
+            indicator.sizeDelta = new Vector2(4, 4);
+            c.GetType().GetField("indicator", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(c, indicator);
+        }
         GameObject holder = ui["buttonHolder"];
         holder.AddComponent<GridLayoutGroup>();
         for (int i = 0; i < 8; i++)
@@ -423,7 +431,9 @@ public static class MainScene
     static void BuildGalleryForm()
     {
         CsvManager csv = Get<CsvManager>();
-        ui["nameInputField"].transform.SetParent(Get<GlobalConfig>().transform, false);
+        // the image's name field is the panel's; the user's name (GlobalConfig, kept in PlayerPrefs "name") has its own field beside the e-mail field
+        ui["nameInputField"].transform.SetParent(Get<GrayOutButtons>().transform, false);
+        Get<GlobalConfig>().nameInputField = Child("nameInputField", Get<GlobalConfig>().gameObject, typeof(TMP_InputField)).GetComponent<TMP_InputField>();
         ui["descriptionInputField"].transform.SetParent(Get<GrayOutButtons>().transform, false);
         csv.nameInputField = Child("nameInputField", csv.gameObject, typeof(TMP_InputField)).GetComponent<TMP_InputField>();
         csv.descriptionInputField = Child("descriptionInputField", csv.gameObject, typeof(TMP_InputField)).GetComponent<TMP_InputField>();
@@ -471,6 +481,23 @@ public static class MainScene
         p.voiceoverVolumeSlider.onValueChanged.AddListener(v => player.AdjustVoiceoverVolume());
         p.backgroundTimelineSlider.onValueChanged.AddListener(v => player.OnBackgroundTimelineSliderValueChanged());
         p.voiceoverTimelineSlider.onValueChanged.AddListener(v => player.OnVoiceoverTimelineSliderValueChanged());
+        // the panel's own buttons (the ones the code greys out) do the job they name
+        LocalGallery gallery = Get<LocalGallery>();
+        GPSPasteManager gps = Get<GPSPasteManager>();
+        AudioFileBrowser browser = Get<AudioFileBrowser>();
+        foreach ((Button button, UnityEngine.Events.UnityAction job) in new (Button, UnityEngine.Events.UnityAction)[]
+        {
+            (p.applyCopyrightToAllButton, gallery.SetCopyrightToAll), (p.applyGPSToAllButton, gallery.SetGPSToAll), (p.applyBackgroundAudioToAll, gallery.SetBackgroundAudioToAll),
+            (p.resetGpsToImageMetadata, p.ResetGpsToImageMetadata), (p.openInBrowser, Get<ExternalProgramLauncher>().OpenGpsInBrowser), (gps.copyButton, gps.OnCopyButtonClicked),
+            (gps.pasteButton, gps.OnPasteButtonClicked), (p.backgroundBrowseButton, browser.OpenBackgroundAudioFile), (p.voiceoverBrowseButton, browser.OpenVoiceOverAudioFile),
+            (p.backgroundCloseButton, player.ClearBackgroundAudio), (p.voiceoverCloseButton, player.ClearVoiceoverdAudio), (player.backgroundPlayButton, player.BackgroundAudioPlay),
+            (player.backgroundStopButton, player.BackgroundAudioStop), (player.voiceoverPlayButton, player.VoiceoverAudioPlay), (player.voiceoverStopButton, player.VoiceoverAudioStop),
+            (p.calendarApplyButton, Get<Calendar>().ApplyTimeAndDateToImage), (p.calendarClearButton, Get<Calendar>().ClearTimeAndDateOfImage),
+            (p.calendarDefaultTimeAndDateButton, Get<Calendar>().SetDefaultTimeAndDate)
+        })
+        {
+            button.onClick.AddListener(job);
+        }
         Resources.Register("backgroundAudio/Silence", AudioClip.Create("Silence", 44100, 1, 44100, false));
     }
 
@@ -482,6 +509,7 @@ public static class MainScene
         pm.saveBeforeNewProject.onClick.AddListener(pm.SaveProject);
         pm.dontSaveBeforeNewProject.onClick.AddListener(pm.NewProject);
         pm.openLastProjectButton.onClick.AddListener(pm.RequestOpenLastProject);
+        Get<MenuHandler>().fileNotFoundText.transform.SetParent(Get<MenuHandler>().fileNotFoundScreen.transform, false); // the missing file's name shows in its dialog
         foreach (Button b in new[] { pm.saveBeforeNewProject, pm.dontSaveBeforeNewProject, pm.cancelNewProject })
         {
             b.transform.SetParent(pm.saveBeforeNewProjectDialogue.transform, false);

@@ -363,7 +363,7 @@ namespace UnityEngine
         {
             StartReader();
             InitializeOnLoad();
-            Frame();
+            Frames(2); // what the first frame's Start made has started too before the first input, as in Unity
             foreach (Behaviour b in s_behaviours.ToArray())
             {
                 if (Object.IsAlive(b) && b.m_awoken) Lifecycle.Call(b, "OnApplicationFocus", true);

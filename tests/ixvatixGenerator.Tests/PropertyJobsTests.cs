@@ -389,4 +389,24 @@ public class PropertyJobsTests
         Player.Execute("click SetDefaultTimeAndDate");
         Assert.Equal((2024, 5, 6), (images[0].captureTimeYear, images[0].captureTimeMonth, images[0].captureTimeDay));
     }
+
+    // The panel as a user meets it: the image's name field is not the user's stored name, the panel's apply-to-all button applies, and a click
+    // in the colour picker's area and bar picks the effect colour.
+    [Fact]
+    public void PanelNameFieldApplyButtonAndPickAreaActOnTheImages()
+    {
+        using var env = new SceneEnv();
+        List<ImageDrariTec> images = Import(env);
+        Player.Execute("set nameInputField Alps");
+        Player.Execute("set copyrightInputField ACME Corp");
+        Player.Execute("click applyCopyrightToAllButton");
+        Player.Frames(2);
+        Assert.Equal(("Alps", "ACME Corp", "empty"), (images[0].imageName, images[1].copyright, PlayerPrefs.GetString("name", "empty")));
+        Player.Execute("set sfxDropdown Snow");
+        Player.Execute("click colorPicker");
+        Player.Execute("click PickArea");
+        Player.Execute("click PickBar");
+        Player.Execute("click EndPick");
+        Assert.Equal(new Color32(64, 128, 128, 255), (Color32)images[0].imageEnvironmentEffectColor);
+    }
 }
