@@ -67,6 +67,7 @@ public static class MainScene
         ui["canvasTransform"] = Ui("menuBarContent", null, bar.gameObject);
         ui["mainCanvasRectTransform"] = canvas;
         ((RectTransform)canvas.transform).sizeDelta = new Vector2(1920, 1080);
+        Get<WindowScript>().defaultWindowSize = new Vector2Int(1920, 1080);
         RightSideToggleButtons section = Get<RightSideToggleButtons>();
         section.content = Child("sectionContent", section.gameObject);
         section.gameObject.AddComponent<Image>();
@@ -401,6 +402,10 @@ public static class MainScene
         GlobalConfig config = Get<GlobalConfig>();
         Child("openExportScreen", Get<ExportButton>().gameObject, typeof(Image), typeof(Button)).GetComponent<Button>().onClick.AddListener(() => { pm.exportScreen.SetActive(true); adb.SetExportWindowOpen(true); });
         Child("closeExportScreen", pm.exportScreen, typeof(Image), typeof(Button)).GetComponent<Button>().onClick.AddListener(() => { pm.exportScreen.SetActive(false); adb.SetExportWindowOpen(false); });
+        foreach (string screen in new[] { "importWarningScreen", "sendGalleryDialogue", "dualFisheyeScreen", "reportBugScreen", "aboutScreen" })
+        {
+            Child("close" + char.ToUpper(screen[0]) + screen.Substring(1), ui[screen], typeof(Image), typeof(Button)).GetComponent<Button>().onClick.AddListener(() => ui[screen].SetActive(false));
+        }
         Get<GrayOutButtons>().exportToDropbox.onClick.AddListener(pm.ExportToDropboxOrSaveProject);
         adb.vrExportButton.onClick.AddListener(pm.ExportToQuestOrSaveProject);
         config.adbInputPath = adb.pathInputField;
@@ -498,6 +503,16 @@ public static class MainScene
         {
             button.onClick.AddListener(job);
         }
+        // the apply-to-all buttons pause after a click (ButtonPauser); the loop toggles set the loop of the audio source each one plays on
+        ButtonPauser pauser = Get<ButtonPauser>();
+        foreach (Button button in new[] { pauser.applyCopyRightToAllButton = p.applyCopyrightToAllButton, pauser.applyAudioToAllButton = p.applyBackgroundAudioToAll,
+            pauser.resetGPSButton = p.resetGpsToImageMetadata, pauser.applyGPSToAllButton = p.applyGPSToAllButton, pauser.resetTimeAndDateButton = p.calendarDefaultTimeAndDateButton,
+            pauser.applyTimeAndDateButton = p.calendarApplyButton, pauser.exportCSVButton = p.exportCsvButton })
+        {
+            button.onClick.AddListener(() => pauser.PauseButton(button));
+        }
+        p.backgroundLoopButton.onValueChanged.AddListener(on => player.globalAudioSource.backgroundAudio.loop = on);
+        p.voiceoverLoopButton.onValueChanged.AddListener(on => player.globalAudioSource.voiceoverAudio.loop = on);
         Resources.Register("backgroundAudio/Silence", AudioClip.Create("Silence", 44100, 1, 44100, false));
     }
 

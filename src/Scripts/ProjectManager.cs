@@ -695,6 +695,7 @@ public class ProjectManager : MonoBehaviour
         {
             Destroy(child.gameObject);
         }
+        timelineContent.transform.DetachChildren();
     }
 
     public void OpenProject(string fileNameAndPath)
@@ -1107,10 +1108,7 @@ public class ProjectManager : MonoBehaviour
                         exportImageURL = dropboxFolderPath + "/" + innerImageName + ".caldeVel";
                     }
 
-                    if (hidePrefixToggle.isOn)
-                    {
-                        iBC.trimFilenameStart = true;
-                    }
+                    iBC.trimFilenameStart = hidePrefixToggle.isOn;
 
                     if (fileExists)
                     {
@@ -1278,10 +1276,7 @@ public class ProjectManager : MonoBehaviour
                         exportImageURL = projectFolderPath + "/" + innerImageName + ".caldeVel";
                     }
 
-                    if (hidePrefixToggle.isOn)
-                    {
-                        iBC.trimFilenameStart = true;
-                    }
+                    iBC.trimFilenameStart = hidePrefixToggle.isOn;
 
                     if (fileExists)
                     {

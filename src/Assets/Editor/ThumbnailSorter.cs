@@ -61,15 +61,7 @@ public class ThumbnailSorter : MonoBehaviour
         }
         for (int i = 0; i < imageDrariTecsCopy.Count; i++)
         {
-            DateTime imageDate = FileHelper.getFileDate(imageDrariTecsCopy[i].imageURL);
-            for (int j = 0; j < imageDrariTecs.Count; j++)
-            {
-                if (FileHelper.getFileDate(imageDrariTecs[j].imageURL).Equals(imageDate))
-                {
-                    imageDrariTecs[j].gameObject.transform.SetSiblingIndex(i);
-                    break;
-                }
-            }
+            imageDrariTecsCopy[i].gameObject.transform.SetSiblingIndex(i);
         }
         nameDescCheck.SetActive(false);
         nameAscCheck.SetActive(false);
