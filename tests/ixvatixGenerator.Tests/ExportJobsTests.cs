@@ -67,6 +67,10 @@ public class ExportJobsTests
         Player.Execute("set renameToggle on");
         Player.Execute("click ProjectManager/ExportOrSaveProject");
         Assert.Equal(new[] { "01 Alpha.caldeVel", "01 Alpha.jpg", "02 Gamma.caldeVel", "02 Gamma.jpg" }, Tree(Assert.Single(Directory.GetDirectories(exports))));
+
+        Player.Execute("set hidePrefixToggle off");
+        Player.Execute("click ProjectManager/ExportOrSaveProject");
+        Assert.DoesNotContain("trimFilenameStart", File.ReadAllText(Path.Combine(Assert.Single(Directory.GetDirectories(exports)), "02 Gamma.caldeVel")));
     }
 
     [Fact]

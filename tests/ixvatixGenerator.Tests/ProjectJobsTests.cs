@@ -95,6 +95,15 @@ public class ProjectJobsTests
             Assert.Equal("Trip.ixvatixGallery", Title);
             Assert.False(MainScene.Get<ProjectManager>().unsavedChangesExist, way.Key);
         }
+        // the open project opened again keeps its images, and so does its file at the next save
+        foreach (Action reopen in new Action[] { () => Open(project), () => Menu("Open last project") })
+        {
+            reopen();
+            Player.Execute("wait 1");
+            Assert.True(images.SequenceEqual(Urls()), string.Join(",", Urls()));
+        }
+        Menu("Save project");
+        Assert.Equal(new[] { Header }.Concat(images), File.ReadAllLines(project));
         Assert.Empty(Errors(env));
     }
 

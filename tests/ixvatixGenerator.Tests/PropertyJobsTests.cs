@@ -340,10 +340,16 @@ public class PropertyJobsTests
         Assert.InRange(background.time, 62f, 62.5f);
         Player.Execute("set backgroundVolumeSlider 0.4");
         Assert.Equal((0.4f, 0.4f, "40%"), (background.volume, images[0].scaleAudioBackgroundVolume, MainScene.Get<AudioPlaybackManager>().backgroundVolumePercentage.text));
+        Assert.True(background.loop);
         Player.Execute("set backgroundLoopButton off");
-        Assert.False(images[0].loopAudioBackground);
+        Assert.False(images[0].loopAudioBackground || background.loop);
         Player.Execute("click BackgroundAudioStop");
         Assert.False(background.isPlaying);
+        Player.Execute("set voiceoverLoopButton on");
+        Player.Execute("click VoiceoverAudioPlay");
+        Player.Execute("wait 4");
+        Assert.True(MainScene.Get<GlobalAudioSource>().voiceoverAudio.isPlaying);
+        Player.Execute("click VoiceoverAudioStop");
 
         Player.Execute("click SetBackgroundAudioToAll");
         Player.Frames(3);
@@ -402,6 +408,15 @@ public class PropertyJobsTests
         Player.Execute("click applyCopyrightToAllButton");
         Player.Frames(2);
         Assert.Equal(("Alps", "ACME Corp", "empty"), (images[0].imageName, images[1].copyright, PlayerPrefs.GetString("name", "empty")));
+        // a second click within the button's pause is refused, one after it is taken
+        Player.Execute("set copyrightInputField Other");
+        Player.Execute("click applyCopyrightToAllButton");
+        Player.Frames(2);
+        Assert.Equal("ACME Corp", images[1].copyright);
+        Player.Execute("wait 3");
+        Player.Execute("click applyCopyrightToAllButton");
+        Player.Frames(2);
+        Assert.Equal("Other", images[1].copyright);
         Player.Execute("set sfxDropdown Snow");
         Player.Execute("click colorPicker");
         Player.Execute("click PickArea");

@@ -48,7 +48,8 @@ public class TimelineJobsTests
         Assert.True(Player.Find("importWarningScreen").activeSelf);
         Assert.StartsWith("1 file was skipped during Import.\n\nBecause the file does not exist.", Player.Find("importWarningMessage").GetComponent<TextMeshProUGUI>().text);
 
-        Player.Find("importWarningScreen").SetActive(false);
+        Player.Execute("click closeImportWarningScreen");
+        Assert.False(Player.Find("importWarningScreen").activeSelf);
         Import(env.Dir, "gone.jpg", "img1.jpg");
         Assert.Equal(new[] { "img1.jpg" }, Names());
         Assert.True(Player.Find("importWarningScreen").activeSelf);
@@ -149,6 +150,9 @@ public class TimelineJobsTests
         Player.Execute("click sortDateAsc");
         Assert.Equal(new[] { "pic.png", "img10.jpg", "img2.jpg", "clip.mp4" }, Names());
         Assert.Equal((false, true), (Player.Find("nameAscCheck").activeSelf, Player.Find("dateAscCheck").activeSelf));
+        File.SetLastWriteTime(Path.Combine(env.Dir, "pic.png"), new DateTime(2022, 1, 1));
+        Player.Execute("click sortDateDesc");
+        Assert.Equal(new[] { 2022, 2022, 2021, 2020 }, Names().Select(n => File.GetLastWriteTime(Path.Combine(env.Dir, n)).Year));
     }
 
     // A fresh scene and a folder of media: JPEGs with EXIF (camera, capture time, GPS), a PNG, an .mp4 name.
