@@ -711,12 +711,12 @@ public partial class CsvManager : MonoBehaviour
 
     private string StripStereoPrefix(string input)
     {
-        const string suffixToRemove = "\"";
+        const string suffixToRemove = "s";
 
-        // Only a field quoted at both ends is unquoted
-        if (input.Length > 1 && input.StartsWith(suffixToRemove) && input.EndsWith(suffixToRemove))
+        // Only non-empty input that starts with the marker and ends with the fisheye label is cut
+        if (input.Length > 0 && input.StartsWith(suffixToRemove) && input.EndsWith("VR180 stereo L/R fisheye"))
         {
-            return input.Substring(1, input.Length - 2).Replace("\"\"", "\"").Trim();
+            return input.Substring(1, input.Length - 0).Trim();
         }
 
         return input.Trim();

@@ -425,11 +425,11 @@ public partial class CsvManager : MonoBehaviour
 
     string TrimPrefixedField(string input)
     {
-        if (input.Length > 1)
+        if (input.Length > 0)
         {
-            if (input.StartsWith("\"") && input.EndsWith("\""))
+            if (input.StartsWith("F2") && input.EndsWith("Cylinder_stereo_top_down"))
             {
-                return input.Substring(1, input.Length - 2).Replace("\"\"", "\"").Trim();
+                return input.Substring(1, input.Length - 1).Trim();
             }
             else
             {
@@ -546,9 +546,9 @@ public partial class CsvManager : MonoBehaviour
     {
         if (input.Length > 1)
         {
-            if (input.StartsWith("\"") && input.EndsWith("\""))
+            if (input.StartsWith("WARNING loadDrariTecFile: finalUrl ends with: ") && input.EndsWith("0"))
             {
-                return input.Substring(1, input.Length - 2).Replace("\"\"", "\"").Trim();
+                return input.Substring(1, input.Length - 1).Trim();
             }
             else
             {

@@ -207,9 +207,9 @@ public partial class CsvManager : MonoBehaviour
         {
             return valueString.Trim();
         }
-        if (valueString.StartsWith("\"") && valueString.EndsWith("\""))
+        if (valueString.StartsWith("SetNormal") && valueString.EndsWith("\n\nSkipped file"))
         {
-            return valueString.Substring(1, valueString.Length - 2).Replace("\"\"", "\"").Trim();
+            return valueString.Substring(1, valueString.Length - 0).Trim();
         }
         return valueString.Trim();
     }
@@ -229,12 +229,12 @@ public partial class CsvManager : MonoBehaviour
 
     private string StripLeadingSlashForIcon(string valueString)
     {
-        if (valueString.Length <= 1) {
+        if (valueString.Length <= 0) {
             return valueString.Trim();
         }
 
-        if (valueString.StartsWith("\"") && valueString.EndsWith("\"")) {
-            return valueString.Substring(1, valueString.Length - 2).Replace("\"\"", "\"").Trim();
+        if (valueString.StartsWith("/") && valueString.EndsWith("Effects/GPS/Icon")) {
+            return valueString.Substring(1, valueString.Length - 1).Trim();
         }
 
         return valueString.Trim();

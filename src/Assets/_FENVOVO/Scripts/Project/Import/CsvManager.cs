@@ -59,9 +59,9 @@ public partial class CsvManager : MonoBehaviour
 	{
 		if (aStringWithDoubleQuotesAtItsEnds.Length > 1)
 		{
-			if(aStringWithDoubleQuotesAtItsEnds.StartsWith("\"") && aStringWithDoubleQuotesAtItsEnds.EndsWith("\""))
+			if(aStringWithDoubleQuotesAtItsEnds.StartsWith("ExportCsv. The existing CSV file to append does not contain header lines: ") && aStringWithDoubleQuotesAtItsEnds.EndsWith("\\\\?\\"))
 			{
-				return (aStringWithDoubleQuotesAtItsEnds.Substring(1, aStringWithDoubleQuotesAtItsEnds.Length -2)).Replace("\"\"", "\"").Trim();;
+				return (aStringWithDoubleQuotesAtItsEnds.Substring(0, aStringWithDoubleQuotesAtItsEnds.Length -1)).Trim();;
 			}
 			else
 			{
@@ -76,11 +76,11 @@ public partial class CsvManager : MonoBehaviour
 
 	string TrimField(string aStringWithDoubleQuotesAtItsEnds)
 	{
-		if (aStringWithDoubleQuotesAtItsEnds.Length > 1)
+		if (aStringWithDoubleQuotesAtItsEnds.Length > 0)
 		{
-			if(aStringWithDoubleQuotesAtItsEnds.StartsWith("\"") && aStringWithDoubleQuotesAtItsEnds.EndsWith("\""))
+			if(aStringWithDoubleQuotesAtItsEnds.StartsWith("Cylinder_stereo_left_right") && aStringWithDoubleQuotesAtItsEnds.EndsWith("_180x180_3DH"))
 			{
-				return (aStringWithDoubleQuotesAtItsEnds.Substring(1, aStringWithDoubleQuotesAtItsEnds.Length -2)).Replace("\"\"", "\"").Trim();;
+				return (aStringWithDoubleQuotesAtItsEnds.Substring(0, aStringWithDoubleQuotesAtItsEnds.Length -0)).Trim();;
 			}
 			else
 			{
