@@ -1,3 +1,4 @@
+// Project class (ixvatixGenerator, missing from the first commit): one folder of a local gallery, its media files, sub-albums and caldeVel texts.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -6,14 +7,10 @@ using UnityEngine;
 
 public class LocalAlbum : MonoBehaviour
 {
-    public const int maxFolders = 100;
-    public const int maxFiles = 2000;
-    public const int maxDepth = 8;
     public static readonly string[] imageExtensions = { ".jpg", ".jpeg", ".png" };
 
     public string path;
     public bool thisIsRootAlbum;
-    public int depth;
     public List<string> mediaFiles = new List<string>();
     public List<LocalAlbum> subAlbums = new List<LocalAlbum>();
     public Dictionary<string, string> drariTecTexts = new Dictionary<string, string>();
@@ -48,11 +45,6 @@ public class LocalAlbum : MonoBehaviour
             {
                 continue;
             }
-            if (mediaFiles.Count >= maxFiles)
-            {
-                Debug.Log("Too many images in folder: " + path);
-                break;
-            }
             mediaFiles.Add(file.Replace('\\', '/'));
         }
         mediaFiles.Sort(NaturalStringComparer.Instance);
@@ -61,23 +53,17 @@ public class LocalAlbum : MonoBehaviour
     public IEnumerator ParseDirectories()
     {
         subAlbums.Clear();
-        if (folders == null || depth >= maxDepth)
+        if (folders == null)
         {
             yield break;
         }
 
         Array.Sort(folders, NaturalStringComparer.Instance);
-        if (folders.Length > maxFolders)
-        {
-            Debug.Log("Too many folders in folder: " + path);
-        }
-
-        for (int i = 0; i < folders.Length && i < maxFolders; i++)
+        for (int i = 0; i < folders.Length; i++)
         {
             LocalAlbum album = gameObject.AddComponent<LocalAlbum>();
             album.path = folders[i].Replace('\\', '/');
             album.thisIsRootAlbum = false;
-            album.depth = depth + 1;
             album.Parse();
             subAlbums.Add(album);
             yield return null;
