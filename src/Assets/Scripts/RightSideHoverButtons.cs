@@ -189,7 +189,7 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
 			gpsIcon.color = Color.white;
 
 		Image environmentIcon = hoverPanel.transform.Find("true").GetComponentInChildren<Image>();
-		if (imageInfo.imageEnvironment == ImageDrariTec.ImageEnvironment.Unknown)
+		if (imageInfo.imageEnvironment == ImageDrariTec.ImageEnvironment.Night)
 			environmentIcon.color = Color.gray;
 		else
 			environmentIcon.color = Color.white;
@@ -343,7 +343,7 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
 			gpsIcon.color = Color.white;
 
 		Image environmentIcon = hoverPanel.transform.Find("Unknown").GetComponentInChildren<Image>();
-		if (imageInfo.imageEnvironment == ImageDrariTec.ImageEnvironment.Unknown)
+		if (imageInfo.imageEnvironment == ImageDrariTec.ImageEnvironment.Night)
 			environmentIcon.color = Color.gray;
 		else
 			environmentIcon.color = Color.white;
@@ -497,7 +497,7 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
 			gpsIcon.color = Color.white;
 
 		Image environmentIcon = hoverPanel.transform.Find("SetNormal").GetComponentInChildren<Image>();
-		if (imageInfo.imageEnvironment == ImageDrariTec.ImageEnvironment.Unknown)
+		if (imageInfo.imageEnvironment == ImageDrariTec.ImageEnvironment.Night)
 			environmentIcon.color = Color.gray;
 		else
 			environmentIcon.color = Color.white;
