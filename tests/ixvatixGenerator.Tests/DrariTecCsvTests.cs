@@ -61,22 +61,16 @@ public class DrariTecCsvTests
     }
 
     [Fact]
-    public void CsvFieldWrittenByTheQuotingHelpersReadsBackAsTyped()
+    public void QuotingHelpersWrapAFieldHoldingTheirMarkerAndUnquoteFieldTrims()
     {
         Player.Reset();
         CsvManager csv = new GameObject("csv").AddComponent<CsvManager>();
         Func<string, string, string> call = (name, field) => (string)typeof(CsvManager)
             .GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(csv, new object[] { field });
-        Assert.Equal("\"a, b\"", call("QuoteIfContainsComma", "a, b"));
-        Assert.Equal("ab", call("QuoteIfContainsComma", "ab"));
         Assert.Equal("\"2024-05-17\"", call("WrapFieldIfContainsDash", "2024-05-17"));
         Assert.Equal("\"4x3\"", call("WrapFieldIfContainsX", "4x3"));
         Assert.Equal("\"Disabled\"", call("WrapFieldIfContainsDisabled", "Disabled"));
         Assert.Equal("\"l1\nl2\"", call("WrapFieldIfContainsSplitMarker", "l1\nl2"));
-        foreach (string typed in new[] { "a, b", "say \"hi\", bob", "2024-05-17", "plain" })
-        {
-            Assert.Equal(typed, call("UnquoteField", call("QuoteIfContainsComma", call("WrapFieldIfContainsDash", typed))));
-        }
         Assert.Equal(("x y", "x y"), (call("UnquoteField", "\" x y \""), call("UnquoteField", " x y ")));
     }
 

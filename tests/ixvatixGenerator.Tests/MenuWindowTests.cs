@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -10,7 +9,6 @@ using TMPro;
 using UnityEngine;
 using Xunit;
 using static SceneEnv;
-using Shortcut = Brabefen.UI.MenuStripUI.MenuStripItemData.ShortcutModifier;
 
 public class MenuWindowTests
 {
@@ -145,23 +143,5 @@ public class MenuWindowTests
         Assert.True(Fastest(1) >= 0.12);
         Player.Execute("click Help");
         Assert.True(Fastest(3) < 0.1);
-    }
-
-    [Fact]
-    public void MenuParserKeepsTabbedShortcutTextInTheNameFindsTheNearestParentAndDropsItemsWithout()
-    {
-        List<MenuStripItemData> file = MenuStripParser.ParseMenuItemsFromCsvLines("New project...\t\tCtrl+N,Icons/New_16x16,split\nImport media...,,Icons/upload\n \tSpaced\t");
-        Assert.Equal(new[] { "New project...\t\tCtrl+N", "Import media...", "Spaced" }, file.Select(i => i.name));
-        Assert.All(file, i => Assert.Equal((Shortcut.None, "", 0, null), (i.shortcutKey, i.shortcutLetter, i.level, i.icon)));
-        Assert.Equal(new[] { true, false, false }, file.Select(i => i.isSplit));
-
-        List<MenuStripItemData> roots = MenuStripParser.ParseMenuItemsFromCsvLines("\t\tLost\nA\n\tA1\nB\n\t\tUnder A1\n\t\t\t\tToo deep\nC,Ctrl+F5\nD,Ctrl+");
-        Assert.Equal(new[] { "A", "B", "C", "D" }, roots.Select(i => i.name));
-        Assert.Equal("Under A1", Assert.Single(Assert.Single(roots[0].childItems).childItems).name);
-        Assert.Empty(roots[0].childItems[0].childItems[0].childItems);
-        Assert.Empty(roots[1].childItems);
-        Assert.Equal((Shortcut.Ctrl, "F5"), (roots[2].shortcutKey, roots[2].shortcutLetter));
-        Assert.Equal((Shortcut.Ctrl, ""), (roots[3].shortcutKey, roots[3].shortcutLetter));
-        Assert.Empty(MenuStripParser.ParseMenuItemsFromCsvLines(""));
     }
 }

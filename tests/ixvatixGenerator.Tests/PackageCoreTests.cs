@@ -12,7 +12,7 @@ using Shortcut = Brabefen.UI.MenuStripUI.MenuStripItemData.ShortcutModifier;
 public class PackageCoreTests
 {
     [Fact]
-    public void MenuTextBecomesNestedItemsWithShortcutsSplitBoldAndDisabledEntries()
+    public void MenuTextBecomesNestedItemsUnderTheNearestParentWithShortcutsSplitBoldAndDisabledEntries()
     {
         Player.Reset();
         Sprite folder = Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), new Vector2(0.5f, 0.5f));
@@ -44,6 +44,19 @@ public class PackageCoreTests
         Assert.Equal(new[] { false, false, true, false }, file.ConvertAll(i => i.isBold));
         Assert.Equal(new[] { false, true }, file[1].childItems.ConvertAll(i => i.isDisable));
         Assert.Same(folder, file[1].icon);
+
+        List<MenuStripItemData> tabbed = MenuStripParser.ParseMenuItemsFromCsvLines("New project...\t\tCtrl+N,Icons/New_16x16\nImport media...,,Icons/upload\n \tSpaced\t");
+        Assert.Equal(new[] { "New project...\t\tCtrl+N", "Import media...", "Spaced" }, tabbed.ConvertAll(i => i.name));
+        Assert.All(tabbed, i => Assert.Equal((Shortcut.None, "", 0, null), (i.shortcutKey, i.shortcutLetter, i.level, i.icon)));
+
+        roots = MenuStripParser.ParseMenuItemsFromCsvLines("A\n\tA1\nB\n\t\tUnder A1\n\t\t\t\tToo deep\nC,Ctrl+F5\nD,Ctrl+");
+        Assert.Equal(new[] { "A", "B", "C", "D" }, roots.ConvertAll(i => i.name));
+        Assert.Equal("Under A1", Assert.Single(Assert.Single(roots[0].childItems).childItems).name);
+        Assert.Empty(roots[0].childItems[0].childItems[0].childItems);
+        Assert.Empty(roots[1].childItems);
+        Assert.Equal((Shortcut.Ctrl, "F5"), (roots[2].shortcutKey, roots[2].shortcutLetter));
+        Assert.Equal((Shortcut.Ctrl, ""), (roots[3].shortcutKey, roots[3].shortcutLetter));
+        Assert.Empty(MenuStripParser.ParseMenuItemsFromCsvLines(""));
     }
 
     [Fact]

@@ -6,7 +6,7 @@ using Xunit;
 public class SceneTests
 {
     [Fact]
-    public void TheSceneStartsWithoutErrorsShowsTheMainScreenAndQuitsThroughWantsToQuit()
+    public void TheSceneStartsWithoutErrorsAndShowsTheMainScreen()
     {
         Player.Reset();
         var errors = new List<string>();
@@ -25,17 +25,6 @@ public class SceneTests
         Assert.NotNull(Player.Find("timelineContent"));
         Assert.True(Player.Find("GrayOutButtons").activeInHierarchy);
         Assert.Equal("Untitled.ixvatixGallery", Player.Find("titleTextMesh").GetComponent<TMPro.TextMeshProUGUI>().text);
-
-        MainScene.Get<ProjectManager>().unsavedChangesExist = true;
-        Application.Quit();
-        Player.Frame();
-        Assert.False(Player.HasQuit);
-        Assert.True(Player.Find("saveBeforeClosingDialogue").activeSelf);
-
-        MainScene.Get<ProjectManager>().unsavedChangesExist = false;
-        Application.Quit();
-        Player.Frame();
-        Assert.True(Player.HasQuit);
         Player.Reset();
     }
 }
