@@ -1,3 +1,4 @@
+// Project class (ixvatixGenerator, missing from the first commit): the coroutine that clicks the thumbnail at an index once it is loaded.
 using System;
 using System.Collections;
 

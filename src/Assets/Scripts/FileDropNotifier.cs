@@ -1,3 +1,4 @@
+// Project classes (ixvatixGenerator, missing from the first commit): the OS drop hook that reports files dropped on the window, and the drop position.
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,3 +1,4 @@
+// Project class (ixvatixGenerator, missing from the first commit): mails a submission or log through SmtpMailer and shows the result.
 using System;
 using System.Collections;
 using System.ComponentModel;

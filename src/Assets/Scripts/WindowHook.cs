@@ -1,3 +1,4 @@
+// Project class (ixvatixGenerator, missing from the first commit): keeps the program's window at least a minimum size.
 using UnityEngine;
 
 public static class WindowHook
