@@ -26,6 +26,7 @@ public class TimelineJobsTests
         Assert.Same(Timeline()[0], MainScene.Get<SelectionManager>().currentSelectedGameObject);
         Assert.False(Player.Find("importWarningScreen").activeSelf);
 
+        Exif(Path.Combine(env.Dir, "img1.jpg"), "Acme ", "Cam 1", null, new DateTime(2024, 5, 6, 7, 8, 9), -48.5f, -11.25f);
         Player.Execute("click " + Thumb + "#2");
         Player.Execute("click File");
         Player.Answers.Enqueue(Path.Combine(env.Dir, "img10.jpg") + "|" + Path.Combine(env.Dir, "img1.jpg"));
@@ -33,6 +34,10 @@ public class TimelineJobsTests
         Player.Execute("wait 3");
 
         Assert.Equal(new[] { "img10.jpg", "img2.jpg", "img1.jpg", "pic.png", "clip.mp4" }, Names());
+        ImageDrariTec added = Timeline()[2].GetComponent<ImageDrariTec>();
+        Assert.Equal(("Acme", "Cam 1", 30, 20, "2024:05:06 07:08:09"), (added.jpegCameraMake, added.jpegCameraModel, added.jpegWidth, added.jpegHeight, added.jpegDateTimeOriginal));
+        Assert.Equal((2024, 5, 6, 7, 8, 9, -48.5f, -11.25f), (added.captureTimeYear, added.captureTimeMonth, added.captureTimeDay, added.captureTimeHour,
+            added.captureTimeMinute, added.captureTimeSecond, added.jpegGPSLatitude, added.jpegGPSLongitude));
         Assert.True(Player.Find("importWarningScreen").activeSelf);
         Assert.Contains("already imported", Player.Find("importWarningMessage").GetComponent<TextMeshProUGUI>().text);
         Assert.Empty(env.Errors);

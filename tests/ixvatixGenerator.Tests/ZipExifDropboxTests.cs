@@ -82,26 +82,6 @@ public class ZipExifDropboxTests
     }
 
     [Fact]
-    public void ImportReadsExifFieldsAndCaptureTimeFromAJpeg()
-    {
-        Player.Reset();
-        string dir = TempDir();
-        string path = Path.Combine(dir, "photo.jpg");
-        SceneEnv.Exif(SceneEnv.Jpeg(path, 16, 8), "Acme ", "Cam 1", null, new DateTime(2024, 5, 6, 7, 8, 9), -48.5f, -11.25f);
-
-        ImageDrariTec target = new GameObject("image").AddComponent<ImageDrariTec>();
-        new GameObject("inspector").AddComponent<MetadataInspector>().LoadMetadataFromPath(path, target, false);
-        Assert.Equal((16, 8), (target.jpegWidth, target.jpegHeight));
-        Assert.Equal(("Acme", "Cam 1"), (target.jpegCameraMake, target.jpegCameraModel));
-        Assert.Equal("2024:05:06 07:08:09", target.jpegDateTimeOriginal);
-        Assert.Equal((2024, 5, 6, 7, 8, 9), (target.captureTimeYear, target.captureTimeMonth, target.captureTimeDay,
-            target.captureTimeHour, target.captureTimeMinute, target.captureTimeSecond));
-        Assert.Equal(-48.5f, target.jpegGPSLatitude, 4);
-        Assert.Equal(-11.25f, target.jpegGPSLongitude, 4);
-        Directory.Delete(dir, true);
-    }
-
-    [Fact]
     public void DropboxFolderIsThePersonalPathThenTheBusinessOneFromInfoJson()
     {
         string dir = TempDir();
