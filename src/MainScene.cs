@@ -505,6 +505,10 @@ public static class MainScene
         }
         // the apply-to-all buttons pause after a click (ButtonPauser); the loop toggles set the loop of the audio source each one plays on
         ButtonPauser pauser = Get<ButtonPauser>();
+        foreach (FieldInfo f in typeof(ButtonPauser).GetFields().Where(f => f.FieldType == typeof(Button)))
+        {
+            Object.Destroy(((Button)f.GetValue(pauser)).gameObject); // the pauser's own buttons are the panel's; the ones made for its field names go
+        }
         foreach (Button button in new[] { pauser.applyCopyRightToAllButton = p.applyCopyrightToAllButton, pauser.applyAudioToAllButton = p.applyBackgroundAudioToAll,
             pauser.resetGPSButton = p.resetGpsToImageMetadata, pauser.applyGPSToAllButton = p.applyGPSToAllButton, pauser.resetTimeAndDateButton = p.calendarDefaultTimeAndDateButton,
             pauser.applyTimeAndDateButton = p.calendarApplyButton, pauser.exportCSVButton = p.exportCsvButton })
