@@ -47,14 +47,11 @@ namespace Crosstales.FB
 
     public delegate void OpenFilesComplete(bool selected, string singleFile, string[] files);
 
-    public delegate void OpenFoldersComplete(bool selected, string singleFolder, string[] folders);
-
     public delegate void SaveFileComplete(bool selected, string file);
 
     public class FileBrowser : Crosstales.Common.Util.Singleton<FileBrowser>
     {
         public event OpenFilesComplete OnOpenFilesComplete;
-        public event OpenFoldersComplete OnOpenFoldersComplete;
         public event SaveFileComplete OnSaveFileComplete;
 
         public string CurrentOpenSingleFile { get; private set; } = "";
@@ -96,11 +93,6 @@ namespace Crosstales.FB
             return files.Length > 0 ? files[0] : "";
         }
 
-        public string[] OpenFiles(string title, string directory, string defaultName, bool multiselect, params string[] extensions)
-        {
-            return OpenFiles(title, directory, defaultName, multiselect, Filters(extensions));
-        }
-
         public string[] OpenFiles(string title, string directory, string defaultName, bool multiselect, params ExtensionFilter[] extensions)
         {
             string[] files = Ask(multiselect ? "OpenFiles" : "OpenSingleFile", title, directory, defaultName, extensions);
@@ -113,12 +105,6 @@ namespace Crosstales.FB
         {
             string[] folders = Ask("OpenSingleFolder", title, directory, null, null);
             return folders.Length > 0 ? folders[0] : "";
-        }
-
-        // a name without extension gets the first filter extension, and an existing folder gets the default name, as the Windows dialog does
-        public string SaveFile(string title, string directory, string defaultName, params string[] extensions)
-        {
-            return SaveFile(title, directory, defaultName, Filters(extensions));
         }
 
         public string SaveFile(string title, string directory, string defaultName, params ExtensionFilter[] extensions)
@@ -137,11 +123,6 @@ namespace Crosstales.FB
             return file;
         }
 
-        public void OpenFilesAsync(string title, string directory, string defaultName, bool multiselect, params string[] extensions)
-        {
-            OpenFilesAsync(title, directory, defaultName, multiselect, Filters(extensions));
-        }
-
         // the answer is taken now; the completion event comes on the main thread in the next frame
         public void OpenFilesAsync(string title, string directory, string defaultName, bool multiselect, params ExtensionFilter[] extensions)
         {
@@ -150,20 +131,9 @@ namespace Crosstales.FB
             Player.Post(() => OnOpenFilesComplete?.Invoke(files.Length > 0, single, files));
         }
 
-        public void OpenSingleFileAsync(string title, string directory, string defaultName, params string[] extensions)
-        {
-            OpenFilesAsync(title, directory, defaultName, false, Filters(extensions));
-        }
-
         public void OpenSingleFileAsync(string title, string directory, string defaultName, params ExtensionFilter[] extensions)
         {
             OpenFilesAsync(title, directory, defaultName, false, extensions);
-        }
-
-        public void OpenSingleFolderAsync(string title, string directory = "")
-        {
-            string folder = OpenSingleFolder(title, directory);
-            Player.Post(() => OnOpenFoldersComplete?.Invoke(folder.Length > 0, folder, folder.Length > 0 ? new[] { folder } : new string[0]));
         }
 
         public void SaveFileAsync(string title, string directory, string defaultName, params string[] extensions)

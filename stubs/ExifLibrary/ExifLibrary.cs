@@ -16,24 +16,16 @@ namespace ExifLibrary
         Zeroth = 100000,
         EXIF = 200000,
         GPS = 300000,
-        Interop = 400000,
-        First = 500000
+        Interop = 400000
     }
 
     // value = IFD + TIFF tag id, as in ExifLibrary
     public enum ExifTag
     {
-        ImageDescription = IFD.Zeroth + 270,
         Make = IFD.Zeroth + 271,
         Model = IFD.Zeroth + 272,
-        Orientation = IFD.Zeroth + 274,
-        XResolution = IFD.Zeroth + 282,
-        YResolution = IFD.Zeroth + 283,
-        ResolutionUnit = IFD.Zeroth + 296,
         Software = IFD.Zeroth + 305,
         DateTime = IFD.Zeroth + 306,
-        Artist = IFD.Zeroth + 315,
-        Copyright = IFD.Zeroth + 33432,
         ExposureTime = IFD.EXIF + 33434,
         FNumber = IFD.EXIF + 33437,
         ExposureProgram = IFD.EXIF + 34850,
@@ -45,32 +37,18 @@ namespace ExifLibrary
         ApertureValue = IFD.EXIF + 37378,
         BrightnessValue = IFD.EXIF + 37379,
         ExposureBiasValue = IFD.EXIF + 37380,
-        MaxApertureValue = IFD.EXIF + 37381,
         MeteringMode = IFD.EXIF + 37383,
         Flash = IFD.EXIF + 37385,
         FocalLength = IFD.EXIF + 37386,
-        FlashpixVersion = IFD.EXIF + 40960,
-        PixelXDimension = IFD.EXIF + 40962,
-        PixelYDimension = IFD.EXIF + 40963,
         ExposureMode = IFD.EXIF + 41986,
         WhiteBalance = IFD.EXIF + 41987,
         BodySerialNumber = IFD.EXIF + 42033,
-        LensMake = IFD.EXIF + 42035,
         LensModel = IFD.EXIF + 42036,
         LensSerialNumber = IFD.EXIF + 42037,
-        GPSVersionID = IFD.GPS + 0,
         GPSLatitudeRef = IFD.GPS + 1,
         GPSLatitude = IFD.GPS + 2,
         GPSLongitudeRef = IFD.GPS + 3,
-        GPSLongitude = IFD.GPS + 4,
-        GPSAltitudeRef = IFD.GPS + 5,
-        GPSAltitude = IFD.GPS + 6,
-        GPSTimeStamp = IFD.GPS + 7,
-        GPSImgDirectionRef = IFD.GPS + 16,
-        GPSImgDirection = IFD.GPS + 17,
-        GPSMapDatum = IFD.GPS + 18,
-        GPSDateStamp = IFD.GPS + 29,
-        InteroperabilityIndex = IFD.Interop + 1
+        GPSLongitude = IFD.GPS + 4
     }
 
     public enum GPSLatitudeRef : byte
@@ -87,8 +65,6 @@ namespace ExifLibrary
 
     public enum GPSAltitudeRef : byte
     {
-        AboveSeaLevel = 0,
-        BelowSeaLevel = 1
     }
 
     public static class MathEx
@@ -111,16 +87,6 @@ namespace ExifLibrary
                 Denominator = (uint)d;
             }
 
-            public static explicit operator double(UFraction32 f)
-            {
-                return f.Denominator == 0 ? 0 : (double)f.Numerator / f.Denominator;
-            }
-
-            public static explicit operator float(UFraction32 f)
-            {
-                return (float)(double)f;
-            }
-
             public override string ToString()
             {
                 return Numerator + "/" + Denominator;
@@ -136,23 +102,6 @@ namespace ExifLibrary
             {
                 Numerator = numerator;
                 Denominator = denominator;
-            }
-
-            public Fraction32(double value)
-            {
-                (long n, long d) = Approximate(Math.Abs(value), int.MaxValue);
-                Numerator = (int)(value < 0 ? -n : n);
-                Denominator = (int)d;
-            }
-
-            public static explicit operator double(Fraction32 f)
-            {
-                return f.Denominator == 0 ? 0 : (double)f.Numerator / f.Denominator;
-            }
-
-            public static explicit operator float(Fraction32 f)
-            {
-                return (float)(double)f;
             }
 
             public override string ToString()
@@ -194,11 +143,6 @@ namespace ExifLibrary
             get { return (IFD)((int)Tag / 100000 * 100000); }
         }
 
-        public string Name
-        {
-            get { return Tag.ToString(); }
-        }
-
         public object Value { get; set; }
 
         public override string ToString()
@@ -225,39 +169,9 @@ namespace ExifLibrary
     {
         private readonly List<T> items = new List<T>();
 
-        public int Count
-        {
-            get { return items.Count; }
-        }
-
-        public bool Contains(ExifTag tag)
-        {
-            return items.Any(p => p.Tag == tag);
-        }
-
-        public T Get(ExifTag tag)
-        {
-            return items.FirstOrDefault(p => p.Tag == tag);
-        }
-
-        public TProperty Get<TProperty>(ExifTag tag) where TProperty : T
-        {
-            return Get(tag) as TProperty;
-        }
-
         public bool Remove(ExifTag tag)
         {
             return items.RemoveAll(p => p.Tag == tag) > 0;
-        }
-
-        public void Clear()
-        {
-            items.Clear();
-        }
-
-        public void Add(T item)
-        {
-            Set(item);
         }
 
         public void Set(T item)
@@ -269,11 +183,6 @@ namespace ExifLibrary
         private void SetValue(ExifTag tag, object value)
         {
             Set((T)new ExifProperty(tag, value));
-        }
-
-        public void Set(ExifTag key, byte value)
-        {
-            SetValue(key, value);
         }
 
         public void Set(ExifTag key, string value)
@@ -291,17 +200,7 @@ namespace ExifLibrary
             SetValue(key, value);
         }
 
-        public void Set(ExifTag key, uint value)
-        {
-            SetValue(key, value);
-        }
-
         public void Set(ExifTag key, float value)
-        {
-            SetValue(key, new MathEx.UFraction32(value));
-        }
-
-        public void Set(ExifTag key, double value)
         {
             SetValue(key, new MathEx.UFraction32(value));
         }

@@ -7,9 +7,9 @@ namespace OpenCVForUnity.CoreModule
 {
     public static class CvType
     {
-        public const int CV_8U = 0, CV_8S = 1, CV_16U = 2, CV_16S = 3, CV_32S = 4, CV_32F = 5, CV_64F = 6;
-        public const int CV_8UC1 = 0, CV_8UC2 = 8, CV_8UC3 = 16, CV_8UC4 = 24;
-        public const int CV_32FC1 = 5, CV_32FC2 = 13, CV_32FC3 = 21, CV_32FC4 = 29;
+        public const int CV_8U = 0, CV_32F = 5;
+        public const int CV_8UC3 = 16;
+        public const int CV_32FC3 = 21;
 
         public static int makeType(int depth, int channels)
         {
@@ -35,11 +35,6 @@ namespace OpenCVForUnity.CoreModule
         {
             val = new[] { v0, v1, v2, v3 };
         }
-
-        public Scalar(double[] vals)
-        {
-            Array.Copy(vals, val, Math.Min(4, vals.Length));
-        }
     }
 
     public class Size
@@ -57,11 +52,6 @@ namespace OpenCVForUnity.CoreModule
             this.height = height;
         }
 
-        public double area()
-        {
-            return width * height;
-        }
-
         public override string ToString()
         {
             return width + "x" + height;
@@ -70,34 +60,15 @@ namespace OpenCVForUnity.CoreModule
 
     public class Point
     {
-        public double x;
-        public double y;
-
         public Point()
         {
-        }
-
-        public Point(double x, double y)
-        {
-            this.x = x;
-            this.y = y;
         }
     }
 
     public class Rect
     {
-        public int x, y, width, height;
-
         public Rect()
         {
-        }
-
-        public Rect(int x, int y, int width, int height)
-        {
-            this.x = x;
-            this.y = y;
-            this.width = width;
-            this.height = height;
         }
     }
 
@@ -119,10 +90,6 @@ namespace OpenCVForUnity.CoreModule
         public Mat(int rows, int cols, int type, Scalar s) : this(rows, cols, type)
         {
             setTo(s);
-        }
-
-        public Mat(Size size, int type) : this((int)size.height, (int)size.width, type)
-        {
         }
 
         internal int Length
@@ -203,16 +170,6 @@ namespace OpenCVForUnity.CoreModule
             return Rows;
         }
 
-        public int channels()
-        {
-            return Channels;
-        }
-
-        public int depth()
-        {
-            return Depth;
-        }
-
         public int type()
         {
             return CvType.makeType(Depth, Channels);
@@ -221,11 +178,6 @@ namespace OpenCVForUnity.CoreModule
         public Size size()
         {
             return new Size(Cols, Rows);
-        }
-
-        public long total()
-        {
-            return (long)Rows * Cols;
         }
 
         public bool empty()
@@ -253,11 +205,6 @@ namespace OpenCVForUnity.CoreModule
             m.B = B == null ? null : (byte[])B.Clone();
             m.F = F == null ? null : (float[])F.Clone();
             return m;
-        }
-
-        public void copyTo(Mat dst)
-        {
-            dst.Assign(clone());
         }
 
         public Mat setTo(Scalar s)
@@ -308,17 +255,6 @@ namespace OpenCVForUnity.CoreModule
             return n;
         }
 
-        // bulk writes from (row, col) on, as OpenCVForUnity offers for byte and float Mats
-        public int put(int row, int col, byte[] data)
-        {
-            return put(row, col, Array.ConvertAll(data, v => (double)v));
-        }
-
-        public int put(int row, int col, float[] data)
-        {
-            return put(row, col, Array.ConvertAll(data, v => (double)v));
-        }
-
         public static Mat ones(Size size, int type)
         {
             return ones((int)size.height, (int)size.width, type);
@@ -329,11 +265,6 @@ namespace OpenCVForUnity.CoreModule
             return new Mat(rows, cols, type, new Scalar(1));
         }
 
-        public static Mat zeros(Size size, int type)
-        {
-            return new Mat(size, type);
-        }
-
         public override string ToString()
         {
             return "Mat [ " + Rows + "*" + Cols + "*CV_" + (Depth == 0 ? "8U" : "32F") + "C" + Channels + " ]";
@@ -342,16 +273,11 @@ namespace OpenCVForUnity.CoreModule
 
     public static class Core
     {
-        public const int BORDER_CONSTANT = 0, BORDER_REPLICATE = 1, BORDER_REFLECT = 2, BORDER_DEFAULT = 4;
+        public const int BORDER_CONSTANT = 0;
 
         public static void add(Mat src1, Mat src2, Mat dst)
         {
             Apply(src1, src2, null, dst, (a, b) => a + b);
-        }
-
-        public static void add(Mat src1, Scalar src2, Mat dst)
-        {
-            Apply(src1, null, src2, dst, (a, b) => a + b);
         }
 
         public static void subtract(Mat src1, Mat src2, Mat dst)
@@ -359,24 +285,9 @@ namespace OpenCVForUnity.CoreModule
             Apply(src1, src2, null, dst, (a, b) => a - b);
         }
 
-        public static void subtract(Mat src1, Scalar src2, Mat dst)
-        {
-            Apply(src1, null, src2, dst, (a, b) => a - b);
-        }
-
-        public static void multiply(Mat src1, Mat src2, Mat dst)
-        {
-            Apply(src1, src2, null, dst, (a, b) => a * b);
-        }
-
         public static void multiply(Mat src1, Scalar src2, Mat dst)
         {
             Apply(src1, null, src2, dst, (a, b) => a * b);
-        }
-
-        public static void divide(Mat src1, Mat src2, Mat dst)
-        {
-            Apply(src1, src2, null, dst, (a, b) => b == 0 ? 0 : a / b);
         }
 
         public static void divide(Mat src1, Scalar src2, Mat dst)
@@ -419,38 +330,6 @@ namespace OpenCVForUnity.CoreModule
                 });
                 mv.Add(c);
             }
-        }
-
-        public static void merge(List<Mat> mv, Mat dst)
-        {
-            Mat r = new Mat(mv[0].Rows, mv[0].Cols, CvType.makeType(mv[0].Depth, mv.Count));
-            for (int k = 0; k < mv.Count; k++)
-            {
-                for (int i = 0, j = k; i < mv[k].Length; i++, j += mv.Count)
-                {
-                    r[j] = mv[k][i];
-                }
-            }
-            dst.Assign(r);
-        }
-
-        // flipCode 0: around the x-axis (upside down), > 0: around the y-axis, < 0: both
-        public static void flip(Mat src, Mat dst, int flipCode)
-        {
-            Mat r = new Mat(src.Rows, src.Cols, src.type());
-            for (int y = 0; y < src.Rows; y++)
-            {
-                int sy = flipCode <= 0 ? src.Rows - 1 - y : y;
-                for (int x = 0; x < src.Cols; x++)
-                {
-                    int sx = flipCode != 0 ? src.Cols - 1 - x : x;
-                    for (int k = 0; k < src.Channels; k++)
-                    {
-                        r[(y * src.Cols + x) * src.Channels + k] = src[(sy * src.Cols + sx) * src.Channels + k];
-                    }
-                }
-            }
-            dst.Assign(r);
         }
     }
 }

@@ -12,9 +12,9 @@ namespace OpenCVForUnity.ImgcodecsModule
 {
     public static class Imgcodecs
     {
-        public const int IMREAD_UNCHANGED = -1, IMREAD_GRAYSCALE = 0, IMREAD_COLOR = 1, IMREAD_ANYDEPTH = 2, IMREAD_ANYCOLOR = 4;
-        public const int IMREAD_REDUCED_GRAYSCALE_2 = 16, IMREAD_REDUCED_COLOR_2 = 17, IMREAD_REDUCED_GRAYSCALE_4 = 32;
-        public const int IMREAD_REDUCED_COLOR_4 = 33, IMREAD_REDUCED_GRAYSCALE_8 = 64, IMREAD_REDUCED_COLOR_8 = 65;
+        public const int IMREAD_COLOR = 1, IMREAD_ANYDEPTH = 2, IMREAD_ANYCOLOR = 4;
+        public const int IMREAD_REDUCED_COLOR_2 = 17;
+        public const int IMREAD_REDUCED_COLOR_4 = 33, IMREAD_REDUCED_COLOR_8 = 65;
         public const int IMREAD_IGNORE_ORIENTATION = 128;
 
         public static Mat imread(string filename)

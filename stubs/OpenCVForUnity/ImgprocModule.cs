@@ -7,11 +7,11 @@ namespace OpenCVForUnity.ImgprocModule
 {
     public static class Imgproc
     {
-        public const int INTER_NEAREST = 0, INTER_LINEAR = 1, INTER_CUBIC = 2, INTER_AREA = 3, INTER_LANCZOS4 = 4;
-        public const int THRESH_BINARY = 0, THRESH_BINARY_INV = 1, THRESH_TRUNC = 2, THRESH_TOZERO = 3, THRESH_TOZERO_INV = 4;
-        public const int MORPH_RECT = 0, MORPH_CROSS = 1, MORPH_ELLIPSE = 2;
-        public const int COLOR_BGR2RGB = 4, COLOR_RGB2BGR = 4, COLOR_BGRA2RGBA = 5, COLOR_RGBA2BGRA = 5;
-        public const int COLOR_BGR2GRAY = 6, COLOR_RGB2GRAY = 7, COLOR_GRAY2BGR = 8, COLOR_GRAY2RGB = 8;
+        public const int INTER_NEAREST = 0, INTER_LINEAR = 1, INTER_AREA = 3, INTER_LANCZOS4 = 4;
+        public const int THRESH_BINARY = 0, THRESH_BINARY_INV = 1, THRESH_TRUNC = 2, THRESH_TOZERO = 3;
+        public const int MORPH_RECT = 0;
+        public const int COLOR_BGR2RGB = 4, COLOR_BGRA2RGBA = 5;
+        public const int COLOR_BGR2GRAY = 6, COLOR_RGB2GRAY = 7, COLOR_GRAY2BGR = 8;
 
         public static void cvtColor(Mat src, Mat dst, int code)
         {
@@ -187,16 +187,6 @@ namespace OpenCVForUnity.ImgprocModule
                 }
             }
             return table;
-        }
-
-        public static void remap(Mat src, Mat dst, Mat map1, Mat map2, int interpolation)
-        {
-            remap(src, dst, map1, map2, interpolation, Core.BORDER_CONSTANT, new Scalar(0));
-        }
-
-        public static void remap(Mat src, Mat dst, Mat map1, Mat map2, int interpolation, int borderMode)
-        {
-            remap(src, dst, map1, map2, interpolation, borderMode, new Scalar(0));
         }
 
         // dst(y, x) = src(map2(y, x), map1(y, x)), bilinear (nearest for INTER_NEAREST); BORDER_CONSTANT gives borderValue outside

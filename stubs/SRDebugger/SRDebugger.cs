@@ -1,15 +1,6 @@
 // Stand-in for SRDebugger/SRF: the service locator, the options registry and the option attributes SROptions uses.
 using System;
 using System.Collections.Generic;
-using System.Linq;
-using System.Reflection;
-
-namespace SRF
-{
-    internal static class Placeholder_SRF
-    {
-    }
-}
 
 namespace SRF.Service
 {
@@ -27,22 +18,6 @@ namespace SRF.Service
                     services[typeof(T)] = service;
                 }
                 return (T)service;
-            }
-        }
-
-        public static void RegisterService<T>(T service) where T : class
-        {
-            lock (services)
-            {
-                services[typeof(T)] = service;
-            }
-        }
-
-        public static void ClearServices()
-        {
-            lock (services)
-            {
-                services.Clear();
             }
         }
     }
@@ -84,16 +59,6 @@ namespace SRDebugger
             Increment = increment;
         }
     }
-
-    public sealed class OptionDefinition
-    {
-        public object Container;
-        public string Name;
-        public string Category;
-        public int SortPriority;
-        public PropertyInfo Property;
-        public MethodInfo Method;
-    }
 }
 
 namespace SRDebugger.Internal
@@ -104,11 +69,6 @@ namespace SRDebugger.Internal
 
         public event Action<object> OptionContainerAdded;
 
-        public IReadOnlyList<object> Containers
-        {
-            get { return containers; }
-        }
-
         public void AddOptionContainer(object container)
         {
             if (container == null || containers.Contains(container))
@@ -117,39 +77,6 @@ namespace SRDebugger.Internal
             }
             containers.Add(container);
             OptionContainerAdded?.Invoke(container);
-        }
-
-        public void RemoveOptionContainer(object container)
-        {
-            containers.Remove(container);
-        }
-
-        public List<SRDebugger.OptionDefinition> GetOptions()
-        {
-            List<SRDebugger.OptionDefinition> options = new List<SRDebugger.OptionDefinition>();
-            foreach (object container in containers)
-            {
-                const BindingFlags flags = BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly;
-                foreach (MemberInfo member in container.GetType().GetMembers(flags))
-                {
-                    PropertyInfo property = member as PropertyInfo;
-                    MethodInfo method = member as MethodInfo;
-                    if (property == null && (method == null || method.IsSpecialName || method.GetParameters().Length > 0 || method.ReturnType != typeof(void)))
-                    {
-                        continue;
-                    }
-                    options.Add(new SRDebugger.OptionDefinition
-                    {
-                        Container = container,
-                        Name = member.GetCustomAttribute<System.ComponentModel.DisplayNameAttribute>()?.DisplayName ?? member.Name,
-                        Category = member.GetCustomAttribute<System.ComponentModel.CategoryAttribute>()?.Category ?? "Default",
-                        SortPriority = member.GetCustomAttribute<SRDebugger.SortAttribute>()?.SortPriority ?? 0,
-                        Property = property,
-                        Method = method
-                    });
-                }
-            }
-            return options.OrderBy(o => o.Category).ThenBy(o => o.SortPriority).ThenBy(o => o.Name).ToList();
         }
     }
 }

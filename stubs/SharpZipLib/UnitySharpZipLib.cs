@@ -19,8 +19,6 @@ namespace Unity.SharpZipLib.Zip
 {
     public static class CompressionMethod
     {
-        public const ICSharpCode.SharpZipLib.Zip.CompressionMethod Stored = ICSharpCode.SharpZipLib.Zip.CompressionMethod.Stored;
-        public const ICSharpCode.SharpZipLib.Zip.CompressionMethod Deflated = ICSharpCode.SharpZipLib.Zip.CompressionMethod.Deflated;
         public const ICSharpCode.SharpZipLib.Zip.CompressionMethod Deflate64 = ICSharpCode.SharpZipLib.Zip.CompressionMethod.Deflate64;
     }
 
@@ -58,10 +56,6 @@ namespace Unity.SharpZipLib.Zip
     public class ZipFile : ICSharpCode.SharpZipLib.Zip.ZipFile, IEnumerable<ZipEntry>
     {
         public ZipFile(string name) : base(name, null)
-        {
-        }
-
-        public ZipFile(Stream stream) : base(stream)
         {
         }
 

@@ -18,7 +18,7 @@ namespace TMPro
         public enum ContentType { Standard, Autocorrected, IntegerNumber, DecimalNumber, Alphanumeric, Name, EmailAddress, Password, Pin, Custom }
         public enum InputType { Standard, AutoCorrect, Password }
         public enum CharacterValidation { None, Digit, Integer, Decimal, Alphanumeric, Name, Regex, EmailAddress, CustomValidator }
-        public enum LineType { SingleLine, MultiLineSubmit, MultiLineNewline }
+        public enum LineType { SingleLine }
 
         [Serializable] public class SubmitEvent : UnityEvent<string> { }
         [Serializable] public class OnChangeEvent : UnityEvent<string> { }
@@ -40,23 +40,10 @@ namespace TMPro
         public LineType lineType;
         public int characterLimit;
         public bool readOnly;
-        public bool richText = true;
         public char asteriskChar = '*';
 
         public bool isFocused { get; private set; }
         public int caretPosition { get; set; }
-
-        public TMP_Text textComponent
-        {
-            get { return m_TextComponent; }
-            set { m_TextComponent = value; UpdateLabel(); }
-        }
-
-        public Graphic placeholder
-        {
-            get { return m_Placeholder; }
-            set { m_Placeholder = value; UpdateLabel(); }
-        }
 
         public ContentType contentType
         {
@@ -245,14 +232,6 @@ namespace TMPro
             }
         }
 
-        public virtual void OnSubmit(BaseEventData eventData)
-        {
-            if (IsActive() && IsInteractable() && !isFocused)
-            {
-                ActivateInputField();
-            }
-        }
-
         internal void UserEdit(string typed)
         {
             Select();
@@ -276,14 +255,7 @@ namespace TMPro
                 this.text = text;
             }
 
-            public OptionData(string text, Sprite image)
-            {
-                this.text = text;
-                this.image = image;
-            }
-
             public string text { get; set; }
-            public Sprite image { get; set; }
         }
 
         [Serializable]
@@ -346,12 +318,6 @@ namespace TMPro
             }
         }
 
-        public void AddOptions(List<OptionData> newOptions)
-        {
-            m_Options.AddRange(newOptions);
-            RefreshShownValue();
-        }
-
         public void AddOptions(List<string> newOptions)
         {
             newOptions.ForEach(s => m_Options.Add(new OptionData(s)));
@@ -393,16 +359,6 @@ namespace TMPro
             {
                 Show();
             }
-        }
-
-        public virtual void OnSubmit(BaseEventData eventData)
-        {
-            Show();
-        }
-
-        public virtual void OnCancel(BaseEventData eventData)
-        {
-            Hide();
         }
     }
 }

@@ -8,14 +8,7 @@ namespace TMPro
     [Flags]
     public enum FontStyles
     {
-        Normal = 0, Bold = 1, Italic = 2, Underline = 4, LowerCase = 8, UpperCase = 16, SmallCaps = 32,
-        Strikethrough = 64, Superscript = 128, Subscript = 256, Highlight = 512
-    }
-
-    public enum TextAlignmentOptions
-    {
-        TopLeft = 257, Top = 258, TopRight = 260, Left = 513, Center = 514, Right = 516,
-        BottomLeft = 1025, Bottom = 1026, BottomRight = 1028, Justified = 544, Midline = 4610, Converted = 65535
+        Bold = 1
     }
 
     public class TMP_FontAsset : ScriptableObject
@@ -34,15 +27,6 @@ namespace TMPro
 
         public TMP_FontAsset font { get; set; }
         public FontStyles fontStyle { get; set; }
-        public float fontSize { get; set; } = 36f;
-        public bool enableAutoSizing { get; set; }
-        public TextAlignmentOptions alignment { get; set; } = TextAlignmentOptions.TopLeft;
-        public bool richText { get; set; } = true;
-
-        public void SetText(string sourceText)
-        {
-            text = sourceText;
-        }
 
     }
 

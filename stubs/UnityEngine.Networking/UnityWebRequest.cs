@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
-using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -17,11 +16,6 @@ namespace UnityEngine.Networking
         {
             get { return webRequest.isDone; }
         }
-
-        public override float progress
-        {
-            get { return webRequest.isDone ? 1f : webRequest.downloadProgress; }
-        }
     }
 
     public class UnityWebRequest : IDisposable
@@ -29,7 +23,6 @@ namespace UnityEngine.Networking
         public enum Result { InProgress, Success, ConnectionError, ProtocolError, DataProcessingError }
 
         public const string kHttpVerbGET = "GET";
-        public const string kHttpVerbPOST = "POST";
 
         static readonly HttpClient s_client = new HttpClient { Timeout = Timeout.InfiniteTimeSpan };
 
@@ -44,10 +37,6 @@ namespace UnityEngine.Networking
         volatile bool m_Aborted;
 
         public UnityWebRequest() { }
-
-        public UnityWebRequest(string url) : this(url, kHttpVerbGET) { }
-
-        public UnityWebRequest(string url, string method) : this(url, method, null, null) { }
 
         public UnityWebRequest(string url, string method, DownloadHandler downloadHandler, UploadHandler uploadHandler)
         {
@@ -71,46 +60,11 @@ namespace UnityEngine.Networking
         public long responseCode { get; private set; }
         public bool isDone { get { return m_Done; } }
         public bool isNetworkError { get { return result == Result.ConnectionError; } }
-        public bool isHttpError { get { return result == Result.ProtocolError; } }
         public ulong downloadedBytes { get { return (ulong)Interlocked.Read(ref m_Downloaded); } }
-
-        public float downloadProgress
-        {
-            get
-            {
-                if (m_Done)
-                {
-                    return 1f;
-                }
-                long expected = Interlocked.Read(ref m_Expected);
-                return m_Operation == null ? -1f : expected > 0 ? Mathf.Clamp01((float)downloadedBytes / expected) : 0f;
-            }
-        }
 
         public static UnityWebRequest Get(string uri)
         {
             return new UnityWebRequest(uri, kHttpVerbGET, new DownloadHandlerBuffer(), null);
-        }
-
-        public static UnityWebRequest Post(string uri, string postData)
-        {
-            return Post(uri, postData, "application/x-www-form-urlencoded");
-        }
-
-        public static UnityWebRequest Post(string uri, string postData, string contentType)
-        {
-            var upload = new UploadHandlerRaw(string.IsNullOrEmpty(postData) ? null : Encoding.UTF8.GetBytes(postData)) { contentType = contentType };
-            return new UnityWebRequest(uri, kHttpVerbPOST, new DownloadHandlerBuffer(), upload);
-        }
-
-        public void SetRequestHeader(string name, string value)
-        {
-            m_RequestHeaders[name] = value;
-        }
-
-        public string GetResponseHeader(string name)
-        {
-            return m_ResponseHeaders != null && m_ResponseHeaders.TryGetValue(name, out string v) ? v : null;
         }
 
         public UnityWebRequestAsyncOperation SendWebRequest()
@@ -376,11 +330,6 @@ namespace UnityEngine.Networking
 
     public static class UnityWebRequestTexture
     {
-        public static UnityWebRequest GetTexture(string uri)
-        {
-            return GetTexture(uri, false);
-        }
-
         public static UnityWebRequest GetTexture(string uri, bool nonReadable)
         {
             return new UnityWebRequest(uri, UnityWebRequest.kHttpVerbGET, new DownloadHandlerTexture(!nonReadable), null);
@@ -416,18 +365,9 @@ namespace UnityEngine.Networking
     {
         public byte[] data { get; protected set; }
         public string contentType { get; set; }
-        public float progress { get; internal set; }
 
         public virtual void Dispose()
         {
-        }
-    }
-
-    public sealed class UploadHandlerRaw : UploadHandler
-    {
-        public UploadHandlerRaw(byte[] data)
-        {
-            this.data = data;
         }
     }
 }

@@ -37,7 +37,7 @@ namespace UnityEngine.UI
 
     public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler
     {
-        public enum Transition { None, ColorTint, SpriteSwap, Animation }
+        public enum Transition { None, ColorTint }
 
         [SerializeField] bool m_Interactable = true;
         [SerializeField] Graphic m_TargetGraphic;
@@ -185,11 +185,6 @@ namespace UnityEngine.UI
                 Press();
             }
         }
-
-        public virtual void OnSubmit(BaseEventData eventData)
-        {
-            Press();
-        }
     }
 
     public class ToggleGroup : UIBehaviour
@@ -204,11 +199,6 @@ namespace UnityEngine.UI
             {
                 m_Toggles.Add(t);
             }
-        }
-
-        internal void Unregister(Toggle t)
-        {
-            m_Toggles.Remove(t);
         }
 
         public void NotifyToggleOn(Toggle toggle, bool sendCallback = true)
@@ -241,29 +231,10 @@ namespace UnityEngine.UI
         [Serializable]
         public class ToggleEvent : UnityEvent<bool> { }
 
-        public enum ToggleTransition { None, Fade }
-
         [SerializeField] bool m_IsOn;
         [SerializeField] ToggleGroup m_Group;
 
         public ToggleEvent onValueChanged = new ToggleEvent();
-        public Graphic graphic;
-        public ToggleTransition toggleTransition = ToggleTransition.Fade;
-
-        public ToggleGroup group
-        {
-            get { return m_Group; }
-            set
-            {
-                m_Group?.Unregister(this);
-                m_Group = value;
-                m_Group?.Register(this);
-                if (m_Group != null && m_IsOn)
-                {
-                    m_Group.NotifyToggleOn(this);
-                }
-            }
-        }
 
         public bool isOn
         {
@@ -313,11 +284,6 @@ namespace UnityEngine.UI
             {
                 InternalToggle();
             }
-        }
-
-        public virtual void OnSubmit(BaseEventData eventData)
-        {
-            InternalToggle();
         }
     }
 
@@ -417,11 +383,6 @@ namespace UnityEngine.UI
         {
             get { return m_Size; }
             set { m_Size = Mathf.Clamp01(value); }
-        }
-
-        public virtual void SetValueWithoutNotify(float input)
-        {
-            Set(input, false);
         }
 
         void Set(float input, bool sendCallback)

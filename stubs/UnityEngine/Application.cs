@@ -10,9 +10,7 @@ using System.Text;
 
 namespace UnityEngine
 {
-    public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
-
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
+    public enum LogType { Error = 0, Warning = 2, Log = 3, Exception = 4 }
 
     public class UnityException : Exception
     {
@@ -50,7 +48,6 @@ namespace UnityEngine
         public static string persistentDataPath => Dir(Path.Combine(Root, "persistent"));
         public static string temporaryCachePath => Dir(Path.Combine(Root, "cache"));
         public static string dataPath => Dir(Path.Combine(Root, "data"));
-        public static string streamingAssetsPath => Path.Combine(dataPath, "StreamingAssets");
         static Assembly AppAssembly
         {
             get
@@ -69,7 +66,6 @@ namespace UnityEngine
         static T Attr<T>() where T : Attribute => AppAssembly?.GetCustomAttribute<T>();
         public static string productName => Attr<AssemblyProductAttribute>()?.Product ?? AppAssembly?.GetName().Name ?? "Product";
         public static string companyName => Attr<AssemblyCompanyAttribute>()?.Company ?? "DefaultCompany";
-        public static string identifier => "com." + companyName + "." + productName;
 
         public static string version
         {
@@ -81,13 +77,7 @@ namespace UnityEngine
             }
         }
 
-        public static string unityVersion => "2022.3.0f1";
         public static bool isPlaying => true;
-        public static bool isEditor => false;
-        public static bool isFocused => true;
-        public static RuntimePlatform platform => RuntimePlatform.WindowsPlayer;
-        public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; } = true;
 
         public static void OpenURL(string url)
         {
@@ -117,7 +107,6 @@ namespace UnityEngine
         }
 
         internal static void RaiseQuitting() => quitting?.Invoke();
-        internal static void RaiseFocus(bool f) => focusChanged?.Invoke(f);
 
         internal static void RaiseLog(string condition, string stack, LogType type)
         {
@@ -141,7 +130,6 @@ namespace UnityEngine
         static readonly object s_lock = new object();
         [ThreadStatic]
         static bool s_inHandler;
-        public static bool isDebugBuild => true;
         static void Write(LogType type, string msg, string stack)
         {
             string prefix = type == LogType.Log ? "" : type == LogType.Warning ? "WARNING: " : type == LogType.Exception ? "EXCEPTION: " : "ERROR: ";
@@ -168,27 +156,15 @@ namespace UnityEngine
 
         static string Str(object o) => o == null ? "Null" : Convert.ToString(o, CultureInfo.CurrentCulture);
         public static void Log(object message) => Write(LogType.Log, Str(message), "");
-        public static void Log(object message, Object context) => Log(message);
         public static void LogWarning(object message) => Write(LogType.Warning, Str(message), "");
         public static void LogWarning(object message, Object context) => LogWarning(message);
         public static void LogError(object message) => Write(LogType.Error, Str(message), new StackTrace(1, false).ToString());
-        public static void LogError(object message, Object context) => LogError(message);
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
-        public static void LogWarningFormat(string format, params object[] args) => LogWarning(string.Format(format, args));
-        public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));
         public static void LogException(Exception exception) => LogException(exception, null);
 
         public static void LogException(Exception exception, Object context)
         {
             Write(LogType.Exception, exception.GetType().FullName + ": " + exception.Message, exception.StackTrace ?? "");
             lock (s_lock) Console.Out.WriteLine(exception.StackTrace);
-        }
-
-        public static void LogAssertion(object message) => Write(LogType.Assert, Str(message), "");
-
-        public static void Assert(bool condition, object message = null)
-        {
-            if (!condition) Write(LogType.Assert, "Assertion failed" + (message != null ? ": " + Str(message) : ""), "");
         }
 
     }
@@ -208,7 +184,6 @@ namespace UnityEngine
         public static double realtimeSinceStartupAsDouble => s_unscaledTime;
         public static int frameCount => s_frameCount;
         public static float timeScale { get; set; } = 1f;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float maximumDeltaTime { get; set; } = 0.3333333f;
         internal static void Advance(double realDt)
         {
@@ -293,33 +268,14 @@ namespace UnityEngine
         }
 
         public static void SetInt(string key, int value) => Set(key, 'i', value.ToString(CultureInfo.InvariantCulture));
-        public static void SetFloat(string key, float value) => Set(key, 'f', value.ToString("R", CultureInfo.InvariantCulture));
         public static void SetString(string key, string value) => Set(key, 's', value ?? "");
         public static int GetInt(string key, int defaultValue = 0) => TryGet(key, 'i', out string v) ? int.Parse(v, CultureInfo.InvariantCulture) : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0f) => TryGet(key, 'f', out string v) ? float.Parse(v, CultureInfo.InvariantCulture) : defaultValue;
         public static string GetString(string key) => GetString(key, "");
         public static string GetString(string key, string defaultValue) => TryGet(key, 's', out string v) ? v : defaultValue;
 
         public static bool HasKey(string key)
         {
             lock (s_lock) return key != null && Data.ContainsKey(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            lock (s_lock)
-            {
-                if (Data.Remove(key)) Save();
-            }
-        }
-
-        public static void DeleteAll()
-        {
-            lock (s_lock)
-            {
-                Data.Clear();
-                Save();
-            }
         }
 
         public static void Save()

@@ -7,10 +7,8 @@ namespace UnityEngine
 {
     public enum AudioType
     {
-        UNKNOWN = 0, ACC = 1, AIFF = 2, IT = 10, MOD = 12, MPEG = 13, OGGVORBIS = 14, S3M = 17, WAV = 20, XM = 21, XMA = 22, VAG = 23, AUDIOQUEUE = 24
+        UNKNOWN = 0, MPEG = 13, OGGVORBIS = 14, WAV = 20
     }
-
-    public enum AudioDataLoadState { Unloaded = 0, Loading = 1, Loaded = 2, Failed = 3 }
 
     public sealed class AudioClip : Object
     {
@@ -19,26 +17,7 @@ namespace UnityEngine
         public int channels { get; private set; } = 1;
         public int frequency { get; private set; } = 44100;
         public float length => frequency > 0 ? samples / (float)frequency : 0f;
-        public AudioDataLoadState loadState => AudioDataLoadState.Loaded;
-        public bool LoadAudioData() => true;
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) => new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency, m_data = new float[lengthSamples * channels] };
-
-        public bool SetData(float[] data, int offsetSamples)
-        {
-            m_data ??= new float[samples * channels];
-            Array.Copy(data, 0, m_data, offsetSamples * channels, Math.Min(data.Length, m_data.Length - offsetSamples * channels));
-            return true;
-        }
-
-        public bool GetData(float[] data, int offsetSamples)
-        {
-            Array.Clear(data, 0, data.Length);
-            if (m_data != null)
-            {
-                Array.Copy(m_data, offsetSamples * channels, data, 0, Math.Min(data.Length, m_data.Length - offsetSamples * channels));
-            }
-            return true;
-        }
 
         public static AudioClip FromBytes(string name, byte[] d, AudioType type)
         {
@@ -167,7 +146,6 @@ namespace UnityEngine
         public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool mute { get; set; }
         public bool playOnAwake { get; set; } = true;
         public bool isPlaying { get; private set; }
 
@@ -175,12 +153,6 @@ namespace UnityEngine
         {
             get => clip == null ? 0f : m_time;
             set => m_time = clip == null ? 0f : Mathf.Clamp(value, 0f, clip.length);
-        }
-
-        public int timeSamples
-        {
-            get => clip == null ? 0 : (int)(m_time * clip.frequency);
-            set => time = clip == null ? 0 : value / (float)clip.frequency;
         }
 
         public void Play()
@@ -192,31 +164,12 @@ namespace UnityEngine
             s_playing.Add(this);
         }
 
-        public void Play(ulong delay) => Play();
-        public void PlayDelayed(float delay) => Play();
-        public void PlayOneShot(AudioClip oneShot, float volumeScale = 1f) { }
-
         public void Stop()
         {
             isPlaying = false;
             m_paused = false;
             m_time = 0f;
             s_playing.Remove(this);
-        }
-
-        public void Pause()
-        {
-            if (isPlaying)
-            {
-                isPlaying = false;
-                m_paused = true;
-                s_playing.Remove(this);
-            }
-        }
-
-        public void UnPause()
-        {
-            if (m_paused) Play();
         }
 
         void OnEnable()

@@ -25,7 +25,6 @@ namespace UnityEngine
         public Transform transform => m_transform;
         public GameObject gameObject => this;
         public string tag { get; set; } = "Untagged";
-        public int layer { get; set; }
         public bool activeSelf => m_activeSelf;
 
         public bool activeInHierarchy
@@ -129,12 +128,6 @@ namespace UnityEngine
             return default;
         }
 
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = GetComponent<T>();
-            return component != null;
-        }
-
         public T[] GetComponents<T>() => m_components.Where(IsAlive).OfType<T>().ToArray();
         internal IEnumerable<GameObject> Walk(bool includeInactive)
         {
@@ -157,13 +150,6 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => Walk(includeInactive).SelectMany(g => g.GetComponents<T>()).ToArray();
 
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> result)
-        {
-            result.Clear();
-            result.AddRange(GetComponentsInChildren<T>(includeInactive));
-        }
-
-        public T GetComponentInParent<T>() => GetComponentInParent<T>(false);
         public T GetComponentInParent<T>(bool includeInactive) => GetComponentsInParent<T>(includeInactive).FirstOrDefault();
 
         public T[] GetComponentsInParent<T>(bool includeInactive = false)
@@ -175,20 +161,6 @@ namespace UnityEngine
             }
             return list.ToArray();
         }
-
-        public void SendMessage(string methodName) => SendMessage(methodName, null);
-
-        public void SendMessage(string methodName, object value)
-        {
-            foreach (Component c in m_components.ToList())
-            {
-                if (c is MonoBehaviour mb) Lifecycle.CallByName(mb, methodName, value);
-            }
-        }
-
-        public static GameObject Find(string name) => Player.FindObject(name, false);
-        public static GameObject[] FindGameObjectsWithTag(string tag) => Player.AllObjects.Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
-        public static GameObject FindWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
 
         internal override void DestroyNow()
         {
@@ -228,19 +200,13 @@ namespace UnityEngine
             }
         }
 
-        public string tag { get => m_gameObject.tag; set => m_gameObject.tag = value; }
         public bool CompareTag(string t) => m_gameObject.CompareTag(t);
-        public Component GetComponent(Type type) => m_gameObject.GetComponent(type);
         public T GetComponent<T>() => m_gameObject.GetComponent<T>();
-        public bool TryGetComponent<T>(out T component) => m_gameObject.TryGetComponent(out component);
-        public T[] GetComponents<T>() => m_gameObject.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => m_gameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>() => m_gameObject.GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => m_gameObject.GetComponentsInChildren<T>(includeInactive);
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> result) => m_gameObject.GetComponentsInChildren(includeInactive, result);
         public T GetComponentInParent<T>(bool includeInactive = false) => m_gameObject.GetComponentInParent<T>(includeInactive);
         public T[] GetComponentsInParent<T>(bool includeInactive = false) => m_gameObject.GetComponentsInParent<T>(includeInactive);
-        public void SendMessage(string methodName, object value = null) => m_gameObject.SendMessage(methodName, value);
 
         internal override void DestroyNow()
         {

@@ -33,26 +33,14 @@ namespace UnityEngine
         public static Vector3 mousePosition { get; set; }
         public static Vector2 mouseScrollDelta { get; private set; }
         public static string inputString { get; private set; } = "";
-        public static string compositionString => "";
-        public static bool mousePresent => true;
-        public static bool touchSupported => false;
         public static int touchCount => 0;
-        public static bool anyKey => s_held.Count > 0;
         public static bool anyKeyDown => s_down.Count > 0;
         public static bool GetKey(KeyCode key) => s_held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => s_down.Contains(key);
         public static bool GetKeyUp(KeyCode key) => s_up.Contains(key);
-        public static bool GetKey(string name) => GetKey(ParseKey(name));
-        public static bool GetKeyDown(string name) => GetKeyDown(ParseKey(name));
-        public static bool GetKeyUp(string name) => GetKeyUp(ParseKey(name));
         public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
-        public static float GetAxis(string axisName) => axisName == "Mouse ScrollWheel" ? mouseScrollDelta.y : 0f;
-        public static float GetAxisRaw(string axisName) => GetAxis(axisName);
-        public static bool GetButton(string buttonName) => false;
-        public static bool GetButtonDown(string buttonName) => false;
-        public static bool GetButtonUp(string buttonName) => false;
 
         public static KeyCode ParseKey(string name)
         {
@@ -77,7 +65,6 @@ namespace UnityEngine
             lock (s_pending) s_pending.Enqueue(keys);
         }
 
-        public static void Scroll(Vector2 delta) => s_pendingScroll += delta;
         internal static void Hold(KeyCode key) => s_held.Add(key);
 
         internal static void BeginFrame()
@@ -142,8 +129,6 @@ namespace UnityEngine
         public string name;
     }
 
-    public enum FullScreenMode { ExclusiveFullScreen = 0, FullScreenWindow = 1, MaximizedWindow = 2, Windowed = 3 }
-
     public static class Screen
     {
         static int s_width = 1920;
@@ -151,14 +136,9 @@ namespace UnityEngine
         static Vector2Int s_windowPos;
         public static int width => s_width;
         public static int height => s_height;
-        public static float dpi => 96f;
         public static bool fullScreen { get; set; }
-        public static FullScreenMode fullScreenMode { get; set; } = FullScreenMode.Windowed;
         public static Resolution currentResolution => new Resolution { width = 1920, height = 1080, refreshRate = 60 };
-        public static Resolution[] resolutions => new[] { currentResolution };
         public static Vector2Int mainWindowPosition => s_windowPos;
-        public static DisplayInfo mainWindowDisplayInfo => Display0;
-        public static int sleepTimeout { get; set; }
         static DisplayInfo Display0 => new DisplayInfo { handle = 1, width = 1920, height = 1080, workArea = new Rect(0, 0, 1920, 1040), name = "Display 1" };
 
         public static void SetResolution(int w, int h, bool fullscreen)
@@ -166,12 +146,6 @@ namespace UnityEngine
             s_width = w;
             s_height = h;
             fullScreen = fullscreen;
-        }
-
-        public static void SetResolution(int w, int h, FullScreenMode mode)
-        {
-            SetResolution(w, h, mode != FullScreenMode.Windowed);
-            fullScreenMode = mode;
         }
 
         public static void GetDisplayLayout(List<DisplayInfo> displayLayout)
@@ -197,14 +171,10 @@ namespace UnityEngine
         }
     }
 
-    public enum CursorMode { Auto = 0, ForceSoftware = 1 }
-
-    public enum CursorLockMode { None = 0, Locked = 1, Confined = 2 }
+    public enum CursorMode { Auto = 0 }
 
     public static class Cursor
     {
-        public static bool visible { get; set; } = true;
-        public static CursorLockMode lockState { get; set; }
         public static Texture2D current { get; private set; }
         public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode) => current = texture;
     }
@@ -212,7 +182,5 @@ namespace UnityEngine
     public static class GUIUtility
     {
         public static string systemCopyBuffer { get; set; } = "";
-        public static int hotControl { get; set; }
-        public static int keyboardControl { get; set; }
     }
 }

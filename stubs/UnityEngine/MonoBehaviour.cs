@@ -10,9 +10,6 @@ namespace UnityEngine
 {
     public class MonoBehaviour : Behaviour
     {
-        public bool useGUILayout { get; set; } = true;
-        public static void print(object message) => Debug.Log(message);
-
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             if (routine == null) throw new NullReferenceException("routine is null");
@@ -39,20 +36,10 @@ namespace UnityEngine
             return c;
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null) routine.m_done = true;
-        }
-
         public void StopCoroutine(IEnumerator routine) => Player.StopCoroutines(c => c.m_owner == this && c.m_root == routine);
         public void StopCoroutine(string methodName) => Player.StopCoroutines(c => c.m_owner == this && c.m_method == methodName);
-        public void StopAllCoroutines() => Player.StopCoroutines(c => c.m_owner == this);
         public void Invoke(string methodName, float time) => Player.AddInvoke(this, methodName, time, -1f);
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => Player.AddInvoke(this, methodName, time, repeatRate);
-        public void CancelInvoke() => Player.CancelInvoke(this, null);
         public void CancelInvoke(string methodName) => Player.CancelInvoke(this, methodName);
-        public bool IsInvoking() => Player.IsInvoking(this, null);
-        public bool IsInvoking(string methodName) => Player.IsInvoking(this, methodName);
     }
 
     public class YieldInstruction { }
@@ -150,8 +137,6 @@ namespace UnityEngine
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
 
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
-
     public abstract class CustomYieldInstruction : IEnumerator
     {
         public abstract bool keepWaiting { get; }
@@ -185,34 +170,13 @@ namespace UnityEngine
         public override bool keepWaiting => !m_predicate();
     }
 
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> m_predicate;
-        public WaitWhile(Func<bool> predicate) => m_predicate = predicate;
-        public override bool keepWaiting => m_predicate();
-    }
-
     public class AsyncOperation : YieldInstruction
     {
         volatile bool m_isDone;
         Action<AsyncOperation> m_completed;
         bool m_fired;
         public virtual bool isDone => m_isDone;
-        public virtual float progress => isDone ? 1f : 0f;
-        public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
         protected internal void SetDone() => m_isDone = true;
-
-        public event Action<AsyncOperation> completed
-        {
-            add
-            {
-                m_completed += value;
-                if (isDone && m_fired) value(this);
-                else Player.WatchOperation(this);
-            }
-            remove { m_completed -= value; }
-        }
 
         internal bool PollCompleted()
         {
@@ -244,8 +208,6 @@ namespace UnityEngine
                 return null;
             });
         }
-
-        internal static bool Has(Behaviour b, string name) => Find(b.GetType(), name, 0) != null;
 
         internal static object Call(Object b, string name, params object[] args)
         {

@@ -20,7 +20,6 @@ namespace UnityEngine
         string m_name = "";
         internal bool m_destroyed;
         public virtual string name { get => m_name; set => m_name = value; }
-        public HideFlags hideFlags { get; set; }
         public int GetInstanceID() => m_id;
         internal static bool IsAlive(Object o) => !ReferenceEquals(o, null) && !o.m_destroyed;
         public static implicit operator bool(Object o) => IsAlive(o);
@@ -79,28 +78,9 @@ namespace UnityEngine
         }
 
         public static T FindAnyObjectByType<T>() where T : Object => FindObjectOfType<T>();
-        public static Object Instantiate(Object original) => Cloner.Clone(original, null, true);
         public static Object Instantiate(Object original, Transform parent) => Cloner.Clone(original, parent, false);
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) => Cloner.Clone(original, parent, instantiateInWorldSpace);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Instantiate(original, position, rotation, null);
 
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-        {
-            Object o = Cloner.Clone(original, parent, true);
-            Transform t = o is GameObject g ? g.transform : (o as Component)?.transform;
-            if (t != null)
-            {
-                t.position = position;
-                t.rotation = rotation;
-            }
-            return o;
-        }
-
-        public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate((Object)original, parent);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Instantiate((Object)original, parent, worldPositionStays);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Instantiate((Object)original, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Instantiate((Object)original, position, rotation, parent);
 
         internal Object ShallowCopy()
         {
@@ -111,19 +91,6 @@ namespace UnityEngine
         }
 
         internal virtual void AfterClone() { }
-    }
-
-    public enum HideFlags
-    {
-        None = 0,
-        HideInHierarchy = 1,
-        HideInInspector = 2,
-        DontSaveInEditor = 4,
-        NotEditable = 8,
-        DontSaveInBuild = 16,
-        DontUnloadUnusedAsset = 32,
-        DontSave = 52,
-        HideAndDontSave = 61
     }
 
     static class Cloner

@@ -60,7 +60,6 @@ namespace UnityEngine
 
         public static IReadOnlyList<GameObject> AllObjects => s_objects.ToList();
         public static bool HasQuit => s_hasQuit;
-        public static bool QuitRequested => s_quitRequested;
         public static List<string> SplitPaths(string arg) => (arg ?? "").Split('|').Select(p => p.Trim().Trim('"')).Where(p => p.Length > 0).ToList();
 
         internal static void Register(GameObject go)
@@ -121,13 +120,7 @@ namespace UnityEngine
 
         internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat) => s_invokes.Add(new Invocation { owner = owner, method = method, due = Time.timeAsDouble + time, repeat = repeat });
         internal static void CancelInvoke(MonoBehaviour owner, string method) => s_invokes.RemoveAll(i => i.owner == owner && (method == null || i.method == method));
-        internal static bool IsInvoking(MonoBehaviour owner, string method) => s_invokes.Any(i => i.owner == owner && (method == null || i.method == method));
         internal static void QueueDestroy(Object obj, float t) => s_destroy.Add((obj, Time.timeAsDouble + t));
-
-        internal static void WatchOperation(AsyncOperation op)
-        {
-            if (!s_ops.Contains(op)) s_ops.Add(op);
-        }
 
         internal static void RequestQuit() => s_quitRequested = true;
 

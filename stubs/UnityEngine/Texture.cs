@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Runtime.InteropServices;
-using System.Text;
 using System.Threading.Tasks;
 using StbImageSharp;
 using StbImageWriteSharp;
@@ -14,12 +13,12 @@ namespace UnityEngine
 {
     public enum TextureFormat
     {
-        Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, DXT1 = 10, DXT5 = 12, BGRA32 = 14, RGBAFloat = 20, R8 = 63
+        Alpha8 = 1, RGB24 = 3, RGBA32 = 4, R8 = 63
     }
 
-    public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
+    public enum FilterMode { Point = 0, Bilinear = 1 }
 
-    public enum TextureWrapMode { Repeat = 0, Clamp = 1, Mirror = 2, MirrorOnce = 3 }
+    public enum TextureWrapMode { Repeat = 0, Clamp = 1, Mirror = 2 }
 
     public class Texture : Object
     {
@@ -29,7 +28,6 @@ namespace UnityEngine
         public virtual int height { get => m_height; set => m_height = value; }
         public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
         public TextureWrapMode wrapMode { get; set; } = TextureWrapMode.Repeat;
-        public int anisoLevel { get; set; } = 1;
         public virtual bool isReadable => true;
     }
 
@@ -59,7 +57,6 @@ namespace UnityEngine
         }
 
         public static Texture2D blackTexture => Solid(new Color32(0, 0, 0, 255));
-        public static Texture2D whiteTexture => Solid(new Color32(255, 255, 255, 255));
         internal override void AfterClone() => m_data = (byte[])m_data.Clone();
 
         public bool Reinitialize(int width, int height)
@@ -68,12 +65,6 @@ namespace UnityEngine
             m_height = Math.Max(0, height);
             m_data = new byte[m_width * m_height * 4];
             return true;
-        }
-
-        public bool Reinitialize(int width, int height, TextureFormat format, bool hasMipMap)
-        {
-            this.format = format;
-            return Reinitialize(width, height);
         }
 
         public bool Resize(int width, int height) => Reinitialize(width, height);
@@ -108,15 +99,6 @@ namespace UnityEngine
         }
 
         public Color GetPixel(int x, int y) => GetPixel32(x, y);
-        public Color GetPixelBilinear(float u, float v)
-        {
-            float fx = u * m_width - 0.5f, fy = v * m_height - 0.5f;
-            int x0 = Mathf.FloorToInt(fx), y0 = Mathf.FloorToInt(fy);
-            float tx = fx - x0, ty = fy - y0;
-            Color a = Color.Lerp(GetPixel(x0, y0), GetPixel(x0 + 1, y0), tx);
-            Color b = Color.Lerp(GetPixel(x0, y0 + 1), GetPixel(x0 + 1, y0 + 1), tx);
-            return Color.Lerp(a, b, ty);
-        }
 
         public void SetPixel(int x, int y, Color color)
         {
@@ -158,7 +140,6 @@ namespace UnityEngine
         }
 
         public void SetPixelData<T>(T[] data, int mipLevel, int sourceDataStartIndex = 0) where T : struct => LoadRawTextureData(MemoryMarshal.AsBytes(new ReadOnlySpan<T>(data, sourceDataStartIndex, data.Length - sourceDataStartIndex)).ToArray());
-        public byte[] GetRawTextureData() => (byte[])m_data.Clone();
 
         public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps = true)
         {
@@ -221,13 +202,6 @@ namespace UnityEngine
         public byte[] EncodeToJPG(int quality) => Encode((w, d, s) => w.WriteJpg(d, m_width, m_height, StbImageWriteSharp.ColorComponents.RedGreenBlue, s, quality), true);
     }
 
-    public static class ImageConversion
-    {
-        public static bool LoadImage(this Texture2D tex, byte[] data, bool markNonReadable) => tex.LoadImage(data, markNonReadable);
-        public static byte[] EncodeToPNG(this Texture2D tex) => tex.EncodeToPNG();
-        public static byte[] EncodeToJPG(this Texture2D tex, int quality) => tex.EncodeToJPG(quality);
-    }
-
     public sealed class Sprite : Object
     {
         public Texture2D texture { get; private set; }
@@ -239,26 +213,14 @@ namespace UnityEngine
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f, uint extrude = 0, SpriteMeshType meshType = SpriteMeshType.Tight, Vector4 border = default) => new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit, border = border, name = texture != null ? texture.name : "" };
     }
 
-    public enum SpriteMeshType { FullRect = 0, Tight = 1 }
-
-    public class Shader : Object
-    {
-        public static Shader Find(string name) => new Shader { name = name };
-    }
+    public enum SpriteMeshType { Tight = 1 }
 
     public class Material : Object
     {
-        public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source) { shader = source.shader; color = source.color; mainTexture = source.mainTexture; }
-        public Shader shader { get; set; }
-        public Color color { get; set; } = Color.white;
-        public Texture mainTexture { get; set; }
     }
 
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
-
         public static ScriptableObject CreateInstance(Type type)
         {
             var so = (ScriptableObject)Activator.CreateInstance(type, true);
@@ -267,8 +229,6 @@ namespace UnityEngine
             Lifecycle.Call(so, "OnEnable");
             return so;
         }
-
-        public void SetDirty() { }
     }
 
     public static class Resources
@@ -287,7 +247,6 @@ namespace UnityEngine
             return null;
         }
 
-        public static Object Load(string path) => Load(path, typeof(Object));
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
 
         public static Object Load(string path, Type type)
@@ -313,25 +272,6 @@ namespace UnityEngine
             if (loaded != null) s_assets[path] = loaded;
             return loaded;
         }
-
-        public static T[] LoadAll<T>(string path) where T : Object
-        {
-            var r = new List<T>();
-            foreach (var p in s_assets)
-            {
-                if (p.Key.StartsWith(path, StringComparison.OrdinalIgnoreCase) && p.Value is T t) r.Add(t);
-            }
-            return r.ToArray();
-        }
-
-        public static void UnloadAsset(Object assetToUnload) { }
-
-        public static AsyncOperation UnloadUnusedAssets()
-        {
-            var op = new AsyncOperation();
-            op.SetDone();
-            return op;
-        }
     }
 
     public class WWW : CustomYieldInstruction, IDisposable
@@ -352,21 +292,8 @@ namespace UnityEngine
 
         public string url { get; }
         public bool isDone => m_task.IsCompleted;
-        public float progress => isDone ? 1f : 0f;
         public override bool keepWaiting => !isDone;
-        public string error => m_task.IsFaulted ? m_task.Exception.GetBaseException().Message : null;
         public byte[] bytes => m_task.IsCompletedSuccessfully ? m_task.Result : new byte[0];
-        public string text => Encoding.UTF8.GetString(bytes);
-
-        public Texture2D texture
-        {
-            get
-            {
-                var t = new Texture2D(2, 2);
-                LoadImageIntoTexture(t);
-                return t;
-            }
-        }
 
         public void LoadImageIntoTexture(Texture2D tex) => tex.LoadImage(bytes);
         public void Dispose() { }

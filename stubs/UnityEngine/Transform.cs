@@ -73,15 +73,6 @@ namespace UnityEngine
             foreach (Transform c in m_children.ToList()) c.SetParent(null, true);
         }
 
-        public bool IsChildOf(Transform p)
-        {
-            for (Transform t = this; t != null; t = t.m_parent)
-            {
-                if (t == p) return true;
-            }
-            return false;
-        }
-
         public Transform Find(string n)
         {
             Transform cur = this;
@@ -125,10 +116,8 @@ namespace UnityEngine
             set { m_localScale = value; hasChanged = true; }
         }
 
-        public Vector3 localEulerAngles { get => m_localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
         public Vector3 position { get => m_parent == null ? m_localPosition : m_parent.TransformPoint(m_localPosition); set => localPosition = m_parent == null ? value : m_parent.InverseTransformPoint(value); }
         public Quaternion rotation { get => m_parent == null ? m_localRotation : m_parent.rotation * m_localRotation; set => localRotation = m_parent == null ? value : Quaternion.Inverse(m_parent.rotation) * value; }
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 lossyScale => m_parent == null ? m_localScale : Vector3.Scale(m_parent.lossyScale, m_localScale);
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -147,9 +136,6 @@ namespace UnityEngine
 
     public sealed class RectTransform : Transform
     {
-        public enum Axis { Horizontal = 0, Vertical = 1 }
-
-
         Vector2 m_anchorMin = new Vector2(0.5f, 0.5f);
         Vector2 m_anchorMax = new Vector2(0.5f, 0.5f);
         Vector2 m_sizeDelta = new Vector2(100f, 100f);
@@ -202,31 +188,6 @@ namespace UnityEngine
         public Vector2 sizeDelta { get => m_sizeDelta; set => Change(() => m_sizeDelta = value); }
         public Vector2 anchorMin { get => m_anchorMin; set => Change(() => m_anchorMin = value); }
         public Vector2 anchorMax { get => m_anchorMax; set => Change(() => m_anchorMax = value); }
-        public Vector2 pivot { get => m_pivot; set => Change(() => m_pivot = value); }
-
-        public Vector2 offsetMin
-        {
-            get { return anchoredPosition - Vector2.Scale(m_sizeDelta, m_pivot); }
-            set
-            {
-                Vector2 d = value - offsetMin;
-                Vector2 ap = anchoredPosition;
-                sizeDelta -= d;
-                anchoredPosition = ap + Vector2.Scale(d, Vector2.one - m_pivot);
-            }
-        }
-
-        public Vector2 offsetMax
-        {
-            get { return anchoredPosition + Vector2.Scale(m_sizeDelta, Vector2.one - m_pivot); }
-            set
-            {
-                Vector2 d = value - offsetMax;
-                Vector2 ap = anchoredPosition;
-                sizeDelta += d;
-                anchoredPosition = ap + Vector2.Scale(d, m_pivot);
-            }
-        }
 
         void Change(Action set)
         {
@@ -239,30 +200,6 @@ namespace UnityEngine
                     if (c is MonoBehaviour mb && mb.m_awoken) Lifecycle.Call(mb, "OnRectTransformDimensionsChange");
                 }
             }
-        }
-
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            Vector2 parentSize = ParentRect.size;
-            Vector2 sd = m_sizeDelta;
-            int i = (int)axis;
-            sd[i] = size - parentSize[i] * (m_anchorMax[i] - m_anchorMin[i]);
-            sizeDelta = sd;
-        }
-
-        public void GetLocalCorners(Vector3[] corners)
-        {
-            Rect r = rect;
-            corners[0] = new Vector3(r.xMin, r.yMin);
-            corners[1] = new Vector3(r.xMin, r.yMax);
-            corners[2] = new Vector3(r.xMax, r.yMax);
-            corners[3] = new Vector3(r.xMax, r.yMin);
-        }
-
-        public void GetWorldCorners(Vector3[] corners)
-        {
-            GetLocalCorners(corners);
-            for (int i = 0; i < 4; i++) corners[i] = TransformPoint(corners[i]);
         }
 
     }
@@ -290,7 +227,5 @@ namespace UnityEngine
             worldPoint = new Vector3(screenPoint.x, screenPoint.y, rect != null ? rect.position.z : 0);
             return true;
         }
-
-        public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint) => new Vector2(worldPoint.x, worldPoint.y);
     }
 }

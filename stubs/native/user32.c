@@ -73,11 +73,6 @@ int32_t ShowWindow(void *hwnd, int32_t cmd)
     return was_visible;
 }
 
-int32_t GetWindowLong(void *hwnd, int32_t index)
-{
-    return is_main(hwnd) && index == -16 ? style : 0;
-}
-
 int32_t SetWindowLong(void *hwnd, int32_t index, uint32_t value)
 {
     fprintf(stderr, "user32: SetWindowLong(%p, %d, 0x%08X)\n", hwnd, index, value);
