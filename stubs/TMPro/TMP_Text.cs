@@ -1,4 +1,4 @@
-// Stand-in for TextMeshPro text: TMP_Text, TextMeshProUGUI, TMP_FontAsset, FontStyles and alignment enums (text kept, not drawn).
+// Stand-in for TextMeshPro text: TMP_Text, TextMeshProUGUI, TMP_FontAsset and FontStyles (text kept, not drawn).
 using System;
 using UnityEngine;
 using UnityEngine.UI;
