@@ -38,7 +38,7 @@ namespace UnityEngine
 
         public void StopCoroutine(IEnumerator routine) => Player.StopCoroutines(c => c.m_owner == this && c.m_root == routine);
         public void StopCoroutine(string methodName) => Player.StopCoroutines(c => c.m_owner == this && c.m_method == methodName);
-        public void Invoke(string methodName, float time) => Player.AddInvoke(this, methodName, time, -1f);
+        public void Invoke(string methodName, float time) => Player.AddInvoke(this, methodName, time);
         public void CancelInvoke(string methodName) => Player.CancelInvoke(this, methodName);
     }
 
@@ -173,21 +173,8 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         volatile bool m_isDone;
-        Action<AsyncOperation> m_completed;
-        bool m_fired;
         public virtual bool isDone => m_isDone;
         protected internal void SetDone() => m_isDone = true;
-
-        internal bool PollCompleted()
-        {
-            if (!isDone) return false;
-            if (!m_fired)
-            {
-                m_fired = true;
-                m_completed?.Invoke(this);
-            }
-            return true;
-        }
     }
 
     static class Lifecycle

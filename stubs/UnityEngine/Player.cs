@@ -18,7 +18,6 @@ namespace UnityEngine
             public MonoBehaviour owner;
             public string method;
             public double due;
-            public float repeat;
         }
 
         static readonly List<GameObject> s_objects = new List<GameObject>();
@@ -27,7 +26,6 @@ namespace UnityEngine
         static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
         static readonly List<Invocation> s_invokes = new List<Invocation>();
         static readonly List<(Object obj, double at)> s_destroy = new List<(Object, double)>();
-        static readonly List<AsyncOperation> s_ops = new List<AsyncOperation>();
         static readonly ConcurrentQueue<Action> s_posted = new ConcurrentQueue<Action>();
         static readonly Stopwatch s_clock = Stopwatch.StartNew();
         static BlockingCollection<string> s_lines = new BlockingCollection<string>();
@@ -118,7 +116,7 @@ namespace UnityEngine
             foreach (Coroutine c in s_coroutines.Where(match).ToList()) c.m_done = true;
         }
 
-        internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat) => s_invokes.Add(new Invocation { owner = owner, method = method, due = Time.timeAsDouble + time, repeat = repeat });
+        internal static void AddInvoke(MonoBehaviour owner, string method, float time) => s_invokes.Add(new Invocation { owner = owner, method = method, due = Time.timeAsDouble + time });
         internal static void CancelInvoke(MonoBehaviour owner, string method) => s_invokes.RemoveAll(i => i.owner == owner && (method == null || i.method == method));
         internal static void QueueDestroy(Object obj, float t) => s_destroy.Add((obj, Time.timeAsDouble + t));
 
@@ -188,12 +186,6 @@ namespace UnityEngine
                     if (b.m_started && b.isActiveAndEnabled) Lifecycle.Call(b, "LateUpdate");
                 }
                 RunCoroutines(true);
-                foreach (AsyncOperation op in s_ops.ToList())
-                {
-                    bool done = false;
-                    Guard(() => done = op.PollCompleted());
-                    if (done) s_ops.Remove(op);
-                }
                 DestroyDue();
             }
             finally
@@ -223,8 +215,7 @@ namespace UnityEngine
                     continue;
                 }
                 if (Time.timeAsDouble < inv.due) continue;
-                if (inv.repeat < 0) s_invokes.Remove(inv);
-                else inv.due += Math.Max(inv.repeat, 0.001f);
+                s_invokes.Remove(inv);
                 if (inv.owner.gameObject.activeInHierarchy) Lifecycle.CallByName(inv.owner, inv.method, null);
             }
         }
@@ -274,7 +265,7 @@ namespace UnityEngine
             while (Time.unscaledTimeAsDouble < end - 1e-9 && !s_hasQuit)
             {
                 Step(Math.Min(FrameTime, Math.Max(end - Time.unscaledTimeAsDouble, 0.001)));
-                bool pace = RealTimeWait || !s_posted.IsEmpty || s_ops.Count > 0
+                bool pace = RealTimeWait || !s_posted.IsEmpty
                     || s_coroutines.Any(c => !c.m_done && c.WaitsOnOutside && !(c.m_wait is WaitForSecondsRealtime));
                 double ahead = (Time.unscaledTimeAsDouble - gameStart) - real.Elapsed.TotalSeconds;
                 Thread.Sleep(pace && ahead > 0 ? (int)Math.Ceiling(ahead * 1000) : 0);
@@ -393,7 +384,6 @@ namespace UnityEngine
             s_coroutines.Clear();
             s_invokes.Clear();
             s_destroy.Clear();
-            s_ops.Clear();
             while (s_posted.TryDequeue(out _))
             {
             }
