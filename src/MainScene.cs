@@ -505,13 +505,15 @@ public static class MainScene
         }
         // the apply-to-all buttons pause after a click (ButtonPauser); the loop toggles set the loop of the audio source each one plays on
         ButtonPauser pauser = Get<ButtonPauser>();
-        foreach (FieldInfo f in typeof(ButtonPauser).GetFields().Where(f => f.FieldType == typeof(Button)))
-        {
-            Object.Destroy(((Button)f.GetValue(pauser)).gameObject); // the pauser's own buttons are the panel's; the ones made for its field names go
-        }
-        foreach (Button button in new[] { pauser.applyCopyRightToAllButton = p.applyCopyrightToAllButton, pauser.applyAudioToAllButton = p.applyBackgroundAudioToAll,
+        Button[] made = typeof(ButtonPauser).GetFields().Where(f => f.FieldType == typeof(Button)).Select(f => (Button)f.GetValue(pauser)).ToArray();
+        Button[] panelButtons = { pauser.applyCopyRightToAllButton = p.applyCopyrightToAllButton, pauser.applyAudioToAllButton = p.applyBackgroundAudioToAll,
             pauser.resetGPSButton = p.resetGpsToImageMetadata, pauser.applyGPSToAllButton = p.applyGPSToAllButton, pauser.resetTimeAndDateButton = p.calendarDefaultTimeAndDateButton,
-            pauser.applyTimeAndDateButton = p.calendarApplyButton, pauser.exportCSVButton = p.exportCsvButton })
+            pauser.applyTimeAndDateButton = p.calendarApplyButton, pauser.exportCSVButton = p.exportCsvButton };
+        foreach (Button button in made.Except(panelButtons))
+        {
+            Object.Destroy(button.gameObject); // the pauser's own buttons are the panel's; the ones made for its field names go, unless one is the panel's own
+        }
+        foreach (Button button in panelButtons)
         {
             button.onClick.AddListener(() => pauser.PauseButton(button));
         }

@@ -161,7 +161,7 @@ public class PropertyJobsTests
         Player.Execute("click OnCopyButtonClicked");
         Assert.Equal("48.5,11.25", GUIUtility.systemCopyBuffer);
         Player.Execute("set showGpsToggleButton off");
-        Player.Execute("click SetGPSToAll");
+        Player.Execute("click applyGPSToAllButton");
         Assert.Equal((new Vector3(11.25f, 48.5f, 0), false), (images[1].gpsLongLatAltitude, images[1].showGPS));
 
         Select(images[1]);
