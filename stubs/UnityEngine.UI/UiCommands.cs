@@ -243,21 +243,14 @@ namespace UnityEngine.UI
                     }
                     toggle.isOn = on;
                     break;
-                case Slider slider:
+                case Slider or Scrollbar:
                     if (!float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out float f))
                     {
                         Note(label + ": expected a number, got '" + value + "'");
                         return;
                     }
-                    slider.value = f;
-                    break;
-                case Scrollbar bar:
-                    if (!float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out float b))
-                    {
-                        Note(label + ": expected a number, got '" + value + "'");
-                        return;
-                    }
-                    bar.value = b;
+                    if (control is Slider slider) slider.value = f;
+                    else ((Scrollbar)control).value = f;
                     break;
             }
         }
