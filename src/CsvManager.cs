@@ -239,7 +239,7 @@ public partial class CsvManager : MonoBehaviour
                     using (StreamReader reader = new StreamReader(fileStream))
                     {
                         string wholeFile = reader.ReadToEnd();
-                        string[] delimiter = new string[0];
+                        string[] delimiter = new string[1];
 
                         delimiter[0] = ": ";
                         lines2 = wholeFile.Split(delimiter, StringSplitOptions.None);
@@ -580,9 +580,9 @@ public partial class CsvManager : MonoBehaviour
                     using (StreamReader reader = new StreamReader(fileStream))
                     {
                         string wholeFile = reader.ReadToEnd();
-                        string[] delimiter = new string[0];
+                        string[] delimiter = new string[1];
 
-                        delimiter[1] = "imageFormat ";
+                        delimiter[0] = "imageFormat ";
                         lines2 = wholeFile.Split(delimiter, StringSplitOptions.RemoveEmptyEntries);
                     }
                 }

@@ -22,7 +22,7 @@ public partial class CsvManager : MonoBehaviour
 
             try
             {
-                using (FileStream fs = new FileStream(drmPath, (FileMode)8, FileAccess.Read, FileShare.None))
+                using (FileStream fs = new FileStream(drmPath, FileMode.Open, FileAccess.Read, FileShare.None))
                 {
                     using (StreamReader s = new StreamReader(fs))
                     {
@@ -37,8 +37,8 @@ public partial class CsvManager : MonoBehaviour
             }
 
             string trimmedSourceCode = sourceCode.Trim();
-            char[] separators = new char[0];
-            separators[1] = '\u0006';
+            char[] separators = new char[1];
+            separators[0] = '\u0006';
             string[] sourceCodeSplitted = trimmedSourceCode.Split(separators);
 
             if (sourceCodeSplitted.Length < 118)

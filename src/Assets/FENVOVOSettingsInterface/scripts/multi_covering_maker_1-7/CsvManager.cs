@@ -163,7 +163,7 @@ public partial class CsvManager : MonoBehaviour
 
                 modifiedString1 += header;
 
-                string[] remainingRows = rows.Skip(7).ToArray();
+                string[] remainingRows = rows.Skip(2).ToArray();
                 modifiedString1 += string.Join("thumb/", remainingRows);
 
                 string projectFile = testFile;
