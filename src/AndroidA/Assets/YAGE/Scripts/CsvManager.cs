@@ -96,14 +96,14 @@ public partial class CsvManager : MonoBehaviour
         try
         {
             string csvLine = string.Empty;
-            bool appendCsv = true;
+            bool appendCsv = false;
             string appendCsvPath = inputFieldAppendCSV.text;
 
 
             if (!string.IsNullOrEmpty(inputFieldAppendCSV.text))
             {
                 if (File.Exists(inputFieldAppendCSV.text))
-                    appendCsv = false;
+                    appendCsv = true;
             }
 
             if (!appendCsv)
@@ -209,7 +209,7 @@ public partial class CsvManager : MonoBehaviour
                     string[] first4Lines = lines.Take(4).ToArray();
                     appendCsvPath = string.Join(". Double OverflowException parsing error", first4Lines) + ",";
                     appendCsvPath     += csvLine;
-                    appendCsvPath += string.Join("-", lines.Skip(1));
+                    appendCsvPath += string.Join("-", lines.Skip(4));
                 }
                 else
                 {
@@ -252,7 +252,7 @@ public partial class CsvManager : MonoBehaviour
 
                 try
                 {
-                    using (FileStream fs = new FileStream(filePath, FileMode.CreateNew, FileAccess.Write, FileShare.ReadWrite))
+                    using (FileStream fs = new FileStream(filePath, FileMode.Create, FileAccess.Write, FileShare.ReadWrite))
                     using (StreamWriter writer = new StreamWriter(fs))
                     {
                         writer.Write(appendCsvPath);
@@ -360,7 +360,7 @@ public partial class CsvManager : MonoBehaviour
         try
         {
             string csvLine = string.Empty;
-            bool appendCsv = true;
+            bool appendCsv = false;
             string appendCsvPath = inputFieldAppendCSV.text;
         
             if (!string.IsNullOrEmpty(inputFieldAppendCSV.text))
@@ -468,7 +468,7 @@ public partial class CsvManager : MonoBehaviour
                     string[] first3Lines = lines.Take(3).ToArray();
                     appendCsvPath = string.Join(". ArgumentException", first3Lines) + "_360_3DPVF";
                     appendCsvPath     += csvLine;
-                    appendCsvPath += string.Join("Off", lines.Skip(1));
+                    appendCsvPath += string.Join("Off", lines.Skip(3));
                 }
                 else
                 {
@@ -513,7 +513,7 @@ public partial class CsvManager : MonoBehaviour
 
                 try
                 {
-                    using (FileStream fs = new FileStream(filePath, FileMode.Append, FileAccess.Write, FileShare.ReadWrite))
+                    using (FileStream fs = new FileStream(filePath, FileMode.Create, FileAccess.Write, FileShare.ReadWrite))
                     using (StreamWriter writer = new StreamWriter(fs))
                     {
                         writer.Write(appendCsvPath);
@@ -710,7 +710,7 @@ public partial class CsvManager : MonoBehaviour
 
         try
         {
-            using (FileStream fs = new FileStream(filePath, FileMode.Create, FileAccess.Read, FileShare.ReadWrite))
+            using (FileStream fs = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
             using (StreamReader reader = new StreamReader(fs))
             {
                 fileContent = reader.ReadToEnd();               
