@@ -121,6 +121,7 @@ public class ADBManager : MonoBehaviour
     {
         if (exportWindowOpen)
         {
+            exitCoroutine = false;
             if (!coroutineRunning)
             {
                 StartCoroutine(ExecuteAfterTime360(1));
@@ -129,7 +130,7 @@ public class ADBManager : MonoBehaviour
         }
         else
         {
-            exitCoroutine = true;
+            exitCoroutine = coroutineRunning;
         }
     }
 

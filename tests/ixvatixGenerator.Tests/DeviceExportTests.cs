@@ -111,6 +111,12 @@ public class DeviceExportTests
         Assert.Equal("Meta Quest connected", VrExport());
         Assert.True(Player.Find("vrExportButton").GetComponent<Button>().interactable);
         Player.Execute("click closeExportScreen");
+        Player.Execute("click openExportScreen");
+        Player.Execute("wait 2.1");
+        Environment.SetEnvironmentVariable("IXVATIX_QUEST_CONNECTED", "0");
+        Player.Execute("wait 1.1");
+        Assert.Equal("Meta Quest not connected", VrExport());
+        Player.Execute("click closeExportScreen");
         Player.Execute("wait 1.5");
     }
 
