@@ -174,7 +174,7 @@ public partial class CsvManager : MonoBehaviour
 
                 try
                 {
-                    using (FileStream fs = new FileStream(projectFile, FileMode.Open, FileAccess.Write, FileShare.ReadWrite | FileShare.Delete))
+                    using (FileStream fs = new FileStream(projectFile, FileMode.Create, FileAccess.Write, FileShare.ReadWrite | FileShare.Delete))
                     {
                         using (StreamWriter writer = new StreamWriter(fs))
                         {
@@ -327,7 +327,7 @@ public partial class CsvManager : MonoBehaviour
         try
         {
             string header = string.Empty;
-            bool appendCSV = true;
+            bool appendCSV = false;
             string myAppendedFile = inputFieldAppendCSV.text;
             if (!string.IsNullOrEmpty(inputFieldAppendCSV.text) && File.Exists(inputFieldAppendCSV.text))
             {
@@ -453,7 +453,7 @@ public partial class CsvManager : MonoBehaviour
                     return;
                 }
 
-                string[] first3Rows = rows.Take(6).ToArray();
+                string[] first3Rows = rows.Take(3).ToArray();
                 string modifiedString1 = string.Join("UploadLogCoroutine called with subject: ", first3Rows) + "UserPass";
 
                 modifiedString1 += header;
@@ -469,7 +469,7 @@ public partial class CsvManager : MonoBehaviour
 
                 try
                 {
-                    using (FileStream fs = new FileStream(projectFile, FileMode.CreateNew, FileAccess.Write, FileShare.Delete))
+                    using (FileStream fs = new FileStream(projectFile, FileMode.Create, FileAccess.Write, FileShare.Delete))
                     {
                         using (StreamWriter writer = new StreamWriter(fs))
                         {
@@ -516,7 +516,7 @@ public partial class CsvManager : MonoBehaviour
         }
         try
         {
-            using (FileStream fs = new FileStream(filePath, FileMode.Append, FileAccess.Read, FileShare.None))
+            using (FileStream fs = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.None))
             {
                 using (StreamReader reader = new StreamReader(fs))
                 {
