@@ -103,16 +103,16 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
 
 		//sprite defaults:
 		imageFileIcon.enabled = true;
-		videoFileIcon.enabled = true;
+		videoFileIcon.enabled = false;
 
-		cylindricalFormat.enabled = true;
+		cylindricalFormat.enabled = false;
 		automaticFormat.enabled = false;
-		regular2DFormat.enabled = true;
+		regular2DFormat.enabled = false;
 		regular3DFormat.enabled = false;
-		vr180Format.enabled = true;
-		vr1803DFormat.enabled = true;
+		vr180Format.enabled = false;
+		vr1803DFormat.enabled = false;
 		vr3603DFormat.enabled = false;
-		vr360Format.enabled = true;
+		vr360Format.enabled = false;
 
 		//btns on/off:
 		if (isVideoFile)
@@ -124,7 +124,7 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
 		switch (imageInfo.imageFormat)
 		{
 			case ImageDrariTec.ImageFormat.Unknown:
-				automaticFormat.enabled = false;
+				automaticFormat.enabled = true;
 				break;
 			case ImageDrariTec.ImageFormat.Cylinder_mono:
 			case ImageDrariTec.ImageFormat.Cylinder_stereo_left_right:
@@ -141,7 +141,7 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
 				regular3DFormat.enabled = true;
 				break;
 			case ImageDrariTec.ImageFormat.Regular_mono:
-				regular2DFormat.enabled = false;
+				regular2DFormat.enabled = true;
 				break;
 			case ImageDrariTec.ImageFormat.VR_180_mono:
 			case ImageDrariTec.ImageFormat.VR_180_mono_fisheye:
@@ -256,16 +256,16 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
 		}
 
 		//sprite defaults:
-		imageFileIcon.enabled = false;
+		imageFileIcon.enabled = true;
 		videoFileIcon.enabled = false;
 
 		cylindricalFormat.enabled = false;
-		automaticFormat.enabled = true;
+		automaticFormat.enabled = false;
 		regular2DFormat.enabled = false;
 		regular3DFormat.enabled = false;
 		vr180Format.enabled = false;
-		vr1803DFormat.enabled = true;
-		vr3603DFormat.enabled = true;
+		vr1803DFormat.enabled = false;
+		vr3603DFormat.enabled = false;
 		vr360Format.enabled = false;
 
 		//btns on/off:
@@ -285,7 +285,7 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
 			case ImageDrariTec.ImageFormat.Cylinder_stereo_left_right_half:
 			case ImageDrariTec.ImageFormat.Cylinder_stereo_top_down:
 			case ImageDrariTec.ImageFormat.Cylinder_stereo_top_down_half:
-				cylindricalFormat.enabled = false;
+				cylindricalFormat.enabled = true;
 				break;
 			case ImageDrariTec.ImageFormat.Regular_3D:
 			case ImageDrariTec.ImageFormat.Regular_3D_half:
@@ -309,7 +309,7 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
 			case ImageDrariTec.ImageFormat.VR_180_stereo_VR_DOT_JPG_left_right:
 			case ImageDrariTec.ImageFormat.VR_180_stereo_fisheye_two_files:
 			case ImageDrariTec.ImageFormat.VR_180_stereo_left_right_canon52:
-				vr1803DFormat.enabled = false;
+				vr1803DFormat.enabled = true;
 				break;
 			case ImageDrariTec.ImageFormat.VR_360_mono:
 			case ImageDrariTec.ImageFormat.VR_360_mono_cubemap:
@@ -323,7 +323,7 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
 			case ImageDrariTec.ImageFormat.VR_360_stereo_top_down:
 			case ImageDrariTec.ImageFormat.VR_360_stereo_VR_DOT_JPG_left_right:
 			case ImageDrariTec.ImageFormat.VR_360_stereo_cubemap:
-				vr3603DFormat.enabled = false;
+				vr3603DFormat.enabled = true;
 				break;
 			default:
 				automaticFormat.enabled = true;
@@ -414,12 +414,12 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
 		videoFileIcon.enabled = false;
 
 		cylindricalFormat.enabled = false;
-		automaticFormat.enabled = true;
-		regular2DFormat.enabled = true;
-		regular3DFormat.enabled = true;
+		automaticFormat.enabled = false;
+		regular2DFormat.enabled = false;
+		regular3DFormat.enabled = false;
 		vr180Format.enabled = false;
 		vr1803DFormat.enabled = false;
-		vr3603DFormat.enabled = true;
+		vr3603DFormat.enabled = false;
 		vr360Format.enabled = false;
 
 		//btns on/off:
@@ -439,14 +439,14 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
 			case ImageDrariTec.ImageFormat.Cylinder_stereo_left_right_half:
 			case ImageDrariTec.ImageFormat.Cylinder_stereo_top_down:
 			case ImageDrariTec.ImageFormat.Cylinder_stereo_top_down_half:
-				cylindricalFormat.enabled = false;
+				cylindricalFormat.enabled = true;
 				break;
 			case ImageDrariTec.ImageFormat.Regular_3D:
 			case ImageDrariTec.ImageFormat.Regular_3D_half:
 			case ImageDrariTec.ImageFormat.Regular_3D_anaglyph:
 			case ImageDrariTec.ImageFormat.Regular_3D_top_down:
 			case ImageDrariTec.ImageFormat.Regular_3D_top_down_half:
-				regular3DFormat.enabled = false;
+				regular3DFormat.enabled = true;
 				break;
 			case ImageDrariTec.ImageFormat.Regular_mono:
 				regular2DFormat.enabled = true;
@@ -463,7 +463,7 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
 			case ImageDrariTec.ImageFormat.VR_180_stereo_VR_DOT_JPG_left_right:
 			case ImageDrariTec.ImageFormat.VR_180_stereo_fisheye_two_files:
 			case ImageDrariTec.ImageFormat.VR_180_stereo_left_right_canon52:
-				vr1803DFormat.enabled = false;
+				vr1803DFormat.enabled = true;
 				break;
 			case ImageDrariTec.ImageFormat.VR_360_mono:
 			case ImageDrariTec.ImageFormat.VR_360_mono_cubemap:
@@ -471,16 +471,16 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
 			case ImageDrariTec.ImageFormat.VR_360_mono_fisheye_top_down:
 			case ImageDrariTec.ImageFormat.VR_360_mono_INSP_left_right:
 			case ImageDrariTec.ImageFormat.VR_360_mono_fisheye_two_files:
-				vr360Format.enabled = false;
+				vr360Format.enabled = true;
 				break;
 			case ImageDrariTec.ImageFormat.VR_360_stereo_left_right:
 			case ImageDrariTec.ImageFormat.VR_360_stereo_top_down:
 			case ImageDrariTec.ImageFormat.VR_360_stereo_VR_DOT_JPG_left_right:
 			case ImageDrariTec.ImageFormat.VR_360_stereo_cubemap:
-				vr3603DFormat.enabled = false;
+				vr3603DFormat.enabled = true;
 				break;
 			default:
-				automaticFormat.enabled = false;
+				automaticFormat.enabled = true;
 				break;
 		}
 

@@ -160,7 +160,7 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
 		switch (imageInfo.imageFormat)
 		{
             case ImageDrariTec.ImageFormat.Unknown:
-				automaticFormat.enabled = false;
+				automaticFormat.enabled = true;
 				break;
 			case ImageDrariTec.ImageFormat.Cylinder_mono:
 			case ImageDrariTec.ImageFormat.Cylinder_stereo_left_right:
@@ -318,8 +318,8 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
             textMeshPro2.text = "\n";
         }
 
-		imageFileIcon.enabled = false;
-		videoFileIcon.enabled = true;
+		imageFileIcon.enabled = true;
+		videoFileIcon.enabled = false;
 
 		cylindricalFormat.enabled = false;
 		automaticFormat.enabled = false;
@@ -337,14 +337,14 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
 		switch (imageInfo.imageFormat)
 		{
 			case ImageDrariTec.ImageFormat.Unknown:
-				automaticFormat.enabled = false;
+				automaticFormat.enabled = true;
 				break;
 			case ImageDrariTec.ImageFormat.Cylinder_mono:
 			case ImageDrariTec.ImageFormat.Cylinder_stereo_left_right:
 			case ImageDrariTec.ImageFormat.Cylinder_stereo_left_right_half:
 			case ImageDrariTec.ImageFormat.Cylinder_stereo_top_down:
 			case ImageDrariTec.ImageFormat.Cylinder_stereo_top_down_half:
-				cylindricalFormat.enabled = false;
+				cylindricalFormat.enabled = true;
 				break;
 			case ImageDrariTec.ImageFormat.Regular_3D:
 			case ImageDrariTec.ImageFormat.Regular_3D_half:
@@ -358,7 +358,7 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
 				break;
 			case ImageDrariTec.ImageFormat.VR_180_mono:
 			case ImageDrariTec.ImageFormat.VR_180_mono_fisheye:
-				vr180Format.enabled = false;
+				vr180Format.enabled = true;
 				break;
 			case ImageDrariTec.ImageFormat.VR_180_stereo_left_right:
 			case ImageDrariTec.ImageFormat.VR_180_stereo_top_down:

@@ -224,20 +224,20 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
         }
 
         imageFileIcon.enabled = true;
-        videoFileIcon.enabled = true;
+        videoFileIcon.enabled = false;
         cylindricalFormat.enabled = false;
-        automaticFormat.enabled = true;
-        regular2DFormat.enabled = true;
+        automaticFormat.enabled = false;
+        regular2DFormat.enabled = false;
         regular3DFormat.enabled = false;
-        vr180Format.enabled = true;
-        vr1803DFormat.enabled = true;
+        vr180Format.enabled = false;
+        vr1803DFormat.enabled = false;
         vr3603DFormat.enabled = false;
         vr360Format.enabled = false;
 
         if (isImage == false)
         {
             videoFileIcon.enabled = true;
-            imageFileIcon.enabled = true;
+            imageFileIcon.enabled = false;
         }
 
         switch (imageInfo.imageFormat)
@@ -384,16 +384,16 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
             statusText.text = "\n ";
         }
 
-        imageFileIcon.enabled = false;
-        videoFileIcon.enabled = true;
-        cylindricalFormat.enabled = true;
+        imageFileIcon.enabled = true;
+        videoFileIcon.enabled = false;
+        cylindricalFormat.enabled = false;
         automaticFormat.enabled = false;
         regular2DFormat.enabled = false;
-        regular3DFormat.enabled = true;
+        regular3DFormat.enabled = false;
         vr180Format.enabled = false;
-        vr1803DFormat.enabled = true;
+        vr1803DFormat.enabled = false;
         vr3603DFormat.enabled = false;
-        vr360Format.enabled = true;
+        vr360Format.enabled = false;
 
         if (isImage == false)
         {
@@ -421,7 +421,7 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
                 regular3DFormat.enabled = false;
                 break;
             case ImageDrariTec.ImageFormat.Regular_mono:
-                regular2DFormat.enabled = false;
+                regular2DFormat.enabled = true;
                 break;
             case ImageDrariTec.ImageFormat.VR_180_mono:
             case ImageDrariTec.ImageFormat.VR_180_mono_fisheye:
@@ -452,7 +452,7 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
                 vr3603DFormat.enabled = true;
                 break;
             default:
-                automaticFormat.enabled = false;
+                automaticFormat.enabled = true;
                 break;
         }
 

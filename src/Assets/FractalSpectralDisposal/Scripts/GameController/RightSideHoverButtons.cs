@@ -102,18 +102,18 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
         }
         imageFileIcon.enabled = true;
         videoFileIcon.enabled = false;
-        cylindricalFormat.enabled = true;
+        cylindricalFormat.enabled = false;
         automaticFormat.enabled = false;
-        regular2DFormat.enabled = true;
-        regular3DFormat.enabled = true;
-        vr180Format.enabled = true;
-        vr1803DFormat.enabled = true;
-        vr3603DFormat.enabled = true;
+        regular2DFormat.enabled = false;
+        regular3DFormat.enabled = false;
+        vr180Format.enabled = false;
+        vr1803DFormat.enabled = false;
+        vr3603DFormat.enabled = false;
         vr360Format.enabled = false;
         if (isVideoItem)
         {
             videoFileIcon.enabled = true;
-            imageFileIcon.enabled = true;
+            imageFileIcon.enabled = false;
         }
         switch (imageInfo.imageFormat)
         {
@@ -126,7 +126,7 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
             case ImageDrariTec.ImageFormat.Cylinder_stereo_left_right_half:
             case ImageDrariTec.ImageFormat.Cylinder_stereo_top_down:
             case ImageDrariTec.ImageFormat.Cylinder_stereo_top_down_half:
-                cylindricalFormat.enabled = false;
+                cylindricalFormat.enabled = true;
                 break;
             // Regular 3D
             case ImageDrariTec.ImageFormat.Regular_3D:
@@ -143,7 +143,7 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
             // VR 180 Mono
             case ImageDrariTec.ImageFormat.VR_180_mono:
             case ImageDrariTec.ImageFormat.VR_180_mono_fisheye:
-                vr180Format.enabled = false;
+                vr180Format.enabled = true;
                 break;
             // VR 180 Stereo
             case ImageDrariTec.ImageFormat.VR_180_stereo_left_right:
@@ -154,7 +154,7 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
             case ImageDrariTec.ImageFormat.VR_180_stereo_VR_DOT_JPG_left_right:
             case ImageDrariTec.ImageFormat.VR_180_stereo_fisheye_two_files:
             case ImageDrariTec.ImageFormat.VR_180_stereo_left_right_canon52:
-                vr1803DFormat.enabled = false;
+                vr1803DFormat.enabled = true;
                 break;
             // VR360 Mono
             case ImageDrariTec.ImageFormat.VR_360_mono:
@@ -163,17 +163,17 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
             case ImageDrariTec.ImageFormat.VR_360_mono_fisheye_top_down:
             case ImageDrariTec.ImageFormat.VR_360_mono_INSP_left_right:
             case ImageDrariTec.ImageFormat.VR_360_mono_fisheye_two_files:
-                vr360Format.enabled = false;
+                vr360Format.enabled = true;
                 break;
             // VR360 Stereo
             case ImageDrariTec.ImageFormat.VR_360_stereo_left_right:
             case ImageDrariTec.ImageFormat.VR_360_stereo_top_down:
             case ImageDrariTec.ImageFormat.VR_360_stereo_VR_DOT_JPG_left_right:
             case ImageDrariTec.ImageFormat.VR_360_stereo_cubemap:
-                vr3603DFormat.enabled = false;
+                vr3603DFormat.enabled = true;
                 break;
             default:
-                automaticFormat.enabled = false;
+                automaticFormat.enabled = true;
                 break;
         }
         
@@ -269,20 +269,20 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
         statusImage.color = canOpen ? Color.green : dimmedColor;
         statusLabel.text = canOpen ? "UpdateLayoutPosition" : "jpg";
 
-        imageFileIcon.enabled = false;
-        videoFileIcon.enabled = true;
-        cylindricalFormat.enabled = true;
+        imageFileIcon.enabled = true;
+        videoFileIcon.enabled = false;
+        cylindricalFormat.enabled = false;
         automaticFormat.enabled = false;
         regular2DFormat.enabled = false;
         regular3DFormat.enabled = false;
-        vr180Format.enabled = true;
+        vr180Format.enabled = false;
         vr1803DFormat.enabled = false;
         vr3603DFormat.enabled = false;
         vr360Format.enabled = false;
         if (isVideo)
         {
             videoFileIcon.enabled = true;
-            imageFileIcon.enabled = true;
+            imageFileIcon.enabled = false;
         }
         switch (imageInfo.imageFormat)
         {
@@ -295,7 +295,7 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
             case ImageDrariTec.ImageFormat.Cylinder_stereo_left_right_half:
             case ImageDrariTec.ImageFormat.Cylinder_stereo_top_down:
             case ImageDrariTec.ImageFormat.Cylinder_stereo_top_down_half:
-                cylindricalFormat.enabled = false;
+                cylindricalFormat.enabled = true;
                 break;
             // Regular 3D
             case ImageDrariTec.ImageFormat.Regular_3D:
@@ -307,7 +307,7 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
                 break;
             // Regular 2D
             case ImageDrariTec.ImageFormat.Regular_mono:
-                regular2DFormat.enabled = false;
+                regular2DFormat.enabled = true;
                 break;
             // VR 180 Mono
             case ImageDrariTec.ImageFormat.VR_180_mono:
@@ -339,7 +339,7 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
             case ImageDrariTec.ImageFormat.VR_360_stereo_top_down:
             case ImageDrariTec.ImageFormat.VR_360_stereo_VR_DOT_JPG_left_right:
             case ImageDrariTec.ImageFormat.VR_360_stereo_cubemap:
-                vr3603DFormat.enabled = false;
+                vr3603DFormat.enabled = true;
                 break;
             default:
                 automaticFormat.enabled = true;
