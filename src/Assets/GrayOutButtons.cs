@@ -433,8 +433,8 @@ public class GrayOutButtons : MonoBehaviour
         {
 			try
 			{
-				imageDrariTec.gpsLatLongAltitude = new Vector3(float.Parse(LatitudeInputField.text), imageDrariTec.gpsLatLongAltitude.y, imageDrariTec.gpsLatLongAltitude.z);
-				imageDrariTec.gpsLongLatAltitude = new Vector3(imageDrariTec.gpsLongLatAltitude.x, float.Parse(LatitudeInputField.text), imageDrariTec.gpsLongLatAltitude.z);
+				imageDrariTec.gpsLatLongAltitude = new Vector3(float.Parse(LatitudeInputField.text, CultureInfo.InvariantCulture), imageDrariTec.gpsLatLongAltitude.y, imageDrariTec.gpsLatLongAltitude.z);
+				imageDrariTec.gpsLongLatAltitude = new Vector3(imageDrariTec.gpsLongLatAltitude.x, float.Parse(LatitudeInputField.text, CultureInfo.InvariantCulture), imageDrariTec.gpsLongLatAltitude.z);
 			} catch {
 				Debug.Log( "Parsing Latitude failed" );
 			}
@@ -450,8 +450,8 @@ public class GrayOutButtons : MonoBehaviour
         {
 			try
 			{
-				imageDrariTec.gpsLatLongAltitude = new Vector3(imageDrariTec.gpsLatLongAltitude.x, float.Parse(LongitudeInputField.text), imageDrariTec.gpsLatLongAltitude.z);
-				imageDrariTec.gpsLongLatAltitude = new Vector3(float.Parse(LongitudeInputField.text), imageDrariTec.gpsLongLatAltitude.y, imageDrariTec.gpsLongLatAltitude.z);
+				imageDrariTec.gpsLatLongAltitude = new Vector3(imageDrariTec.gpsLatLongAltitude.x, float.Parse(LongitudeInputField.text, CultureInfo.InvariantCulture), imageDrariTec.gpsLatLongAltitude.z);
+				imageDrariTec.gpsLongLatAltitude = new Vector3(float.Parse(LongitudeInputField.text, CultureInfo.InvariantCulture), imageDrariTec.gpsLongLatAltitude.y, imageDrariTec.gpsLongLatAltitude.z);
 			} catch {
 				Debug.Log( "Parsing Longitude failed" );
 			}
@@ -467,8 +467,8 @@ public class GrayOutButtons : MonoBehaviour
         {
 			try
 			{
-				imageDrariTec.gpsLatLongAltitude = new Vector3(imageDrariTec.gpsLatLongAltitude.x, imageDrariTec.gpsLatLongAltitude.y, float.Parse(altitudeInputField.text));
-				imageDrariTec.gpsLongLatAltitude = new Vector3(imageDrariTec.gpsLongLatAltitude.x, imageDrariTec.gpsLongLatAltitude.y, float.Parse(altitudeInputField.text));
+				imageDrariTec.gpsLatLongAltitude = new Vector3(imageDrariTec.gpsLatLongAltitude.x, imageDrariTec.gpsLatLongAltitude.y, float.Parse(altitudeInputField.text, CultureInfo.InvariantCulture));
+				imageDrariTec.gpsLongLatAltitude = new Vector3(imageDrariTec.gpsLongLatAltitude.x, imageDrariTec.gpsLongLatAltitude.y, float.Parse(altitudeInputField.text, CultureInfo.InvariantCulture));
 			} catch {
 				
 			}
