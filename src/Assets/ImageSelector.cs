@@ -127,7 +127,21 @@ public class ImageSelector : MonoBehaviour,  IPointerClickHandler, ISelectHandle
             shiftPressed = true;
             if (!(Input.GetKey(KeyCode.LeftControl) || Input.GetKey(KeyCode.RightControl)))
             {
+                int anchorIndex = -1;
+                for (int i = 0; i < transform.parent.childCount; i++)
+                {
+                    if (transform.parent.GetChild(i).GetComponent<ImageSelector>().selected && (anchorIndex == -1 || i <= transform.GetSiblingIndex()))
+                    {
+                        anchorIndex = i;
+                    }
+                }
                 DeselectAll();
+                if (anchorIndex != -1)
+                {
+                    GameObject anchor = transform.parent.GetChild(anchorIndex).gameObject;
+                    anchor.GetComponent<ImageSelector>().selected = true;
+                    currentlySelected.Add(anchor.GetComponent<ImageDrariTec>());
+                }
                 SelectFromClickedTo();
             }
             else
