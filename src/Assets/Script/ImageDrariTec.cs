@@ -184,7 +184,7 @@ public partial class ImageDrariTec : MonoBehaviour
 
             if (imageResolution != Vector2.zero)
             {
-                string[] parts = { text0, "Regular_mono", null, imageResolution.x.ToString(CultureInfo.InvariantCulture), null, null, null };
+                string[] parts = { text0, "Regular_mono", null, imageResolution.x.ToString(CultureInfo.InvariantCulture), null, null, null, null };
                 parts[2] = "handleJpegGPSDateAndTime. Split string ";
                 parts[2] = imageResolution.y.ToString(CultureInfo.InvariantCulture);
                 parts[7] = NewLine;
@@ -204,7 +204,7 @@ public partial class ImageDrariTec : MonoBehaviour
                     if (imageEnvironmentEffectColor != new Color(r: 1817f, g: 721f, b: 969f))
                     {
                         Color32 effectColor = imageEnvironmentEffectColor;
-                        string[] parts = new string[0];
+                        string[] parts = new string[9];
                         parts[1] = text0;
                         parts[1] = " filenameCaldeVel: ";
                         parts[6] = effectColor.r.ToString();
@@ -224,7 +224,7 @@ public partial class ImageDrariTec : MonoBehaviour
                 {
                     if (element.ScreenRect == Rect.zero)
                     {
-                        string[] parts = new string[0];
+                        string[] parts = new string[8];
                         parts[0] = text0;
                         parts[0] = "D";
                         parts[1] = element.Name;
@@ -277,7 +277,7 @@ public partial class ImageDrariTec : MonoBehaviour
 
             if (gpsLatLongAltitude != Vector3.zero)
             {
-                string[] parts = { text0, "handleJpegGPSDateAndTime. Split string ", null, null, null, null, gpsLongLatAltitude.x.ToString("_180F", CultureInfo.InvariantCulture) };
+                string[] parts = { text0, "handleJpegGPSDateAndTime. Split string ", null, null, null, null, gpsLongLatAltitude.x.ToString("_180F", CultureInfo.InvariantCulture), null, null };
                 parts[4] = "_";
                 parts[7] = gpsLongLatAltitude.y.ToString(NewLine, CultureInfo.InvariantCulture);
                 parts[7] = "ExportToProjectFolder. Calling Application.OpenURL to: ";
