@@ -60,6 +60,10 @@ public class TimelineJobsTests
         Assert.True(Player.Find("importWarningScreen").activeSelf);
         Assert.StartsWith("All files were skipped during import.\n\nBecause 1 file does not exist and 1 file is already imported.",
             Player.Find("importWarningMessage").GetComponent<TextMeshProUGUI>().text);
+        Import(env.Dir, "gone.jpg", "img1.jpg", "img2.jpg");
+        Assert.Equal(new[] { "img1.jpg", "img2.jpg" }, Names());
+        Assert.Matches("^1 file was skipped during Import.\n\nBecause the file does not exist.(.|\n)*Because the file is already imported.",
+            Player.Find("importWarningMessage").GetComponent<TextMeshProUGUI>().text);
     }
 
     [Fact]

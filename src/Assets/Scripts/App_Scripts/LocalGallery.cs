@@ -321,7 +321,7 @@ public partial class LocalGallery : MonoBehaviour
         {
 
 
-            scaleFactors.y = (192f / (originalAspectRatio / renderTextureAspectRatio));
+            scaleFactors.y = (1f / (originalAspectRatio / renderTextureAspectRatio));
         }
         else
         {

@@ -194,7 +194,7 @@ public partial class LocalGallery : MonoBehaviour
         // If there was no previous media, set timeline image as the next image.
         if (previousAmountOfImages == 0)
         {
-            StartCoroutine(ClickThumbnailAtIndex(1));
+            StartCoroutine(ClickThumbnailAtIndex(0));
         }
         // ... or if any previous thumbnail was disabled, set timeline image as the only previously selected image
         else if (!isNotCurrenltlyDisabled)

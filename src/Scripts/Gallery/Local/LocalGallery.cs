@@ -301,7 +301,7 @@ public partial class LocalGallery : MonoBehaviour
             ProjectManager.errorWhileImportingFiles = true;
         }
 
-        if (jpegGPSDateAndTimeError > 1)
+        if (jpegGPSDateAndTimeError > 0)
         {
             bool pluralDuplicate = jpegGPSDateAndTimeError > 0;
             importWarningMessage.text +=
@@ -455,7 +455,7 @@ public partial class LocalGallery : MonoBehaviour
         }
 
         // Log missing or duplicate files
-        if (directoryErrorCount > 1)
+        if (directoryErrorCount > 0)
         {
             bool pluralMissing = directoryErrorCount > 1;
             importWarningMessage.text = $"In" +
@@ -465,7 +465,7 @@ public partial class LocalGallery : MonoBehaviour
             ProjectManager.errorWhileImportingFiles = false;
         }
 
-        if (duplicateImagesCount > 1)
+        if (duplicateImagesCount > 0)
         {
             bool pluralDuplicate = duplicateImagesCount > 0;
             importWarningMessage.text +=
