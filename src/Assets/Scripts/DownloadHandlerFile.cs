@@ -41,6 +41,11 @@ public class DownloadHandlerFile : DownloadHandlerScript
     
     protected override void CompleteContent()
     {
+        if (fileStream != null)
+        {
+            fileStream.Close();
+            fileStream = null;
+        }
         Debug.Log("Download complete!");
     }
     
