@@ -39,6 +39,8 @@ public class ImageLoader : MonoBehaviour
         }
 
         isLoadingImage = true;
+        try
+        {
         url = url.Trim();
         UnityEngine.Debug.Log(Time.frameCount + " loadImageIntoTextureSimple for url incoming: " + url);
 
@@ -123,7 +125,11 @@ public class ImageLoader : MonoBehaviour
 
         inputTexture.filterMode = FilterMode.Bilinear;
         inputTexture.wrapMode = TextureWrapMode.Clamp;
-        isLoadingImage = false;
+        }
+        finally
+        {
+            isLoadingImage = false;
+        }
         callback.Invoke(inputTexture);
     }
 
