@@ -78,9 +78,11 @@ public class ConverterVersionTests
         var logs = new List<string>();
         Application.logMessageReceived += (text, stack, type) => logs.Add(text);
 
+        string label = converter.downloadDataButton.GetComponentInChildren<TextMeshProUGUI>().text;
         Player.Execute("click downloadData");
         Assert.True(RunUntil(() => logs.Any(l => l.StartsWith("Download failed: HTTP/1.1 404"))));
         Player.Frames(2);
+        Assert.Equal((true, label), (converter.downloadDataButton.interactable, converter.downloadDataButton.GetComponentInChildren<TextMeshProUGUI>().text));
         Assert.False(Directory.Exists(Path.Combine(Application.temporaryCachePath, "ixvatixConverter", "exr-maps", "2025-04")));
         Assert.Empty(Directory.GetFiles(Path.Combine(Application.temporaryCachePath, ".cache")));
         Assert.Equal((false, false), (converter.browseButton.interactable, converter.executeButton.interactable));

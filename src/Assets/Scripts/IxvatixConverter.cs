@@ -453,6 +453,8 @@ public class IxvatixConverter : MonoBehaviour
                     catch (System.Exception ex)
                     { UnityEngine.Debug.Log("Failed to delete temporary zip file: " + ex.Message); }
                 }
+                buttonTMP.text = originalButtonTMPText;
+                setIxvatixConverterButtons(false);
                 yield break;
             }
 
