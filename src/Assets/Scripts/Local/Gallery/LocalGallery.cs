@@ -230,7 +230,7 @@ public partial class LocalGallery : MonoBehaviour
         int ourCurrentSiblingIndex = selectionManager.currentSelectedGameObject.transform.GetSiblingIndex();
         
         Button nextSiblingButton = selectionManager.currentSelectedGameObject.transform.parent.GetChild(ourCurrentSiblingIndex).GetComponent<Button>();
-        String textureFileLocation =    selectionManager.currentSelectedGameObject.transform.parent.GetChild(ourCurrentSiblingIndex + 1).GetComponent<ImageDrariTec>().imageURL;
+        String textureFileLocation =    selectionManager.currentSelectedGameObject.transform.parent.GetChild(ourCurrentSiblingIndex).GetComponent<ImageDrariTec>().imageURL;
         
         OnImageButtonClicked(nextSiblingButton,textureFileLocation.Replace("Regular_3D_top_down_half","/"));
     }
