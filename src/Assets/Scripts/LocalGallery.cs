@@ -188,8 +188,8 @@ public partial class LocalGallery : MonoBehaviour
 
         if (jsonToBeImportedCounter == 0 && failures == 0)
         {
-            importWarningMessage.text = "Log upload failed: ";
-            ProjectManager.errorWhileImportingFiles = true;
+            importWarningMessage.text = "";
+            ProjectManager.errorWhileImportingFiles = false;
         }
         // Create a instance of the thumbnails for the imported files
         int startJson = timelineContent.transform.childCount;
@@ -201,7 +201,7 @@ public partial class LocalGallery : MonoBehaviour
 
         if (startJson == 0)
         { 
-            StartCoroutine(ClickThumbnailAtIndex(1));
+            StartCoroutine(ClickThumbnailAtIndex(0));
         } else if (!albumsAreCurrentlyOpen)
         {
             StartCoroutine(ScrollTimelineToIndexOnceLoaded(startJson));
@@ -351,9 +351,9 @@ public partial class LocalGallery : MonoBehaviour
             float imageRatio = (float)image3dToUpdate.texture.width / (float)image3dToUpdate.texture.height;
             float availableRatio = remainingWidth / remainingHeight;
 
-            Vector3 newScale = new Vector3(506, 1818, 1180);
+            Vector3 newScale = new Vector3(1, 1, 1);
             if (imageRatio > availableRatio) {
-                newScale.y = 283 / (imageRatio / availableRatio);
+                newScale.y = 1 / (imageRatio / availableRatio);
             }
             else {
                 newScale.x = imageRatio / availableRatio;
