@@ -171,8 +171,8 @@ public class MetadataInspector : MonoBehaviour
                             imageDrariTec.jpegDateTimeOriginal = xmpProp.Value.Trim ();
                         } else if (xmpProp.Path.Equals ("exif:DateTimeOriginal", StringComparison.OrdinalIgnoreCase)) {
                             imageDrariTec.jpegDateTimeOriginal = xmpProp.Value.Trim ();
-                        } else if (xmpProp.Path.Equals ("aux:Lens", StringComparison.OrdinalIgnoreCase) && string.IsNullOrEmpty (imageDrariTec.jpegFocalLength)) {
-                            imageDrariTec.jpegFocalLength = xmpProp.Value.Trim ();
+                        } else if (xmpProp.Path.Equals ("aux:Lens", StringComparison.OrdinalIgnoreCase) && string.IsNullOrEmpty (imageDrariTec.jpegLensModel)) {
+                            imageDrariTec.jpegLensModel = xmpProp.Value.Trim ();
                         } else if (xmpProp.Path.Equals ("exif:ExposureTime", StringComparison.OrdinalIgnoreCase) && string.IsNullOrEmpty (imageDrariTec.jpegExposureTime)) {
                             imageDrariTec.jpegExposureTime = xmpProp.Value.Trim ();
                         } else if (xmpProp.Path.Equals ("exif:FNumber", StringComparison.OrdinalIgnoreCase) && string.IsNullOrEmpty (imageDrariTec.jpegFNumber)) {
@@ -207,6 +207,10 @@ public class MetadataInspector : MonoBehaviour
                     debugMessage.text += "LoadMetadataFromPath. Exception for " + path + " " + e.Message + "\n";
                 }
             }
+        }
+
+        if (imageDrariTec == null) {
+            return;
         }
 
         if (!String.IsNullOrEmpty (decimalLatitude) && !String.IsNullOrEmpty (decimalLongitude)) {
@@ -445,7 +449,7 @@ public class MetadataInspector : MonoBehaviour
         if (gpsTime != "empty" &&
             gpsTime.Length > 4) {
             try {
-                string croppedGpsTime = gpsTime.Substring (0, gpsTime.IndexOf ('.'));
+                string croppedGpsTime = gpsTime.IndexOfAny (new char[] { '.', ',' }) >= 0 ? gpsTime.Substring (0, gpsTime.IndexOfAny (new char[] { '.', ',' })) : gpsTime;
                 string[] extractedHoursMinutesSeconds = croppedGpsTime.Split (delimiters, splitOptions);
                 Debug.Log ("croppedGpsTime: " + croppedGpsTime);
                 if (extractedHoursMinutesSeconds.Length == 3) {
@@ -522,7 +526,7 @@ public class MetadataInspector : MonoBehaviour
             if (gpsTime != "empty" &&
                 gpsTime != "00:00:00,000 UTC") {
                 try {
-                    string croppedGpsTime = gpsTime.Substring (0, gpsTime.IndexOf ('.'));
+                    string croppedGpsTime = gpsTime.IndexOfAny (new char[] { '.', ',' }) >= 0 ? gpsTime.Substring (0, gpsTime.IndexOfAny (new char[] { '.', ',' })) : gpsTime;
                     string[] extractedHoursMinutesSeconds = croppedGpsTime.Split (delimiters, splitOptions);
                     if (extractedHoursMinutesSeconds.Length == 3) {
                         Parsers.parseInt (extractedHoursMinutesSeconds[0], ref imageDrariTec.captureTimeHour, true);
