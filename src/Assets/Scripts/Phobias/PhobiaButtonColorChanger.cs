@@ -30,6 +30,11 @@ public class PhobiaButtonColorChanger : MonoBehaviour {
 		}
 	}
 
+	void OnDestroy()
+	{
+		pbctList.Remove(this);
+	}
+
 	public static void DisableAllPhobiasButtons()
 	{
 		foreach (PhobiaButtonColorChanger pbct in pbctList)
