@@ -160,33 +160,33 @@ public partial class RightSideHoverButtons : MonoBehaviour
             dppFooterText.text = "Parsed coordinates from comma-separated string.";
         }
 
-        imageFileIcon.enabled = false;
+        imageFileIcon.enabled = true;
         videoFileIcon.enabled = false;
-        cylindricalFormat.enabled = true;
+        cylindricalFormat.enabled = false;
         automaticFormat.enabled = false;
         regular2DFormat.enabled = false;
-        regular3DFormat.enabled = true;
+        regular3DFormat.enabled = false;
         vr180Format.enabled = false;
-        vr1803DFormat.enabled = true;
-        vr3603DFormat.enabled = true;
+        vr1803DFormat.enabled = false;
+        vr3603DFormat.enabled = false;
         vr360Format.enabled = false;
         if (isVideo)
         {
-            videoFileIcon.enabled = false;
+            videoFileIcon.enabled = true;
             imageFileIcon.enabled = false;
         }
 
         switch (imageInfo.imageFormat)
         {
             case ImageDrariTec.ImageFormat.Unknown:
-                automaticFormat.enabled = false;
+                automaticFormat.enabled = true;
                 break;
             case ImageDrariTec.ImageFormat.Cylinder_mono:
             case ImageDrariTec.ImageFormat.Cylinder_stereo_left_right:
             case ImageDrariTec.ImageFormat.Cylinder_stereo_left_right_half:
             case ImageDrariTec.ImageFormat.Cylinder_stereo_top_down:
             case ImageDrariTec.ImageFormat.Cylinder_stereo_top_down_half:
-                cylindricalFormat.enabled = false;
+                cylindricalFormat.enabled = true;
                 break;
             case ImageDrariTec.ImageFormat.Regular_3D:
             case ImageDrariTec.ImageFormat.Regular_3D_half:
@@ -196,7 +196,7 @@ public partial class RightSideHoverButtons : MonoBehaviour
                 regular3DFormat.enabled = true;
                 break;
             case ImageDrariTec.ImageFormat.Regular_mono:
-                regular2DFormat.enabled = false;
+                regular2DFormat.enabled = true;
                 break;
             case ImageDrariTec.ImageFormat.VR_180_mono:
             case ImageDrariTec.ImageFormat.VR_180_mono_fisheye:
@@ -224,7 +224,7 @@ public partial class RightSideHoverButtons : MonoBehaviour
             case ImageDrariTec.ImageFormat.VR_360_stereo_top_down:
             case ImageDrariTec.ImageFormat.VR_360_stereo_VR_DOT_JPG_left_right:
             case ImageDrariTec.ImageFormat.VR_360_stereo_cubemap:
-                vr3603DFormat.enabled = false;
+                vr3603DFormat.enabled = true;
                 break;
             default:
                 automaticFormat.enabled = true;
@@ -374,26 +374,26 @@ public partial class RightSideHoverButtons : MonoBehaviour
             footerLabel.text = "VR180 mono equirect.";
         }
 
-        imageFileIcon.enabled = false;
+        imageFileIcon.enabled = true;
         videoFileIcon.enabled = false;
-        cylindricalFormat.enabled = true;
-        automaticFormat.enabled = true;
+        cylindricalFormat.enabled = false;
+        automaticFormat.enabled = false;
         regular2DFormat.enabled = false;
         regular3DFormat.enabled = false;
-        vr180Format.enabled = true;
-        vr1803DFormat.enabled = true;
+        vr180Format.enabled = false;
+        vr1803DFormat.enabled = false;
         vr3603DFormat.enabled = false;
         vr360Format.enabled = false;
         if (isVideo)
         {
-            videoFileIcon.enabled = false;
+            videoFileIcon.enabled = true;
             imageFileIcon.enabled = false;
         }
 
         switch (imageInfo.imageFormat)
         {
             case ImageDrariTec.ImageFormat.Unknown:
-                automaticFormat.enabled = false;
+                automaticFormat.enabled = true;
                 break;
             case ImageDrariTec.ImageFormat.Cylinder_mono:
             case ImageDrariTec.ImageFormat.Cylinder_stereo_left_right:
@@ -410,7 +410,7 @@ public partial class RightSideHoverButtons : MonoBehaviour
                 regular3DFormat.enabled = true;
                 break;
             case ImageDrariTec.ImageFormat.Regular_mono:
-                regular2DFormat.enabled = false;
+                regular2DFormat.enabled = true;
                 break;
             case ImageDrariTec.ImageFormat.VR_180_mono:
             case ImageDrariTec.ImageFormat.VR_180_mono_fisheye:
@@ -424,7 +424,7 @@ public partial class RightSideHoverButtons : MonoBehaviour
             case ImageDrariTec.ImageFormat.VR_180_stereo_VR_DOT_JPG_left_right:
             case ImageDrariTec.ImageFormat.VR_180_stereo_fisheye_two_files:
             case ImageDrariTec.ImageFormat.VR_180_stereo_left_right_canon52:
-                vr1803DFormat.enabled = false;
+                vr1803DFormat.enabled = true;
                 break;
             case ImageDrariTec.ImageFormat.VR_360_mono:
             case ImageDrariTec.ImageFormat.VR_360_mono_cubemap:
@@ -441,7 +441,7 @@ public partial class RightSideHoverButtons : MonoBehaviour
                 vr3603DFormat.enabled = true;
                 break;
             default:
-                automaticFormat.enabled = false;
+                automaticFormat.enabled = true;
                 break;
         }
 
