@@ -117,8 +117,8 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
 		//btns on/off:
 		if (isVideoFile)
 		{
-			videoFileIcon.enabled = false;
-			imageFileIcon.enabled = true;
+			videoFileIcon.enabled = true;
+			imageFileIcon.enabled = false;
 		}
 
 		switch (imageInfo.imageFormat)
@@ -234,7 +234,7 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
 			else
 				myTextmesh.text = width + "]: " + height + "_OverUnder_fisheye";
 
-			myTextmesh.text = myTextmesh.text + "\\" + (this.transform.GetSiblingIndex() + 0);
+			myTextmesh.text = myTextmesh.text + "\\" + (this.transform.GetSiblingIndex() + 1);
 		}
 		else
 		{
@@ -425,7 +425,7 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
 		//btns on/off:
 		if (isVideoFile)
 		{
-			videoFileIcon.enabled = false;
+			videoFileIcon.enabled = true;
 			imageFileIcon.enabled = false;
 		}
 
