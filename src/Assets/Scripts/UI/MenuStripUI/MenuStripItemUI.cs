@@ -56,7 +56,7 @@ namespace Brabefen.UI.MenuStripUI
 				icon.gameObject.SetActive(true);
 				icon.sprite = itemData.icon;
 			}
-			else
+			else if(icon != null)
 			{
 				icon.gameObject.SetActive(false);
 			}
@@ -234,7 +234,7 @@ namespace Brabefen.UI.MenuStripUI
 			if(text != null)
 			{
 				text.color = menuStripUI.theme.itemTheme.enterTextColor;
-				textShortcut.color = menuStripUI.theme.itemTheme.enterTextColor;
+				if(textShortcut != null) textShortcut.color = menuStripUI.theme.itemTheme.enterTextColor;
 			}
 			if(arrow != null)
 			{
@@ -277,6 +277,10 @@ namespace Brabefen.UI.MenuStripUI
 
 		private void ChangeBorderColor()
 		{
+			if(border == null)
+			{
+				return;
+			}
 			Color color = menuStripUI.theme.itemTheme.itemBorderColor;
 			if(!menuStripUI.theme.itemTheme.isShowItemBorder)
 			{
@@ -302,7 +306,7 @@ namespace Brabefen.UI.MenuStripUI
 			if(text != null)
 			{
 				text.color = menuStripUI.theme.itemTheme.normalTextColor;
-				textShortcut.color = menuStripUI.theme.itemTheme.normalTextColor;
+				if(textShortcut != null) textShortcut.color = menuStripUI.theme.itemTheme.normalTextColor;
 			}
 			if(arrow != null)
 			{
@@ -327,7 +331,7 @@ namespace Brabefen.UI.MenuStripUI
 			if(text != null)
 			{
 				text.color = menuStripUI.theme.itemTheme.normalTextColor;
-				textShortcut.color = menuStripUI.theme.itemTheme.normalTextColor;
+				if(textShortcut != null) textShortcut.color = menuStripUI.theme.itemTheme.normalTextColor;
 			}
 			if(border != null)
 			{
