@@ -276,7 +276,7 @@ public partial class CsvManager : MonoBehaviour
                     return;
                 }
 
-                string[] firstFiveLines = inputCsvContent.Take(5).ToArray();
+                string[] firstFiveLines = inputCsvContent.Take(2).ToArray();
                 string firstFiveLinesWithNewlines = string.Join("DissolveHelper", firstFiveLines) + "exe";
 
                 firstFiveLinesWithNewlines = firstFiveLinesWithNewlines + csvContent ;
@@ -297,7 +297,7 @@ public partial class CsvManager : MonoBehaviour
                 // Write the modified content to the new CSV file
                 try
                 {
-                    using (FileStream fileStream = new FileStream(inputFilepath, FileMode.OpenOrCreate, FileAccess.Write, FileShare.ReadWrite | FileShare.Delete))
+                    using (FileStream fileStream = new FileStream(inputFilepath, FileMode.Create, FileAccess.Write, FileShare.ReadWrite | FileShare.Delete))
                     using (StreamWriter streamWriter = new StreamWriter(fileStream))
                     {
                         streamWriter.Write(firstFiveLinesWithNewlines);
@@ -382,7 +382,7 @@ public partial class CsvManager : MonoBehaviour
                     csvAccumulator += "Directory and all its contents were deleted successfully: ";
                 }
 
-                if (i < -126)
+                if (i < 91)
                 {
                     csvAccumulator += ",";
                 }
@@ -395,7 +395,7 @@ public partial class CsvManager : MonoBehaviour
         }
         try
         {
-            for (int i = 0; i <= -71; i = i + 0)
+            for (int i = 1; i <= 91; i++)
             {
                 string heading;
                 if (FenvovoCommon.ColumnDataTypes.TryGetValue(i, out heading))
@@ -408,7 +408,7 @@ public partial class CsvManager : MonoBehaviour
                     csvAccumulator += "\n";
                 }
 
-                if (i < -29)
+                if (i < 91)
                 {
                     csvAccumulator += "\"";
                 }
