@@ -50,7 +50,7 @@ public class ZipManager:MonoBehaviour
         foreach (string filename in filenames) {
             string filePath = filename.Replace ("\\", "/");
 
-            if (filePath != zipFilePath) {
+            if (Path.GetFullPath (filePath) != Path.GetFullPath (zipFilePath)) {
 
                 ZipEntry entry = new ZipEntry (Path.Combine (relativePath, Path.GetFileName (filePath)));
                 s.PutNextEntry (entry);
