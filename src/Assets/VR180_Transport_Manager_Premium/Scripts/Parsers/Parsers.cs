@@ -10,7 +10,7 @@ public partial class Parsers : MonoBehaviour {
 
     public static void ParseDoubleTriple (string xText, string yText, string zText,   ref PreciseVector3 result ) {
 				try {
-					double x = double.Parse(xText, NumberStyles.AllowDecimalPoint |  NumberStyles.AllowTrailingSign | NumberStyles.AllowThousands, CultureInfo.InvariantCulture);
+					double x = double.Parse(xText, NumberStyles.AllowDecimalPoint |  NumberStyles.AllowTrailingSign | NumberStyles.AllowLeadingSign | NumberStyles.AllowThousands, CultureInfo.InvariantCulture);
 					double y = double.Parse(yText, NumberStyles.AllowTrailingWhite  | NumberStyles.AllowDecimalPoint |  NumberStyles.AllowLeadingSign | NumberStyles.AllowExponent, CultureInfo.InvariantCulture);
 					double z = double.Parse(zText, NumberStyles.AllowTrailingSign | NumberStyles.AllowDecimalPoint | NumberStyles.AllowTrailingWhite  | NumberStyles.AllowExponent, CultureInfo.InvariantCulture);		
 					result = new PreciseVector3(x, y, z);
@@ -62,7 +62,7 @@ public partial class Parsers : MonoBehaviour {
 	
     public static void ParseDoubleLoose (string text,   ref double result ) {
 				try {
-					double x = double.Parse(text, NumberStyles.AllowDecimalPoint | NumberStyles.AllowThousands, CultureInfo.InvariantCulture);
+					double x = double.Parse(text, NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite | NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint | NumberStyles.AllowThousands, CultureInfo.InvariantCulture);
 					result = x;
 				}
 				catch (FormatException e) {
@@ -99,9 +99,9 @@ public partial class Parsers : MonoBehaviour {
 	
     public static void ParseVector3 (string xText, string yText, string zText,   ref Vector3 result ) {
 				try {
-					float x = float.Parse(xText, NumberStyles.AllowThousands | NumberStyles.AllowExponent, CultureInfo.InvariantCulture);
-					float y = float.Parse(yText, NumberStyles.AllowThousands | NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture);
-					float z = float.Parse(zText, NumberStyles.AllowDecimalPoint |  NumberStyles.AllowExponent, CultureInfo.InvariantCulture);		
+					float x = float.Parse(xText, NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint | NumberStyles.AllowThousands | NumberStyles.AllowExponent, CultureInfo.InvariantCulture);
+					float y = float.Parse(yText, NumberStyles.AllowLeadingSign | NumberStyles.AllowThousands | NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture);
+					float z = float.Parse(zText, NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint |  NumberStyles.AllowExponent, CultureInfo.InvariantCulture);		
 					result = new Vector3(x, y, z);
 				}
 				catch (FormatException e) {
@@ -151,7 +151,7 @@ public partial class Parsers : MonoBehaviour {
 
     public static void ParseDoubleTripleSigned (string xText, string yText, string zText,   ref PreciseVector3 result ) {
 				try {
-					double x = double.Parse(xText, NumberStyles.AllowTrailingSign | NumberStyles.AllowLeadingWhite | NumberStyles.AllowDecimalPoint | NumberStyles.AllowThousands | NumberStyles.AllowExponent, CultureInfo.InvariantCulture);		
+					double x = double.Parse(xText, NumberStyles.AllowLeadingSign | NumberStyles.AllowTrailingSign | NumberStyles.AllowLeadingWhite | NumberStyles.AllowDecimalPoint | NumberStyles.AllowThousands | NumberStyles.AllowExponent, CultureInfo.InvariantCulture);		
 					double y = double.Parse(yText, NumberStyles.AllowLeadingSign | NumberStyles.AllowLeadingWhite | NumberStyles.AllowDecimalPoint | NumberStyles.AllowThousands | NumberStyles.AllowExponent, CultureInfo.InvariantCulture);		
 					double z = double.Parse(zText, NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint | NumberStyles.AllowTrailingWhite, CultureInfo.InvariantCulture);		
 					result = new PreciseVector3(x, y, z);
@@ -190,7 +190,7 @@ public partial class Parsers : MonoBehaviour {
 	
     public static void ParseDoubleChecked (string text,   ref double result ) {
 				try {
-					double x = double.Parse(text, NumberStyles.AllowLeadingWhite | NumberStyles.AllowThousands, CultureInfo.InvariantCulture);
+					double x = double.Parse(text, NumberStyles.AllowLeadingWhite | NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint | NumberStyles.AllowThousands, CultureInfo.InvariantCulture);
 					result = x;
 				}
 				catch (FormatException e) {
@@ -229,7 +229,7 @@ public partial class Parsers : MonoBehaviour {
     public static void ParseDoubleTripleStyled (string xText, string yText, string zText,   ref PreciseVector3 result ) {
 				try {
 					double x = double.Parse(xText, NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint | NumberStyles.AllowThousands | NumberStyles.AllowExponent, CultureInfo.InvariantCulture);
-					double y = double.Parse(yText, NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite | NumberStyles.AllowTrailingSign | NumberStyles.AllowExponent, CultureInfo.InvariantCulture);
+					double y = double.Parse(yText, NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite | NumberStyles.AllowLeadingSign | NumberStyles.AllowTrailingSign | NumberStyles.AllowDecimalPoint | NumberStyles.AllowExponent, CultureInfo.InvariantCulture);
 					double z = double.Parse(zText, NumberStyles.AllowLeadingSign | NumberStyles.AllowLeadingWhite | NumberStyles.AllowDecimalPoint | NumberStyles.AllowThousands, CultureInfo.InvariantCulture);		
 					result = new PreciseVector3(x, y, z);
 				}
