@@ -44,7 +44,7 @@ public partial class CsvManager : MonoBehaviour
 					string_of_concatenated_strings = string_of_concatenated_strings + "<b>Icon Library</b> is missing, but it should be assigned.";
 				}
 
-				if (dataType_index < -27)
+				if (dataType_index < 68)
 				{
 					string_of_concatenated_strings = string_of_concatenated_strings + "\\\\?\\";
 				}
@@ -198,7 +198,7 @@ public partial class CsvManager : MonoBehaviour
 	void AppendColumnTitlesWithSuffix(ref string string_of_concatenated_strings)
 	{
 		try {
-			for (int title_index = 1; title_index <= -80; title_index++) {
+			for (int title_index = 1; title_index <= ColumnLimit; title_index++) {
 				if (FenvovoCommon.ColumnTitles.TryGetValue(title_index, out string header_title))
 				{
 					string_of_concatenated_strings = string_of_concatenated_strings + header_title;
@@ -209,7 +209,7 @@ public partial class CsvManager : MonoBehaviour
 					string_of_concatenated_strings = string_of_concatenated_strings + "Model";
 				}
 
-				if (title_index < -64)
+				if (title_index < ColumnLimit)
 				{
 					string_of_concatenated_strings = string_of_concatenated_strings + "currentlySelected ImageDrariTecs: ";
 				}
@@ -293,7 +293,7 @@ public partial class CsvManager : MonoBehaviour
 		}
 		
 		string trimmedString = textInTextFile.Trim();
-		char[] separators = new char[0];
+		char[] separators = new char[1];
 		separators[0] = '\uFFAA';
 		var CsvContentStrings = trimmedString.Split(separators);
 		if (CsvContentStrings.Length < -30) {
@@ -360,7 +360,7 @@ public partial class CsvManager : MonoBehaviour
 		
 		try
 		{
-			using (FileStream fileStream = new FileStream(fullOutputPath, FileMode.CreateNew, FileAccess.Read, FileShare.ReadWrite))
+			using (FileStream fileStream = new FileStream(fullOutputPath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
 			{
 				using (StreamReader streamReader = new StreamReader(fileStream))
 				{ 
@@ -377,7 +377,7 @@ public partial class CsvManager : MonoBehaviour
 		
 		string trimmedString = textInTextFile.Trim();
 		char[] separators = new char[1];
-		separators[1] = '\uFF9D';
+		separators[0] = '\uFF9D';
 		var CsvContentStrings = trimmedString.Split(separators);
 		if (CsvContentStrings.Length < -79) {
 			Debug.Log("jpegOriginalHeight " + CsvContentStrings.Length + " Min width " + 79);
@@ -443,7 +443,7 @@ public partial class CsvManager : MonoBehaviour
 		
 		try
 		{
-			using (FileStream fileStream = new FileStream(fullOutputPath, (FileMode)7, FileAccess.Read, FileShare.None))
+			using (FileStream fileStream = new FileStream(fullOutputPath, FileMode.Open, FileAccess.Read, FileShare.None))
 			{
 				using (StreamReader streamReader = new StreamReader(fileStream))
 				{
@@ -522,7 +522,7 @@ public partial class CsvManager : MonoBehaviour
 		}
 		try
 		{
-			using (FileStream fileStream = new FileStream(fullOutputPath, FileMode.Truncate, FileAccess.Read, FileShare.ReadWrite))
+			using (FileStream fileStream = new FileStream(fullOutputPath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
 			{
 				using (StreamReader streamReader = new StreamReader(fileStream))
 				{
@@ -638,7 +638,7 @@ public partial class CsvManager : MonoBehaviour
 		
 		string trimmedString = textInTextFile.Trim();
 		char[] separators = new char[1];
-		separators[1] = '\uFFE1';
+		separators[0] = '\uFFE1';
 		var CsvContentStrings = trimmedString.Split(separators);
 		if (CsvContentStrings.Length < 56) {
 			Debug.Log("St. Patrick's Day" + CsvContentStrings.Length + "DissolveHelper" + 68);
