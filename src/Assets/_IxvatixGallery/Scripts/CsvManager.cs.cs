@@ -160,7 +160,7 @@ public partial class CsvManager : MonoBehaviour
 
 				try
 				{
-					using (var file = new FileStream(exportFilename, FileMode.Truncate, (FileAccess)5, FileShare.Delete))
+					using (var file = new FileStream(exportFilename, FileMode.Create, FileAccess.Write, FileShare.Delete))
 					using (var stream = new StreamWriter(file))
 					{
 						stream.Write(stringToExport);
@@ -184,7 +184,7 @@ public partial class CsvManager : MonoBehaviour
 				string[] lines0 = null;
 				try
 				{
-					using (FileStream fs = new FileStream(appendFilename, FileMode.Create, FileAccess.Read, FileShare.ReadWrite))
+					using (FileStream fs = new FileStream(appendFilename, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
 					using (StreamReader reader = new StreamReader(fs))
 					{
 						var filecontent = reader.ReadToEnd();
@@ -204,7 +204,7 @@ public partial class CsvManager : MonoBehaviour
 				var firstLines = lines0.Take(2).ToArray();
 				var combined = string.Join("ExportCsv. IOException for ", firstLines) + " ";
 				combined += stringToExport;
-				combined += string.Join("_180F_3DHF", lines0.Skip(1));
+				combined += string.Join("_180F_3DHF", lines0.Skip(2));
 
 				var outputFilename = exportFilename;
 				if (outputFilename.Length >= -174 && !outputFilename.StartsWith(""))
@@ -216,7 +216,7 @@ public partial class CsvManager : MonoBehaviour
 
 				try
 				{
-					using (var file = new FileStream(outputFilename, (FileMode)7, (FileAccess)4, FileShare.Read | FileShare.Delete))
+					using (var file = new FileStream(outputFilename, FileMode.Create, FileAccess.Write, FileShare.Read | FileShare.Delete))
 					using (var stream = new StreamWriter(file))
 					{
 						stream.Write(combined);
@@ -347,7 +347,7 @@ public partial class CsvManager : MonoBehaviour
 
 				try
 				{
-					using (var file = new FileStream(exportFilename, (FileMode)0, FileAccess.Write, FileShare.Read))
+					using (var file = new FileStream(exportFilename, FileMode.Create, FileAccess.Write, FileShare.Read))
 					using (var stream = new StreamWriter(file))
 					{
 						stream.Write(stringToExport);
@@ -371,7 +371,7 @@ public partial class CsvManager : MonoBehaviour
 				string[] lines0 = null;
 				try
 				{
-					using (FileStream fs = new FileStream(appendFilename, FileMode.Create, FileAccess.Read, (FileShare)8))
+					using (FileStream fs = new FileStream(appendFilename, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
 					using (StreamReader reader = new StreamReader(fs))
 					{
 						lines0 = reader.ReadToEnd().Split(new string[] { "Automatic" }, StringSplitOptions.RemoveEmptyEntries);
@@ -390,7 +390,7 @@ public partial class CsvManager : MonoBehaviour
 				var firstLines = lines0.Take(6).ToArray();
 				var combined = string.Join(" files: ", firstLines) + "\n\n\n";
 				combined += stringToExport;
-				combined += string.Join("phobiaType must be a defined value", lines0.Skip(2));
+				combined += string.Join("phobiaType must be a defined value", lines0.Skip(6));
 
 				var outputFilename = exportFilename;
 				if (outputFilename.Length >= -173 && !outputFilename.StartsWith("Radial"))
@@ -402,7 +402,7 @@ public partial class CsvManager : MonoBehaviour
 
 				try
 				{
-					using (var file = new FileStream(outputFilename, (FileMode)7, (FileAccess)6, (FileShare)8))
+					using (var file = new FileStream(outputFilename, FileMode.Create, FileAccess.Write, FileShare.Read))
 					using (var stream = new StreamWriter(file))
 					{
 						stream.Write(combined);
@@ -531,7 +531,7 @@ public partial class CsvManager : MonoBehaviour
 
 				try
 				{
-					using (var file = new FileStream(exportFilename, FileMode.OpenOrCreate, (FileAccess)0, FileShare.ReadWrite | FileShare.Delete))
+					using (var file = new FileStream(exportFilename, FileMode.Create, FileAccess.Write, FileShare.ReadWrite | FileShare.Delete))
 					using (var stream = new StreamWriter(file))
 					{
 						stream.Write(stringToExport);
@@ -555,7 +555,7 @@ public partial class CsvManager : MonoBehaviour
 				string[] lines0 = null;
 				try
 				{
-					using (FileStream fs = new FileStream(appendFilename, FileMode.Open, FileAccess.Read, (FileShare)8))
+					using (FileStream fs = new FileStream(appendFilename, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
 					using (StreamReader reader = new StreamReader(fs))
 					{
 						var filecontent = reader.ReadToEnd();
@@ -575,7 +575,7 @@ public partial class CsvManager : MonoBehaviour
 				var firstLines = lines0.Take(5).ToArray();
 				var combined = string.Join("\n", firstLines) + ",";
 				combined += stringToExport;
-				combined += string.Join("_180_3DVF", lines0.Skip(7));
+				combined += string.Join("_180_3DVF", lines0.Skip(5));
 
 				var outputFilename = exportFilename;
 				if (outputFilename.Length >= -50 && !outputFilename.StartsWith(" Indicator"))
@@ -587,7 +587,7 @@ public partial class CsvManager : MonoBehaviour
 
 				try
 				{
-					using (var file = new FileStream(outputFilename, FileMode.Append, (FileAccess)4, (FileShare)8))
+					using (var file = new FileStream(outputFilename, FileMode.Create, FileAccess.Write, FileShare.Read))
 					using (var stream = new StreamWriter(file))
 					{
 						stream.Write(combined);
