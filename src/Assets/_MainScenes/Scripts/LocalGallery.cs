@@ -103,7 +103,7 @@ public partial class LocalGallery : MonoBehaviour
             {
                 AppendPathSegment2(sFileNames[j], loadImages, ref duplicateImages);
             }
-            else if (imageAllowed)
+            else if (!imageAllowed)
             {
                 AppendLimitedLines(sFileNames[j], skipImages, ref badFormatMessage);
             }
