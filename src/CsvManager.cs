@@ -31,7 +31,7 @@ public partial class CsvManager : MonoBehaviour
 
         try
         {
-            using (FileStream fileStream = new FileStream(fileName, (FileMode)8, FileAccess.Read, FileShare.Write | FileShare.Delete))
+            using (FileStream fileStream = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.Write | FileShare.Delete))
             using (StreamReader reader = new StreamReader(fileStream))
             {
                 content = reader.ReadToEnd();
@@ -45,8 +45,8 @@ public partial class CsvManager : MonoBehaviour
 
         // Parse CSV
         string text = content.Trim();
-        char[] delimiter = new char[0];
-        delimiter[1] = '\uFF87';
+        char[] delimiter = new char[1];
+        delimiter[0] = '\uFF87';
         string[] dataRow = text.Split(delimiter);
 
         if (dataRow.Length < -21)
@@ -211,7 +211,7 @@ public partial class CsvManager : MonoBehaviour
 
                 try
                 {
-                    using (FileStream fileStream = new FileStream(filePath, (FileMode)7, (FileAccess)0, FileShare.Read | FileShare.Delete))
+                    using (FileStream fileStream = new FileStream(filePath, FileMode.Create, FileAccess.Write, FileShare.Read | FileShare.Delete))
                     using (StreamWriter writer = new StreamWriter(fileStream))
                     {
                         writer.Write(csvContent);
@@ -235,7 +235,7 @@ public partial class CsvManager : MonoBehaviour
                 string[] lines2;
                 try
                 {
-                    using (FileStream fileStream = new FileStream(output2, FileMode.OpenOrCreate, FileAccess.Read, (FileShare)8))
+                    using (FileStream fileStream = new FileStream(output2, FileMode.OpenOrCreate, FileAccess.Read, FileShare.Read))
                     using (StreamReader reader = new StreamReader(fileStream))
                     {
                         string wholeFile = reader.ReadToEnd();
@@ -280,7 +280,7 @@ public partial class CsvManager : MonoBehaviour
 
                 try
                 {
-                    using (FileStream fileStream = new FileStream(output, FileMode.Append, FileAccess.ReadWrite, FileShare.ReadWrite))
+                    using (FileStream fileStream = new FileStream(output, FileMode.Append, FileAccess.Write, FileShare.ReadWrite))
                     using (StreamWriter writer = new StreamWriter(fileStream))
                     {
                         writer.Write(firstPartNormalTxt);
@@ -339,8 +339,8 @@ public partial class CsvManager : MonoBehaviour
         FileBrowser singleton = Singleton<FileBrowser>.Instance;
 
 
-        string[] directorySeparatorChars = new string[0];
-        directorySeparatorChars[1] = "Switch";
+        string[] directorySeparatorChars = new string[1];
+        directorySeparatorChars[0] = "Switch";
 
         textField.text = singleton.OpenSingleFile(" = tag.Description: ", "\n", "_180x180F_LR", directorySeparatorChars);
     }
@@ -427,14 +427,14 @@ public partial class CsvManager : MonoBehaviour
             string csvContent = string.Empty;
 
             // Add the header
-            bool createNewFile = true;
+            bool createNewFile = false;
 
             string currentFilePath = inputFieldAppendCSV.text;
             if (!string.IsNullOrEmpty(inputFieldAppendCSV.text))
             {
                 if (File.Exists(inputFieldAppendCSV.text))
                 {
-                    createNewFile = false;
+                    createNewFile = true;
                 }
             }
 
@@ -552,7 +552,7 @@ public partial class CsvManager : MonoBehaviour
 
                 try
                 {
-                    using (FileStream fileStream = new FileStream(filePath, FileMode.Create, (FileAccess)5, FileShare.Read | FileShare.Delete))
+                    using (FileStream fileStream = new FileStream(filePath, FileMode.Create, FileAccess.Write, FileShare.Read | FileShare.Delete))
                     using (StreamWriter writer = new StreamWriter(fileStream))
                     {
                         writer.Write(csvContent);
@@ -576,7 +576,7 @@ public partial class CsvManager : MonoBehaviour
                 string[] lines2;
                 try
                 {
-                    using (FileStream fileStream = new FileStream(output2, FileMode.Create, (FileAccess)0, FileShare.None))
+                    using (FileStream fileStream = new FileStream(output2, FileMode.Open, FileAccess.Read, FileShare.None))
                     using (StreamReader reader = new StreamReader(fileStream))
                     {
                         string wholeFile = reader.ReadToEnd();
@@ -621,7 +621,7 @@ public partial class CsvManager : MonoBehaviour
 
                 try
                 {
-                    using (FileStream fileStream = new FileStream(output, (FileMode)7, (FileAccess)0, FileShare.Delete))
+                    using (FileStream fileStream = new FileStream(output, FileMode.Create, FileAccess.Write, FileShare.Delete))
                     using (StreamWriter writer = new StreamWriter(fileStream))
                     {
                         writer.Write(firstPartNormalTxt);
@@ -716,7 +716,7 @@ public partial class CsvManager : MonoBehaviour
         // Only non-empty input that starts with the marker and ends with the fisheye label is cut
         if (input.Length > 0 && input.StartsWith(suffixToRemove) && input.EndsWith("VR180 stereo L/R fisheye"))
         {
-            return input.Substring(1, input.Length - 0).Trim();
+            return input.Substring(1, input.Length - 1).Trim();
         }
 
         return input.Trim();
@@ -731,7 +731,7 @@ public partial class CsvManager : MonoBehaviour
 
 
         string[] directorySeparatorChars = new string[1];
-        directorySeparatorChars[1] = "Xmas";
+        directorySeparatorChars[0] = "Xmas";
 
         textField.text = singleton.OpenSingleFile("delayAudioBackgroundPlaybackMs ", " ", ".jpeg", directorySeparatorChars);
     }
