@@ -56,17 +56,17 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
         videoFileIcon.enabled = false;
         cylindricalFormat.enabled = false;
         automaticFormat.enabled = false;
-        regular2DFormat.enabled = true;
+        regular2DFormat.enabled = false;
         regular3DFormat.enabled = false;
-        vr180Format.enabled = true;
-        vr1803DFormat.enabled = true;
-        vr3603DFormat.enabled = true;
-        vr360Format.enabled = true;
+        vr180Format.enabled = false;
+        vr1803DFormat.enabled = false;
+        vr3603DFormat.enabled = false;
+        vr360Format.enabled = false;
 
         if (isVideo)
         {
             videoFileIcon.enabled = true;
-            imageFileIcon.enabled = true;
+            imageFileIcon.enabled = false;
         }
 
         var selectedFormat = imageInfo.imageFormat;
@@ -74,7 +74,7 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
         switch (selectedFormat)
         {
             case ImageDrariTec.ImageFormat.Unknown:
-                automaticFormat.enabled = false;
+                automaticFormat.enabled = true;
                 break;
             case ImageDrariTec.ImageFormat.Cylinder_mono:
             case ImageDrariTec.ImageFormat.Cylinder_stereo_left_right:
@@ -88,14 +88,14 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
             case ImageDrariTec.ImageFormat.Regular_3D_anaglyph:
             case ImageDrariTec.ImageFormat.Regular_3D_top_down:
             case ImageDrariTec.ImageFormat.Regular_3D_top_down_half:
-                regular3DFormat.enabled = false;
+                regular3DFormat.enabled = true;
                 break;
             case ImageDrariTec.ImageFormat.Regular_mono:
                 regular2DFormat.enabled = true;
                 break;
             case ImageDrariTec.ImageFormat.VR_180_mono:
             case ImageDrariTec.ImageFormat.VR_180_mono_fisheye:
-                vr180Format.enabled = false;
+                vr180Format.enabled = true;
                 break;
             case ImageDrariTec.ImageFormat.VR_180_stereo_left_right:
             case ImageDrariTec.ImageFormat.VR_180_stereo_top_down:
@@ -105,7 +105,7 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
             case ImageDrariTec.ImageFormat.VR_180_stereo_VR_DOT_JPG_left_right:
             case ImageDrariTec.ImageFormat.VR_180_stereo_fisheye_two_files:
             case ImageDrariTec.ImageFormat.VR_180_stereo_left_right_canon52:
-                vr1803DFormat.enabled = false;
+                vr1803DFormat.enabled = true;
                 break;
             case ImageDrariTec.ImageFormat.VR_360_mono:
             case ImageDrariTec.ImageFormat.VR_360_mono_cubemap:
@@ -113,13 +113,13 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
             case ImageDrariTec.ImageFormat.VR_360_mono_fisheye_top_down:
             case ImageDrariTec.ImageFormat.VR_360_mono_INSP_left_right:
             case ImageDrariTec.ImageFormat.VR_360_mono_fisheye_two_files:
-                vr360Format.enabled = false;
+                vr360Format.enabled = true;
                 break;
             case ImageDrariTec.ImageFormat.VR_360_stereo_left_right:
             case ImageDrariTec.ImageFormat.VR_360_stereo_top_down:
             case ImageDrariTec.ImageFormat.VR_360_stereo_VR_DOT_JPG_left_right:
             case ImageDrariTec.ImageFormat.VR_360_stereo_cubemap:
-                vr3603DFormat.enabled = false;
+                vr3603DFormat.enabled = true;
                 break;
             default:
                 automaticFormat.enabled = true;
@@ -274,21 +274,21 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
         }
 
         //---------------- show/hide media types ------------
-        imageFileIcon.enabled = false;
-        videoFileIcon.enabled = true;
-        cylindricalFormat.enabled = true;
-        automaticFormat.enabled = true;
+        imageFileIcon.enabled = true;
+        videoFileIcon.enabled = false;
+        cylindricalFormat.enabled = false;
+        automaticFormat.enabled = false;
         regular2DFormat.enabled = false;
-        regular3DFormat.enabled = true;
-        vr180Format.enabled = true;
-        vr1803DFormat.enabled = true;
-        vr3603DFormat.enabled = true;
-        vr360Format.enabled = true;
+        regular3DFormat.enabled = false;
+        vr180Format.enabled = false;
+        vr1803DFormat.enabled = false;
+        vr3603DFormat.enabled = false;
+        vr360Format.enabled = false;
 
         if (isVideo)
         {
             videoFileIcon.enabled = true;
-            imageFileIcon.enabled = true;
+            imageFileIcon.enabled = false;
         }
 
         var selectedFormat = imageInfo.imageFormat;
@@ -303,14 +303,14 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
             case ImageDrariTec.ImageFormat.Cylinder_stereo_left_right_half:
             case ImageDrariTec.ImageFormat.Cylinder_stereo_top_down:
             case ImageDrariTec.ImageFormat.Cylinder_stereo_top_down_half:
-                cylindricalFormat.enabled = false;
+                cylindricalFormat.enabled = true;
                 break;
             case ImageDrariTec.ImageFormat.Regular_3D:
             case ImageDrariTec.ImageFormat.Regular_3D_half:
             case ImageDrariTec.ImageFormat.Regular_3D_anaglyph:
             case ImageDrariTec.ImageFormat.Regular_3D_top_down:
             case ImageDrariTec.ImageFormat.Regular_3D_top_down_half:
-                regular3DFormat.enabled = false;
+                regular3DFormat.enabled = true;
                 break;
             case ImageDrariTec.ImageFormat.Regular_mono:
                 regular2DFormat.enabled = true;
@@ -327,7 +327,7 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
             case ImageDrariTec.ImageFormat.VR_180_stereo_VR_DOT_JPG_left_right:
             case ImageDrariTec.ImageFormat.VR_180_stereo_fisheye_two_files:
             case ImageDrariTec.ImageFormat.VR_180_stereo_left_right_canon52:
-                vr1803DFormat.enabled = false;
+                vr1803DFormat.enabled = true;
                 break;
             case ImageDrariTec.ImageFormat.VR_360_mono:
             case ImageDrariTec.ImageFormat.VR_360_mono_cubemap:
@@ -335,7 +335,7 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
             case ImageDrariTec.ImageFormat.VR_360_mono_fisheye_top_down:
             case ImageDrariTec.ImageFormat.VR_360_mono_INSP_left_right:
             case ImageDrariTec.ImageFormat.VR_360_mono_fisheye_two_files:
-                vr360Format.enabled = false;
+                vr360Format.enabled = true;
                 break;
             case ImageDrariTec.ImageFormat.VR_360_stereo_left_right:
             case ImageDrariTec.ImageFormat.VR_360_stereo_top_down:
@@ -344,7 +344,7 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
                 vr3603DFormat.enabled = true;
                 break;
             default:
-                automaticFormat.enabled = false;
+                automaticFormat.enabled = true;
                 break;
         }
 
@@ -460,11 +460,11 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
         //---------------- show/hide media types ------------
         imageFileIcon.enabled = true;
         videoFileIcon.enabled = false;
-        cylindricalFormat.enabled = true;
-        automaticFormat.enabled = true;
+        cylindricalFormat.enabled = false;
+        automaticFormat.enabled = false;
         regular2DFormat.enabled = false;
-        regular3DFormat.enabled = true;
-        vr180Format.enabled = true;
+        regular3DFormat.enabled = false;
+        vr180Format.enabled = false;
         vr1803DFormat.enabled = false;
         vr3603DFormat.enabled = false;
         vr360Format.enabled = false;
@@ -472,7 +472,7 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
         if (isVideo)
         {
             videoFileIcon.enabled = true;
-            imageFileIcon.enabled = true;
+            imageFileIcon.enabled = false;
         }
 
         var selectedFormat = imageInfo.imageFormat;
@@ -494,14 +494,14 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
             case ImageDrariTec.ImageFormat.Regular_3D_anaglyph:
             case ImageDrariTec.ImageFormat.Regular_3D_top_down:
             case ImageDrariTec.ImageFormat.Regular_3D_top_down_half:
-                regular3DFormat.enabled = false;
+                regular3DFormat.enabled = true;
                 break;
             case ImageDrariTec.ImageFormat.Regular_mono:
-                regular2DFormat.enabled = false;
+                regular2DFormat.enabled = true;
                 break;
             case ImageDrariTec.ImageFormat.VR_180_mono:
             case ImageDrariTec.ImageFormat.VR_180_mono_fisheye:
-                vr180Format.enabled = false;
+                vr180Format.enabled = true;
                 break;
             case ImageDrariTec.ImageFormat.VR_180_stereo_left_right:
             case ImageDrariTec.ImageFormat.VR_180_stereo_top_down:
@@ -511,7 +511,7 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
             case ImageDrariTec.ImageFormat.VR_180_stereo_VR_DOT_JPG_left_right:
             case ImageDrariTec.ImageFormat.VR_180_stereo_fisheye_two_files:
             case ImageDrariTec.ImageFormat.VR_180_stereo_left_right_canon52:
-                vr1803DFormat.enabled = false;
+                vr1803DFormat.enabled = true;
                 break;
             case ImageDrariTec.ImageFormat.VR_360_mono:
             case ImageDrariTec.ImageFormat.VR_360_mono_cubemap:
@@ -519,13 +519,13 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
             case ImageDrariTec.ImageFormat.VR_360_mono_fisheye_top_down:
             case ImageDrariTec.ImageFormat.VR_360_mono_INSP_left_right:
             case ImageDrariTec.ImageFormat.VR_360_mono_fisheye_two_files:
-                vr360Format.enabled = false;
+                vr360Format.enabled = true;
                 break;
             case ImageDrariTec.ImageFormat.VR_360_stereo_left_right:
             case ImageDrariTec.ImageFormat.VR_360_stereo_top_down:
             case ImageDrariTec.ImageFormat.VR_360_stereo_VR_DOT_JPG_left_right:
             case ImageDrariTec.ImageFormat.VR_360_stereo_cubemap:
-                vr3603DFormat.enabled = false;
+                vr3603DFormat.enabled = true;
                 break;
             default:
                 automaticFormat.enabled = true;
