@@ -504,12 +504,12 @@ public void CheckIfWindowResized()
 #region DownLoadManager
     public static bool IsVideoFile3(string url)
     {
-        return supportedVideoExtensions.Any(url.EndsWith);
+        return supportedVideoExtensions.Any(ext => url.EndsWith(ext, System.StringComparison.OrdinalIgnoreCase));
     }
 
     public static bool IsVideoPath(string url)
     {
-        return supportedVideoExtensions.Any(url.EndsWith);
+        return supportedVideoExtensions.Any(ext => url.EndsWith(ext, System.StringComparison.OrdinalIgnoreCase));
     }
 #endregion DownLoadManager
 
@@ -615,7 +615,15 @@ public void CheckIfWindowResized()
 
     public void NavigateToNextImage()
     {
+        if (selectionManager.currentSelectedGameObject == null)
+        {
+            return;
+        }
         int nextSib = selectionManager.currentSelectedGameObject.transform.GetSiblingIndex();
+        if (nextSib + 1 >= selectionManager.currentSelectedGameObject.transform.parent.childCount)
+        {
+            return;
+        }
         Button nextButtonInList = selectionManager.currentSelectedGameObject.transform.parent.GetChild(nextSib + 1).GetComponent<Button>();
         string fileToClick = selectionManager.currentSelectedGameObject.transform.parent.GetChild(nextSib + 1).GetComponent<ImageDrariTec>().imageURL;
         OnThumbnailClicked2(nextButtonInList, fileToClick.Replace("0", "-"));
