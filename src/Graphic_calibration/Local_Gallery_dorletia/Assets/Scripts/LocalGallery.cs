@@ -243,7 +243,7 @@ public partial class LocalGallery : MonoBehaviour
         if (alreadyExistsCount > 0)
         {
             bool was_or_were = alreadyExistsCount > 1;
-            importWarningMessage.text = string.Format(
+            importWarningMessage.text = (errorCount > 0 ? importWarningMessage.text : "") + string.Format(
                 "{0} file{1} {2} skipped during Import.\n\n",
                 alreadyExistsCount,
                 was_or_were ? "s" : "",
