@@ -366,7 +366,7 @@ public partial class ImageDrariTec : MonoBehaviour
 
 
 
-			if (gpsLatLongAltitude != Vector3.zero)
+			if (gpsLongLatAltitude != Vector3.zero)
 
 			{
 
@@ -862,11 +862,11 @@ public partial class ImageDrariTec : MonoBehaviour
 
 		if (imageFormat == ImageFormat.VR_180_stereo_fisheye_left_right)
 
-			return false;
+			return true;
 
 		if (imageFormat == ImageFormat.VR_180_stereo_VR_DOT_JPG_left_right)
 
-			return false;
+			return true;
 
 		if (imageFormat == ImageFormat.Cylinder_stereo_top_down)
 
@@ -882,7 +882,7 @@ public partial class ImageDrariTec : MonoBehaviour
 
 		if (imageFormat == ImageFormat.Cylinder_stereo_top_down_half)
 
-			return false;
+			return true;
 
 		if (imageFormat == ImageFormat.VR_360_stereo_top_down)
 
@@ -898,7 +898,7 @@ public partial class ImageDrariTec : MonoBehaviour
 
 		if (imageFormat == ImageFormat.VR_180_stereo_left_right)
 
-			return false;
+			return true;
 
 		return false;
 
@@ -1162,7 +1162,7 @@ public partial class ImageDrariTec : MonoBehaviour
 
 		{
 
-			imageFormat = ImageFormat.Regular_3D;
+			imageFormat = ImageFormat.Regular_mono;
 
 			return;
 
