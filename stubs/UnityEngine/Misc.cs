@@ -65,6 +65,7 @@ namespace UnityEngine
     {
         public RenderMode renderMode { get; set; } = RenderMode.ScreenSpaceOverlay;
         public float scaleFactor { get; set; } = 1f;
+        public float planeDistance { get; set; } = 100f;
 
         void Awake()
         {

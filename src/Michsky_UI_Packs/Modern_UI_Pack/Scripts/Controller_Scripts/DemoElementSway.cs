@@ -107,7 +107,7 @@ namespace Michsky.MUIP
             if (swayParent == null) 
             {
                 var tempSwayParent = transform.parent.GetComponent<DemoElementSwayParent>();
-                if (tempSwayParent == null) { transform.parent.gameObject.AddComponent<DemoElementSwayParent>(); }
+                if (tempSwayParent == null) { tempSwayParent = transform.parent.gameObject.AddComponent<DemoElementSwayParent>(); }
                 swayParent = tempSwayParent;
             }
 
@@ -217,7 +217,7 @@ namespace Michsky.MUIP
 
         void screenUpdate()
         {
-            if (isHovering) { swayObject.position = Vector2.Lerp(swayObject.position, Camera.main.ScreenToWorldPoint(pos), Time.deltaTime * smoothness); }
+            if (isHovering) { swayObject.position = Vector2.Lerp(swayObject.position, Camera.main.ScreenToWorldPoint(new Vector3(pos.x, pos.y, mainCanvas.planeDistance)), Time.deltaTime * smoothness); }
             else { swayObject.localPosition = Vector2.Lerp(swayObject.localPosition, defPos, Time.deltaTime * smoothness); }
         }
 
