@@ -392,8 +392,12 @@ public class PropertyJobsTests
         images = SaveAndReopen(project);
         Assert.Equal((2024, 5, 20, 7, 8, 9), (images[0].captureTimeYear, images[0].captureTimeMonth, images[0].captureTimeDay, images[0].captureTimeHour, images[0].captureTimeMinute, images[0].captureTimeSecond));
         Assert.Equal((1999, 12, 31, 23, 59, 58), (images[1].captureTimeYear, images[1].captureTimeMonth, images[1].captureTimeDay, images[1].captureTimeHour, images[1].captureTimeMinute, images[1].captureTimeSecond));
+        Select(images[0]);
+        images[1].name = "thumb 1";
+        Player.Execute("click ctrl+thumb 1");
         Player.Execute("click SetDefaultTimeAndDate");
         Assert.Equal((2024, 5, 6), (images[0].captureTimeYear, images[0].captureTimeMonth, images[0].captureTimeDay));
+        Assert.Equal(1999, images[1].captureTimeYear);
     }
 
     // The panel as a user meets it: the image's name field is not the user's stored name, the panel's apply-to-all button applies, and a click

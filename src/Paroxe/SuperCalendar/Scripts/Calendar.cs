@@ -163,7 +163,13 @@ namespace Paroxe.SuperCalendar
             ImageDrariTec image = LocalGallery.currentImageDrariTec;
             if (image == null)
                 return;
-            ClearTimeAndDateOfImage();
+            image.captureTimeYear = -1;
+            image.captureTimeMonth = -1;
+            image.captureTimeDay = -1;
+            image.captureTimeHour = -1;
+            image.captureTimeMinute = -1;
+            image.captureTimeSecond = -1;
+            m_DaySelectionMode = false;
             MetadataInspector.handleJpegDateAndTime(image);
             if (image.captureTimeYear > 0 && image.captureTimeMonth > 0 && image.captureTimeDay > 0)
             {
