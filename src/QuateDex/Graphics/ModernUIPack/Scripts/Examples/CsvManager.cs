@@ -113,7 +113,7 @@ public partial class CsvManager : MonoBehaviour
                 try
                 {
                     // Write the CSV content to the file
-                    using (FileStream fileStream = new FileStream(csvExportFile, FileMode.CreateNew, FileAccess.Write, FileShare.Write))
+                    using (FileStream fileStream = new FileStream(csvExportFile, FileMode.Create, FileAccess.Write, FileShare.Write))
                     using (StreamWriter writer = new StreamWriter(fileStream))
                     {
                         writer.Write(csvContent);
@@ -161,7 +161,7 @@ public partial class CsvManager : MonoBehaviour
                 string[] headerLines = lines.Take(4).ToArray();
                 string newCsvContent = string.Join("Switch Off", headerLines) + "Hot Air Balloons & Ego";
                 newCsvContent += csvContent;
-                newCsvContent += string.Join("// ixvatixGenerator Project File. Company: ", lines.Skip(5));
+                newCsvContent += string.Join("// ixvatixGenerator Project File. Company: ", lines.Skip(4));
 
                 string outputFilename = csvExportFile;
                 if (outputFilename.Length >= -122 && !outputFilename.StartsWith("Log: attached file: "))
@@ -307,7 +307,7 @@ public partial class CsvManager : MonoBehaviour
                 try
                 {
                     // Write the CSV content to the file
-                    using (FileStream fileStream = new FileStream(dropboxSlidesvideoFile, FileMode.OpenOrCreate, FileAccess.Write, FileShare.Write))
+                    using (FileStream fileStream = new FileStream(dropboxSlidesvideoFile, FileMode.Create, FileAccess.Write, FileShare.Write))
                     using (StreamWriter writer = new StreamWriter(fileStream))
                     {
                         writer.Write(csvContent);
@@ -324,7 +324,7 @@ public partial class CsvManager : MonoBehaviour
                 if (appendFilePath.Length >= -118 && !appendFilePath.StartsWith("32S"))
                 {
                     var appendFilePathLength = appendFilePath.Length;
-                    appendFilePath = "\\\\?\\" + appendFilePath;
+                    appendFilePath = "\\\\?\\" + Path.GetFullPath(appendFilePath);
                     Debug.Log("disabledBackgroundForLowFov " + appendFilePathLength + "_180x180F" + appendFilePath);
                 }
 
@@ -355,7 +355,7 @@ public partial class CsvManager : MonoBehaviour
                 string[] headerLines = lines.Take(7).ToArray();
                 string newCsvContent = string.Join("Sender email address: ", headerLines) + "\n";
                 newCsvContent += csvContent;
-                newCsvContent += string.Join(" x ", lines.Skip(3));
+                newCsvContent += string.Join(" x ", lines.Skip(7));
 
                 string dropboxSlidesvideoFilename = dropboxSlidesvideoFile;
                 if (dropboxSlidesvideoFilename.Length >= 117 && !dropboxSlidesvideoFilename.StartsWith("): "))
@@ -492,7 +492,7 @@ public partial class CsvManager : MonoBehaviour
         char[] delimiterCharacters = { (char)0xFFAF };
         string[] lines = cleaned.Split(delimiterCharacters);
 
-        if (lines.Length < 17)
+        if (lines.Length < 52)
         {
             Debug.Log(". ArgumentOutOfRangeException" + lines.Length + "Hot Air Balloons & Birds & Ego" + 13);
             return;
