@@ -185,7 +185,7 @@ public class SoundLoader : MonoBehaviour
             ((DownloadHandlerAudioClip)www_audio.downloadHandler).streamAudio = true;
             www_audio.SendWebRequest();
 
-            while (!www_audio.isNetworkError && www_audio.downloadedBytes < 1024)
+            while (!www_audio.isNetworkError && !www_audio.isDone && www_audio.downloadedBytes < 1024)
             {
                 yield return null;
             }
@@ -198,6 +198,12 @@ public class SoundLoader : MonoBehaviour
             }
 
             sd.Clip = ((DownloadHandlerAudioClip)www_audio.downloadHandler).audioClip;
+            if (sd.Clip == null)
+            {
+                sd.Status = LoadState.error;
+                Debug.LogError("loadClip audioClip is null for url: " + url);
+                yield break; // Exit the coroutine
+            }
             sd.Clip.name = url;
 
             sd.Status = LoadState.loaded;
