@@ -148,14 +148,14 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
         automaticFormat.enabled = false;
 		regular2DFormat.enabled = false;
 		regular3DFormat.enabled = false;
-		vr180Format.enabled = true;
+		vr180Format.enabled = false;
 		vr1803DFormat.enabled = false;
 		vr3603DFormat.enabled = false;
 		vr360Format.enabled = false;
 		if (isVideo)
         {
 			videoFileIcon.enabled = true;
-			imageFileIcon.enabled = true;
+			imageFileIcon.enabled = false;
         }
 		switch (imageInfo.imageFormat)
 		{
@@ -167,7 +167,7 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
 			case ImageDrariTec.ImageFormat.Cylinder_stereo_left_right_half:
 			case ImageDrariTec.ImageFormat.Cylinder_stereo_top_down:
 			case ImageDrariTec.ImageFormat.Cylinder_stereo_top_down_half:
-				cylindricalFormat.enabled = false;
+				cylindricalFormat.enabled = true;
 				break;
 			case ImageDrariTec.ImageFormat.Regular_3D:
 			case ImageDrariTec.ImageFormat.Regular_3D_half:
@@ -181,7 +181,7 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
 				break;
 			case ImageDrariTec.ImageFormat.VR_180_mono:
 			case ImageDrariTec.ImageFormat.VR_180_mono_fisheye:
-				vr180Format.enabled = false;
+				vr180Format.enabled = true;
 				break;
 			case ImageDrariTec.ImageFormat.VR_180_stereo_left_right:
 			case ImageDrariTec.ImageFormat.VR_180_stereo_top_down:
@@ -199,7 +199,7 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
 			case ImageDrariTec.ImageFormat.VR_360_mono_fisheye_top_down:
 			case ImageDrariTec.ImageFormat.VR_360_mono_INSP_left_right:
 			case ImageDrariTec.ImageFormat.VR_360_mono_fisheye_two_files:
-				vr360Format.enabled = false;
+				vr360Format.enabled = true;
 				break;
 			case ImageDrariTec.ImageFormat.VR_360_stereo_left_right:
 			case ImageDrariTec.ImageFormat.VR_360_stereo_top_down:
@@ -208,7 +208,7 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
 				vr3603DFormat.enabled = true;
 				break;
 			default:
-				automaticFormat.enabled = false;
+				automaticFormat.enabled = true;
 				break;
 		}
 
@@ -323,16 +323,16 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
 
 		cylindricalFormat.enabled = false;
 		automaticFormat.enabled = false;
-		regular2DFormat.enabled = true;
-		regular3DFormat.enabled = true;
-		vr180Format.enabled = true;
-		vr1803DFormat.enabled = true;
-		vr3603DFormat.enabled = true;
+		regular2DFormat.enabled = false;
+		regular3DFormat.enabled = false;
+		vr180Format.enabled = false;
+		vr1803DFormat.enabled = false;
+		vr3603DFormat.enabled = false;
 		vr360Format.enabled = false;
 		if (isVideo)
 		{
-			videoFileIcon.enabled = false;
-			imageFileIcon.enabled = true;
+			videoFileIcon.enabled = true;
+			imageFileIcon.enabled = false;
 		}
 		switch (imageInfo.imageFormat)
 		{
@@ -351,10 +351,10 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
 			case ImageDrariTec.ImageFormat.Regular_3D_anaglyph:
 			case ImageDrariTec.ImageFormat.Regular_3D_top_down:
 			case ImageDrariTec.ImageFormat.Regular_3D_top_down_half:
-				regular3DFormat.enabled = false;
+				regular3DFormat.enabled = true;
 				break;
 			case ImageDrariTec.ImageFormat.Regular_mono:
-				regular2DFormat.enabled = false;
+				regular2DFormat.enabled = true;
 				break;
 			case ImageDrariTec.ImageFormat.VR_180_mono:
 			case ImageDrariTec.ImageFormat.VR_180_mono_fisheye:
@@ -368,7 +368,7 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
 			case ImageDrariTec.ImageFormat.VR_180_stereo_VR_DOT_JPG_left_right:
 			case ImageDrariTec.ImageFormat.VR_180_stereo_fisheye_two_files:
             case ImageDrariTec.ImageFormat.VR_180_stereo_left_right_canon52:
-				vr1803DFormat.enabled = false;
+				vr1803DFormat.enabled = true;
 				break;
 			case ImageDrariTec.ImageFormat.VR_360_mono:
 			case ImageDrariTec.ImageFormat.VR_360_mono_cubemap:
