@@ -48,8 +48,12 @@ namespace ColorPickerUtil
       int height = (int)Mathf.Clamp(pickRect.rect.height * 0.25f, 0.0f, 512f);
       if (pickTexture.width == width && pickTexture.height == height)
         return;
-      pickTexture.width = width;
-      pickTexture.height = height;
+      Object.DestroyImmediate(pickTexture);
+      pickTexture = new Texture2D(width, height) {
+        wrapMode = TextureWrapMode.Clamp
+      };
+      GetComponent<RawImage>().texture = pickTexture;
+      Refresh();
     }
 
       public void Initialize()
