@@ -356,8 +356,13 @@ public class ProjectManager : MonoBehaviour
     public void SaveAndClose()
     {
         SaveProject();
-        Application.wantsToQuit -= WantsToQuit;
         saveBeforeClosingDialogue.SetActive(false);
+        if (partialSaveProjectCoroutineRunning)
+        {
+            Crosstales.Common.Util.Singleton<Crosstales.FB.FileBrowser>.Instance.OnSaveFileComplete += onSaveFileCompleteSaveAndClose;
+            return;
+        }
+        Application.wantsToQuit -= WantsToQuit;
         Application.Quit();
     }
 
@@ -612,11 +617,13 @@ public class ProjectManager : MonoBehaviour
             catch (System.Exception e)
             {
                 UnityEngine.Debug.Log("Save. Exception for " + path + " " + e.Message);
+                return;
             }
         }
         catch (System.Exception e)
         {
             UnityEngine.Debug.Log("onSaveFileCompleteSaveProject. Exception for " + projectFileNameAndPath + " " + e.Message);
+            return;
         }
 
         PlayerPrefs.SetString("lastProjectFilenameAndPath", projectFileNameAndPath);
@@ -1003,7 +1010,14 @@ public class ProjectManager : MonoBehaviour
         {
             UnityEngine.Debug.Log("Save then export was called, because project wasn't saved");
             SaveProject();
-            ExportToQuest();
+            if (partialSaveProjectCoroutineRunning)
+            {
+                Crosstales.Common.Util.Singleton<Crosstales.FB.FileBrowser>.Instance.OnSaveFileComplete += onSaveFileCompleteSaveProjectAndExportToQuest;
+            }
+            else
+            {
+                ExportToQuest();
+            }
         }
         StartCoroutine(DelayForExportFinished());
     }
@@ -1200,7 +1214,14 @@ public class ProjectManager : MonoBehaviour
         {
             UnityEngine.Debug.Log("Save then export was called, because project wasn't saved");
             SaveProject();
-            ExportToDropbox();
+            if (partialSaveProjectCoroutineRunning)
+            {
+                Crosstales.Common.Util.Singleton<Crosstales.FB.FileBrowser>.Instance.OnSaveFileComplete += onSaveFileCompleteSaveProjectAndExportToDropbox;
+            }
+            else
+            {
+                ExportToDropbox();
+            }
         }
         else
         {
@@ -1622,6 +1643,31 @@ public class ProjectManager : MonoBehaviour
         Crosstales.Common.Util.Singleton<Crosstales.FB.FileBrowser>.Instance.OnSaveFileComplete -= onSaveFileCompleteSaveProjectAndExport;
         onSaveFileCompleteSaveProject(cancel, filename);
         ExportToProjectFolder();
+    }
+
+    private void onSaveFileCompleteSaveAndClose(bool cancel, string filename)
+    {
+        Crosstales.Common.Util.Singleton<Crosstales.FB.FileBrowser>.Instance.OnSaveFileComplete -= onSaveFileCompleteSaveAndClose;
+        if (unsavedChangesExist)
+        {
+            return;
+        }
+        Application.wantsToQuit -= WantsToQuit;
+        Application.Quit();
+    }
+
+    private void onSaveFileCompleteSaveProjectAndExportToQuest(bool cancel, string filename)
+    {
+        Crosstales.Common.Util.Singleton<Crosstales.FB.FileBrowser>.Instance.OnSaveFileComplete -= onSaveFileCompleteSaveProjectAndExportToQuest;
+        justExportedAProject = true;
+        ExportToQuest();
+        StartCoroutine(DelayForExportFinished());
+    }
+
+    private void onSaveFileCompleteSaveProjectAndExportToDropbox(bool cancel, string filename)
+    {
+        Crosstales.Common.Util.Singleton<Crosstales.FB.FileBrowser>.Instance.OnSaveFileComplete -= onSaveFileCompleteSaveProjectAndExportToDropbox;
+        ExportToDropbox();
     }
 
     public bool WantsToQuit()

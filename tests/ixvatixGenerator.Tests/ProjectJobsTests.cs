@@ -171,6 +171,12 @@ public class ProjectJobsTests
             Assert.False(Player.Find("saveBeforeClosingDialogue").activeSelf);
 
             Player.Execute("quit");
+            Player.Answers.Enqueue("");
+            Player.Execute("click SaveAndClose");
+            Player.Frame();
+            Assert.False(Player.HasQuit);
+
+            Player.Execute("quit");
             Player.Answers.Enqueue(Path.Combine(env.Dir, "Kept"));
             Player.Execute("click SaveAndClose");
             Player.Frame();
