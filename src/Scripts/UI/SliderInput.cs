@@ -53,13 +53,15 @@ namespace Michsky.MUIP
 
         void SubmitValue()
         {
+            float parsed;
+            if (!float.TryParse(tmpInputField.text, out parsed)) { SetValue(sliderManager.mainSlider.value); return; }
             if (sliderManager.mainSlider.wholeNumbers == true)
             {
-                sliderManager.mainSlider.value = int.Parse(tmpInputField.text);
+                sliderManager.mainSlider.value = Mathf.RoundToInt(parsed);
             }
 
-            else { sliderManager.mainSlider.value = float.Parse(tmpInputField.text); }
-            if (float.Parse(tmpInputField.text) > sliderManager.mainSlider.maxValue)
+            else { sliderManager.mainSlider.value = parsed; }
+            if (parsed > sliderManager.mainSlider.maxValue)
             {
                 sliderManager.mainSlider.value = sliderManager.mainSlider.maxValue;
             }
