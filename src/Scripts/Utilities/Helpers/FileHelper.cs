@@ -166,6 +166,7 @@ public class FileHelper : MonoBehaviour
             Debug.Log(MethodBase.GetCurrentMethod().Name +
                         " Did not find '.' in input: " +
                         input);
+            return input;
         }
 
         int cutoffLength = input.Length - lastIndexOf;
@@ -175,8 +176,8 @@ public class FileHelper : MonoBehaviour
     }
     public static string getFilenameFromFilenameWithPath( string input )
     {
-        return input.TrimEnd(Path.DirectorySeparatorChar)
-            .Split('/', StringSplitOptions.None).Last();
+        return input.TrimEnd('/', Path.DirectorySeparatorChar)
+            .Split(new[] { '/', Path.DirectorySeparatorChar }, StringSplitOptions.None).Last();
     }
     public static void getListOfFilesCaseInsensitive( string folderPath, out List<string> files,
         string fileEnding = null )
