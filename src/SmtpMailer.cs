@@ -17,9 +17,11 @@ public class SmtpMailer
     };
     public static void RemindMailSecured(string to, string subject, string body, string attachmentPath, Action<object, AsyncCompletedEventArgs> onCompleted)
     {
+        SmtpClient smtpClient = null;
+        MailMessage mailMessage = null;
         try
         {
-            SmtpClient smtpClient = new SmtpClient(Settings.Host, Settings.Port)
+            smtpClient = new SmtpClient(Settings.Host, Settings.Port)
             {
                 EnableSsl = true,
                 Credentials = new NetworkCredential(Settings.UserName, Settings.Password)
@@ -28,7 +30,7 @@ public class SmtpMailer
             {
                 return sslPolicyErrors == SslPolicyErrors.None;
             };
-            MailMessage mailMessage = new MailMessage(Settings.UserName, to);
+            mailMessage = new MailMessage(Settings.UserName, to);
             mailMessage.Subject = subject;
             mailMessage.Body = body;
             if (attachmentPath != null && !attachmentPath.Equals(""))
@@ -44,12 +46,15 @@ public class SmtpMailer
                 }
             }
             smtpClient.SendCompleted += new SendCompletedEventHandler(onCompleted.Invoke);
+            smtpClient.SendCompleted += (sender, args) => { mailMessage.Dispose(); smtpClient.Dispose(); };
             smtpClient.SendAsync(mailMessage, "");
             UnityEngine.Debug.Log("Log: Sending");
         }
         catch (Exception e)
         {
             UnityEngine.Debug.LogWarning("Log sending: " + e);
+            if (mailMessage != null) mailMessage.Dispose();
+            if (smtpClient != null) smtpClient.Dispose();
             onCompleted.Invoke("", new AsyncCompletedEventArgs(e, true, ""));
         }
     }
