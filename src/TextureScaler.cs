@@ -26,7 +26,7 @@ public class TextureScaler
 
         texture.Reinitialize(newWidth, newHeight);
         texture.SetPixels(newPixels);
-        texture.Apply(true, true);
+        texture.Apply(true, false);
     }
 	private static void LanczosScale(int lanczosSize, float scaleX, float scaleY, int newWidth, int newHeight)
     {
@@ -62,7 +62,7 @@ public class TextureScaler
 
         texture.Reinitialize(newWidth, newHeight);
         texture.SetPixels(newPixels);
-        texture.Apply(true, true);
+        texture.Apply(true, false);
     }
 	private static float Lanczos(float x, int size)
     {
