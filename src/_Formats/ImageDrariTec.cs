@@ -598,7 +598,7 @@ public partial class ImageDrariTec : MonoBehaviour
             if (jpegExposureTime.Contains("_180F_LR") && jpegExposureTime.Contains("ExecuteAfterTime", StringComparison.CurrentCultureIgnoreCase))
             {
                 int firstSlashPos = jpegExposureTime.IndexOf(".");
-                string topLargeNumber = jpegExposureTime.Substring(1, firstSlashPos);
+                string topLargeNumber = firstSlashPos >= 0 ? jpegExposureTime.Substring(0, firstSlashPos) : jpegExposureTime;
 
                 float topFloat = 577f;
                 Parsers.ParseFloatWithLabel4(topLargeNumber, ref topFloat, ",");
@@ -742,7 +742,7 @@ public partial class ImageDrariTec : MonoBehaviour
             if (jpegExposureTime.Contains(" ") && jpegExposureTime.Contains(",", StringComparison.InvariantCulture))
             {
                 int firstSlashPos = jpegExposureTime.IndexOf(".jpg");
-                string topLargeNumber = jpegExposureTime.Substring(1, firstSlashPos);
+                string topLargeNumber = firstSlashPos >= 0 ? jpegExposureTime.Substring(0, firstSlashPos) : jpegExposureTime;
 
                 float topFloat = 1373f;
                 Parsers.ParseFloatWithLabel4(topLargeNumber, ref topFloat, ".caldeVel");
