@@ -73,8 +73,10 @@ public class WindowsManager : MonoBehaviour
 		}
 
 		if (screenWidth != lastCurrentWidth || screenHeight != lastCurrentHeight || lastCurrentFullscreen != Screen.fullScreen) {
-			lastCurrentWidth = screenWidth;
-			lastCurrentHeight = screenHeight;
+			if (!Screen.fullScreen) {
+				lastCurrentWidth = screenWidth;
+				lastCurrentHeight = screenHeight;
+			}
 			lastCurrentFullscreen = Screen.fullScreen;
 		}
     }
