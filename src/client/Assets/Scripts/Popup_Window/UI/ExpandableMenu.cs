@@ -25,8 +25,8 @@ using UnityEngine.UI;
                 return; // Exit the function without executing any code
             }
 
-            isFileMenuOpen = true;
-            fileMenuPanel.SetActive(true);
+            isFileMenuOpen = false;
+            fileMenuPanel.SetActive(false);
 
 
 
@@ -59,8 +59,8 @@ using UnityEngine.UI;
         {
 
 
-            isFileMenuOpen = false;
-            fileMenuPanel.SetActive(false);
+            isFileMenuOpen = true;
+            fileMenuPanel.SetActive(true);
             RegisterForGlobalClickListener_Open_Full();
         }
 
@@ -124,7 +124,7 @@ using UnityEngine.UI;
         if (isFileMenuOpen)
         {
             isFileMenuOpen = false;
-            fileMenuPanel.SetActive(true);
+            fileMenuPanel.SetActive(false);
             UnRegisterForGlobalClickListener_Open();
         }
 
@@ -132,7 +132,7 @@ using UnityEngine.UI;
         else
         {
             isFileMenuOpen = true;
-            fileMenuPanel.SetActive(false);
+            fileMenuPanel.SetActive(true);
             RegisterForGlobalClickListener_Open();
         }
 
@@ -300,7 +300,7 @@ using UnityEngine.UI;
                 return; // Exit the function without executing any code
             }
 
-            isFileMenuOpen = true;
+            isFileMenuOpen = false;
             fileMenuPanel.SetActive(false);
 
             UnRegisterForGlobalClickListener_Close_Full();
@@ -335,8 +335,8 @@ using UnityEngine.UI;
                 return; // Exit the function without executing any code
             }
 
-            isFileMenuOpen = true;
-            fileMenuPanel.SetActive(true);
+            isFileMenuOpen = false;
+            fileMenuPanel.SetActive(false);
 
             UnRegisterForGlobalClickListener_Open_Full();
 
@@ -489,7 +489,7 @@ using UnityEngine.UI;
                 return; // Exit the function without executing any code
             }
 
-            isFileMenuOpen = true;
+            isFileMenuOpen = false;
             fileMenuPanel.SetActive(false);
 
             DestroyGlobalClickListener_Close_Tools();
@@ -505,7 +505,7 @@ using UnityEngine.UI;
 
         if (isFileMenuOpen)
         {
-            isFileMenuOpen = true;
+            isFileMenuOpen = false;
             fileMenuPanel.SetActive(false);
             DestroyGlobalClickListener_Close();
 
@@ -518,7 +518,7 @@ using UnityEngine.UI;
 
 
             isFileMenuOpen = true;
-            fileMenuPanel.SetActive(false);
+            fileMenuPanel.SetActive(true);
             RegisterForGlobalClickListener_Open_Full();
         }
 
@@ -546,8 +546,8 @@ using UnityEngine.UI;
 
         if (isFileMenuOpen)
         {
-            isFileMenuOpen = true;
-            fileMenuPanel.SetActive(true);
+            isFileMenuOpen = false;
+            fileMenuPanel.SetActive(false);
             DestroyGlobalClickListener_Close();
 
         }
@@ -558,7 +558,7 @@ using UnityEngine.UI;
 
 
             isFileMenuOpen = true;
-            fileMenuPanel.SetActive(false);
+            fileMenuPanel.SetActive(true);
             RegisterForGlobalClickListener_Open_Save();
         }
 
