@@ -250,7 +250,7 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
             case ImageDrariTec.ImageFormat.Cylinder_stereo_left_right_half:
             case ImageDrariTec.ImageFormat.Cylinder_stereo_top_down:
             case ImageDrariTec.ImageFormat.Cylinder_stereo_top_down_half:
-                cylindricalFormat.enabled = false;
+                cylindricalFormat.enabled = true;
                 break;
             case ImageDrariTec.ImageFormat.Regular_3D:
             case ImageDrariTec.ImageFormat.Regular_3D_half:
@@ -264,7 +264,7 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
                 break;
             case ImageDrariTec.ImageFormat.VR_180_mono:
             case ImageDrariTec.ImageFormat.VR_180_mono_fisheye:
-                vr180Format.enabled = false;
+                vr180Format.enabled = true;
                 break;
             case ImageDrariTec.ImageFormat.VR_180_stereo_left_right:
             case ImageDrariTec.ImageFormat.VR_180_stereo_top_down:
@@ -282,7 +282,7 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
             case ImageDrariTec.ImageFormat.VR_360_mono_fisheye_top_down:
             case ImageDrariTec.ImageFormat.VR_360_mono_INSP_left_right:
             case ImageDrariTec.ImageFormat.VR_360_mono_fisheye_two_files:
-                vr360Format.enabled = false;
+                vr360Format.enabled = true;
                 break;
             case ImageDrariTec.ImageFormat.VR_360_stereo_left_right:
             case ImageDrariTec.ImageFormat.VR_360_stereo_top_down:
@@ -418,7 +418,7 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
             case ImageDrariTec.ImageFormat.Regular_3D_anaglyph:
             case ImageDrariTec.ImageFormat.Regular_3D_top_down:
             case ImageDrariTec.ImageFormat.Regular_3D_top_down_half:
-                regular3DFormat.enabled = false;
+                regular3DFormat.enabled = true;
                 break;
             case ImageDrariTec.ImageFormat.Regular_mono:
                 regular2DFormat.enabled = true;
@@ -435,7 +435,7 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
             case ImageDrariTec.ImageFormat.VR_180_stereo_VR_DOT_JPG_left_right:
             case ImageDrariTec.ImageFormat.VR_180_stereo_fisheye_two_files:
             case ImageDrariTec.ImageFormat.VR_180_stereo_left_right_canon52:
-                vr1803DFormat.enabled = false;
+                vr1803DFormat.enabled = true;
                 break;
             case ImageDrariTec.ImageFormat.VR_360_mono:
             case ImageDrariTec.ImageFormat.VR_360_mono_cubemap:
