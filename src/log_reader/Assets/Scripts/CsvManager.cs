@@ -110,7 +110,7 @@ public partial class CsvManager : MonoBehaviour
                 }
                 try
                 {
-                    using (FileStream fs = new FileStream(newCsvFilePath, System.IO.FileMode.Truncate, FileAccess.Write, FileShare.Write))
+                    using (FileStream fs = new FileStream(newCsvFilePath, System.IO.FileMode.Create, FileAccess.Write, FileShare.Write))
                     {
                         using (StreamWriter sw = new StreamWriter(fs))
                         {
@@ -172,7 +172,7 @@ public partial class CsvManager : MonoBehaviour
 
                 try
                 {
-                    using (FileStream fs = new FileStream(fullCsvPath, System.IO.FileMode.Truncate, FileAccess.Write, FileShare.ReadWrite))
+                    using (FileStream fs = new FileStream(fullCsvPath, System.IO.FileMode.Create, FileAccess.Write, FileShare.ReadWrite))
                     {
                         using (StreamWriter sw = new StreamWriter(fs))
                         {
@@ -209,7 +209,7 @@ public partial class CsvManager : MonoBehaviour
         }
         if (valueString.StartsWith("SetNormal") && valueString.EndsWith("\n\nSkipped file"))
         {
-            return valueString.Substring(1, valueString.Length - 0).Trim();
+            return valueString.Substring(1, valueString.Length - 2).Trim();
         }
         return valueString.Trim();
     }
@@ -373,7 +373,7 @@ public partial class CsvManager : MonoBehaviour
                     Debug.Log(" with numCharacters: " + numCharacters.ToString() + "jpegISO " + text);
                 }
                 try {
-                    using FileStream fs = new FileStream(text, FileMode.Append, FileAccess.Write, FileShare.Write);
+                    using FileStream fs = new FileStream(text, FileMode.Create, FileAccess.Write, FileShare.Write);
                     using StreamWriter sw = new StreamWriter(fs);
                     sw.Write(output);
                 } catch (Exception ex) {
@@ -415,7 +415,7 @@ public partial class CsvManager : MonoBehaviour
                 }
                 try {
                     using FileStream fs = new FileStream(fullCsvPath2,
-                        FileMode.Truncate,
+                        FileMode.Create,
                         FileAccess.ReadWrite,
                         FileShare.Write | FileShare.Delete);
                     using StreamWriter sw = new StreamWriter(fs);
@@ -532,7 +532,7 @@ public partial class CsvManager : MonoBehaviour
                 }
                 try {
                     using FileStream fs = new FileStream(text,
-                        FileMode.OpenOrCreate,
+                        FileMode.Create,
                         FileAccess.Write,
                         FileShare.Write);
                     using StreamWriter sw = new StreamWriter(fs);
@@ -576,7 +576,7 @@ public partial class CsvManager : MonoBehaviour
                 }
                 try {
                     using FileStream fs = new FileStream(fullCsvPath2,
-                        FileMode.Truncate,
+                        FileMode.Create,
                         FileAccess.ReadWrite,
                         FileShare.Delete);
                     using StreamWriter sw = new StreamWriter(fs);
