@@ -8,164 +8,164 @@ public partial class ImageDrariTec : MonoBehaviour
 		return this.imageFormat == ImageDrariTec.ImageFormat.VR_180_stereo_left_right || this.imageFormat == ImageDrariTec.ImageFormat.VR_180_stereo_left_right_canon52 || this.imageFormat == ImageDrariTec.ImageFormat.VR_180_stereo_VR_DOT_JPG_left_right || this.imageFormat == ImageDrariTec.ImageFormat.VR_180_mono || this.imageFormat == ImageDrariTec.ImageFormat.VR_180_mono_fisheye || this.imageFormat == ImageDrariTec.ImageFormat.VR_180_stereo_top_down || this.imageFormat == ImageDrariTec.ImageFormat.VR_180_stereo_fisheye_left_right || this.imageFormat == ImageDrariTec.ImageFormat.VR_180_stereo_fisheye_top_down || this.imageFormat == ImageDrariTec.ImageFormat.VR_180_stereo_fisheye_INSP_left_right || this.imageFormat == ImageDrariTec.ImageFormat.VR_180_stereo_fisheye_two_files;
 	}
 
-	public void SetImageFormat(string LDMDAFFEJHB)
+	public void SetImageFormat(string formatName)
 	{
-		if (LDMDAFFEJHB.Equals("Regular_mono", StringComparison.OrdinalIgnoreCase))
+		if (formatName.Equals("Regular_mono", StringComparison.OrdinalIgnoreCase))
 		{
 			this.imageFormat = ImageDrariTec.ImageFormat.Regular_mono;
 			return;
 		}
-		if (LDMDAFFEJHB.Equals("VR_180_mono", StringComparison.OrdinalIgnoreCase))
+		if (formatName.Equals("VR_180_mono", StringComparison.OrdinalIgnoreCase))
 		{
 			this.imageFormat = ImageDrariTec.ImageFormat.VR_180_mono;
 			return;
 		}
-		if (LDMDAFFEJHB.Equals("VR_180_mono_fisheye", StringComparison.OrdinalIgnoreCase))
+		if (formatName.Equals("VR_180_mono_fisheye", StringComparison.OrdinalIgnoreCase))
 		{
 			this.imageFormat = ImageDrariTec.ImageFormat.VR_180_mono_fisheye;
 			return;
 		}
-		if (LDMDAFFEJHB.Equals("VR_180_stereo_left_right", StringComparison.OrdinalIgnoreCase))
+		if (formatName.Equals("VR_180_stereo_left_right", StringComparison.OrdinalIgnoreCase))
 		{
 			this.imageFormat = ImageDrariTec.ImageFormat.VR_180_stereo_left_right;
 			return;
 		}
-		if (LDMDAFFEJHB.Equals("VR_180_stereo_top_down", StringComparison.OrdinalIgnoreCase))
+		if (formatName.Equals("VR_180_stereo_top_down", StringComparison.OrdinalIgnoreCase))
 		{
 			this.imageFormat = ImageDrariTec.ImageFormat.VR_180_stereo_top_down;
 			return;
 		}
-		if (LDMDAFFEJHB.Equals("VR_180_stereo_fisheye_left_right", StringComparison.OrdinalIgnoreCase))
+		if (formatName.Equals("VR_180_stereo_fisheye_left_right", StringComparison.OrdinalIgnoreCase))
 		{
 			this.imageFormat = ImageDrariTec.ImageFormat.VR_180_stereo_fisheye_left_right;
 			return;
 		}
-		if (LDMDAFFEJHB.Equals("VR_180_stereo_fisheye_top_down", StringComparison.OrdinalIgnoreCase))
+		if (formatName.Equals("VR_180_stereo_fisheye_top_down", StringComparison.OrdinalIgnoreCase))
 		{
 			this.imageFormat = ImageDrariTec.ImageFormat.VR_180_stereo_fisheye_top_down;
 			return;
 		}
-		if (LDMDAFFEJHB.Equals("VR_180_stereo_fisheye_INSP_left_right", StringComparison.OrdinalIgnoreCase))
+		if (formatName.Equals("VR_180_stereo_fisheye_INSP_left_right", StringComparison.OrdinalIgnoreCase))
 		{
 			this.imageFormat = ImageDrariTec.ImageFormat.VR_180_stereo_fisheye_INSP_left_right;
 			return;
 		}
-		if (LDMDAFFEJHB.Equals("VR_180_stereo_VR_DOT_JPG_left_right", StringComparison.OrdinalIgnoreCase))
+		if (formatName.Equals("VR_180_stereo_VR_DOT_JPG_left_right", StringComparison.OrdinalIgnoreCase))
 		{
 			this.imageFormat = ImageDrariTec.ImageFormat.VR_180_stereo_VR_DOT_JPG_left_right;
 			return;
 		}
-		if (LDMDAFFEJHB.Equals("VR_180_stereo_fisheye_two_files", StringComparison.OrdinalIgnoreCase))
+		if (formatName.Equals("VR_180_stereo_fisheye_two_files", StringComparison.OrdinalIgnoreCase))
 		{
 			this.imageFormat = ImageDrariTec.ImageFormat.VR_180_stereo_fisheye_two_files;
 			return;
 		}
-		if (LDMDAFFEJHB.Equals("VR_360_mono", StringComparison.OrdinalIgnoreCase))
+		if (formatName.Equals("VR_360_mono", StringComparison.OrdinalIgnoreCase))
 		{
 			this.imageFormat = ImageDrariTec.ImageFormat.VR_360_mono;
 			return;
 		}
-		if (LDMDAFFEJHB.Equals("VR_360_mono_cubemap", StringComparison.OrdinalIgnoreCase))
+		if (formatName.Equals("VR_360_mono_cubemap", StringComparison.OrdinalIgnoreCase))
 		{
 			this.imageFormat = ImageDrariTec.ImageFormat.VR_360_mono_cubemap;
 			return;
 		}
-		if (LDMDAFFEJHB.Equals("VR_360_mono_fisheye_left_right", StringComparison.OrdinalIgnoreCase))
+		if (formatName.Equals("VR_360_mono_fisheye_left_right", StringComparison.OrdinalIgnoreCase))
 		{
 			this.imageFormat = ImageDrariTec.ImageFormat.VR_360_mono_fisheye_left_right;
 			return;
 		}
-		if (LDMDAFFEJHB.Equals("VR_360_mono_fisheye_top_down", StringComparison.OrdinalIgnoreCase))
+		if (formatName.Equals("VR_360_mono_fisheye_top_down", StringComparison.OrdinalIgnoreCase))
 		{
 			this.imageFormat = ImageDrariTec.ImageFormat.VR_360_mono_fisheye_top_down;
 			return;
 		}
-		if (LDMDAFFEJHB.Equals("VR_360_mono_INSP_left_right", StringComparison.OrdinalIgnoreCase))
+		if (formatName.Equals("VR_360_mono_INSP_left_right", StringComparison.OrdinalIgnoreCase))
 		{
 			this.imageFormat = ImageDrariTec.ImageFormat.VR_360_mono_INSP_left_right;
 			return;
 		}
-		if (LDMDAFFEJHB.Equals("VR_360_stereo_VR_DOT_JPG_left_right", StringComparison.OrdinalIgnoreCase))
+		if (formatName.Equals("VR_360_stereo_VR_DOT_JPG_left_right", StringComparison.OrdinalIgnoreCase))
 		{
 			this.imageFormat = ImageDrariTec.ImageFormat.VR_360_stereo_VR_DOT_JPG_left_right;
 			return;
 		}
-		if (LDMDAFFEJHB.Equals("VR_360_mono_fisheye_two_files", StringComparison.OrdinalIgnoreCase))
+		if (formatName.Equals("VR_360_mono_fisheye_two_files", StringComparison.OrdinalIgnoreCase))
 		{
 			this.imageFormat = ImageDrariTec.ImageFormat.VR_360_mono_fisheye_two_files;
 			return;
 		}
-		if (LDMDAFFEJHB.Equals("VR_360_stereo_left_right", StringComparison.OrdinalIgnoreCase))
+		if (formatName.Equals("VR_360_stereo_left_right", StringComparison.OrdinalIgnoreCase))
 		{
 			this.imageFormat = ImageDrariTec.ImageFormat.VR_360_stereo_left_right;
 			return;
 		}
-		if (LDMDAFFEJHB.Equals("VR_360_stereo_top_down", StringComparison.OrdinalIgnoreCase))
+		if (formatName.Equals("VR_360_stereo_top_down", StringComparison.OrdinalIgnoreCase))
 		{
 			this.imageFormat = ImageDrariTec.ImageFormat.VR_360_stereo_top_down;
 			return;
 		}
-		if (LDMDAFFEJHB.Equals("VR_360_stereo_cubemap", StringComparison.OrdinalIgnoreCase))
+		if (formatName.Equals("VR_360_stereo_cubemap", StringComparison.OrdinalIgnoreCase))
 		{
 			this.imageFormat = ImageDrariTec.ImageFormat.VR_360_stereo_cubemap;
 			return;
 		}
-		if (LDMDAFFEJHB.Equals("VR_180_stereo_left_right_canon52", StringComparison.OrdinalIgnoreCase))
+		if (formatName.Equals("VR_180_stereo_left_right_canon52", StringComparison.OrdinalIgnoreCase))
 		{
 			this.imageFormat = ImageDrariTec.ImageFormat.VR_180_stereo_left_right_canon52;
 			return;
 		}
-		if (LDMDAFFEJHB.Equals("Regular_3D", StringComparison.OrdinalIgnoreCase))
+		if (formatName.Equals("Regular_3D", StringComparison.OrdinalIgnoreCase))
 		{
 			this.imageFormat = ImageDrariTec.ImageFormat.Regular_3D;
 			return;
 		}
-		if (LDMDAFFEJHB.Equals("Regular_3D_half", StringComparison.OrdinalIgnoreCase))
+		if (formatName.Equals("Regular_3D_half", StringComparison.OrdinalIgnoreCase))
 		{
 			this.imageFormat = ImageDrariTec.ImageFormat.Regular_3D_half;
 			return;
 		}
-		if (LDMDAFFEJHB.Equals("Cylinder_mono", StringComparison.OrdinalIgnoreCase))
+		if (formatName.Equals("Cylinder_mono", StringComparison.OrdinalIgnoreCase))
 		{
 			this.imageFormat = ImageDrariTec.ImageFormat.Cylinder_mono;
 			return;
 		}
-		if (LDMDAFFEJHB.Equals("Cylinder_stereo_left_right", StringComparison.OrdinalIgnoreCase))
+		if (formatName.Equals("Cylinder_stereo_left_right", StringComparison.OrdinalIgnoreCase))
 		{
 			this.imageFormat = ImageDrariTec.ImageFormat.Cylinder_stereo_left_right;
 			return;
 		}
-		if (LDMDAFFEJHB.Equals("Cylinder_stereo_left_right_half", StringComparison.OrdinalIgnoreCase))
+		if (formatName.Equals("Cylinder_stereo_left_right_half", StringComparison.OrdinalIgnoreCase))
 		{
 			this.imageFormat = ImageDrariTec.ImageFormat.Cylinder_stereo_left_right_half;
 			return;
 		}
-		if (LDMDAFFEJHB.Equals("Cylinder_stereo_top_down", StringComparison.OrdinalIgnoreCase))
+		if (formatName.Equals("Cylinder_stereo_top_down", StringComparison.OrdinalIgnoreCase))
 		{
 			this.imageFormat = ImageDrariTec.ImageFormat.Cylinder_stereo_top_down;
 			return;
 		}
-		if (LDMDAFFEJHB.Equals("Cylinder_stereo_top_down_half", StringComparison.OrdinalIgnoreCase))
+		if (formatName.Equals("Cylinder_stereo_top_down_half", StringComparison.OrdinalIgnoreCase))
 		{
 			this.imageFormat = ImageDrariTec.ImageFormat.Cylinder_stereo_top_down_half;
 			return;
 		}
-		if (LDMDAFFEJHB.Equals("Regular_3D_top_down", StringComparison.OrdinalIgnoreCase))
+		if (formatName.Equals("Regular_3D_top_down", StringComparison.OrdinalIgnoreCase))
 		{
 			this.imageFormat = ImageDrariTec.ImageFormat.Regular_3D_top_down;
 			return;
 		}
-		if (LDMDAFFEJHB.Equals("Regular_3D_top_down_half", StringComparison.OrdinalIgnoreCase))
+		if (formatName.Equals("Regular_3D_top_down_half", StringComparison.OrdinalIgnoreCase))
 		{
 			this.imageFormat = ImageDrariTec.ImageFormat.Regular_3D_top_down_half;
 			return;
 		}
-		if (LDMDAFFEJHB.Equals("Regular_3D_anaglyph", StringComparison.OrdinalIgnoreCase))
+		if (formatName.Equals("Regular_3D_anaglyph", StringComparison.OrdinalIgnoreCase))
 		{
 			this.imageFormat = ImageDrariTec.ImageFormat.Regular_3D_anaglyph;
 			return;
 		}
-		if (LDMDAFFEJHB.Equals("Unknown", StringComparison.OrdinalIgnoreCase))
+		if (formatName.Equals("Unknown", StringComparison.OrdinalIgnoreCase))
 		{
 			this.imageFormat = ImageDrariTec.ImageFormat.Unknown;
 		}

@@ -49,7 +49,7 @@ namespace Paroxe.SuperCalendar.Internal
                 m_Calendar = GetComponentInParent<Calendar>();
             }
 
-            if (m_Calendar.FIBFMPGGINJ)
+            if (m_Calendar.m_AnimatePanels)
             {
                 m_AnimationValue += Time.deltaTime / m_DefaultDuration;
                 if (m_AnimationValue >= 1f)

@@ -64,31 +64,31 @@ public class MenuStripParser
                                     switch (keys[0].ToLower())
                                     {
                                         case "alt":
-                                            item.shortcutKey = Brabefen.UI.MenuStripUI.MenuStripItemData.MNEEKENLKLD.Alt;
+                                            item.shortcutKey = Brabefen.UI.MenuStripUI.MenuStripItemData.ShortcutModifier.Alt;
                                             item.shortcutLetter = keys[1];
                                             break;
                                             
                                         case "shift":
-                                            item.shortcutKey = Brabefen.UI.MenuStripUI.MenuStripItemData.MNEEKENLKLD.Shift;
+                                            item.shortcutKey = Brabefen.UI.MenuStripUI.MenuStripItemData.ShortcutModifier.Shift;
                                             item.shortcutLetter = keys[1];
                                             break;
                                             
                                         case "ctrl":
                                             if (keys[1].ToLower() == "alt")
                                             {
-                                                item.shortcutKey = Brabefen.UI.MenuStripUI.MenuStripItemData.MNEEKENLKLD.Ctrl_Alt;
+                                                item.shortcutKey = Brabefen.UI.MenuStripUI.MenuStripItemData.ShortcutModifier.Ctrl_Alt;
                                                 item.shortcutLetter = keys[2];
                                             }
                                             else
                                             {
                                                 if (keys[1].ToLower() == "shift")
                                                 {
-                                                    item.shortcutKey = Brabefen.UI.MenuStripUI.MenuStripItemData.MNEEKENLKLD.Ctrl_Shift;
+                                                    item.shortcutKey = Brabefen.UI.MenuStripUI.MenuStripItemData.ShortcutModifier.Ctrl_Shift;
                                                     item.shortcutLetter = keys[2];
                                                 }
                                                 else
                                                 {
-                                                    item.shortcutKey = Brabefen.UI.MenuStripUI.MenuStripItemData.MNEEKENLKLD.Ctrl;
+                                                    item.shortcutKey = Brabefen.UI.MenuStripUI.MenuStripItemData.ShortcutModifier.Ctrl;
                                                     item.shortcutLetter = keys[1];
                                                 }
                                             }

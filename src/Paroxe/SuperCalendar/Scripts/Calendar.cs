@@ -29,7 +29,7 @@ namespace Paroxe.SuperCalendar
         public bool m_DaySelectionMode;
 
         // Animate the panel changes.
-        public bool FIBFMPGGINJ = true;
+        public bool m_AnimatePanels = true;
 
         public CalendarBottomContent[] m_Panels;
 
@@ -43,7 +43,7 @@ namespace Paroxe.SuperCalendar
         public DateTime m_CurrentDate = DateTime.Now;
 
         // Raised on every change of the date or time (the clock needles follow it).
-        public event Action<DateTime> FJPENGICEDO;
+        public event Action<DateTime> DateTimeChanged;
 
         private int m_ShownPanel = -1;
 
@@ -57,30 +57,14 @@ namespace Paroxe.SuperCalendar
             }
         }
 
-        public DateTime OFCFDNGCIEC
-        {
-            get { return CurrentDate; }
-            set { CurrentDate = value; }
-        }
-
         public SelectionModeType SelectionMode
         {
             get { return m_CalendarSelectionMode; }
         }
 
-        public SelectionModeType PBBLBJNNLPB
-        {
-            get { return SelectionMode; }
-        }
-
         public bool IsDateSelected
         {
             get { return m_DaySelectionMode; }
-        }
-
-        public bool MFIDMMBEAIL
-        {
-            get { return IsDateSelected; }
         }
 
         // The year picker pages by decade: one year before the decade to one after (12 cells).
@@ -190,8 +174,8 @@ namespace Paroxe.SuperCalendar
         private void OnDateTimeChanged()
         {
             UpdatePickers();
-            if (FJPENGICEDO != null)
-                FJPENGICEDO(m_CurrentDate);
+            if (DateTimeChanged != null)
+                DateTimeChanged(m_CurrentDate);
         }
 
         private void FindPickers()

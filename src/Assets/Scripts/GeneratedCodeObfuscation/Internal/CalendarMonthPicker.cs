@@ -25,7 +25,7 @@ namespace Paroxe.SuperCalendar.Internal
 
         public void OnCellSelected(CalendarCell cell)
         {
-            m_Calendar.OFCFDNGCIEC = new DateTime(m_Calendar.OFCFDNGCIEC.Year, cell.transform.GetSiblingIndex() + 1, Mathf.Clamp(m_Calendar.OFCFDNGCIEC.Day, 1, DateTime.DaysInMonth(m_Calendar.OFCFDNGCIEC.Year, cell.transform.GetSiblingIndex() + 1)), m_Calendar.OFCFDNGCIEC.Hour, m_Calendar.OFCFDNGCIEC.Minute, m_Calendar.OFCFDNGCIEC.Second, m_Calendar.OFCFDNGCIEC.Millisecond, m_Calendar.OFCFDNGCIEC.Kind);
+            m_Calendar.CurrentDate = new DateTime(m_Calendar.CurrentDate.Year, cell.transform.GetSiblingIndex() + 1, Mathf.Clamp(m_Calendar.CurrentDate.Day, 1, DateTime.DaysInMonth(m_Calendar.CurrentDate.Year, cell.transform.GetSiblingIndex() + 1)), m_Calendar.CurrentDate.Hour, m_Calendar.CurrentDate.Minute, m_Calendar.CurrentDate.Second, m_Calendar.CurrentDate.Millisecond, m_Calendar.CurrentDate.Kind);
             m_Calendar.OnMonthSelected();
         }
         
@@ -34,7 +34,7 @@ namespace Paroxe.SuperCalendar.Internal
             CacheCells();
             for (int i = 0; i < m_Cells.Length; ++i)
             {
-                if ((int)m_Calendar.PBBLBJNNLPB > 2 || m_Calendar.MFIDMMBEAIL)
+                if ((int)m_Calendar.SelectionMode > 2 || m_Calendar.IsDateSelected)
                 {
                     if (m_Cells[i].transform.GetSiblingIndex() + 1 == date.Month)
                     {

@@ -17,17 +17,6 @@ namespace Brabefen.UI.MenuStripUI
             Ctrl_Alt
         }
 
-        // The parser's name for the shortcut modifiers: the same values as ShortcutModifier.
-        public static class MNEEKENLKLD
-        {
-            public const ShortcutModifier None = ShortcutModifier.None;
-            public const ShortcutModifier Alt = ShortcutModifier.Alt;
-            public const ShortcutModifier Shift = ShortcutModifier.Shift;
-            public const ShortcutModifier Ctrl = ShortcutModifier.Ctrl;
-            public const ShortcutModifier Ctrl_Shift = ShortcutModifier.Ctrl_Shift;
-            public const ShortcutModifier Ctrl_Alt = ShortcutModifier.Ctrl_Alt;
-        }
-
         public string name = "";
         public int level;
         public Sprite icon;

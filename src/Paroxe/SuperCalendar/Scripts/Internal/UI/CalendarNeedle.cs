@@ -91,8 +91,8 @@ namespace Paroxe.SuperCalendar.Internal
                         hourDelta = -1;
                     }
 
-                    var shifted = m_Calendar.OFCFDNGCIEC.AddHours(hourDelta);
-                    m_Calendar.OFCFDNGCIEC = new DateTime(shifted.Year, shifted.Month, shifted.Day, shifted.Hour,
+                    var shifted = m_Calendar.CurrentDate.AddHours(hourDelta);
+                    m_Calendar.CurrentDate = new DateTime(shifted.Year, shifted.Month, shifted.Day, shifted.Hour,
                         newMinute, shifted.Second, shifted.Millisecond, shifted.Kind);
                 }
                 else if (m_NeedleType == NeedleHand.Second)
@@ -109,13 +109,13 @@ namespace Paroxe.SuperCalendar.Internal
                         minuteDelta = -1;
                     }
 
-                    var shifted = m_Calendar.OFCFDNGCIEC.AddMinutes(minuteDelta);
-                    m_Calendar.OFCFDNGCIEC = new DateTime(shifted.Year, shifted.Month, shifted.Day, shifted.Hour,
+                    var shifted = m_Calendar.CurrentDate.AddMinutes(minuteDelta);
+                    m_Calendar.CurrentDate = new DateTime(shifted.Year, shifted.Month, shifted.Day, shifted.Hour,
                         shifted.Minute, newSecond, shifted.Millisecond, shifted.Kind);
                 }
                 else if (m_NeedleType == NeedleHand.Hour)
                 {
-                    var currentHour = m_Calendar.OFCFDNGCIEC.Hour;
+                    var currentHour = m_Calendar.CurrentDate.Hour;
                     var previousHour = (12 - (int) previousRotation.eulerAngles.z / 30) % 12;
                     var newHour = (12 - (int) transform.localRotation.eulerAngles.z / 30) % 12;
                     var hourDelta = 0;
@@ -135,8 +135,8 @@ namespace Paroxe.SuperCalendar.Internal
                     }
 
                     hourDelta = newHour - previousHour;
-                    var shifted = m_Calendar.OFCFDNGCIEC.AddHours(hourDelta);
-                    m_Calendar.OFCFDNGCIEC = new DateTime(shifted.Year, shifted.Month, shifted.Day, shifted.Hour,
+                    var shifted = m_Calendar.CurrentDate.AddHours(hourDelta);
+                    m_Calendar.CurrentDate = new DateTime(shifted.Year, shifted.Month, shifted.Day, shifted.Hour,
                         shifted.Minute, shifted.Second, shifted.Millisecond, shifted.Kind);
                 }
             }
@@ -152,9 +152,9 @@ namespace Paroxe.SuperCalendar.Internal
 
             if (!m_IsRegistered)
             {
-                m_Calendar.FJPENGICEDO += OnTimeChanged;
+                m_Calendar.DateTimeChanged += OnTimeChanged;
                 m_IsRegistered = true;
-                OnTimeChanged(m_Calendar.OFCFDNGCIEC);
+                OnTimeChanged(m_Calendar.CurrentDate);
             }
         }
 
@@ -163,7 +163,7 @@ namespace Paroxe.SuperCalendar.Internal
             base.OnDisable();
             if (m_IsRegistered)
             {
-                m_Calendar.FJPENGICEDO -= OnTimeChanged;
+                m_Calendar.DateTimeChanged -= OnTimeChanged;
                 m_IsRegistered = false;
             }
         }
