@@ -11,7 +11,7 @@ using UnityEngine;
 using Xunit;
 using static SceneEnv;
 
-// J21 the dual-fisheye converter (maps downloaded from the web stand-in) and J22 the version check (page on the web stand-in).
+// The dual-fisheye converter (maps downloaded from the web stand-in) and the version check (page on the web stand-in).
 public class ConverterVersionTests
 {
     static readonly string[] Hosts = { "files.example", "www.dropbox.com", "updates.example" };

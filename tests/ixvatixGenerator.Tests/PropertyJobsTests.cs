@@ -9,7 +9,7 @@ using UnityEngine;
 using Xunit;
 using static SceneEnv;
 
-// Issue 11 (jobs J8-J13): image properties, GPS, effects, phobias, audio and capture time, from the built scene with imported images.
+// Image properties, GPS, effects, phobias, audio and capture time, from the built scene with imported images.
 public class PropertyJobsTests
 {
     // The scene started and a.jpg and b.jpg (64x32) imported through the file dialog; a.jpg, the current image, carries EXIF GPS (48.5 N, 11.25 E)

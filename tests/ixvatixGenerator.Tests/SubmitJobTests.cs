@@ -12,7 +12,7 @@ using UnityEngine.UI;
 using Xunit;
 using static SceneEnv;
 
-// J20: the send dialog mails the submission through the SMTP stand-in (STARTTLS, AUTH LOGIN) or shows why it does not.
+// The send dialog mails the submission through the SMTP stand-in (STARTTLS, AUTH LOGIN) or shows why it does not.
 public class SubmitJobTests
 {
     const string User = "submit@ixvatix.test", Password = "secret";
