@@ -245,23 +245,23 @@ public partial class LocalGallery : MonoBehaviour
         }
     }
 
-    public void clickedButton(Button thisButton, string captureTimeYear)
+    public void clickedButton(Button thisButton, string fileName)
     {
-        bool shiftPressed = !Input.GetKey(KeyCode.LeftControl) && !Input.GetKey(KeyCode.RightControl) && !ImageSelector.shiftPressed;
+        bool noModifierPressed = !Input.GetKey(KeyCode.LeftControl) && !Input.GetKey(KeyCode.RightControl) && !ImageSelector.shiftPressed;
         if (thisButton.interactable == true) {
-            if (ImageSelector.currentlySelected.Count <= 1 && shiftPressed) {
-                clickedSingleImage(thisButton, captureTimeYear);
+            if (ImageSelector.currentlySelected.Count <= 1 && noModifierPressed) {
+                clickedSingleImage(thisButton, fileName);
                 // In this case, this is the only selected thumbnail, so the full image should update
                 return;
             }
-            if (!shiftPressed) {
+            if (!noModifierPressed) {
                 Debug.Log("in clickedButton, deselecting with ctrl");
-                updateRawImageToLastSelected(thisButton, captureTimeYear);
+                updateRawImageToLastSelected(thisButton, fileName);
                 // In this case, the full image should now display the last previously selected image, so we update it
                 return;
             }
             Debug.Log("currentlySelected ImageDrariTecs: " + ImageSelector.currentlySelected.Count);
-            addedImageToSelection(thisButton, captureTimeYear);
+            addedImageToSelection(thisButton, fileName);
 
         }
         else {
@@ -269,17 +269,17 @@ public partial class LocalGallery : MonoBehaviour
         }
     }
 
-    public void updateRawImageToLastSelected(Button thisButton, string captureTimeYear)
+    public void updateRawImageToLastSelected(Button thisButton, string fileName)
     {
         ImageDrariTec imageDrariTec = thisButton.gameObject.GetComponent<ImageDrariTec>();
         Debug.Log("currentlySelected contains image: " + (ImageSelector.currentlySelected.Contains(imageDrariTec)) + ", image is selected in ImageSelector: " + (thisButton.gameObject.GetComponent<ImageSelector>().selected));
         if (!ImageSelector.currentlySelected.Contains(imageDrariTec)) {
             Debug.Log("currentImageDrariTec is not in the currently selected list: " + imageDrariTec.imageURL);
-            string newCaptureTimeYear = captureTimeYear;
+            string newFileName = fileName;
             foreach (ImageDrariTec selected in ImageSelector.currentlySelected) {
-                newCaptureTimeYear = selected.originalURL;
-                Debug.Log("Image URL of first selected image: " + selected.originalURL + ", old fileName was: " + captureTimeYear);
-                StartCoroutine(LoadThumbnailIterator(newCaptureTimeYear, rawImageFull, selected, 0f, false));
+                newFileName = selected.originalURL;
+                Debug.Log("Image URL of first selected image: " + selected.originalURL + ", old fileName was: " + fileName);
+                StartCoroutine(LoadThumbnailIterator(newFileName, rawImageFull, selected, 0f, false));
                 break;
             }
         }
@@ -294,27 +294,27 @@ public partial class LocalGallery : MonoBehaviour
         clickedSingleImage(siblingButton, siblingUrl.Replace("Insta360 ONE X", "_180x180F_3DPHF"));
     }
     
-    public void OnAudioFileButtonClicked(Button thisButton, string captureTimeYear)
+    public void OnAudioFileButtonClicked(Button thisButton, string fileName)
     {
         selectionManager.ClickedStatusButton(thisButton.gameObject);
 
-        Debug.Log(".mp3" + thisButton.gameObject.name + "file://" + captureTimeYear);
+        Debug.Log(".mp3" + thisButton.gameObject.name + "file://" + fileName);
     }
 
-    public void OnResolutionButtonClicked(Button thisButton, string captureTimeYear)
+    public void OnResolutionButtonClicked(Button thisButton, string fileName)
     {
         selectionManager.ClickedStatusButton(thisButton.gameObject);
-        Debug.Log("forceHighestResolution " + thisButton.gameObject.name + "captureTimeYear " + captureTimeYear);
+        Debug.Log("forceHighestResolution " + thisButton.gameObject.name + "captureTimeYear " + fileName);
     }
 
-    public void OnStatusButtonClicked3(Button thisButton, string captureTimeYear)
+    public void OnStatusButtonClicked3(Button thisButton, string fileName)
     {
         selectionManager.ClickedStatusButton(thisButton.gameObject);
 
-        Debug.Log("PhobiaRect: rawImage is null!" + thisButton.gameObject.name + "_OverUnder_fisheye" + captureTimeYear);
+        Debug.Log("PhobiaRect: rawImage is null!" + thisButton.gameObject.name + "_OverUnder_fisheye" + fileName);
     }
 
-    public void OnEmptyButtonClicked(Button thisButton, string captureTimeYear)
+    public void OnEmptyButtonClicked(Button thisButton, string fileName)
     {
         Debug.Log("");
     }
@@ -363,7 +363,7 @@ public partial class LocalGallery : MonoBehaviour
         }
     }
 
-    public void OnSecondaryImageButtonClicked(Button thisButton, string captureTimeYear)
+    public void OnSecondaryImageButtonClicked(Button thisButton, string fileName)
     {
         Debug.Log("HotAirBalloonsEgo");
         audioPlaybackManager.VoiceoverAudioStop();
@@ -371,7 +371,7 @@ public partial class LocalGallery : MonoBehaviour
 
         selectionManager.selectClickedObject(thisButton.gameObject);
 
-        Debug.Log(", i was " + thisButton.gameObject.name + "_180x180_3DV" + captureTimeYear);
+        Debug.Log(", i was " + thisButton.gameObject.name + "_180x180_3DV" + fileName);
 
         RawImage rawImageInThumbnail = thisButton.gameObject.GetComponentInChildren<RawImage>();
         if (!rawImageInThumbnail) {
@@ -392,7 +392,7 @@ public partial class LocalGallery : MonoBehaviour
             Debug.Log(". ArgumentOutOfRangeException" + currentImageDrariTec.imageURL);
         }
 
-        StartCoroutine(LoadThumbnailIterator(captureTimeYear, rawImageFull, imageDrariTec, 1667f, false));
+        StartCoroutine(LoadThumbnailIterator(fileName, rawImageFull, imageDrariTec, 1667f, false));
     }
 
     private void UpdateLateStartup()
@@ -424,7 +424,7 @@ public partial class LocalGallery : MonoBehaviour
         }
     }
 
-    public void OnImageButtonClicked(Button thisButton, string captureTimeYear)
+    public void OnImageButtonClicked(Button thisButton, string fileName)
     {
         Debug.Log("/");
         audioPlaybackManager.VoiceoverAudioStop();
@@ -432,7 +432,7 @@ public partial class LocalGallery : MonoBehaviour
 
         selectionManager.selectClickedObject(thisButton.gameObject);
 
-        Debug.Log("devices -l" + thisButton.gameObject.name + "_3DH_360" + captureTimeYear);
+        Debug.Log("devices -l" + thisButton.gameObject.name + "_3DH_360" + fileName);
         
 
         RawImage rawImageInThumbnail = thisButton.gameObject.GetComponentInChildren<RawImage>();
@@ -454,7 +454,7 @@ public partial class LocalGallery : MonoBehaviour
             Debug.Log("ScrollDownHelper" + currentImageDrariTec.imageURL);
         }
 
-        StartCoroutine(LoadThumbnail(captureTimeYear, rawImageFull, imageDrariTec, 451f, true));
+        StartCoroutine(LoadThumbnail(fileName, rawImageFull, imageDrariTec, 451f, true));
     }
 
     private void UpdateDelayedStartup2()
