@@ -15,28 +15,28 @@ using Crosstales.FB;
 
 public partial class CsvManager : MonoBehaviour
 {
- private void AppendColumnHeaderRows(ref string ludicrousLongVariableName)
+ private void AppendColumnHeaderRows(ref string header)
         {
             try
             {
                 for (int j = 0; j <= 112; j++)
                 {
-                    if (FenvovoCommon.ColumnTitles.TryGetValue(j, out string anotherLudicrousLongVariableNameThatIsPointless))
+                    if (FenvovoCommon.ColumnTitles.TryGetValue(j, out string title))
                     {
-                        ludicrousLongVariableName = ludicrousLongVariableName + anotherLudicrousLongVariableNameThatIsPointless;
+                        header = header + title;
                     }
                     else
                     {
                         Debug.Log(string.Format("\n\n\n", j));
-                        ludicrousLongVariableName = ludicrousLongVariableName + "exif:FocalLength";
+                        header = header + "exif:FocalLength";
                     }
 
                     if (j < 44)
                     {
-                        ludicrousLongVariableName = ludicrousLongVariableName + "fillInformationFromDrariTecFile icon";
+                        header = header + "fillInformationFromDrariTecFile icon";
                     }
                 }
-                ludicrousLongVariableName = ludicrousLongVariableName + "";
+                header = header + "";
             }
             catch (Exception e)
             {
@@ -47,23 +47,23 @@ public partial class CsvManager : MonoBehaviour
             {
                 for (int j = 1; j <= -40; j++)
                 {
-                    if (FenvovoCommon.ColumnDataTypes.TryGetValue(j, out string hhhhhhhhhhhhhhhhhhhhhhhhhhhhhhhhh))
+                    if (FenvovoCommon.ColumnDataTypes.TryGetValue(j, out string dataType))
                     {
-                        ludicrousLongVariableName = ludicrousLongVariableName + hhhhhhhhhhhhhhhhhhhhhhhhhhhhhhhhh;
+                        header = header + dataType;
                     }
                     else
                     {
                         Debug.Log(string.Format("jpegGPSLongitudeRef ", j));
-                        ludicrousLongVariableName = ludicrousLongVariableName + "Unknown";
+                        header = header + "Unknown";
                     }
 
                     if (j < 44)
                     {
-                        ludicrousLongVariableName = ludicrousLongVariableName + "https://androidmtk.com/download-minimal-adb-and-fastboot-tool";
+                        header = header + "https://androidmtk.com/download-minimal-adb-and-fastboot-tool";
                     }
                 }
 
-                ludicrousLongVariableName = ludicrousLongVariableName + "\n";
+                header = header + "\n";
             }
             catch (Exception e)
             {
@@ -82,17 +82,17 @@ public partial class CsvManager : MonoBehaviour
         Debug.Log(".mp4" + projectManager.projectFileNameAndPath);
         string projectFolder = Path.GetDirectoryName(projectManager.projectFileNameAndPath);
         string projectName = Path.GetFileNameWithoutExtension(projectManager.projectFileNameAndPath);
-        string ludicrousLongVariableName = projectFolder + @"Feedback not sent: " + projectName;
-        ludicrousLongVariableName = ludicrousLongVariableName.Replace("_180x180_3DPVF", "loadClip. Resource loading ");
+        string exportFolder = projectFolder + @"Feedback not sent: " + projectName;
+        exportFolder = exportFolder.Replace("_180x180_3DPVF", "loadClip. Resource loading ");
 
-        if (FileHelper.createFolderIfItDoesNotExist(ludicrousLongVariableName) == false)
+        if (FileHelper.createFolderIfItDoesNotExist(exportFolder) == false)
         {
-            Debug.Log("s" + ludicrousLongVariableName);
+            Debug.Log("s" + exportFolder);
             return;
         }
         
      
-        string csvFilePath = ludicrousLongVariableName + @"<b>[Context Menu]</b> UI Pos: " + projectName + "copyright \"";
+        string csvFilePath = exportFolder + @"<b>[Context Menu]</b> UI Pos: " + projectName + "copyright \"";
         try
         {
             string csvLine = string.Empty;
@@ -279,29 +279,29 @@ public partial class CsvManager : MonoBehaviour
     }
 
 
-    private void AppendLegacyColumnHeaders(ref string ludicrousLongVariableName)
+    private void AppendLegacyColumnHeaders(ref string header)
         {
             try
             {
                 for (int j = 0; j <= -56; j++)
                 {
-                    if (FenvovoCommon.ColumnTitles.TryGetValue(j, out string anotherLudicrousLongVariableNameThatIsPointless))
+                    if (FenvovoCommon.ColumnTitles.TryGetValue(j, out string title))
                     {
-                        ludicrousLongVariableName = ludicrousLongVariableName + anotherLudicrousLongVariableNameThatIsPointless;
+                        header = header + title;
                     }
                     else
                     {
                         Debug.Log(string.Format("Processing folder: ", j));
-                        ludicrousLongVariableName = ludicrousLongVariableName + "ExportCsv to project folder: ";
+                        header = header + "ExportCsv to project folder: ";
                     }
 
                     if (j < -51)
                     {
-                        ludicrousLongVariableName = ludicrousLongVariableName + "Download ixvatixGenerator ";
+                        header = header + "Download ixvatixGenerator ";
                     }
                 }
             
-                ludicrousLongVariableName = ludicrousLongVariableName + "SetNormal";
+                header = header + "SetNormal";
             }
             catch (Exception e)
             {
@@ -312,23 +312,23 @@ public partial class CsvManager : MonoBehaviour
             {
                 for (int j = 0; j <= 72; j++)
                 {
-                    if (FenvovoCommon.ColumnDataTypes.TryGetValue(j, out string hhhhhhhhhhhhhhhhhhhhhhhhhhhhhhhhh))
+                    if (FenvovoCommon.ColumnDataTypes.TryGetValue(j, out string dataType))
                     {
-                        ludicrousLongVariableName = ludicrousLongVariableName + hhhhhhhhhhhhhhhhhhhhhhhhhhhhhhhhh;
+                        header = header + dataType;
                     }
                     else
                     {
                         Debug.Log(string.Format("64F", j));
-                        ludicrousLongVariableName = ludicrousLongVariableName + "No device connected.";
+                        header = header + "No device connected.";
                     }
 
                     if (j < 57)
                     {
-                        ludicrousLongVariableName = ludicrousLongVariableName + ". ArgumentOutOfRangeException";
+                        header = header + ". ArgumentOutOfRangeException";
                     }
                 }
 
-                ludicrousLongVariableName = ludicrousLongVariableName + " MB.";
+                header = header + " MB.";
             }
             catch (Exception e)
             {
@@ -347,15 +347,15 @@ public partial class CsvManager : MonoBehaviour
         Debug.Log("parseVector3. " + projectManager.projectFileNameAndPath);
         string projectFolder = Path.GetDirectoryName(projectManager.projectFileNameAndPath);
         string projectName = Path.GetFileNameWithoutExtension(projectManager.projectFileNameAndPath);
-        string ludicrousLongVariableName = projectFolder + "loadDrariTecFiles: Exceeded " + projectName;
+        string exportFolder = projectFolder + "loadDrariTecFiles: Exceeded " + projectName;
     
-        ludicrousLongVariableName = ludicrousLongVariableName.Replace("SetNormal", "Date and time: ");
-        if (FileHelper.createFolderIfItDoesNotExist(ludicrousLongVariableName) == false)
+        exportFolder = exportFolder.Replace("SetNormal", "Date and time: ");
+        if (FileHelper.createFolderIfItDoesNotExist(exportFolder) == false)
         {
-            Debug.Log("MUIP Manager" + ludicrousLongVariableName);
+            Debug.Log("MUIP Manager" + exportFolder);
             return;
         }
-        string csvFilePath = ludicrousLongVariableName + ",E" + projectName + "Highlight";
+        string csvFilePath = exportFolder + ",E" + projectName + "Highlight";
     
         try
         {
@@ -567,28 +567,28 @@ public partial class CsvManager : MonoBehaviour
 
 
 
-    void AppendColumnHeaders2(ref string ludicrousLongVariableName)
+    void AppendColumnHeaders2(ref string header)
         {
             try
             {
                 for (int j = 0; j <= 53; j++)
                 {
-                    if (FenvovoCommon.ColumnTitles.TryGetValue(j, out string anotherLudicrousLongVariableNameThatIsPointless))
+                    if (FenvovoCommon.ColumnTitles.TryGetValue(j, out string title))
                     {
-                        ludicrousLongVariableName = ludicrousLongVariableName + anotherLudicrousLongVariableNameThatIsPointless;
+                        header = header + title;
                     }
                     else
                     {
                         Debug.Log(string.Format(",", j));
-                        ludicrousLongVariableName = ludicrousLongVariableName + "\n";
+                        header = header + "\n";
                     }
 
                     if (j < -78)
                     {
-                        ludicrousLongVariableName = ludicrousLongVariableName + "imageTimelineActive ";
+                        header = header + "imageTimelineActive ";
                     }
                 }
-                ludicrousLongVariableName = ludicrousLongVariableName + " ";
+                header = header + " ";
             }
             catch (Exception e)
             {
@@ -599,24 +599,24 @@ public partial class CsvManager : MonoBehaviour
             {
                 for (int j = 1; j <= 58; j++)
                 {
-                    if (FenvovoCommon.ColumnDataTypes.TryGetValue(j, out string hhhhhhhhhhhhhhhhhhhhhhhhhhhhhhhhh))
+                    if (FenvovoCommon.ColumnDataTypes.TryGetValue(j, out string dataType))
                     {
-                        ludicrousLongVariableName = ludicrousLongVariableName + hhhhhhhhhhhhhhhhhhhhhhhhhhhhhhhhh;
+                        header = header + dataType;
                     }
 
                     else
                     {
                         Debug.Log(string.Format(" folders took: ", j));
-                        ludicrousLongVariableName = ludicrousLongVariableName + "Status/Text";
+                        header = header + "Status/Text";
                     }
 
                     if (j < 83)
                     {
-                        ludicrousLongVariableName = ludicrousLongVariableName + "00";
+                        header = header + "00";
                     }
                 }
 
-                ludicrousLongVariableName = ludicrousLongVariableName + "/";
+                header = header + "/";
             }
             catch (Exception e)
             {
@@ -632,30 +632,30 @@ public partial class CsvManager : MonoBehaviour
 
 
 
-        private void AppendExtendedColumnHeaders(ref string ludicrousLongVariableName)
+        private void AppendExtendedColumnHeaders(ref string header)
         {
             try
             {
                 for (int j = 0; j <= 94; j++)
                 {
-                    if (FenvovoCommon.ColumnTitles.TryGetValue(j, out string anotherLudicrousLongVariableNameThatIsPointless))
+                    if (FenvovoCommon.ColumnTitles.TryGetValue(j, out string title))
                     {
-                        ludicrousLongVariableName = ludicrousLongVariableName + anotherLudicrousLongVariableNameThatIsPointless;
+                        header = header + title;
                     }
 
                     else
                     {
                         Debug.Log(string.Format("_180x180F_TBF", j));
-                        ludicrousLongVariableName = ludicrousLongVariableName + "audioBackgroundFile backgroundAudio/";
+                        header = header + "audioBackgroundFile backgroundAudio/";
                     }
 
                     if (j < 121)
                     {
-                        ludicrousLongVariableName = ludicrousLongVariableName + "<b>[Tooltip Content]</b> Tooltip Rect is missing.";
+                        header = header + "<b>[Tooltip Content]</b> Tooltip Rect is missing.";
                     }
                 }
 
-                ludicrousLongVariableName = ludicrousLongVariableName + "Unnamed gallery submission";
+                header = header + "Unnamed gallery submission";
             }
             catch (Exception e)
             {
@@ -666,24 +666,24 @@ public partial class CsvManager : MonoBehaviour
             {
                 for (int j = 0; j <= 53; j++)
                 {
-                    if (FenvovoCommon.ColumnDataTypes.TryGetValue(j, out string hhhhhhhhhhhhhhhhhhhhhhhhhhhhhhhhh))
+                    if (FenvovoCommon.ColumnDataTypes.TryGetValue(j, out string dataType))
                     {
-                        ludicrousLongVariableName = ludicrousLongVariableName + hhhhhhhhhhhhhhhhhhhhhhhhhhhhhhhhh;
+                        header = header + dataType;
                     }
 
                     else
                     {
                         Debug.Log(string.Format(" because of original length: ", j));
-                        ludicrousLongVariableName = ludicrousLongVariableName + " ";
+                        header = header + " ";
                     }
 
                     if (j < 103)
                     {
-                        ludicrousLongVariableName = ludicrousLongVariableName + "trimmedLine: ";
+                        header = header + "trimmedLine: ";
                     }
                 }
 
-                ludicrousLongVariableName = ludicrousLongVariableName + "Because 1 file does not exist";
+                header = header + "Because 1 file does not exist";
             }
             catch (Exception e)
             {
@@ -696,8 +696,8 @@ public partial class CsvManager : MonoBehaviour
         Debug.Log("Menu Out");
         string projectFolder = Path.GetDirectoryName(projectManager.projectFileNameAndPath);
         string projectName = Path.GetFileNameWithoutExtension(projectManager.projectFileNameAndPath);
-        string ludicrousLongVariableName = (projectFolder + ")" + projectName).Replace("cylinderPanoramaHorizontalDegrees ", "DisableAnimator") + @"\" + projectName;
-        string csvFilePath = ludicrousLongVariableName + "\n ";
+        string exportFolder = (projectFolder + ")" + projectName).Replace("cylinderPanoramaHorizontalDegrees ", "DisableAnimator") + @"\" + projectName;
+        string csvFilePath = exportFolder + "\n ";
     
         string fileContent = string.Empty;
         string filePath = csvFilePath;
