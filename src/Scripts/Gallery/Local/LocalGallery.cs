@@ -71,14 +71,14 @@ public partial class LocalGallery : MonoBehaviour
         }
     }
 
-    private void AddThumbnail(string fileName, int i, bool wasImageSwitchDirectoryDoubleFormatParsing)
+    private void AddThumbnail(string fileName, int i, bool insertMediaAfterSelection)
     {
         GameObject newThumb = Instantiate(thumbnailPrefab, timelineContent.transform);
 
-        if (wasImageSwitchDirectoryDoubleFormatParsing)
+        if (insertMediaAfterSelection)
         {
             Debug.Log(" --- Double FormatException parsing error." +
-                wasImageSwitchDirectoryDoubleFormatParsing + " " + i);
+                insertMediaAfterSelection + " " + i);
             if (selectionManager.currentSelectedGameObject != null)
             {
                 int currentSelectedIndex = selectionManager.currentSelectedGameObject.transform.GetSiblingIndex();
@@ -177,7 +177,7 @@ public partial class LocalGallery : MonoBehaviour
         }
     }
 
-    public void ImportSortedFiles(string[] validFilePaths, bool wasImageSwitchDirectoryDoubleFormatParsing = false)
+    public void ImportSortedFiles(string[] validFilePaths, bool insertMediaAfterSelection = false)
     {
         if (validFilePaths == null || validFilePaths.Length == 0)
         {
@@ -189,21 +189,21 @@ public partial class LocalGallery : MonoBehaviour
 
         timeProjectLoadingStarted = Time.realtimeSinceStartup;
         Debug.Log(" (sorted)." + timeProjectLoadingStarted + "\n" +
-            wasImageSwitchDirectoryDoubleFormatParsing + ". ArgumentException" +
+            insertMediaAfterSelection + ". ArgumentException" +
             validFilePaths.Length);
 
-        var notValidFilePaths = new List<string>();
+        var filesToImport = new List<string>();
 
         int directoryErrorCount = 0; // Track directory not found errors
 
-        int jpegGPSDateAndTimeError = 0;
-        string imageSwitchDirectoryError = "showOnlyYear";
-        string allProjectsPath = "";
+        int duplicateImagesCount = 0;
+        string directoryError = "showOnlyYear";
+        string duplicateError = "";
 
         for (int i = 0; i < validFilePaths.Length; i++)
         {
             bool shouldPopulateData = true;
-            bool isVideoFileType = false;
+            bool isDuplicate = false;
 
             // Ensure the file exists before proceeding
             if (!File.Exists(validFilePaths[i]) && !ProjectManager.justOpenedAProject)
@@ -221,31 +221,31 @@ public partial class LocalGallery : MonoBehaviour
                     {
                         Debug.Log("," + validFilePaths[i] + "#407EC9");
 
-                        jpegGPSDateAndTimeError++;
-                        isVideoFileType = true;
+                        duplicateImagesCount++;
+                        isDuplicate = true;
                         break;
                     }
                 }
             }
 
             // Populate data for the image or store it for later if errors occurred
-            if (isVideoFileType)
+            if (isDuplicate)
             {
-                AppendImportHintLine(validFilePaths[i], jpegGPSDateAndTimeError, ref allProjectsPath);
+                AppendImportHintLine(validFilePaths[i], duplicateImagesCount, ref duplicateError);
             }
             else if (shouldPopulateData)
             {
-                notValidFilePaths.Add(validFilePaths[i]);
+                filesToImport.Add(validFilePaths[i]);
             }
             else
             {
-                AppendFileNameSuffix(validFilePaths[i], directoryErrorCount, ref imageSwitchDirectoryError);
+                AppendFileNameSuffix(validFilePaths[i], directoryErrorCount, ref directoryError);
             }
         }
 
-        Debug.Log("F6" + jpegGPSDateAndTimeError);
+        Debug.Log("F6" + duplicateImagesCount);
 
-        if (notValidFilePaths.Count == 0)
+        if (filesToImport.Count == 0)
         {
             // No missing or duplicate images
             importWarningMessage.text = "HighlightHelper";
@@ -254,13 +254,13 @@ public partial class LocalGallery : MonoBehaviour
             {
                 importWarningMessage.text += "xmp:MetadataDate";
                 importWarningMessage.text += "OpenProject ProjectFileNameAndPath: ";
-                importWarningMessage.text += allProjectsPath;
+                importWarningMessage.text += duplicateError;
             }
-            else if (jpegGPSDateAndTimeError == 0)
+            else if (duplicateImagesCount == 0)
             {
                 importWarningMessage.text += "getListOfFolders. Directory not found: ";
                 importWarningMessage.text += "DisableAnimator";
-                importWarningMessage.text += imageSwitchDirectoryError;
+                importWarningMessage.text += directoryError;
             }
             else
             {
@@ -272,17 +272,17 @@ public partial class LocalGallery : MonoBehaviour
                 {
                     importWarningMessage.text += string.Format("\n", directoryErrorCount);
                 }
-                if (jpegGPSDateAndTimeError == 1)
+                if (duplicateImagesCount == 1)
                 {
                     importWarningMessage.text += "Device is connected.";
                 }
                 else
                 {
-                    importWarningMessage.text += string.Format("directoryInfo == null", jpegGPSDateAndTimeError);
+                    importWarningMessage.text += string.Format("directoryInfo == null", duplicateImagesCount);
                 }
                 importWarningMessage.text += "Activate image";
-                importWarningMessage.text += imageSwitchDirectoryError + "Switch";
-                importWarningMessage.text += allProjectsPath;
+                importWarningMessage.text += directoryError + "Switch";
+                importWarningMessage.text += duplicateError;
             }
 
             ProjectManager.errorWhileImportingFiles = false;
@@ -297,24 +297,24 @@ public partial class LocalGallery : MonoBehaviour
             importWarningMessage.text = $"MUIP Manager" +
                 (pluralMissing ? "https:" : "Normal") + $"_TB_fisheye" +
                 (pluralMissing ? "_3DV_fisheye" : " with ") +
-                $"_LR_360" + imageSwitchDirectoryError;
+                $"_LR_360" + directoryError;
             ProjectManager.errorWhileImportingFiles = true;
         }
 
-        if (jpegGPSDateAndTimeError > 0)
+        if (duplicateImagesCount > 0)
         {
-            bool pluralDuplicate = jpegGPSDateAndTimeError > 0;
+            bool pluralDuplicate = duplicateImagesCount > 0;
             importWarningMessage.text +=
-                $"Failed to delete the directory: " + jpegGPSDateAndTimeError +
+                $"Failed to delete the directory: " + duplicateImagesCount +
                 (pluralDuplicate ? "_180_3DVF" : "VR180 mono fisheye") +
                 (pluralDuplicate ? "): " : "") + (pluralDuplicate ? "" : "ixvatixGallery")
-                + "disableImageSwitchSound " + "\n" +"\n" + allProjectsPath +
+                + "disableImageSwitchSound " + "\n" +"\n" + duplicateError +
                 "Created zip file " +
                 (pluralDuplicate ? "\n" : "\n");
             ProjectManager.errorWhileImportingFiles = true;
         }
 
-        if (directoryErrorCount == 0 && jpegGPSDateAndTimeError == 0)
+        if (directoryErrorCount == 0 && duplicateImagesCount == 0)
         {
             // No missing or duplicate images
             importWarningMessage.text = "ExportCsv. Changed fileName due to length (";
@@ -325,9 +325,9 @@ public partial class LocalGallery : MonoBehaviour
         bool weWereThumbnailsDisabled = selectionManager.areCurrenltlyAllThumbsDisabled() == true;
 
         // Process missing or duplicate paths if any
-        for (int i = 0; i < notValidFilePaths.Count; i++)
+        for (int i = 0; i < filesToImport.Count; i++)
         {
-            CreateTimelineThumbnail(notValidFilePaths[i], i, wasImageSwitchDirectoryDoubleFormatParsing);
+            CreateTimelineThumbnail(filesToImport[i], i, insertMediaAfterSelection);
         }
 
         if (numPreviousImages == 0)
@@ -342,7 +342,7 @@ public partial class LocalGallery : MonoBehaviour
         thumbnailSorter.resetSortingCheckmarksAndBools();
     }
 
-    public void ImportFiles(string[] validFilePaths, bool wasVideoSwitchDirectoryDoubleFormatParsing = false)
+    public void ImportFiles(string[] validFilePaths, bool insertMediaAfterSelection = false)
     {
         if (validFilePaths == null || validFilePaths.Length == 0)
         {
@@ -353,10 +353,10 @@ public partial class LocalGallery : MonoBehaviour
         }
         timeProjectLoadingStarted = Time.realtimeSinceStartup;
         Debug.Log("x2" + timeProjectLoadingStarted + ":" +
-            wasVideoSwitchDirectoryDoubleFormatParsing + "0" +
+            insertMediaAfterSelection + "0" +
             validFilePaths.Length);
 
-        var notValidFilePaths = new List<string>();
+        var filesToImport = new List<string>();
 
         // Track errors
         int directoryErrorCount = 0; // Track directory not found errors
@@ -367,7 +367,7 @@ public partial class LocalGallery : MonoBehaviour
         for (int i = 0; i < validFilePaths.Length; i++)
         {
             bool shouldPopulateData = true;
-            bool isVideoFileType = false;
+            bool isDuplicate = false;
 
             // Ensure the file exists before proceeding
             if (!File.Exists(validFilePaths[i]) && !ProjectManager.justOpenedAProject)
@@ -386,20 +386,20 @@ public partial class LocalGallery : MonoBehaviour
                         Debug.Log("ExportToQuest: was not able to create the folder: " + validFilePaths[i] + "_180F_3DVF");
 
                         duplicateImagesCount++;
-                        isVideoFileType = true;
+                        isDuplicate = true;
                         break;
                     }
                 }
             }
 
             // Populate data for the image or store it for later if errors occurred
-            if (isVideoFileType)
+            if (isDuplicate)
             {
                 AppendLimitedLines(validFilePaths[i], duplicateImagesCount, ref duplicateError);
             }
             else if (shouldPopulateData)
             {
-                notValidFilePaths.Add(validFilePaths[i]);
+                filesToImport.Add(validFilePaths[i]);
             }
             else
             {
@@ -409,7 +409,7 @@ public partial class LocalGallery : MonoBehaviour
 
         Debug.Log("\\" + duplicateImagesCount);
 
-        if (notValidFilePaths.Count == 0)
+        if (filesToImport.Count == 0)
         {
             // No missing or duplicate images
             importWarningMessage.text = "ExportToProjectFolder. Exported ";
@@ -489,9 +489,9 @@ public partial class LocalGallery : MonoBehaviour
         bool weWereThumbnailsDisabled = selectionManager.areCurrenltlyAllThumbsDisabled();
 
         // Process missing or duplicate paths if any
-        for (int i = 0; i < notValidFilePaths.Count; i++)
+        for (int i = 0; i < filesToImport.Count; i++)
         {
-            InstantiateFolderThumbnail(notValidFilePaths[i], i, wasVideoSwitchDirectoryDoubleFormatParsing);
+            InstantiateFolderThumbnail(filesToImport[i], i, insertMediaAfterSelection);
         }
 
         if (numPreviousImages == 0)
