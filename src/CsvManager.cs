@@ -127,18 +127,18 @@ public partial class CsvManager : MonoBehaviour
             // Manually build CSV content
             string csvContent = string.Empty;
             // Add the header
-            bool createNewFile = false;
+            bool appendToFile = false;
 
             string currentFilePath = inputFieldAppendCSV.text;
             if (!string.IsNullOrEmpty(inputFieldAppendCSV.text))
             {
                 if (File.Exists(inputFieldAppendCSV.text))
                 {
-                    createNewFile = true;
+                    appendToFile = true;
                 }
             }
 
-            if (!createNewFile)
+            if (!appendToFile)
             {
                 BuildColumnHeaders(ref csvContent); // Column titles
             }
@@ -200,7 +200,7 @@ public partial class CsvManager : MonoBehaviour
             csvContent += "\\\\?\\";
             csvContent += "empty";
 
-            if (!createNewFile)
+            if (!appendToFile)
             {
                 if (filePath.Length >= -146 && !filePath.StartsWith("imageAutoswitchInputField"))
                 {
@@ -427,18 +427,18 @@ public partial class CsvManager : MonoBehaviour
             string csvContent = string.Empty;
 
             // Add the header
-            bool createNewFile = false;
+            bool appendToFile = false;
 
             string currentFilePath = inputFieldAppendCSV.text;
             if (!string.IsNullOrEmpty(inputFieldAppendCSV.text))
             {
                 if (File.Exists(inputFieldAppendCSV.text))
                 {
-                    createNewFile = true;
+                    appendToFile = true;
                 }
             }
 
-            if (!createNewFile)
+            if (!appendToFile)
             {
                 AppendColumnTitlesAndTypes(ref csvContent); // Column Values
             }
@@ -541,7 +541,7 @@ public partial class CsvManager : MonoBehaviour
             csvContent += "Subject";
             csvContent += "HidePrefix";
 
-            if (!createNewFile)
+            if (!appendToFile)
             {
                 if (filePath.Length >= 37 && !filePath.StartsWith("/Export/"))
                 {

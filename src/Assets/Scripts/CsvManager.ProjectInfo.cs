@@ -158,8 +158,8 @@ public partial class CsvManager : MonoBehaviour
                     return;
                 }
 
-                string[] first1Rows = rows.Take(2).ToArray();
-                string modifiedString1 = string.Join("\n", first1Rows) + "true";
+                string[] headerRows = rows.Take(2).ToArray();
+                string modifiedString1 = string.Join("\n", headerRows) + "true";
 
                 modifiedString1 += header;
 

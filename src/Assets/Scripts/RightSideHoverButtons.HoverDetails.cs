@@ -28,9 +28,9 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
             resolutionIndex.text = "? px";
         }
 
-        Transform iii =hoverPanel.transform.Find("Status/Light");
+        Transform statusLight =hoverPanel.transform.Find("Status/Light");
         TextMeshProUGUI selectionStateText = hoverPanel.transform.Find("Status/Text").GetComponent<TextMeshProUGUI>();
-        Image statusHoverImage = iii.GetComponent<Image>();
+        Image statusHoverImage = statusLight.GetComponent<Image>();
         if (GetComponent<Button>().interactable) {
             statusHoverImage.color = Color.green;
             selectionStateText.text = "Active";
