@@ -156,7 +156,7 @@ public class ProjectManager : MonoBehaviour
         }
 
         UnityEngine.Debug.Log("string output: // ixvatixGenerator Project File. Company: " + Application.companyName + " Product: " + Application.productName
-            + " Version: " + Application.version + " " + 11.ToString() + " 2025-06-30\n");
+            + " Version: " + Application.version + " " + Startup.BUNDLE_VERSION_CODE + " 2025-06-30\n");
 
         myAppName = Application.productName + " " + Application.version;
         titleTextMesh.text = "Untitled.ixvatixGallery";
@@ -574,7 +574,7 @@ public class ProjectManager : MonoBehaviour
 
         UnityEngine.Debug.Log("onSaveFileCompleteSaveProject: Now we save to file: " + projectFileNameAndPath);
         string projectHeader = "// ixvatixGenerator Project File. Company: " + Application.companyName + " Product: " + Application.productName
-            + " Version: " + Application.version + " " + 11.ToString() + " 2025-06-30\n";
+            + " Version: " + Application.version + " " + Startup.BUNDLE_VERSION_CODE + " 2025-06-30\n";
 
         StringBuilder strOutput = new StringBuilder(projectHeader);
 

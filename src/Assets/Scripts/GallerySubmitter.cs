@@ -66,7 +66,7 @@ public class GallerySubmitter : MonoBehaviour
         }
 
         emailContents += "Date and time: " + DateTime.Now.ToString("yyyy-MM-dd---HH-mm-ss") + "\n ";
-        emailContents += "Product: " + Application.productName + " Version: " + Application.version + " " + 11 + " 2025-06-30";
+        emailContents += "Product: " + Application.productName + " Version: " + Application.version + " " + Startup.BUNDLE_VERSION_CODE + " 2025-06-30";
         return emailContents;
     }
 
