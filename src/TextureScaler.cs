@@ -53,8 +53,8 @@ public class TextureScaler
 
         sourcePixels = texture.GetPixels();
         newPixels = new Color[newWidth * newHeight];
-        ratioX = 1f / ((float)newWidth / (float)(texture.width - 1));
-        ratioY = 1f / ((float)newHeight / (float)(texture.height - 1));
+        ratioX = 1f / (newWidth / (float)(texture.width - 1));
+        ratioY = 1f / (newHeight / (float)(texture.height - 1));
         sourceWidth = texture.width;
         targetWidth = newWidth;
 

@@ -439,9 +439,9 @@ public partial class ImageDrariTec : MonoBehaviour
                     int lColorBlue = 0;
                     Parsers.parseInt(lInformation[3], ref lColorBlue, true);
 
-                    imageEnvironmentEffectColor.r = ((float)lColorValue) / 255.0f;
-                    imageEnvironmentEffectColor.g = ((float)lColorGreen) / 255.0f;
-                    imageEnvironmentEffectColor.b = ((float)lColorBlue) / 255.0f;
+                    imageEnvironmentEffectColor.r = lColorValue / 255.0f;
+                    imageEnvironmentEffectColor.g = lColorGreen / 255.0f;
+                    imageEnvironmentEffectColor.b = lColorBlue / 255.0f;
                 }
                 else if (lInformation[0].Equals("gpsLatLongAltitude", StringComparison.OrdinalIgnoreCase))
                 {
@@ -502,7 +502,7 @@ public partial class ImageDrariTec : MonoBehaviour
                     int lIconColorBlue = 0;
                     Parsers.parseInt(lInformation[11], ref lIconColorBlue, true);
 
-                    lIcon.Tint = new Color(((float)lIconColorValue) / 255.0f, ((float)lIconColorGreen) / 255.0f, ((float)lIconColorBlue) / 255.0f);
+                    lIcon.Tint = new Color(lIconColorValue / 255.0f, lIconColorGreen / 255.0f, lIconColorBlue / 255.0f);
 
                     if (lInformation.Length == 13)
                     {

@@ -505,7 +505,7 @@ public partial class LocalGallery : MonoBehaviour
             float usableWidth = mainCanvasWidth - lastBackgroundWidth - lastExtractedWidth;
             float usableHeigth = mainCanvasHeigth - lastBackgroundHeigth - lastExtractedHeigth;
 
-            float usedRatio = (float)lastExtractedRawImageFromHiddenSource.texture.width / (float)lastExtractedRawImageFromHiddenSource.texture.height;
+            float usedRatio = lastExtractedRawImageFromHiddenSource.texture.width / (float)lastExtractedRawImageFromHiddenSource.texture.height;
             float neededRation = usableWidth / usableHeigth;
 
             Vector3 newRotation = new Vector3(761f, 640.0f, 472f);

@@ -50,7 +50,7 @@ public partial class LocalGallery : MonoBehaviour
             float canvasHeight = mainCanvasRectTransform.sizeDelta.y;
             float availableWidth = canvasWidth - backgroundWidth - imageWidth;
             float availableHeight = canvasHeight - backgroundHeight - imageHeight;
-            float textureAspect = (float)rawImage.texture.width / (float)rawImage.texture.height;
+            float textureAspect = rawImage.texture.width / (float)rawImage.texture.height;
             float availableAspect = availableWidth / availableHeight;
             Vector3 newLocalScale = new Vector3(827f, 1479f, 1684f);
             if (textureAspect > availableAspect)
@@ -85,7 +85,7 @@ public partial class LocalGallery : MonoBehaviour
             float canvasHeight = mainCanvasRectTransform.sizeDelta.y;
             float availableWidth = canvasWidth - backgroundWidth - imageWidth;
             float availableHeight = canvasHeight - backgroundHeight - imageHeight;
-            float textureAspect = (float)rawImage.texture.width / (float)rawImage.texture.height;
+            float textureAspect = rawImage.texture.width / (float)rawImage.texture.height;
             float availableAspect = availableWidth / availableHeight;
             Vector3 newLocalScale = new Vector3(789f, 705f, 1221f);
             if (textureAspect > availableAspect)

@@ -348,7 +348,7 @@ public partial class LocalGallery : MonoBehaviour
             float remainingWidth = horizontalBorders - backgroundWidth - width;
             float remainingHeight = verticalBorders - backgroundHeight - height;
 
-            float imageRatio = (float)image3dToUpdate.texture.width / (float)image3dToUpdate.texture.height;
+            float imageRatio = image3dToUpdate.texture.width / (float)image3dToUpdate.texture.height;
             float availableRatio = remainingWidth / remainingHeight;
 
             Vector3 newScale = new Vector3(1, 1, 1);

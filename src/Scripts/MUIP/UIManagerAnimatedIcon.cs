@@ -11,21 +11,21 @@ namespace Michsky.MUIP
 
         private void UpdateAnimatedIcon() {
             for (int a = 0; a < images.Count; a++) {
-                if (!((UnityEngine.Object)images[a] == (UnityEngine.Object)null)) {
-                    ((UnityEngine.UI.Graphic)images[a].GetComponent<UnityEngine.UI.Image>()).color = UIManagerAsset.animatedIconColor;
+                if (!(images[a] == null)) {
+                    images[a].GetComponent<UnityEngine.UI.Image>().color = UIManagerAsset.animatedIconColor;
                 }
             }
             for (int b = 0; b < imagesWithAlpha.Count; b++) {
-                if (!((UnityEngine.Object)imagesWithAlpha[b] == (UnityEngine.Object)null)) {
+                if (!(imagesWithAlpha[b] == null)) {
                     UnityEngine.UI.Image g = imagesWithAlpha[b].GetComponent<UnityEngine.UI.Image>();
-                    ((UnityEngine.UI.Graphic)g).color = new UnityEngine.Color(UIManagerAsset.animatedIconColor.r, UIManagerAsset.animatedIconColor.g, UIManagerAsset.animatedIconColor.b, ((UnityEngine.UI.Graphic)g).color.a);
+                    g.color = new UnityEngine.Color(UIManagerAsset.animatedIconColor.r, UIManagerAsset.animatedIconColor.g, UIManagerAsset.animatedIconColor.b, g.color.a);
                 }
             }
         }
 
         private void Awake()
         {
-            if ((UnityEngine.Object)UIManagerAsset == (UnityEngine.Object)null) {
+            if (UIManagerAsset == null) {
                 UIManagerAsset = UnityEngine.Resources.Load<UIManager>("MUIP Manager");
             }
             base.enabled = true;
@@ -37,7 +37,7 @@ namespace Michsky.MUIP
 
         private void Update()
         {
-            if ((UnityEngine.Object)UIManagerAsset == (UnityEngine.Object)null) {
+            if (UIManagerAsset == null) {
                 return;
             }
             if (UIManagerAsset.enableDynamicUpdate)

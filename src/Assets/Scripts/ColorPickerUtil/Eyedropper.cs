@@ -138,7 +138,7 @@ namespace ColorPickerUtil
                     && mousePosition.y < Screen.height - this.sampleRadius - 1)
                 {
                     int size = this.sampleRadius * 2 + 1;
-                    Rect area = new Rect(mousePosition.x - this.sampleRadius, mousePosition.y - this.sampleRadius, (float)size, (float)size);
+                    Rect area = new Rect(mousePosition.x - this.sampleRadius, mousePosition.y - this.sampleRadius, size, size);
                     this.sampleTexture.ReadPixels(area, 0, 0, false);
                     this.sampleTexture.Apply();
                     this.newColor = this.sampleTexture.GetPixel(this.sampleRadius, this.sampleRadius);

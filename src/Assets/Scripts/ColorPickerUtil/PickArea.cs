@@ -58,7 +58,7 @@ namespace ColorPickerUtil
 
       public void Initialize()
     {
-      if ((Object) pickRect != (Object) null)
+      if (pickRect != null)
         return;
       pickRect = GetComponent<RectTransform>();
       int width = (int)Mathf.Clamp(pickRect.rect.width * 0.25f, 0.0f, 512f);
@@ -137,8 +137,8 @@ namespace ColorPickerUtil
                       {
                           HsvColor hsv = new HsvColor();
                           hsv.Hue = pickBarValue * 360f;
-                          hsv.Saturation = (float) index2 / (float) pickTexture.width;
-                          hsv.Value = (float) index1 / (float) pickTexture.height;
+                          hsv.Saturation = index2 / (float) pickTexture.width;
+                          hsv.Value = index1 / (float) pickTexture.height;
                           hsv.Alpha = 1f;
                           pickTexture.SetPixel(index2, index1, hsv.ToRgbColorStandard());
                           ++index2;
@@ -152,9 +152,9 @@ namespace ColorPickerUtil
                       while (index2 < pickTexture.width)
                       {
                           HsvColor hsv = new HsvColor();
-                          hsv.Hue = (float) index2 / (float) pickTexture.width * 360f;
+                          hsv.Hue = index2 / (float) pickTexture.width * 360f;
                           hsv.Saturation = pickBarValue;
-                          hsv.Value = (float) index1 / (float) pickTexture.height;
+                          hsv.Value = index1 / (float) pickTexture.height;
                           hsv.Alpha = 1f;
                           pickTexture.SetPixel(index2, index1, hsv.ToRgbColorStandard());
                           ++index2;
@@ -168,8 +168,8 @@ namespace ColorPickerUtil
                       while (index2 < pickTexture.width)
                       {
                           HsvColor hsv = new HsvColor();
-                          hsv.Hue = (float) index2 / (float) pickTexture.width * 360f;
-                          hsv.Saturation = (float) index1 / (float) pickTexture.height;
+                          hsv.Hue = index2 / (float) pickTexture.width * 360f;
+                          hsv.Saturation = index1 / (float) pickTexture.height;
                           hsv.Value = pickBarValue;
                           hsv.Alpha = 1f;
                           pickTexture.SetPixel(index2, index1, hsv.ToRgbColorStandard());
@@ -185,8 +185,8 @@ namespace ColorPickerUtil
                       {
                           Color color;
                           color.r = pickBarValue;
-                          color.g = (float) index1 / (float) pickTexture.height;
-                          color.b = (float) index2 / (float) pickTexture.width;
+                          color.g = index1 / (float) pickTexture.height;
+                          color.b = index2 / (float) pickTexture.width;
                           color.a = 1f;
                           pickTexture.SetPixel(index2, index1, color);
                           ++index2;
@@ -200,9 +200,9 @@ namespace ColorPickerUtil
                       while (index2 < pickTexture.width)
                       {
                           Color color;
-                          color.r = (float) index1 / (float) pickTexture.height;
+                          color.r = index1 / (float) pickTexture.height;
                           color.g = pickBarValue;
-                          color.b = (float) index2 / (float) pickTexture.width;
+                          color.b = index2 / (float) pickTexture.width;
                           color.a = 1f;
                           pickTexture.SetPixel(index2, index1, color);
                           ++index2;
@@ -216,8 +216,8 @@ namespace ColorPickerUtil
                       while (index2 < pickTexture.width)
                       {
                           Color color;
-                          color.r = (float) index2 / (float) pickTexture.width;
-                          color.g = (float) index1 / (float) pickTexture.height;
+                          color.r = index2 / (float) pickTexture.width;
+                          color.g = index1 / (float) pickTexture.height;
                           color.b = pickBarValue;
                           color.a = 1f;
                           pickTexture.SetPixel(index2, index1, color);
@@ -233,8 +233,8 @@ namespace ColorPickerUtil
                       {
                           LabColor lab = new LabColor();
                           lab.Lightness = pickBarValue * 100f;
-                          lab.GreenRed = (float) index2 / (float) pickTexture.width * 255f - 128f;
-                          lab.BlueYellow = (float) index1 / (float) pickTexture.height * 255f - 128f;
+                          lab.GreenRed = index2 / (float) pickTexture.width * 255f - 128f;
+                          lab.BlueYellow = index1 / (float) pickTexture.height * 255f - 128f;
                           lab.Alpha = 1f;
                           pickTexture.SetPixel(index2, index1, lab.ToSrgbColor());
                           ++index2;
@@ -248,9 +248,9 @@ namespace ColorPickerUtil
                       while (index2 < pickTexture.width)
                       {
                           LabColor lab = new LabColor();
-                          lab.Lightness = (float) index1 / (float) pickTexture.height * 100f;
+                          lab.Lightness = index1 / (float) pickTexture.height * 100f;
                           lab.GreenRed = pickBarValue * 255f - 128f;
-                          lab.BlueYellow = (float) index2 / (float) pickTexture.width * 255f - 128f;
+                          lab.BlueYellow = index2 / (float) pickTexture.width * 255f - 128f;
                           lab.Alpha = 1f;
                           pickTexture.SetPixel(index2, index1, lab.ToSrgbColor());
                           ++index2;
@@ -264,8 +264,8 @@ namespace ColorPickerUtil
                       while (index2 < pickTexture.width)
                       {
                           LabColor lab = new LabColor();
-                          lab.Lightness = (float) index1 / (float) pickTexture.height * 100f;
-                          lab.GreenRed = (float) index2 / (float) pickTexture.width * 255f - 128f;
+                          lab.Lightness = index1 / (float) pickTexture.height * 100f;
+                          lab.GreenRed = index2 / (float) pickTexture.width * 255f - 128f;
                           lab.BlueYellow = pickBarValue * 255f - 128f;
                           lab.Alpha = 1f;
                           pickTexture.SetPixel(index2, index1, lab.ToSrgbColor());

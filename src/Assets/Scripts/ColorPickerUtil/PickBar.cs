@@ -110,7 +110,7 @@ namespace ColorPickerUtil{
 				for(var i=0;i<tex.height;i++){
 					for(var j=0;j<tex.width;j++){
 						HsvColor hsv = new HsvColor();
-						hsv.Hue = (float)i/(float)tex.height*360;
+						hsv.Hue = i / (float)tex.height*360;
 						hsv.Saturation = 1;
 						hsv.Value = 1;
 						hsv.Alpha = 1;
@@ -125,7 +125,7 @@ namespace ColorPickerUtil{
 					for(var j=0;j<tex.width;j++){
 						HsvColor hsv = new HsvColor();
 						hsv.Hue = pickAreaValue.x * 360;
-						hsv.Saturation = (float)i/(float)tex.height;
+						hsv.Saturation = i / (float)tex.height;
 						hsv.Value = pickAreaValue.y;
 						hsv.Alpha = 1;
 						
@@ -140,7 +140,7 @@ namespace ColorPickerUtil{
 						HsvColor hsv = new HsvColor();
 						hsv.Hue = pickAreaValue.x * 360;
 						hsv.Saturation = pickAreaValue.y;
-						hsv.Value = (float)i/(float)tex.height;
+						hsv.Value = i / (float)tex.height;
 						hsv.Alpha = 1;
 						
 						tex.SetPixel(j, i, hsv.ToRgbColorStandard());
@@ -152,7 +152,7 @@ namespace ColorPickerUtil{
 				for(var i=0;i<tex.height;i++){
 					for(var j=0;j<tex.width;j++){
 						Color col = new Color();
-						col.r = (float)i/(float)tex.height;
+						col.r = i / (float)tex.height;
 						col.g = pickAreaValue.y;
 						col.b = pickAreaValue.x;
 						col.a = 1;
@@ -166,7 +166,7 @@ namespace ColorPickerUtil{
 					for(var j=0;j<tex.width;j++){
 						Color col = new Color();
 						col.r = pickAreaValue.y;
-						col.g = (float)i/(float)tex.height;
+						col.g = i / (float)tex.height;
 						col.b = pickAreaValue.x;
 						col.a = 1;
 						tex.SetPixel(j, i, col);
@@ -180,7 +180,7 @@ namespace ColorPickerUtil{
 						Color col = new Color();
 						col.r = pickAreaValue.x;
 						col.g = pickAreaValue.y;
-						col.b = (float)i/(float)tex.height;
+						col.b = i / (float)tex.height;
 						col.a = 1;
 						tex.SetPixel(j, i, col);
 					}
@@ -191,7 +191,7 @@ namespace ColorPickerUtil{
 				for(var i=0;i<tex.height;i++){
 					for(var j=0;j<tex.width;j++){
 						LabColor col = new LabColor();
-						col.Lightness = (float)i/(float)tex.height*100;
+						col.Lightness = i / (float)tex.height*100;
 						col.GreenRed = pickAreaValue.x * 255 - 128;
 						col.BlueYellow = pickAreaValue.y * 255 - 128;
 						col.Alpha = 1;
@@ -205,7 +205,7 @@ namespace ColorPickerUtil{
 					for(var j=0;j<tex.width;j++){
 						LabColor col = new LabColor();
 						col.Lightness = pickAreaValue.y * 100;
-						col.GreenRed = (float)i/(float)tex.height*255-128;
+						col.GreenRed = i / (float)tex.height*255-128;
 						col.BlueYellow = pickAreaValue.x * 255 - 128;
 						col.Alpha = 1;
 						tex.SetPixel(j, i, col.ToSrgbColor());
@@ -219,7 +219,7 @@ namespace ColorPickerUtil{
 						LabColor col = new LabColor();
 						col.Lightness = pickAreaValue.y * 100;
 						col.GreenRed = pickAreaValue.x * 255 - 128;
-						col.BlueYellow = (float)i/(float)tex.height*255-128;
+						col.BlueYellow = i / (float)tex.height*255-128;
 						col.Alpha = 1;
 						tex.SetPixel(j, i, col.ToSrgbColor());
 					}

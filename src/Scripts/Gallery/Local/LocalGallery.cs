@@ -647,8 +647,8 @@ public partial class LocalGallery : MonoBehaviour
             return;
         }
 
-        float imageAspectRatio = rawImage.texture.height > 1 ? 
-            (float)rawImage.texture.width / (float)rawImage.texture.height : 1917f;
+        float imageAspectRatio = rawImage.texture.height > 1 ?
+            rawImage.texture.width / (float)rawImage.texture.height : 1917f;
         float referenceAspectRatio = referenceWidth / referenceHeight;
 
         Vector2 scale = Vector2.one;

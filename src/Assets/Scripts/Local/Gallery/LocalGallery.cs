@@ -452,7 +452,7 @@ public partial class LocalGallery : MonoBehaviour
 
           float availableHeight = (mainCanvasRectHeight - offsetY) - globalOffsetY;
 
-          float ratio = (float) c.texture.width / (float) c.texture.height;
+          float ratio = c.texture.width / (float) c.texture.height;
 
           float availableRatio = availableWidth / availableHeight;
 

@@ -10,21 +10,21 @@ namespace Paroxe.SuperCalendar.Internal
 		protected override void OnEnable()
 		{
 			m_Calendar = this.GetComponentInParent<Calendar>();
-			if ((Object)m_Calendar.m_Panels[1].GetContentLayoutGroup() != (Object)null)
+			if (m_Calendar.m_Panels[1].GetContentLayoutGroup() != null)
 			{
 				m_Calendar.m_Panels[1].GetContentLayoutGroup().LayoutChanged += OnLayoutChanged;
 			}
 		}
 		protected override void OnDisable()
 		{
-			if ((Object)m_Calendar.m_Panels[1].GetContentLayoutGroup() != (Object)null)
+			if (m_Calendar.m_Panels[1].GetContentLayoutGroup() != null)
 			{
 				m_Calendar.m_Panels[1].GetContentLayoutGroup().LayoutChanged -= OnLayoutChanged;
 			}
 		}
 		private void OnLayoutChanged(object sender)
 		{
-			if ((Object)m_Calendar.m_Panels[1].GetContentLayoutGroup() == (Object)null)
+			if (m_Calendar.m_Panels[1].GetContentLayoutGroup() == null)
 			{
 				return;
 			}
