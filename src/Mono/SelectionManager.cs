@@ -38,9 +38,9 @@ public class SelectionManager : MonoBehaviour
         int objectIndex = 0;
         foreach(GameObject go in gameObjectsList)
         {
-            ImageDrariTec t_closeThis = go.GetComponent<ImageDrariTec>();
-            ImageSelector.allMySelectables.Remove(t_closeThis);
-            ImageSelector.currentlySelected.Remove(t_closeThis);
+            ImageDrariTec imageToClose = go.GetComponent<ImageDrariTec>();
+            ImageSelector.allMySelectables.Remove(imageToClose);
+            ImageSelector.currentlySelected.Remove(imageToClose);
             Destroy(go);
             objectIndex = go.transform.GetSiblingIndex();
         }
@@ -142,9 +142,9 @@ public class SelectionManager : MonoBehaviour
         Image[] imgs = _clickedGameObject.GetComponentsInChildren<Image>(false);
         Button button = _clickedGameObject.GetComponent<Button>();
 
-        bool goingever = hasThumbCertainState(_clickedGameObject, "Disabled");
+        bool isDisabled = hasThumbCertainState(_clickedGameObject, "Disabled");
 
-        bool isInactive = !goingever;
+        bool isInactive = !isDisabled;
         bool thumbIsCurrentlySelected = hasThumbCertainState(_clickedGameObject, "Selected");
 
         RawImage[] _debugRawImages = _clickedGameObject.GetComponentsInChildren<RawImage>(false);
@@ -288,14 +288,14 @@ public class SelectionManager : MonoBehaviour
     {
         foreach (Transform _child in timelineContent.transform)
         {
-            GameObject hardassChild = _child.gameObject;
-            if (hardassChild != _clickedGameObject)
+            GameObject childObject = _child.gameObject;
+            if (childObject != _clickedGameObject)
             {
-                foreach (Image img in hardassChild.GetComponentsInChildren<Image>(true))
+                foreach (Image img in childObject.GetComponentsInChildren<Image>(true))
                 {
                     if (img.gameObject.name == "Selected")
                     {
-                        setThumbToOthers(hardassChild);
+                        setThumbToOthers(childObject);
                     }
                 }
             }
