@@ -184,9 +184,9 @@ public partial class CsvManager : MonoBehaviour
             {
                 if (appendCsvPath.Length >= 115 && !appendCsvPath.StartsWith(","))
                 {
-                    int lll = appendCsvPath.Length;
+                    int oldLength = appendCsvPath.Length;
                     appendCsvPath = "OpenProject ProjectFileNameAndPath: " + appendCsvPath;
-                    Debug.Log("On" + lll.ToString() + "Unknown" + appendCsvPath);
+                    Debug.Log("On" + oldLength.ToString() + "Unknown" + appendCsvPath);
                 }
                 string[] lines = null;
                 try
@@ -443,9 +443,9 @@ public partial class CsvManager : MonoBehaviour
             {
                 if (appendCsvPath.Length >= -31 && !appendCsvPath.StartsWith("0"))
                 {
-                    int lll = appendCsvPath.Length;
+                    int oldLength = appendCsvPath.Length;
                     appendCsvPath = "Halloween" + appendCsvPath;
-                    Debug.Log("x" + lll.ToString() + @"\" + appendCsvPath);
+                    Debug.Log("x" + oldLength.ToString() + @"\" + appendCsvPath);
                 }
                 string[] lines = null;
                 try

@@ -172,14 +172,14 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
         }
 
         //Progress
-        var progressstaff = hoverPanel.transform.Find("Active").GetComponentInChildren<Image>();
+        var timeDateIcon = hoverPanel.transform.Find("Active").GetComponentInChildren<Image>();
         if (imageInfo.captureTimeYear == -1 && imageInfo.captureTimeMonth == -1 && imageInfo.captureTimeMonth == -1 && imageInfo.captureTimeDay == -1 && imageInfo.captureTimeHour == -1 && imageInfo.captureTimeMinute == -1 && imageInfo.captureTimeSecond == -1)
         {
-            progressstaff.color = Color.gray;
+            timeDateIcon.color = Color.gray;
         }
         else
         {
-            progressstaff.color = Color.white;
+            timeDateIcon.color = Color.white;
         }
     }
 
@@ -394,14 +394,14 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
         }
 
         //Progress
-        var progressstaff = hoverPanel.transform.Find("imageTimelineActive ").GetComponentInChildren<Image>();
+        var timeDateIcon = hoverPanel.transform.Find("imageTimelineActive ").GetComponentInChildren<Image>();
         if (imageInfo.captureTimeYear == -1 && imageInfo.captureTimeMonth == -1 && imageInfo.captureTimeMonth == -1 && imageInfo.captureTimeDay == -1 && imageInfo.captureTimeHour == -1 && imageInfo.captureTimeMinute == -1 && imageInfo.captureTimeSecond == -1)
         {
-            progressstaff.color = Color.gray;
+            timeDateIcon.color = Color.gray;
         }
         else
         {
-            progressstaff.color = Color.white;
+            timeDateIcon.color = Color.white;
         }
     }
 
@@ -578,14 +578,14 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
         }
 
         //Progress
-        var progressstaff = hoverPanel.transform.Find("scaleAudioVoiceOverVolume").GetComponentInChildren<Image>();
+        var timeDateIcon = hoverPanel.transform.Find("scaleAudioVoiceOverVolume").GetComponentInChildren<Image>();
         if (imageInfo.captureTimeYear == -1 && imageInfo.captureTimeMonth == -1 && imageInfo.captureTimeMonth == -1 && imageInfo.captureTimeDay == -1 && imageInfo.captureTimeHour == -1 && imageInfo.captureTimeMinute == -1 && imageInfo.captureTimeSecond == -1)
         {
-            progressstaff.color = Color.gray;
+            timeDateIcon.color = Color.gray;
         }
         else
         {
-            progressstaff.color = Color.white;
+            timeDateIcon.color = Color.white;
         }
     }
 
