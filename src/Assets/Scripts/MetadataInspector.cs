@@ -449,7 +449,7 @@ public class MetadataInspector : MonoBehaviour
         if (gpsTime != "empty" &&
             gpsTime.Length > 4) {
             try {
-                string croppedGpsTime = gpsTime.IndexOfAny (new char[] { '.', ',' }) >= 0 ? gpsTime.Substring (0, gpsTime.IndexOfAny (new char[] { '.', ',' })) : gpsTime;
+                string croppedGpsTime = CropGpsTimeFraction (gpsTime);
                 string[] extractedHoursMinutesSeconds = croppedGpsTime.Split (delimiters, splitOptions);
                 Debug.Log ("croppedGpsTime: " + croppedGpsTime);
                 if (extractedHoursMinutesSeconds.Length == 3) {
@@ -467,6 +467,12 @@ public class MetadataInspector : MonoBehaviour
             Debug.Log ("gpsTime: " + gpsTime + " for " + imageDrariTec.imageURL);
         }
      }
+
+    // The GPS time without its fraction ("15:50:27.00", "00:00:00,000 UTC"); a time without one stays whole.
+    static string CropGpsTimeFraction(string gpsTime) {
+        int fraction = gpsTime.IndexOfAny (new char[] { '.', ',' });
+        return fraction >= 0 ? gpsTime.Substring (0, fraction) : gpsTime;
+    }
 
     public static void handleJpegDateAndTime(ImageDrariTec imageDrariTec) {
         
@@ -526,7 +532,7 @@ public class MetadataInspector : MonoBehaviour
             if (gpsTime != "empty" &&
                 gpsTime != "00:00:00,000 UTC") {
                 try {
-                    string croppedGpsTime = gpsTime.IndexOfAny (new char[] { '.', ',' }) >= 0 ? gpsTime.Substring (0, gpsTime.IndexOfAny (new char[] { '.', ',' })) : gpsTime;
+                    string croppedGpsTime = CropGpsTimeFraction (gpsTime);
                     string[] extractedHoursMinutesSeconds = croppedGpsTime.Split (delimiters, splitOptions);
                     if (extractedHoursMinutesSeconds.Length == 3) {
                         Parsers.parseInt (extractedHoursMinutesSeconds[0], ref imageDrariTec.captureTimeHour, true);
