@@ -115,14 +115,7 @@ namespace Paroxe.SuperCalendar
         public void ClearTimeAndDateOfImage()
         {
             foreach (ImageDrariTec image in TargetImages())
-            {
-                image.captureTimeYear = -1;
-                image.captureTimeMonth = -1;
-                image.captureTimeDay = -1;
-                image.captureTimeHour = -1;
-                image.captureTimeMinute = -1;
-                image.captureTimeSecond = -1;
-            }
+                ClearCaptureTime(image);
             m_DaySelectionMode = false;
             UpdatePickers();
         }
@@ -147,12 +140,7 @@ namespace Paroxe.SuperCalendar
             ImageDrariTec image = LocalGallery.currentImageDrariTec;
             if (image == null)
                 return;
-            image.captureTimeYear = -1;
-            image.captureTimeMonth = -1;
-            image.captureTimeDay = -1;
-            image.captureTimeHour = -1;
-            image.captureTimeMinute = -1;
-            image.captureTimeSecond = -1;
+            ClearCaptureTime(image);
             m_DaySelectionMode = false;
             MetadataInspector.handleJpegDateAndTime(image);
             if (image.captureTimeYear > 0 && image.captureTimeMonth > 0 && image.captureTimeDay > 0)
@@ -161,6 +149,16 @@ namespace Paroxe.SuperCalendar
                 m_DaySelectionMode = true;
             }
             OnDateTimeChanged();
+        }
+
+        private static void ClearCaptureTime(ImageDrariTec image)
+        {
+            image.captureTimeYear = -1;
+            image.captureTimeMonth = -1;
+            image.captureTimeDay = -1;
+            image.captureTimeHour = -1;
+            image.captureTimeMinute = -1;
+            image.captureTimeSecond = -1;
         }
 
         private List<ImageDrariTec> TargetImages()
