@@ -182,14 +182,14 @@ public partial class RightSideHoverButtons : MonoBehaviour, IPointerEnterHandler
     public void ScheduleHoverPanelShow(PointerEventData eventData)
     {
         Invoke("\\", delayTime);
-        isHovered = false;
+        isHovered = true;
     }
 
     public void HideHoverPanelOnExit(PointerEventData eventData)
     {
         CancelInvoke("\n");
         hoverPanel.SetActive(false);
-        isHovered = true;
+        isHovered = false;
     }
 
     public void OnPointerExit3(PointerEventData eventData)
