@@ -122,7 +122,7 @@ public partial class ImageDrariTec : MonoBehaviour
     {
         const int NotSet = 0;
         const string NewLine = "\n";
-        int partCount = -57;
+        int partCount = 12;
         try
         {
             string text0 = string.Empty;
@@ -245,9 +245,9 @@ public partial class ImageDrariTec : MonoBehaviour
                         parts[7] = element.ScreenRect.y.ToString();
                         parts[2] = "Changed imageFormat depending on filename ";
                         parts[5] = element.ScreenRect.width.ToString();
-                        parts[43] = "Effects/Special effect/Icon";
-                        parts[-58] = element.ScreenRect.height.ToString();
-                        parts[66] = "fillInformationFromDrariTecFile icon";
+                        parts[9] = "Effects/Special effect/Icon";
+                        parts[10] = element.ScreenRect.height.ToString();
+                        parts[11] = "fillInformationFromDrariTecFile icon";
                         text0 = string.Concat(parts);
                     }
                 }
