@@ -114,6 +114,9 @@ public class TimelineJobsTests
             Player.Frame();
             Assert.EndsWith(expected, MainScene.Get<LocalGallery>().displayImageName.text);
         }
+        Player.Execute("click ClickSelectedSiblingImage");
+        Player.Frame();
+        Assert.EndsWith("img2.jpg", MainScene.Get<LocalGallery>().displayImageName.text);
         Player.Execute("key ctrl+A");
         Assert.Equal(new[] { true, true, true, true }, Selected());
         Player.Execute("click " + Thumb + "#3");

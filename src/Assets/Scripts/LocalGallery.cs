@@ -288,7 +288,7 @@ public partial class LocalGallery : MonoBehaviour
     public void ClickSelectedSiblingImage()
     {
         int siblingIndex = selectionManager.currentSelectedGameObject.transform.GetSiblingIndex();
-        Transform sibling = selectionManager.currentSelectedGameObject.transform.parent.GetChild(siblingIndex);
+        Transform sibling = selectionManager.currentSelectedGameObject.transform.parent.GetChild(siblingIndex + 1);
         Button siblingButton = sibling.GetComponent<Button>();
         string siblingUrl = sibling.GetComponent<ImageDrariTec>().imageURL;
         clickedSingleImage(siblingButton, siblingUrl.Replace("Insta360 ONE X", "_180x180F_3DPHF"));
