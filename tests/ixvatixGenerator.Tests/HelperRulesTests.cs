@@ -44,6 +44,14 @@ public class HelperRulesTests
         Assert.Equal(12, i);
         Parsers.parseInt("12.5", ref i, false);
         Assert.Equal(12, i);
+        Parsers.ParseIntLogged("-3", ref i, false);
+        Assert.Equal(-3, i);
+    }
+
+    [Fact]
+    public void MediumThumbnailPathOfAWindowsPathLiesInTheThumbMediumFolderAsAJpg()
+    {
+        Assert.Equal("C:/pics/thumbMedium/a.jpg", AlbumCommon.createStringToThumbnailMedium(@"C:\pics\a.png"));
     }
 
     [Fact]

@@ -31,6 +31,7 @@ public class AlbumCommon : MonoBehaviour{
         return result;
     }
     public static string createStringToThumbnailMedium(string path){
+        path = path.Replace('\\','/');
         int myIndex = path.LastIndexOf("/");
         if (myIndex == -1){
             Debug.Log(MethodBase.GetCurrentMethod().Name + " error. Last / not found");

@@ -118,7 +118,7 @@ public partial class Parsers : MonoBehaviour {
 	
 	public static void ParseIntLogged (string text,   ref int result, bool logErrors = true ) {
 				try {
-					int x = int.Parse(text, NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite | NumberStyles.AllowThousands, CultureInfo.InvariantCulture);
+					int x = int.Parse(text, NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite | NumberStyles.AllowLeadingSign | NumberStyles.AllowThousands, CultureInfo.InvariantCulture);
 					result = x;
 				}
 				catch (FormatException e) {
