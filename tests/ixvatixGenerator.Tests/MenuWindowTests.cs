@@ -60,6 +60,11 @@ public class MenuWindowTests
         }
         Assert.Equal(new[] { "https://vendor.example", "https://androidmtk.com/download-minimal-adb-and-fastboot-tool", "https://stereo.jpn.org/stereoautoalign/index_wine.html",
             "https://github.example/vr180-converter", "https://vendor.example/generator.html" }, Application.OpenedUrls);
+
+        ExpandableMenu fileMenu = MainScene.Get<ExpandableMenu>();
+        fileMenu.ToggleFileMenu();
+        fileMenu.ToggleKeepOpenFlag();
+        Assert.False(fileMenu.fileMenuPanel.activeSelf);
     }
 
     // The menu text of this program writes "Ctrl+N" into the item name; a shortcut in the parser's own column reaches MenuHandler by key while its menu is open.

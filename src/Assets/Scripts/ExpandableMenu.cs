@@ -99,7 +99,7 @@ using UnityEngine.UI;
         if (isFileMenuOpen)
         {
             isFileMenuOpen = false;
-            fileMenuPanel.SetActive(true);
+            fileMenuPanel.SetActive(false);
             UnRegisterForGlobalClickListener_Open();
 
         }
