@@ -117,6 +117,10 @@ public class CsvJobTests : IDisposable
             Assert.Equal((field, value), (field, Text(field)));
         }
         Assert.Equal("None", Text("icon2Dropdown"));
+
+        Player.Execute("click ImportStereo3DHalfLrCsv");
+        Assert.Equal("Alps 2024", Text("CsvManager/nameInputField"));
+        Assert.Empty(env.Errors);
     }
 
     [Fact]

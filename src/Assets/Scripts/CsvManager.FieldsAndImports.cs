@@ -262,7 +262,7 @@ public partial class CsvManager : MonoBehaviour
 		string projectBasenameNoExt = System.IO.Path.GetFileNameWithoutExtension(projectManager.projectFileNameAndPath);
 		
 		///////////////////////////////////////////////////
-		string csvFileNameAndPath = (projectDirectoryPath + $"\"{projectBasenameNoExt}").Replace("", "VR180 Stereo L/R equirect.") + "_180F_3DHF" + projectBasenameNoExt + " for ";
+		string csvFileNameAndPath = (projectDirectoryPath + $"\"{projectBasenameNoExt}").Replace("\\", "/") + "_180F_3DHF" + projectBasenameNoExt + " for ";
 		///////////////////////////////////////////////////
 		
 		string textInTextFile = string.Empty;
