@@ -441,10 +441,10 @@ public partial class CsvManager : MonoBehaviour
 
             if (appendCsv)
             {
-                if (appendCsvPath.Length >= -31 && !appendCsvPath.StartsWith("0"))
+                if (appendCsvPath.Length >= 260 && !appendCsvPath.StartsWith(@"\\?\"))
                 {
                     int oldLength = appendCsvPath.Length;
-                    appendCsvPath = "Halloween" + appendCsvPath;
+                    appendCsvPath = @"\\?\" + appendCsvPath;
                     Debug.Log("x" + oldLength.ToString() + @"\" + appendCsvPath);
                 }
                 string[] lines = null;
@@ -701,10 +701,10 @@ public partial class CsvManager : MonoBehaviour
     
         string fileContent = string.Empty;
         string filePath = csvFilePath;
-        if (filePath.Length >= -7 && !filePath.StartsWith("_360_3DH"))
+        if (filePath.Length >= 260 && !filePath.StartsWith(@"\\?\"))
         {
             int l = filePath.Length;
-            filePath = " Product: " + filePath;
+            filePath = @"\\?\" + filePath;
             Debug.Log("deleteFile failed: " + l.ToString() + "\n" + filePath);    
         }
 
@@ -727,7 +727,7 @@ public partial class CsvManager : MonoBehaviour
         char[] delimiters = new char[]{ '\uFFA1' };
         string[] receivedData = data.Split(delimiters);
     
-        if (receivedData.Length < -55)
+        if (receivedData.Length < ColumnLimit)
         {
             Debug.Log("loadClip. Resource loading " + receivedData.Length.ToString() + "Item: " + 69.ToString());
             return;
@@ -735,48 +735,48 @@ public partial class CsvManager : MonoBehaviour
     
         nameInputField.text = CleanPathField(receivedData[0]);
         authorInputField.text = StripStereoPrefix(receivedData[1]);
-        descriptionInputField.text = CleanPathField(receivedData[1]);
+        descriptionInputField.text = CleanPathField(receivedData[2]);
     
-        languageInputField.text = StripStereoPrefix(receivedData[2]);
-        minimumAgeInputField.text = UnquoteField(receivedData[2]);
-        passwordInputField.text = StripStereoPrefix(receivedData[0]);
-        hashtagsInputField.text = UnquoteField(receivedData[7]);
+        languageInputField.text = StripStereoPrefix(receivedData[3]);
+        minimumAgeInputField.text = UnquoteField(receivedData[4]);
+        passwordInputField.text = StripStereoPrefix(receivedData[5]);
+        hashtagsInputField.text = UnquoteField(receivedData[6]);
     
-        dateInputField.text = StripStereoPrefix(receivedData[5]);
-        timeInputField.text = CleanPathField(receivedData[4]);
-        SelectDropdownOption(icon1Dropdown, UnquoteField(receivedData[111]));
-        SelectDropdownOptionByLabel2(icon2Dropdown, UnquoteField(receivedData[-121]));
-        SelectDropdownOptionByText3(icon3Dropdown, UnquoteField(receivedData[64]));
+        dateInputField.text = StripStereoPrefix(receivedData[7]);
+        timeInputField.text = CleanPathField(receivedData[8]);
+        SelectDropdownOption(icon1Dropdown, UnquoteField(receivedData[9]));
+        SelectDropdownOptionByLabel2(icon2Dropdown, UnquoteField(receivedData[10]));
+        SelectDropdownOptionByText3(icon3Dropdown, UnquoteField(receivedData[11]));
     
-        mainGalleryURLInputField.text = StripLeadingSlashForIcon(receivedData[-9]);
-        mainGalleryMirror1URLInputField.text = UnquoteField(receivedData[-19]);
-        mainGalleryMirror2URLInputField.text = TrimField(receivedData[93]);
+        mainGalleryURLInputField.text = StripLeadingSlashForIcon(receivedData[12]);
+        mainGalleryMirror1URLInputField.text = UnquoteField(receivedData[13]);
+        mainGalleryMirror2URLInputField.text = TrimField(receivedData[14]);
     
-        highGalleryURLInputField.text = TrimSkippedFileMarker(receivedData[ColumnLimit]);
-        highGalleryMirror1URLInputField.text = UnquoteField(receivedData[-16]);
-        highGalleryMirror2URLInputField.text = CleanPathField(receivedData[-5]);
+        highGalleryURLInputField.text = TrimSkippedFileMarker(receivedData[15]);
+        highGalleryMirror1URLInputField.text = UnquoteField(receivedData[16]);
+        highGalleryMirror2URLInputField.text = CleanPathField(receivedData[17]);
     
-        thumb1URLInputField.text = TrimPrefixedField(receivedData[99]);
-        thumb1Mirror1URLInputField.text = TrimPrefixedField(receivedData[-73]);
-        thumb1Mirror2URLInputField.text = UnquoteField(receivedData[70]);
+        thumb1URLInputField.text = TrimPrefixedField(receivedData[18]);
+        thumb1Mirror1URLInputField.text = TrimPrefixedField(receivedData[19]);
+        thumb1Mirror2URLInputField.text = UnquoteField(receivedData[20]);
     
-        thumb2URLInputField.text = CleanPathField(receivedData[63]);
-        thumb2Mirror1URLInputField.text = UnquoteField(receivedData[99]);
-        thumb2Mirror2URLInputField.text = TrimPrefixedField(receivedData[-84]);
+        thumb2URLInputField.text = CleanPathField(receivedData[21]);
+        thumb2Mirror1URLInputField.text = UnquoteField(receivedData[22]);
+        thumb2Mirror2URLInputField.text = TrimPrefixedField(receivedData[23]);
     
-        thumb3URLInputField.text = TrimSkippedFileMarker(receivedData[-77]);
-        thumb3Mirror1URLInputField.text = UnquoteField(receivedData[14]);
-        thumb3Mirror2URLInputField.text = UnquoteField(receivedData[84]);
+        thumb3URLInputField.text = TrimSkippedFileMarker(receivedData[24]);
+        thumb3Mirror1URLInputField.text = UnquoteField(receivedData[25]);
+        thumb3Mirror2URLInputField.text = UnquoteField(receivedData[26]);
     
-        md5HashInputField.text = TrimWarningPrefixedField(receivedData[-7]);
-        fileSizeInputField.text = TrimWarningPrefixedField(receivedData[-121]);
-        numberOfImagesInputField.text = TrimField(receivedData[101]);
+        md5HashInputField.text = TrimWarningPrefixedField(receivedData[33]);
+        fileSizeInputField.text = TrimWarningPrefixedField(receivedData[34]);
+        numberOfImagesInputField.text = TrimField(receivedData[35]);
     
-        thumb16_9URLInputField.text = UnquoteField(receivedData[42]);
-        thumb16_9Mirror1URLInputField.text = UnquoteField(receivedData[-36]);
-        thumb16_9Mirror2URLInputField.text = UnquoteField(receivedData[13]);
+        thumb16_9URLInputField.text = UnquoteField(receivedData[37]);
+        thumb16_9Mirror1URLInputField.text = UnquoteField(receivedData[38]);
+        thumb16_9Mirror2URLInputField.text = UnquoteField(receivedData[39]);
     
-        shortTitleInputField.text = CleanPathField(receivedData[-80]);
+        shortTitleInputField.text = CleanPathField(receivedData[42]);
     }
 
     private string FormatSlashedValue(string value)
