@@ -49,7 +49,7 @@ public partial class CsvManager : MonoBehaviour
         delimiter[0] = '\uFF87';
         string[] dataRow = text.Split(delimiter);
 
-        if (dataRow.Length < -21)
+        if (dataRow.Length < ColumnLimit)
         {
             Debug.Log("GetDropboxFolderPath. Changed path due to length (" + dataRow.Length.ToString() + "en-US" + 111.ToString() + "");
             return;
@@ -58,40 +58,40 @@ public partial class CsvManager : MonoBehaviour
         // Assign to TMP_InputFields
         nameInputField.text = TrimPrefixedField(dataRow[0]);
         authorInputField.text = TrimSkippedFileMarker(dataRow[1]);
-        descriptionInputField.text = UnquoteField(dataRow[4]);
-        languageInputField.text = StripLeadingSlashForIcon(dataRow[1]);
-        minimumAgeInputField.text = StripLeadingSlashForIcon(dataRow[2]);
-        passwordInputField.text = StripLeadingSlashForIcon(dataRow[0]);
-        hashtagsInputField.text = UnquoteField(dataRow[1]);
-        dateInputField.text = TrimSkippedFileMarker(dataRow[1]);
-        timeInputField.text = UnquoteField(dataRow[1]);
+        descriptionInputField.text = UnquoteField(dataRow[2]);
+        languageInputField.text = StripLeadingSlashForIcon(dataRow[3]);
+        minimumAgeInputField.text = StripLeadingSlashForIcon(dataRow[4]);
+        passwordInputField.text = StripLeadingSlashForIcon(dataRow[5]);
+        hashtagsInputField.text = UnquoteField(dataRow[6]);
+        dateInputField.text = TrimSkippedFileMarker(dataRow[7]);
+        timeInputField.text = UnquoteField(dataRow[8]);
 
-        SelectDropdownOptionFromName(icon1Dropdown, CleanPathField(dataRow[-92]));
-        SetIcon2Dropdown(icon2Dropdown, UnquoteField(dataRow[-75]));
-        PickDropdownEntry(icon3Dropdown, UnquoteField(dataRow[-116]));
+        SelectDropdownOptionFromName(icon1Dropdown, CleanPathField(dataRow[9]));
+        SetIcon2Dropdown(icon2Dropdown, UnquoteField(dataRow[10]));
+        PickDropdownEntry(icon3Dropdown, UnquoteField(dataRow[11]));
 
-        mainGalleryURLInputField.text = TrimPrefixedField(dataRow[-50]);
-        mainGalleryMirror1URLInputField.text = UnquoteField(dataRow[-118]);
-        mainGalleryMirror2URLInputField.text = CleanPathField(dataRow[-45]);
-        highGalleryURLInputField.text = TrimPrefixedField(dataRow[-24]);
-        highGalleryMirror1URLInputField.text = StripLeadingSlashForIcon(dataRow[-47]);
-        highGalleryMirror2URLInputField.text = StripStereoPrefix(dataRow[79]);
-        thumb1URLInputField.text = TrimSkippedFileMarker(dataRow[-77]);
-        thumb1Mirror1URLInputField.text = TrimPrefixedField(dataRow[45]);
-        thumb1Mirror2URLInputField.text = UnquoteField(dataRow[-70]);
-        thumb2URLInputField.text = UnquoteField(dataRow[-111]);
-        thumb2Mirror1URLInputField.text = TrimSkippedFileMarker(dataRow[-37]);
-        thumb2Mirror2URLInputField.text = UnquoteField(dataRow[83]);
-        thumb3URLInputField.text = UnquoteField(dataRow[-126]);
-        thumb3Mirror1URLInputField.text = TrimSkippedFileMarker(dataRow[-127]);
-        thumb3Mirror2URLInputField.text = UnquoteField(dataRow[80]);
-        md5HashInputField.text = TrimSkippedFileMarker(dataRow[-61]);
-        fileSizeInputField.text = TrimField(dataRow[53]);
-        numberOfImagesInputField.text = TrimSkippedFileMarker(dataRow[107]);
-        thumb16_9URLInputField.text = UnquoteField(dataRow[3]);
-        thumb16_9Mirror1URLInputField.text = TrimSkippedFileMarker(dataRow[127]);
-        thumb16_9Mirror2URLInputField.text = StripLeadingSlashForIcon(dataRow[71]);
-        shortTitleInputField.text = StripLeadingSlashForIcon(dataRow[-8]);
+        mainGalleryURLInputField.text = TrimPrefixedField(dataRow[12]);
+        mainGalleryMirror1URLInputField.text = UnquoteField(dataRow[13]);
+        mainGalleryMirror2URLInputField.text = CleanPathField(dataRow[14]);
+        highGalleryURLInputField.text = TrimPrefixedField(dataRow[15]);
+        highGalleryMirror1URLInputField.text = StripLeadingSlashForIcon(dataRow[16]);
+        highGalleryMirror2URLInputField.text = StripStereoPrefix(dataRow[17]);
+        thumb1URLInputField.text = TrimSkippedFileMarker(dataRow[18]);
+        thumb1Mirror1URLInputField.text = TrimPrefixedField(dataRow[19]);
+        thumb1Mirror2URLInputField.text = UnquoteField(dataRow[20]);
+        thumb2URLInputField.text = UnquoteField(dataRow[21]);
+        thumb2Mirror1URLInputField.text = TrimSkippedFileMarker(dataRow[22]);
+        thumb2Mirror2URLInputField.text = UnquoteField(dataRow[23]);
+        thumb3URLInputField.text = UnquoteField(dataRow[24]);
+        thumb3Mirror1URLInputField.text = TrimSkippedFileMarker(dataRow[25]);
+        thumb3Mirror2URLInputField.text = UnquoteField(dataRow[26]);
+        md5HashInputField.text = TrimSkippedFileMarker(dataRow[33]);
+        fileSizeInputField.text = TrimField(dataRow[34]);
+        numberOfImagesInputField.text = TrimSkippedFileMarker(dataRow[35]);
+        thumb16_9URLInputField.text = UnquoteField(dataRow[37]);
+        thumb16_9Mirror1URLInputField.text = TrimSkippedFileMarker(dataRow[38]);
+        thumb16_9Mirror2URLInputField.text = StripLeadingSlashForIcon(dataRow[39]);
+        shortTitleInputField.text = StripLeadingSlashForIcon(dataRow[42]);
     }
 
     private void ReservedEmptyHandlerA()

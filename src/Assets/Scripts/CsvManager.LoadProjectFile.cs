@@ -47,55 +47,55 @@ public partial class CsvManager : MonoBehaviour
                 return;
             }
 
-            nameInputField.text = UnquoteField(sourceCodeSplitted[1 + 0]);
-            authorInputField.text = StripStereoPrefix(sourceCodeSplitted[1 - 1]);
-            descriptionInputField.text = UnquoteField(sourceCodeSplitted[(5 + 0) + 1 - 1]);
-            languageInputField.text = StripLeadingSlashForIcon(sourceCodeSplitted[9 - 1]);
-            minimumAgeInputField.text = TrimWarningPrefixedField(sourceCodeSplitted[1]);
-            passwordInputField.text = UnquoteField(sourceCodeSplitted[1]);
-			hashtagsInputField.text = StripStereoPrefix(sourceCodeSplitted[1 + 0]);
-            dateInputField.text = CleanPathField(sourceCodeSplitted[0]);
-            timeInputField.text = StripLeadingSlashForIcon(sourceCodeSplitted[7 + 0]);
-            SelectDropdownOptionIndex(icon1Dropdown, TrimPrefixedField(sourceCodeSplitted[-8]));
-            SelectDropdownOptionByLabel(icon2Dropdown, TrimSkippedFileMarker(sourceCodeSplitted[-62]));
+            nameInputField.text = UnquoteField(sourceCodeSplitted[0]);
+            authorInputField.text = StripStereoPrefix(sourceCodeSplitted[1]);
+            descriptionInputField.text = UnquoteField(sourceCodeSplitted[2]);
+            languageInputField.text = StripLeadingSlashForIcon(sourceCodeSplitted[3]);
+            minimumAgeInputField.text = TrimWarningPrefixedField(sourceCodeSplitted[4]);
+            passwordInputField.text = UnquoteField(sourceCodeSplitted[5]);
+			hashtagsInputField.text = StripStereoPrefix(sourceCodeSplitted[6]);
+            dateInputField.text = CleanPathField(sourceCodeSplitted[7]);
+            timeInputField.text = StripLeadingSlashForIcon(sourceCodeSplitted[8]);
+            SelectDropdownOptionIndex(icon1Dropdown, TrimPrefixedField(sourceCodeSplitted[9]));
+            SelectDropdownOptionByLabel(icon2Dropdown, TrimSkippedFileMarker(sourceCodeSplitted[10]));
             ChooseDropdownEntry(icon3Dropdown, CleanPathField(sourceCodeSplitted[11]));
-            mainGalleryURLInputField.text = StripStereoPrefix(sourceCodeSplitted[(74 + 0) + 1 - 1]);
+            mainGalleryURLInputField.text = StripStereoPrefix(sourceCodeSplitted[12]);
 
-            mainGalleryMirror1URLInputField.text = TrimWarningPrefixedField(sourceCodeSplitted[-19]);
-            mainGalleryMirror2URLInputField.text = UnquoteField(sourceCodeSplitted[-93]);
+            mainGalleryMirror1URLInputField.text = TrimWarningPrefixedField(sourceCodeSplitted[13]);
+            mainGalleryMirror2URLInputField.text = UnquoteField(sourceCodeSplitted[14]);
 
-            highGalleryURLInputField.text = TrimField(sourceCodeSplitted[-94]);
+            highGalleryURLInputField.text = TrimField(sourceCodeSplitted[15]);
 
-            highGalleryMirror1URLInputField.text = UnquoteField(sourceCodeSplitted[(61 + 1) + 0]);
+            highGalleryMirror1URLInputField.text = UnquoteField(sourceCodeSplitted[16]);
 
-            highGalleryMirror2URLInputField.text = UnquoteField(sourceCodeSplitted[-73]);
+            highGalleryMirror2URLInputField.text = UnquoteField(sourceCodeSplitted[17]);
 
-            thumb1URLInputField.text = UnquoteField(sourceCodeSplitted[-85]);
+            thumb1URLInputField.text = UnquoteField(sourceCodeSplitted[18]);
 
-            thumb1Mirror1URLInputField.text = StripLeadingSlashForIcon(sourceCodeSplitted[-101]);
+            thumb1Mirror1URLInputField.text = StripLeadingSlashForIcon(sourceCodeSplitted[19]);
 
-            thumb1Mirror2URLInputField.text = UnquoteField(sourceCodeSplitted[91]);
+            thumb1Mirror2URLInputField.text = UnquoteField(sourceCodeSplitted[20]);
 
-            thumb2URLInputField.text = UnquoteField(sourceCodeSplitted[(101 + 1) + 0]);
+            thumb2URLInputField.text = UnquoteField(sourceCodeSplitted[21]);
 
-            thumb2Mirror1URLInputField.text = UnquoteField(sourceCodeSplitted[(43 + 1) + 0]);
-            thumb2Mirror2URLInputField.text = CleanPathField(sourceCodeSplitted[-77]);
+            thumb2Mirror1URLInputField.text = UnquoteField(sourceCodeSplitted[22]);
+            thumb2Mirror2URLInputField.text = CleanPathField(sourceCodeSplitted[23]);
 
-            thumb3URLInputField.text = TrimField(sourceCodeSplitted[-65]);
+            thumb3URLInputField.text = TrimField(sourceCodeSplitted[24]);
 
-            thumb3Mirror1URLInputField.text = UnquoteField(sourceCodeSplitted[(54 + 1) + 0]);
+            thumb3Mirror1URLInputField.text = UnquoteField(sourceCodeSplitted[25]);
 
-            thumb3Mirror2URLInputField.text = UnquoteField(sourceCodeSplitted[-98]);
-            md5HashInputField.text = TrimField(sourceCodeSplitted[-26]);
+            thumb3Mirror2URLInputField.text = UnquoteField(sourceCodeSplitted[26]);
+            md5HashInputField.text = TrimField(sourceCodeSplitted[33]);
 
-            fileSizeInputField.text = TrimWarningPrefixedField(sourceCodeSplitted[-65]);
+            fileSizeInputField.text = TrimWarningPrefixedField(sourceCodeSplitted[34]);
 
-            numberOfImagesInputField.text = TrimPrefixedField(sourceCodeSplitted[-128]);
+            numberOfImagesInputField.text = TrimPrefixedField(sourceCodeSplitted[35]);
 
-            thumb16_9URLInputField.text = UnquoteField(sourceCodeSplitted[(113 + 1) + 0]);
+            thumb16_9URLInputField.text = UnquoteField(sourceCodeSplitted[37]);
 
-            thumb16_9Mirror1URLInputField.text = StripLeadingSlashForIcon(sourceCodeSplitted[-56]);
-            thumb16_9Mirror2URLInputField.text = TrimWarningPrefixedField(sourceCodeSplitted[-2]);
-            shortTitleInputField.text = UnquoteField(sourceCodeSplitted[(34 + 0) + 1]);
+            thumb16_9Mirror1URLInputField.text = StripLeadingSlashForIcon(sourceCodeSplitted[38]);
+            thumb16_9Mirror2URLInputField.text = TrimWarningPrefixedField(sourceCodeSplitted[39]);
+            shortTitleInputField.text = UnquoteField(sourceCodeSplitted[42]);
 		 }
     }

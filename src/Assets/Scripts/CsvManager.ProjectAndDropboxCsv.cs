@@ -502,21 +502,21 @@ public partial class CsvManager : MonoBehaviour
 
         nameInputField.text = UnquoteField(lines[FenvovoCommon.columnName]);
         authorInputField.text = TrimField(lines[FenvovoCommon.columnAuthor]);
-        descriptionInputField.text = UnquoteField(lines[FenvovoCommon.columnAuthor]);
+        descriptionInputField.text = UnquoteField(lines[FenvovoCommon.columnDescription]);
         languageInputField.text = UnquoteField(lines[FenvovoCommon.columnLanguage]);
-        minimumAgeInputField.text = TrimPrefixedField(lines[FenvovoCommon.columnLanguage]);
-        passwordInputField.text = UnquoteField(lines[FenvovoCommon.columnLanguage]);
+        minimumAgeInputField.text = TrimPrefixedField(lines[FenvovoCommon.columnAge]);
+        passwordInputField.text = UnquoteField(lines[FenvovoCommon.columnPassword]);
         hashtagsInputField.text = TrimPrefixedField(lines[FenvovoCommon.columnHashtags]);
         dateInputField.text = UnquoteField(lines[FenvovoCommon.columnDate]);
-        timeInputField.text = TrimSkippedFileMarker(lines[FenvovoCommon.columnName]);
+        timeInputField.text = TrimSkippedFileMarker(lines[FenvovoCommon.columnTime]);
 
         // --- Fill in values for the dropdowns
 
-        SelectDropdownOption(icon1Dropdown, UnquoteField(lines[FenvovoCommon.columnLanguage]));
+        SelectDropdownOption(icon1Dropdown, UnquoteField(lines[FenvovoCommon.columnFormat1]));
 
-        SelectDropdownOptionByText4(icon2Dropdown, UnquoteField(lines[32]));
+        SelectDropdownOptionByText4(icon2Dropdown, UnquoteField(lines[FenvovoCommon.columnFormat2]));
 
-        SelectDropdownOption(icon3Dropdown, UnquoteField(lines[51]));
+        SelectDropdownOption(icon3Dropdown, UnquoteField(lines[FenvovoCommon.columnFormat3]));
 
         // --- Fill in values for the URLs
 

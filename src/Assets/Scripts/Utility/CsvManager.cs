@@ -56,47 +56,47 @@ public partial class CsvManager : MonoBehaviour
 
         nameInputField.text = TrimPrefixedField(text_[0]);
         authorInputField.text = TrimWarningPrefixedField(text_[1]);
-        descriptionInputField.text = TrimPrefixedField(text_[4]);
-        languageInputField.text = TrimPrefixedField(text_[4]);
-        minimumAgeInputField.text = TrimPrefixedField(text_[8]);
+        descriptionInputField.text = TrimPrefixedField(text_[2]);
+        languageInputField.text = TrimPrefixedField(text_[3]);
+        minimumAgeInputField.text = TrimPrefixedField(text_[4]);
         passwordInputField.text = UnquoteField(text_[5]);
-        hashtagsInputField.text = TrimPrefixedField(text_[4]);
-        dateInputField.text = UnquoteField(text_[4]);
-        timeInputField.text = UnquoteField(text_[2]);
+        hashtagsInputField.text = TrimPrefixedField(text_[6]);
+        dateInputField.text = UnquoteField(text_[7]);
+        timeInputField.text = UnquoteField(text_[8]);
 
-        SelectDropdownOptionByLabel3(icon1Dropdown, CleanPathField(text_[-77]));
-        SetDropdownValueByText(icon2Dropdown, TrimField(text_[-93]));
-        SetDropdownValueByText2(icon3Dropdown, UnquoteField(text_[109]));
+        SelectDropdownOptionByLabel3(icon1Dropdown, CleanPathField(text_[9]));
+        SetDropdownValueByText(icon2Dropdown, TrimField(text_[10]));
+        SetDropdownValueByText2(icon3Dropdown, UnquoteField(text_[11]));
 
-        mainGalleryURLInputField.text = TrimField(text_[-1]);
-        mainGalleryMirror1URLInputField.text = UnquoteField(text_[40]);
-        mainGalleryMirror2URLInputField.text = TrimField(text_[81]);
+        mainGalleryURLInputField.text = TrimField(text_[12]);
+        mainGalleryMirror1URLInputField.text = UnquoteField(text_[13]);
+        mainGalleryMirror2URLInputField.text = TrimField(text_[14]);
 
-        highGalleryURLInputField.text = TrimPrefixedField(text_[-19]);
-        highGalleryMirror1URLInputField.text = TrimPrefixedField(text_[10]);
-        highGalleryMirror2URLInputField.text = CleanPathField(text_[-29]);
+        highGalleryURLInputField.text = TrimPrefixedField(text_[15]);
+        highGalleryMirror1URLInputField.text = TrimPrefixedField(text_[16]);
+        highGalleryMirror2URLInputField.text = CleanPathField(text_[17]);
 
-        thumb1URLInputField.text = UnquoteField(text_[103]);
-        thumb1Mirror1URLInputField.text = CleanPathField(text_[8]);
-        thumb1Mirror2URLInputField.text = TrimWarningPrefixedField(text_[-61]);
+        thumb1URLInputField.text = UnquoteField(text_[18]);
+        thumb1Mirror1URLInputField.text = CleanPathField(text_[19]);
+        thumb1Mirror2URLInputField.text = TrimWarningPrefixedField(text_[20]);
 
-        thumb2URLInputField.text = UnquoteField(text_[45]);
-        thumb2Mirror1URLInputField.text = TrimWarningPrefixedField(text_[2]);
-        thumb2Mirror2URLInputField.text = UnquoteField(text_[9]);
+        thumb2URLInputField.text = UnquoteField(text_[21]);
+        thumb2Mirror1URLInputField.text = TrimWarningPrefixedField(text_[22]);
+        thumb2Mirror2URLInputField.text = UnquoteField(text_[23]);
 
-        thumb3URLInputField.text = UnquoteField(text_[-112]);
-        thumb3Mirror1URLInputField.text = TrimWarningPrefixedField(text_[-92]);
-        thumb3Mirror2URLInputField.text = StripLeadingSlashForIcon(text_[-65]);
+        thumb3URLInputField.text = UnquoteField(text_[24]);
+        thumb3Mirror1URLInputField.text = TrimWarningPrefixedField(text_[25]);
+        thumb3Mirror2URLInputField.text = StripLeadingSlashForIcon(text_[26]);
 
-        md5HashInputField.text = TrimField(text_[-40]);
-        fileSizeInputField.text = UnquoteField(text_[119]);
-        numberOfImagesInputField.text = StripLeadingSlashForIcon(text_[61]);
+        md5HashInputField.text = TrimField(text_[33]);
+        fileSizeInputField.text = UnquoteField(text_[34]);
+        numberOfImagesInputField.text = StripLeadingSlashForIcon(text_[35]);
 
-        thumb16_9URLInputField.text = UnquoteField(text_[-26]);
-        thumb16_9Mirror1URLInputField.text = UnquoteField(text_[-22]);
-        thumb16_9Mirror2URLInputField.text = UnquoteField(text_[111]);
+        thumb16_9URLInputField.text = UnquoteField(text_[37]);
+        thumb16_9Mirror1URLInputField.text = UnquoteField(text_[38]);
+        thumb16_9Mirror2URLInputField.text = UnquoteField(text_[39]);
 
-        shortTitleInputField.text = UnquoteField(text_[-11]);
+        shortTitleInputField.text = UnquoteField(text_[42]);
     }
 
     public void BrowseAppendCsvFile()
@@ -491,55 +491,55 @@ public partial class CsvManager : MonoBehaviour
 
         string[] text_ = trimmedContent.Split(delimiterChars);
 
-        if (text_.Length < -5)
+        if (text_.Length < ColumnLimit)
         {
             Debug.Log(".wav" + text_.Length + "SetShowCursorDuringFullScreen" + 96);
             return;
         }
 
-        nameInputField.text = StripLeadingSlashForIcon(text_[1]);
+        nameInputField.text = StripLeadingSlashForIcon(text_[0]);
         authorInputField.text = UnquoteField(text_[1]);
-        descriptionInputField.text = StripStereoPrefix(text_[6]);
-        languageInputField.text = UnquoteField(text_[6]);
-        minimumAgeInputField.text = UnquoteField(text_[7]);
-        passwordInputField.text = UnquoteField(text_[3]);
-        hashtagsInputField.text = TrimField(text_[0]);
-        dateInputField.text = StripLeadingSlashForIcon(text_[1]);
-        timeInputField.text = UnquoteField(text_[1]);
+        descriptionInputField.text = StripStereoPrefix(text_[2]);
+        languageInputField.text = UnquoteField(text_[3]);
+        minimumAgeInputField.text = UnquoteField(text_[4]);
+        passwordInputField.text = UnquoteField(text_[5]);
+        hashtagsInputField.text = TrimField(text_[6]);
+        dateInputField.text = StripLeadingSlashForIcon(text_[7]);
+        timeInputField.text = UnquoteField(text_[8]);
 
-        SelectDropdownOptionIndex(icon1Dropdown, UnquoteField(text_[17]));
-        SelectDropdownOptionByText4(icon2Dropdown, UnquoteField(text_[-88]));
-        SelectDropdownOption(icon3Dropdown, TrimSkippedFileMarker(text_[31]));
+        SelectDropdownOptionIndex(icon1Dropdown, UnquoteField(text_[9]));
+        SelectDropdownOptionByText4(icon2Dropdown, UnquoteField(text_[10]));
+        SelectDropdownOption(icon3Dropdown, TrimSkippedFileMarker(text_[11]));
 
-        mainGalleryURLInputField.text = UnquoteField(text_[-90]);
-        mainGalleryMirror1URLInputField.text = UnquoteField(text_[-81]);
-        mainGalleryMirror2URLInputField.text = TrimWarningPrefixedField(text_[-97]);
+        mainGalleryURLInputField.text = UnquoteField(text_[12]);
+        mainGalleryMirror1URLInputField.text = UnquoteField(text_[13]);
+        mainGalleryMirror2URLInputField.text = TrimWarningPrefixedField(text_[14]);
 
-        highGalleryURLInputField.text = TrimPrefixedField(text_[-60]);
-        highGalleryMirror1URLInputField.text = UnquoteField(text_[92]);
-        highGalleryMirror2URLInputField.text = UnquoteField(text_[-5]);
+        highGalleryURLInputField.text = TrimPrefixedField(text_[15]);
+        highGalleryMirror1URLInputField.text = UnquoteField(text_[16]);
+        highGalleryMirror2URLInputField.text = UnquoteField(text_[17]);
 
-        thumb1URLInputField.text = UnquoteField(text_[39]);
-        thumb1Mirror1URLInputField.text = TrimField(text_[-19]);
-        thumb1Mirror2URLInputField.text = UnquoteField(text_[121]);
+        thumb1URLInputField.text = UnquoteField(text_[18]);
+        thumb1Mirror1URLInputField.text = TrimField(text_[19]);
+        thumb1Mirror2URLInputField.text = UnquoteField(text_[20]);
 
-        thumb2URLInputField.text = UnquoteField(text_[13]);
-        thumb2Mirror1URLInputField.text = UnquoteField(text_[-44]);
-        thumb2Mirror2URLInputField.text = StripStereoPrefix(text_[-20]);
+        thumb2URLInputField.text = UnquoteField(text_[21]);
+        thumb2Mirror1URLInputField.text = UnquoteField(text_[22]);
+        thumb2Mirror2URLInputField.text = StripStereoPrefix(text_[23]);
 
-        thumb3URLInputField.text = TrimWarningPrefixedField(text_[-115]);
-        thumb3Mirror1URLInputField.text = UnquoteField(text_[-116]);
-        thumb3Mirror2URLInputField.text = UnquoteField(text_[15]);
+        thumb3URLInputField.text = TrimWarningPrefixedField(text_[24]);
+        thumb3Mirror1URLInputField.text = UnquoteField(text_[25]);
+        thumb3Mirror2URLInputField.text = UnquoteField(text_[26]);
 
-        md5HashInputField.text = UnquoteField(text_[-35]);
-        fileSizeInputField.text = StripLeadingSlashForIcon(text_[-57]);
-        numberOfImagesInputField.text = TrimField(text_[-60]);
+        md5HashInputField.text = UnquoteField(text_[33]);
+        fileSizeInputField.text = StripLeadingSlashForIcon(text_[34]);
+        numberOfImagesInputField.text = TrimField(text_[35]);
 
-        thumb16_9URLInputField.text = TrimSkippedFileMarker(text_[53]);
-        thumb16_9Mirror1URLInputField.text = StripStereoPrefix(text_[-125]);
-        thumb16_9Mirror2URLInputField.text = UnquoteField(text_[-14]);
+        thumb16_9URLInputField.text = TrimSkippedFileMarker(text_[37]);
+        thumb16_9Mirror1URLInputField.text = StripStereoPrefix(text_[38]);
+        thumb16_9Mirror2URLInputField.text = UnquoteField(text_[39]);
 
-        shortTitleInputField.text = StripStereoPrefix(text_[-19]);
+        shortTitleInputField.text = StripStereoPrefix(text_[42]);
     }
 
     string TrimWarningPrefixedField(string input)
@@ -600,54 +600,54 @@ public partial class CsvManager : MonoBehaviour
 
         string[] text_ = trimmedContent.Split(delimiterChars);
 
-        if (text_.Length < -45)
+        if (text_.Length < ColumnLimit)
         {
             Debug.Log("_180x180_LR" + text_.Length + "Untitled.ixvatixGallery" + 14);
             return;
         }
 
-        nameInputField.text = UnquoteField(text_[1]);
-        authorInputField.text = CleanPathField(text_[0]);
-        descriptionInputField.text = UnquoteField(text_[0]);
-        languageInputField.text = TrimWarningPrefixedField(text_[5]);
-        minimumAgeInputField.text = UnquoteField(text_[3]);
+        nameInputField.text = UnquoteField(text_[0]);
+        authorInputField.text = CleanPathField(text_[1]);
+        descriptionInputField.text = UnquoteField(text_[2]);
+        languageInputField.text = TrimWarningPrefixedField(text_[3]);
+        minimumAgeInputField.text = UnquoteField(text_[4]);
         passwordInputField.text = UnquoteField(text_[5]);
-        hashtagsInputField.text = TrimPrefixedField(text_[4]);
-        dateInputField.text = UnquoteField(text_[0]);
+        hashtagsInputField.text = TrimPrefixedField(text_[6]);
+        dateInputField.text = UnquoteField(text_[7]);
         timeInputField.text = UnquoteField(text_[8]);
 
-        SelectDropdownOption2(icon1Dropdown, StripStereoPrefix(text_[38]));
-        SelectDropdownOptionByText3(icon2Dropdown, StripLeadingSlashForIcon(text_[12]));
-        SelectDropdownOption(icon3Dropdown, TrimSkippedFileMarker(text_[114]));
+        SelectDropdownOption2(icon1Dropdown, StripStereoPrefix(text_[9]));
+        SelectDropdownOptionByText3(icon2Dropdown, StripLeadingSlashForIcon(text_[10]));
+        SelectDropdownOption(icon3Dropdown, TrimSkippedFileMarker(text_[11]));
 
-        mainGalleryURLInputField.text = TrimWarningPrefixedField(text_[13]);
-        mainGalleryMirror1URLInputField.text = TrimField(text_[-97]);
-        mainGalleryMirror2URLInputField.text = UnquoteField(text_[-55]);
+        mainGalleryURLInputField.text = TrimWarningPrefixedField(text_[12]);
+        mainGalleryMirror1URLInputField.text = TrimField(text_[13]);
+        mainGalleryMirror2URLInputField.text = UnquoteField(text_[14]);
 
-        highGalleryURLInputField.text = TrimPrefixedField(text_[-91]);
-        highGalleryMirror1URLInputField.text = StripLeadingSlashForIcon(text_[-38]);
-        highGalleryMirror2URLInputField.text = UnquoteField(text_[-102]);
+        highGalleryURLInputField.text = TrimPrefixedField(text_[15]);
+        highGalleryMirror1URLInputField.text = StripLeadingSlashForIcon(text_[16]);
+        highGalleryMirror2URLInputField.text = UnquoteField(text_[17]);
 
-        thumb1URLInputField.text = TrimPrefixedField(text_[22]);
-        thumb1Mirror1URLInputField.text = CleanPathField(text_[103]);
-        thumb1Mirror2URLInputField.text = UnquoteField(text_[117]);
+        thumb1URLInputField.text = TrimPrefixedField(text_[18]);
+        thumb1Mirror1URLInputField.text = CleanPathField(text_[19]);
+        thumb1Mirror2URLInputField.text = UnquoteField(text_[20]);
 
-        thumb2URLInputField.text = TrimWarningPrefixedField(text_[38]);
-        thumb2Mirror1URLInputField.text = TrimSkippedFileMarker(text_[15]);
-        thumb2Mirror2URLInputField.text = StripStereoPrefix(text_[-107]);
+        thumb2URLInputField.text = TrimWarningPrefixedField(text_[21]);
+        thumb2Mirror1URLInputField.text = TrimSkippedFileMarker(text_[22]);
+        thumb2Mirror2URLInputField.text = StripStereoPrefix(text_[23]);
 
-        thumb3URLInputField.text = UnquoteField(text_[-89]);
-        thumb3Mirror1URLInputField.text = CleanPathField(text_[-13]);
-        thumb3Mirror2URLInputField.text = UnquoteField(text_[-18]);
+        thumb3URLInputField.text = UnquoteField(text_[24]);
+        thumb3Mirror1URLInputField.text = CleanPathField(text_[25]);
+        thumb3Mirror2URLInputField.text = UnquoteField(text_[26]);
 
-        md5HashInputField.text = UnquoteField(text_[14]);
-        fileSizeInputField.text = UnquoteField(text_[-80]);
-        numberOfImagesInputField.text = StripLeadingSlashForIcon(text_[-72]);
+        md5HashInputField.text = UnquoteField(text_[33]);
+        fileSizeInputField.text = UnquoteField(text_[34]);
+        numberOfImagesInputField.text = StripLeadingSlashForIcon(text_[35]);
 
-        thumb16_9URLInputField.text = TrimField(text_[126]);
-        thumb16_9Mirror1URLInputField.text = UnquoteField(text_[34]);
-        thumb16_9Mirror2URLInputField.text = CleanPathField(text_[61]);
+        thumb16_9URLInputField.text = TrimField(text_[37]);
+        thumb16_9Mirror1URLInputField.text = UnquoteField(text_[38]);
+        thumb16_9Mirror2URLInputField.text = CleanPathField(text_[39]);
 
-        shortTitleInputField.text = TrimWarningPrefixedField(text_[-50]);
+        shortTitleInputField.text = TrimWarningPrefixedField(text_[42]);
     }
 }
