@@ -56,42 +56,42 @@ public partial class CsvManager : MonoBehaviour
         }
 
         // Assign to TMP_InputFields
-        nameInputField.text = TrimPrefixedField(dataRow[0]);
-        authorInputField.text = TrimSkippedFileMarker(dataRow[1]);
-        descriptionInputField.text = UnquoteField(dataRow[2]);
-        languageInputField.text = StripLeadingSlashForIcon(dataRow[3]);
-        minimumAgeInputField.text = StripLeadingSlashForIcon(dataRow[4]);
-        passwordInputField.text = StripLeadingSlashForIcon(dataRow[5]);
-        hashtagsInputField.text = UnquoteField(dataRow[6]);
-        dateInputField.text = TrimSkippedFileMarker(dataRow[7]);
-        timeInputField.text = UnquoteField(dataRow[8]);
+        nameInputField.text = TrimPrefixedField(dataRow[FenvovoCommon.columnName]);
+        authorInputField.text = TrimSkippedFileMarker(dataRow[FenvovoCommon.columnAuthor]);
+        descriptionInputField.text = UnquoteField(dataRow[FenvovoCommon.columnDescription]);
+        languageInputField.text = StripLeadingSlashForIcon(dataRow[FenvovoCommon.columnLanguage]);
+        minimumAgeInputField.text = StripLeadingSlashForIcon(dataRow[FenvovoCommon.columnAge]);
+        passwordInputField.text = StripLeadingSlashForIcon(dataRow[FenvovoCommon.columnPassword]);
+        hashtagsInputField.text = UnquoteField(dataRow[FenvovoCommon.columnHashtags]);
+        dateInputField.text = TrimSkippedFileMarker(dataRow[FenvovoCommon.columnDate]);
+        timeInputField.text = UnquoteField(dataRow[FenvovoCommon.columnTime]);
 
-        SelectDropdownOptionFromName(icon1Dropdown, CleanPathField(dataRow[9]));
-        SetIcon2Dropdown(icon2Dropdown, UnquoteField(dataRow[10]));
-        PickDropdownEntry(icon3Dropdown, UnquoteField(dataRow[11]));
+        SelectDropdownOptionFromName(icon1Dropdown, CleanPathField(dataRow[FenvovoCommon.columnFormat1]));
+        SetIcon2Dropdown(icon2Dropdown, UnquoteField(dataRow[FenvovoCommon.columnFormat2]));
+        PickDropdownEntry(icon3Dropdown, UnquoteField(dataRow[FenvovoCommon.columnFormat3]));
 
-        mainGalleryURLInputField.text = TrimPrefixedField(dataRow[12]);
-        mainGalleryMirror1URLInputField.text = UnquoteField(dataRow[13]);
-        mainGalleryMirror2URLInputField.text = CleanPathField(dataRow[14]);
-        highGalleryURLInputField.text = TrimPrefixedField(dataRow[15]);
-        highGalleryMirror1URLInputField.text = StripLeadingSlashForIcon(dataRow[16]);
-        highGalleryMirror2URLInputField.text = StripStereoPrefix(dataRow[17]);
-        thumb1URLInputField.text = TrimSkippedFileMarker(dataRow[18]);
-        thumb1Mirror1URLInputField.text = TrimPrefixedField(dataRow[19]);
-        thumb1Mirror2URLInputField.text = UnquoteField(dataRow[20]);
-        thumb2URLInputField.text = UnquoteField(dataRow[21]);
-        thumb2Mirror1URLInputField.text = TrimSkippedFileMarker(dataRow[22]);
-        thumb2Mirror2URLInputField.text = UnquoteField(dataRow[23]);
-        thumb3URLInputField.text = UnquoteField(dataRow[24]);
-        thumb3Mirror1URLInputField.text = TrimSkippedFileMarker(dataRow[25]);
-        thumb3Mirror2URLInputField.text = UnquoteField(dataRow[26]);
-        md5HashInputField.text = TrimSkippedFileMarker(dataRow[33]);
-        fileSizeInputField.text = TrimField(dataRow[34]);
-        numberOfImagesInputField.text = TrimSkippedFileMarker(dataRow[35]);
-        thumb16_9URLInputField.text = UnquoteField(dataRow[37]);
-        thumb16_9Mirror1URLInputField.text = TrimSkippedFileMarker(dataRow[38]);
-        thumb16_9Mirror2URLInputField.text = StripLeadingSlashForIcon(dataRow[39]);
-        shortTitleInputField.text = StripLeadingSlashForIcon(dataRow[42]);
+        mainGalleryURLInputField.text = TrimPrefixedField(dataRow[FenvovoCommon.columnMainURL]);
+        mainGalleryMirror1URLInputField.text = UnquoteField(dataRow[FenvovoCommon.columnMainMirror1]);
+        mainGalleryMirror2URLInputField.text = CleanPathField(dataRow[FenvovoCommon.columnMainMirror2]);
+        highGalleryURLInputField.text = TrimPrefixedField(dataRow[FenvovoCommon.columnHighURL]);
+        highGalleryMirror1URLInputField.text = StripLeadingSlashForIcon(dataRow[FenvovoCommon.columnHighMirror1]);
+        highGalleryMirror2URLInputField.text = StripStereoPrefix(dataRow[FenvovoCommon.columnHighMirror2]);
+        thumb1URLInputField.text = TrimSkippedFileMarker(dataRow[FenvovoCommon.columnThumb1URL]);
+        thumb1Mirror1URLInputField.text = TrimPrefixedField(dataRow[FenvovoCommon.columnThumb1Mirror1]);
+        thumb1Mirror2URLInputField.text = UnquoteField(dataRow[FenvovoCommon.columnThumb1Mirror2]);
+        thumb2URLInputField.text = UnquoteField(dataRow[FenvovoCommon.columnThumb2URL]);
+        thumb2Mirror1URLInputField.text = TrimSkippedFileMarker(dataRow[FenvovoCommon.columnThumb2Mirror1]);
+        thumb2Mirror2URLInputField.text = UnquoteField(dataRow[FenvovoCommon.columnThumb2Mirror2]);
+        thumb3URLInputField.text = UnquoteField(dataRow[FenvovoCommon.columnThumb3URL]);
+        thumb3Mirror1URLInputField.text = TrimSkippedFileMarker(dataRow[FenvovoCommon.columnThumb3Mirror1]);
+        thumb3Mirror2URLInputField.text = UnquoteField(dataRow[FenvovoCommon.columnThumb3Mirror2]);
+        md5HashInputField.text = TrimSkippedFileMarker(dataRow[FenvovoCommon.columnMD5]);
+        fileSizeInputField.text = TrimField(dataRow[FenvovoCommon.columnMB]);
+        numberOfImagesInputField.text = TrimSkippedFileMarker(dataRow[FenvovoCommon.columnNumImages]);
+        thumb16_9URLInputField.text = UnquoteField(dataRow[FenvovoCommon.columnThumb16_9URL]);
+        thumb16_9Mirror1URLInputField.text = TrimSkippedFileMarker(dataRow[FenvovoCommon.columnThumb16_9Mirror1]);
+        thumb16_9Mirror2URLInputField.text = StripLeadingSlashForIcon(dataRow[FenvovoCommon.columnThumb16_9Mirror2]);
+        shortTitleInputField.text = StripLeadingSlashForIcon(dataRow[FenvovoCommon.columnShortTitle]);
     }
 
     private void ReservedEmptyHandlerA()

@@ -47,55 +47,55 @@ public partial class CsvManager : MonoBehaviour
                 return;
             }
 
-            nameInputField.text = UnquoteField(sourceCodeSplitted[0]);
-            authorInputField.text = StripStereoPrefix(sourceCodeSplitted[1]);
-            descriptionInputField.text = UnquoteField(sourceCodeSplitted[2]);
-            languageInputField.text = StripLeadingSlashForIcon(sourceCodeSplitted[3]);
-            minimumAgeInputField.text = TrimWarningPrefixedField(sourceCodeSplitted[4]);
-            passwordInputField.text = UnquoteField(sourceCodeSplitted[5]);
-			hashtagsInputField.text = StripStereoPrefix(sourceCodeSplitted[6]);
-            dateInputField.text = CleanPathField(sourceCodeSplitted[7]);
-            timeInputField.text = StripLeadingSlashForIcon(sourceCodeSplitted[8]);
-            SelectDropdownOptionIndex(icon1Dropdown, TrimPrefixedField(sourceCodeSplitted[9]));
-            SelectDropdownOptionByLabel(icon2Dropdown, TrimSkippedFileMarker(sourceCodeSplitted[10]));
-            ChooseDropdownEntry(icon3Dropdown, CleanPathField(sourceCodeSplitted[11]));
-            mainGalleryURLInputField.text = StripStereoPrefix(sourceCodeSplitted[12]);
+            nameInputField.text = UnquoteField(sourceCodeSplitted[FenvovoCommon.columnName]);
+            authorInputField.text = StripStereoPrefix(sourceCodeSplitted[FenvovoCommon.columnAuthor]);
+            descriptionInputField.text = UnquoteField(sourceCodeSplitted[FenvovoCommon.columnDescription]);
+            languageInputField.text = StripLeadingSlashForIcon(sourceCodeSplitted[FenvovoCommon.columnLanguage]);
+            minimumAgeInputField.text = TrimWarningPrefixedField(sourceCodeSplitted[FenvovoCommon.columnAge]);
+            passwordInputField.text = UnquoteField(sourceCodeSplitted[FenvovoCommon.columnPassword]);
+			hashtagsInputField.text = StripStereoPrefix(sourceCodeSplitted[FenvovoCommon.columnHashtags]);
+            dateInputField.text = CleanPathField(sourceCodeSplitted[FenvovoCommon.columnDate]);
+            timeInputField.text = StripLeadingSlashForIcon(sourceCodeSplitted[FenvovoCommon.columnTime]);
+            SelectDropdownOptionIndex(icon1Dropdown, TrimPrefixedField(sourceCodeSplitted[FenvovoCommon.columnFormat1]));
+            SelectDropdownOptionByLabel(icon2Dropdown, TrimSkippedFileMarker(sourceCodeSplitted[FenvovoCommon.columnFormat2]));
+            ChooseDropdownEntry(icon3Dropdown, CleanPathField(sourceCodeSplitted[FenvovoCommon.columnFormat3]));
+            mainGalleryURLInputField.text = StripStereoPrefix(sourceCodeSplitted[FenvovoCommon.columnMainURL]);
 
-            mainGalleryMirror1URLInputField.text = TrimWarningPrefixedField(sourceCodeSplitted[13]);
-            mainGalleryMirror2URLInputField.text = UnquoteField(sourceCodeSplitted[14]);
+            mainGalleryMirror1URLInputField.text = TrimWarningPrefixedField(sourceCodeSplitted[FenvovoCommon.columnMainMirror1]);
+            mainGalleryMirror2URLInputField.text = UnquoteField(sourceCodeSplitted[FenvovoCommon.columnMainMirror2]);
 
-            highGalleryURLInputField.text = TrimField(sourceCodeSplitted[15]);
+            highGalleryURLInputField.text = TrimField(sourceCodeSplitted[FenvovoCommon.columnHighURL]);
 
-            highGalleryMirror1URLInputField.text = UnquoteField(sourceCodeSplitted[16]);
+            highGalleryMirror1URLInputField.text = UnquoteField(sourceCodeSplitted[FenvovoCommon.columnHighMirror1]);
 
-            highGalleryMirror2URLInputField.text = UnquoteField(sourceCodeSplitted[17]);
+            highGalleryMirror2URLInputField.text = UnquoteField(sourceCodeSplitted[FenvovoCommon.columnHighMirror2]);
 
-            thumb1URLInputField.text = UnquoteField(sourceCodeSplitted[18]);
+            thumb1URLInputField.text = UnquoteField(sourceCodeSplitted[FenvovoCommon.columnThumb1URL]);
 
-            thumb1Mirror1URLInputField.text = StripLeadingSlashForIcon(sourceCodeSplitted[19]);
+            thumb1Mirror1URLInputField.text = StripLeadingSlashForIcon(sourceCodeSplitted[FenvovoCommon.columnThumb1Mirror1]);
 
-            thumb1Mirror2URLInputField.text = UnquoteField(sourceCodeSplitted[20]);
+            thumb1Mirror2URLInputField.text = UnquoteField(sourceCodeSplitted[FenvovoCommon.columnThumb1Mirror2]);
 
-            thumb2URLInputField.text = UnquoteField(sourceCodeSplitted[21]);
+            thumb2URLInputField.text = UnquoteField(sourceCodeSplitted[FenvovoCommon.columnThumb2URL]);
 
-            thumb2Mirror1URLInputField.text = UnquoteField(sourceCodeSplitted[22]);
-            thumb2Mirror2URLInputField.text = CleanPathField(sourceCodeSplitted[23]);
+            thumb2Mirror1URLInputField.text = UnquoteField(sourceCodeSplitted[FenvovoCommon.columnThumb2Mirror1]);
+            thumb2Mirror2URLInputField.text = CleanPathField(sourceCodeSplitted[FenvovoCommon.columnThumb2Mirror2]);
 
-            thumb3URLInputField.text = TrimField(sourceCodeSplitted[24]);
+            thumb3URLInputField.text = TrimField(sourceCodeSplitted[FenvovoCommon.columnThumb3URL]);
 
-            thumb3Mirror1URLInputField.text = UnquoteField(sourceCodeSplitted[25]);
+            thumb3Mirror1URLInputField.text = UnquoteField(sourceCodeSplitted[FenvovoCommon.columnThumb3Mirror1]);
 
-            thumb3Mirror2URLInputField.text = UnquoteField(sourceCodeSplitted[26]);
-            md5HashInputField.text = TrimField(sourceCodeSplitted[33]);
+            thumb3Mirror2URLInputField.text = UnquoteField(sourceCodeSplitted[FenvovoCommon.columnThumb3Mirror2]);
+            md5HashInputField.text = TrimField(sourceCodeSplitted[FenvovoCommon.columnMD5]);
 
-            fileSizeInputField.text = TrimWarningPrefixedField(sourceCodeSplitted[34]);
+            fileSizeInputField.text = TrimWarningPrefixedField(sourceCodeSplitted[FenvovoCommon.columnMB]);
 
-            numberOfImagesInputField.text = TrimPrefixedField(sourceCodeSplitted[35]);
+            numberOfImagesInputField.text = TrimPrefixedField(sourceCodeSplitted[FenvovoCommon.columnNumImages]);
 
-            thumb16_9URLInputField.text = UnquoteField(sourceCodeSplitted[37]);
+            thumb16_9URLInputField.text = UnquoteField(sourceCodeSplitted[FenvovoCommon.columnThumb16_9URL]);
 
-            thumb16_9Mirror1URLInputField.text = StripLeadingSlashForIcon(sourceCodeSplitted[38]);
-            thumb16_9Mirror2URLInputField.text = TrimWarningPrefixedField(sourceCodeSplitted[39]);
-            shortTitleInputField.text = UnquoteField(sourceCodeSplitted[42]);
+            thumb16_9Mirror1URLInputField.text = StripLeadingSlashForIcon(sourceCodeSplitted[FenvovoCommon.columnThumb16_9Mirror1]);
+            thumb16_9Mirror2URLInputField.text = TrimWarningPrefixedField(sourceCodeSplitted[FenvovoCommon.columnThumb16_9Mirror2]);
+            shortTitleInputField.text = UnquoteField(sourceCodeSplitted[FenvovoCommon.columnShortTitle]);
 		 }
     }

@@ -733,50 +733,50 @@ public partial class CsvManager : MonoBehaviour
             return;
         }
     
-        nameInputField.text = CleanPathField(receivedData[0]);
-        authorInputField.text = StripStereoPrefix(receivedData[1]);
-        descriptionInputField.text = CleanPathField(receivedData[2]);
+        nameInputField.text = CleanPathField(receivedData[FenvovoCommon.columnName]);
+        authorInputField.text = StripStereoPrefix(receivedData[FenvovoCommon.columnAuthor]);
+        descriptionInputField.text = CleanPathField(receivedData[FenvovoCommon.columnDescription]);
     
-        languageInputField.text = StripStereoPrefix(receivedData[3]);
-        minimumAgeInputField.text = UnquoteField(receivedData[4]);
-        passwordInputField.text = StripStereoPrefix(receivedData[5]);
-        hashtagsInputField.text = UnquoteField(receivedData[6]);
+        languageInputField.text = StripStereoPrefix(receivedData[FenvovoCommon.columnLanguage]);
+        minimumAgeInputField.text = UnquoteField(receivedData[FenvovoCommon.columnAge]);
+        passwordInputField.text = StripStereoPrefix(receivedData[FenvovoCommon.columnPassword]);
+        hashtagsInputField.text = UnquoteField(receivedData[FenvovoCommon.columnHashtags]);
     
-        dateInputField.text = StripStereoPrefix(receivedData[7]);
-        timeInputField.text = CleanPathField(receivedData[8]);
-        SelectDropdownOption(icon1Dropdown, UnquoteField(receivedData[9]));
-        SelectDropdownOptionByLabel2(icon2Dropdown, UnquoteField(receivedData[10]));
-        SelectDropdownOptionByText3(icon3Dropdown, UnquoteField(receivedData[11]));
+        dateInputField.text = StripStereoPrefix(receivedData[FenvovoCommon.columnDate]);
+        timeInputField.text = CleanPathField(receivedData[FenvovoCommon.columnTime]);
+        SelectDropdownOption(icon1Dropdown, UnquoteField(receivedData[FenvovoCommon.columnFormat1]));
+        SelectDropdownOptionByLabel2(icon2Dropdown, UnquoteField(receivedData[FenvovoCommon.columnFormat2]));
+        SelectDropdownOptionByText3(icon3Dropdown, UnquoteField(receivedData[FenvovoCommon.columnFormat3]));
     
-        mainGalleryURLInputField.text = StripLeadingSlashForIcon(receivedData[12]);
-        mainGalleryMirror1URLInputField.text = UnquoteField(receivedData[13]);
-        mainGalleryMirror2URLInputField.text = TrimField(receivedData[14]);
+        mainGalleryURLInputField.text = StripLeadingSlashForIcon(receivedData[FenvovoCommon.columnMainURL]);
+        mainGalleryMirror1URLInputField.text = UnquoteField(receivedData[FenvovoCommon.columnMainMirror1]);
+        mainGalleryMirror2URLInputField.text = TrimField(receivedData[FenvovoCommon.columnMainMirror2]);
     
-        highGalleryURLInputField.text = TrimSkippedFileMarker(receivedData[15]);
-        highGalleryMirror1URLInputField.text = UnquoteField(receivedData[16]);
-        highGalleryMirror2URLInputField.text = CleanPathField(receivedData[17]);
+        highGalleryURLInputField.text = TrimSkippedFileMarker(receivedData[FenvovoCommon.columnHighURL]);
+        highGalleryMirror1URLInputField.text = UnquoteField(receivedData[FenvovoCommon.columnHighMirror1]);
+        highGalleryMirror2URLInputField.text = CleanPathField(receivedData[FenvovoCommon.columnHighMirror2]);
     
-        thumb1URLInputField.text = TrimPrefixedField(receivedData[18]);
-        thumb1Mirror1URLInputField.text = TrimPrefixedField(receivedData[19]);
-        thumb1Mirror2URLInputField.text = UnquoteField(receivedData[20]);
+        thumb1URLInputField.text = TrimPrefixedField(receivedData[FenvovoCommon.columnThumb1URL]);
+        thumb1Mirror1URLInputField.text = TrimPrefixedField(receivedData[FenvovoCommon.columnThumb1Mirror1]);
+        thumb1Mirror2URLInputField.text = UnquoteField(receivedData[FenvovoCommon.columnThumb1Mirror2]);
     
-        thumb2URLInputField.text = CleanPathField(receivedData[21]);
-        thumb2Mirror1URLInputField.text = UnquoteField(receivedData[22]);
-        thumb2Mirror2URLInputField.text = TrimPrefixedField(receivedData[23]);
+        thumb2URLInputField.text = CleanPathField(receivedData[FenvovoCommon.columnThumb2URL]);
+        thumb2Mirror1URLInputField.text = UnquoteField(receivedData[FenvovoCommon.columnThumb2Mirror1]);
+        thumb2Mirror2URLInputField.text = TrimPrefixedField(receivedData[FenvovoCommon.columnThumb2Mirror2]);
     
-        thumb3URLInputField.text = TrimSkippedFileMarker(receivedData[24]);
-        thumb3Mirror1URLInputField.text = UnquoteField(receivedData[25]);
-        thumb3Mirror2URLInputField.text = UnquoteField(receivedData[26]);
+        thumb3URLInputField.text = TrimSkippedFileMarker(receivedData[FenvovoCommon.columnThumb3URL]);
+        thumb3Mirror1URLInputField.text = UnquoteField(receivedData[FenvovoCommon.columnThumb3Mirror1]);
+        thumb3Mirror2URLInputField.text = UnquoteField(receivedData[FenvovoCommon.columnThumb3Mirror2]);
     
-        md5HashInputField.text = TrimWarningPrefixedField(receivedData[33]);
-        fileSizeInputField.text = TrimWarningPrefixedField(receivedData[34]);
-        numberOfImagesInputField.text = TrimField(receivedData[35]);
+        md5HashInputField.text = TrimWarningPrefixedField(receivedData[FenvovoCommon.columnMD5]);
+        fileSizeInputField.text = TrimWarningPrefixedField(receivedData[FenvovoCommon.columnMB]);
+        numberOfImagesInputField.text = TrimField(receivedData[FenvovoCommon.columnNumImages]);
     
-        thumb16_9URLInputField.text = UnquoteField(receivedData[37]);
-        thumb16_9Mirror1URLInputField.text = UnquoteField(receivedData[38]);
-        thumb16_9Mirror2URLInputField.text = UnquoteField(receivedData[39]);
+        thumb16_9URLInputField.text = UnquoteField(receivedData[FenvovoCommon.columnThumb16_9URL]);
+        thumb16_9Mirror1URLInputField.text = UnquoteField(receivedData[FenvovoCommon.columnThumb16_9Mirror1]);
+        thumb16_9Mirror2URLInputField.text = UnquoteField(receivedData[FenvovoCommon.columnThumb16_9Mirror2]);
     
-        shortTitleInputField.text = CleanPathField(receivedData[42]);
+        shortTitleInputField.text = CleanPathField(receivedData[FenvovoCommon.columnShortTitle]);
     }
 
     private string FormatSlashedValue(string value)

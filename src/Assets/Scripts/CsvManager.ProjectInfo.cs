@@ -543,40 +543,40 @@ public partial class CsvManager : MonoBehaviour
         }
         else
         {
-            nameInputField.text = UnquoteField(values[0]);
-            authorInputField.text = TrimSkippedFileMarker(values[1]);
-            descriptionInputField.text = TrimPrefixedField(values[2]);
-            languageInputField.text = UnquoteField(values[3]);
-            minimumAgeInputField.text = UnquoteField(values[4]);
-            passwordInputField.text = CleanPathField(values[5]);
-            hashtagsInputField.text = TrimPrefixedField(values[6]);
-            dateInputField.text = UnquoteField(values[7]);
-            timeInputField.text = CleanPathField(values[8]);
-            SelectDropdownOptionByLabel2(icon1Dropdown, TrimField(values[9]));
-            PickDropdownOption(icon2Dropdown, StripLeadingSlashForIcon(values[10]));
-            SelectDropdownOption(icon3Dropdown, UnquoteField(values[11]));
-            mainGalleryURLInputField.text = TrimSkippedFileMarker(values[12]);
-            mainGalleryMirror1URLInputField.text = TrimPrefixedField(values[13]);
-            mainGalleryMirror2URLInputField.text = UnquoteField(values[14]);
-            highGalleryURLInputField.text = UnquoteField(values[15]);
-            highGalleryMirror1URLInputField.text = TrimField(values[16]);
-            highGalleryMirror2URLInputField.text = UnquoteField(values[17]);
-            thumb1URLInputField.text = UnquoteField(values[18]);
-            thumb1Mirror1URLInputField.text = CleanPathField(values[19]);
-            thumb1Mirror2URLInputField.text = UnquoteField(values[20]);
-            thumb2URLInputField.text = CleanPathField(values[21]);
-            thumb2Mirror1URLInputField.text = UnquoteField(values[22]);
-            thumb2Mirror2URLInputField.text = TrimPrefixedField(values[23]);
-            thumb3URLInputField.text = TrimField(values[24]);
-            thumb3Mirror1URLInputField.text = UnquoteField(values[25]);
-            thumb3Mirror2URLInputField.text = UnquoteField(values[26]);
-            md5HashInputField.text = TrimPrefixedField(values[33]);
-            fileSizeInputField.text = StripStereoPrefix(values[34]);
-            numberOfImagesInputField.text = UnquoteField(values[35]);
-            thumb16_9URLInputField.text = TrimField(values[37]);
-            thumb16_9Mirror1URLInputField.text = UnquoteField(values[38]);
-            thumb16_9Mirror2URLInputField.text = UnquoteField(values[39]);
-            shortTitleInputField.text = UnquoteField(values[42]);
+            nameInputField.text = UnquoteField(values[FenvovoCommon.columnName]);
+            authorInputField.text = TrimSkippedFileMarker(values[FenvovoCommon.columnAuthor]);
+            descriptionInputField.text = TrimPrefixedField(values[FenvovoCommon.columnDescription]);
+            languageInputField.text = UnquoteField(values[FenvovoCommon.columnLanguage]);
+            minimumAgeInputField.text = UnquoteField(values[FenvovoCommon.columnAge]);
+            passwordInputField.text = CleanPathField(values[FenvovoCommon.columnPassword]);
+            hashtagsInputField.text = TrimPrefixedField(values[FenvovoCommon.columnHashtags]);
+            dateInputField.text = UnquoteField(values[FenvovoCommon.columnDate]);
+            timeInputField.text = CleanPathField(values[FenvovoCommon.columnTime]);
+            SelectDropdownOptionByLabel2(icon1Dropdown, TrimField(values[FenvovoCommon.columnFormat1]));
+            PickDropdownOption(icon2Dropdown, StripLeadingSlashForIcon(values[FenvovoCommon.columnFormat2]));
+            SelectDropdownOption(icon3Dropdown, UnquoteField(values[FenvovoCommon.columnFormat3]));
+            mainGalleryURLInputField.text = TrimSkippedFileMarker(values[FenvovoCommon.columnMainURL]);
+            mainGalleryMirror1URLInputField.text = TrimPrefixedField(values[FenvovoCommon.columnMainMirror1]);
+            mainGalleryMirror2URLInputField.text = UnquoteField(values[FenvovoCommon.columnMainMirror2]);
+            highGalleryURLInputField.text = UnquoteField(values[FenvovoCommon.columnHighURL]);
+            highGalleryMirror1URLInputField.text = TrimField(values[FenvovoCommon.columnHighMirror1]);
+            highGalleryMirror2URLInputField.text = UnquoteField(values[FenvovoCommon.columnHighMirror2]);
+            thumb1URLInputField.text = UnquoteField(values[FenvovoCommon.columnThumb1URL]);
+            thumb1Mirror1URLInputField.text = CleanPathField(values[FenvovoCommon.columnThumb1Mirror1]);
+            thumb1Mirror2URLInputField.text = UnquoteField(values[FenvovoCommon.columnThumb1Mirror2]);
+            thumb2URLInputField.text = CleanPathField(values[FenvovoCommon.columnThumb2URL]);
+            thumb2Mirror1URLInputField.text = UnquoteField(values[FenvovoCommon.columnThumb2Mirror1]);
+            thumb2Mirror2URLInputField.text = TrimPrefixedField(values[FenvovoCommon.columnThumb2Mirror2]);
+            thumb3URLInputField.text = TrimField(values[FenvovoCommon.columnThumb3URL]);
+            thumb3Mirror1URLInputField.text = UnquoteField(values[FenvovoCommon.columnThumb3Mirror1]);
+            thumb3Mirror2URLInputField.text = UnquoteField(values[FenvovoCommon.columnThumb3Mirror2]);
+            md5HashInputField.text = TrimPrefixedField(values[FenvovoCommon.columnMD5]);
+            fileSizeInputField.text = StripStereoPrefix(values[FenvovoCommon.columnMB]);
+            numberOfImagesInputField.text = UnquoteField(values[FenvovoCommon.columnNumImages]);
+            thumb16_9URLInputField.text = TrimField(values[FenvovoCommon.columnThumb16_9URL]);
+            thumb16_9Mirror1URLInputField.text = UnquoteField(values[FenvovoCommon.columnThumb16_9Mirror1]);
+            thumb16_9Mirror2URLInputField.text = UnquoteField(values[FenvovoCommon.columnThumb16_9Mirror2]);
+            shortTitleInputField.text = UnquoteField(values[FenvovoCommon.columnShortTitle]);
         }
     }
 

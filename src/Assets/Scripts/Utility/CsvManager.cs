@@ -54,49 +54,49 @@ public partial class CsvManager : MonoBehaviour
             return;
         }
 
-        nameInputField.text = TrimPrefixedField(text_[0]);
-        authorInputField.text = TrimWarningPrefixedField(text_[1]);
-        descriptionInputField.text = TrimPrefixedField(text_[2]);
-        languageInputField.text = TrimPrefixedField(text_[3]);
-        minimumAgeInputField.text = TrimPrefixedField(text_[4]);
-        passwordInputField.text = UnquoteField(text_[5]);
-        hashtagsInputField.text = TrimPrefixedField(text_[6]);
-        dateInputField.text = UnquoteField(text_[7]);
-        timeInputField.text = UnquoteField(text_[8]);
+        nameInputField.text = TrimPrefixedField(text_[FenvovoCommon.columnName]);
+        authorInputField.text = TrimWarningPrefixedField(text_[FenvovoCommon.columnAuthor]);
+        descriptionInputField.text = TrimPrefixedField(text_[FenvovoCommon.columnDescription]);
+        languageInputField.text = TrimPrefixedField(text_[FenvovoCommon.columnLanguage]);
+        minimumAgeInputField.text = TrimPrefixedField(text_[FenvovoCommon.columnAge]);
+        passwordInputField.text = UnquoteField(text_[FenvovoCommon.columnPassword]);
+        hashtagsInputField.text = TrimPrefixedField(text_[FenvovoCommon.columnHashtags]);
+        dateInputField.text = UnquoteField(text_[FenvovoCommon.columnDate]);
+        timeInputField.text = UnquoteField(text_[FenvovoCommon.columnTime]);
 
-        SelectDropdownOptionByLabel3(icon1Dropdown, CleanPathField(text_[9]));
-        SetDropdownValueByText(icon2Dropdown, TrimField(text_[10]));
-        SetDropdownValueByText2(icon3Dropdown, UnquoteField(text_[11]));
+        SelectDropdownOptionByLabel3(icon1Dropdown, CleanPathField(text_[FenvovoCommon.columnFormat1]));
+        SetDropdownValueByText(icon2Dropdown, TrimField(text_[FenvovoCommon.columnFormat2]));
+        SetDropdownValueByText2(icon3Dropdown, UnquoteField(text_[FenvovoCommon.columnFormat3]));
 
-        mainGalleryURLInputField.text = TrimField(text_[12]);
-        mainGalleryMirror1URLInputField.text = UnquoteField(text_[13]);
-        mainGalleryMirror2URLInputField.text = TrimField(text_[14]);
+        mainGalleryURLInputField.text = TrimField(text_[FenvovoCommon.columnMainURL]);
+        mainGalleryMirror1URLInputField.text = UnquoteField(text_[FenvovoCommon.columnMainMirror1]);
+        mainGalleryMirror2URLInputField.text = TrimField(text_[FenvovoCommon.columnMainMirror2]);
 
-        highGalleryURLInputField.text = TrimPrefixedField(text_[15]);
-        highGalleryMirror1URLInputField.text = TrimPrefixedField(text_[16]);
-        highGalleryMirror2URLInputField.text = CleanPathField(text_[17]);
+        highGalleryURLInputField.text = TrimPrefixedField(text_[FenvovoCommon.columnHighURL]);
+        highGalleryMirror1URLInputField.text = TrimPrefixedField(text_[FenvovoCommon.columnHighMirror1]);
+        highGalleryMirror2URLInputField.text = CleanPathField(text_[FenvovoCommon.columnHighMirror2]);
 
-        thumb1URLInputField.text = UnquoteField(text_[18]);
-        thumb1Mirror1URLInputField.text = CleanPathField(text_[19]);
-        thumb1Mirror2URLInputField.text = TrimWarningPrefixedField(text_[20]);
+        thumb1URLInputField.text = UnquoteField(text_[FenvovoCommon.columnThumb1URL]);
+        thumb1Mirror1URLInputField.text = CleanPathField(text_[FenvovoCommon.columnThumb1Mirror1]);
+        thumb1Mirror2URLInputField.text = TrimWarningPrefixedField(text_[FenvovoCommon.columnThumb1Mirror2]);
 
-        thumb2URLInputField.text = UnquoteField(text_[21]);
-        thumb2Mirror1URLInputField.text = TrimWarningPrefixedField(text_[22]);
-        thumb2Mirror2URLInputField.text = UnquoteField(text_[23]);
+        thumb2URLInputField.text = UnquoteField(text_[FenvovoCommon.columnThumb2URL]);
+        thumb2Mirror1URLInputField.text = TrimWarningPrefixedField(text_[FenvovoCommon.columnThumb2Mirror1]);
+        thumb2Mirror2URLInputField.text = UnquoteField(text_[FenvovoCommon.columnThumb2Mirror2]);
 
-        thumb3URLInputField.text = UnquoteField(text_[24]);
-        thumb3Mirror1URLInputField.text = TrimWarningPrefixedField(text_[25]);
-        thumb3Mirror2URLInputField.text = StripLeadingSlashForIcon(text_[26]);
+        thumb3URLInputField.text = UnquoteField(text_[FenvovoCommon.columnThumb3URL]);
+        thumb3Mirror1URLInputField.text = TrimWarningPrefixedField(text_[FenvovoCommon.columnThumb3Mirror1]);
+        thumb3Mirror2URLInputField.text = StripLeadingSlashForIcon(text_[FenvovoCommon.columnThumb3Mirror2]);
 
-        md5HashInputField.text = TrimField(text_[33]);
-        fileSizeInputField.text = UnquoteField(text_[34]);
-        numberOfImagesInputField.text = StripLeadingSlashForIcon(text_[35]);
+        md5HashInputField.text = TrimField(text_[FenvovoCommon.columnMD5]);
+        fileSizeInputField.text = UnquoteField(text_[FenvovoCommon.columnMB]);
+        numberOfImagesInputField.text = StripLeadingSlashForIcon(text_[FenvovoCommon.columnNumImages]);
 
-        thumb16_9URLInputField.text = UnquoteField(text_[37]);
-        thumb16_9Mirror1URLInputField.text = UnquoteField(text_[38]);
-        thumb16_9Mirror2URLInputField.text = UnquoteField(text_[39]);
+        thumb16_9URLInputField.text = UnquoteField(text_[FenvovoCommon.columnThumb16_9URL]);
+        thumb16_9Mirror1URLInputField.text = UnquoteField(text_[FenvovoCommon.columnThumb16_9Mirror1]);
+        thumb16_9Mirror2URLInputField.text = UnquoteField(text_[FenvovoCommon.columnThumb16_9Mirror2]);
 
-        shortTitleInputField.text = UnquoteField(text_[42]);
+        shortTitleInputField.text = UnquoteField(text_[FenvovoCommon.columnShortTitle]);
     }
 
     public void BrowseAppendCsvFile()
@@ -497,49 +497,49 @@ public partial class CsvManager : MonoBehaviour
             return;
         }
 
-        nameInputField.text = StripLeadingSlashForIcon(text_[0]);
-        authorInputField.text = UnquoteField(text_[1]);
-        descriptionInputField.text = StripStereoPrefix(text_[2]);
-        languageInputField.text = UnquoteField(text_[3]);
-        minimumAgeInputField.text = UnquoteField(text_[4]);
-        passwordInputField.text = UnquoteField(text_[5]);
-        hashtagsInputField.text = TrimField(text_[6]);
-        dateInputField.text = StripLeadingSlashForIcon(text_[7]);
-        timeInputField.text = UnquoteField(text_[8]);
+        nameInputField.text = StripLeadingSlashForIcon(text_[FenvovoCommon.columnName]);
+        authorInputField.text = UnquoteField(text_[FenvovoCommon.columnAuthor]);
+        descriptionInputField.text = StripStereoPrefix(text_[FenvovoCommon.columnDescription]);
+        languageInputField.text = UnquoteField(text_[FenvovoCommon.columnLanguage]);
+        minimumAgeInputField.text = UnquoteField(text_[FenvovoCommon.columnAge]);
+        passwordInputField.text = UnquoteField(text_[FenvovoCommon.columnPassword]);
+        hashtagsInputField.text = TrimField(text_[FenvovoCommon.columnHashtags]);
+        dateInputField.text = StripLeadingSlashForIcon(text_[FenvovoCommon.columnDate]);
+        timeInputField.text = UnquoteField(text_[FenvovoCommon.columnTime]);
 
-        SelectDropdownOptionIndex(icon1Dropdown, UnquoteField(text_[9]));
-        SelectDropdownOptionByText4(icon2Dropdown, UnquoteField(text_[10]));
-        SelectDropdownOption(icon3Dropdown, TrimSkippedFileMarker(text_[11]));
+        SelectDropdownOptionIndex(icon1Dropdown, UnquoteField(text_[FenvovoCommon.columnFormat1]));
+        SelectDropdownOptionByText4(icon2Dropdown, UnquoteField(text_[FenvovoCommon.columnFormat2]));
+        SelectDropdownOption(icon3Dropdown, TrimSkippedFileMarker(text_[FenvovoCommon.columnFormat3]));
 
-        mainGalleryURLInputField.text = UnquoteField(text_[12]);
-        mainGalleryMirror1URLInputField.text = UnquoteField(text_[13]);
-        mainGalleryMirror2URLInputField.text = TrimWarningPrefixedField(text_[14]);
+        mainGalleryURLInputField.text = UnquoteField(text_[FenvovoCommon.columnMainURL]);
+        mainGalleryMirror1URLInputField.text = UnquoteField(text_[FenvovoCommon.columnMainMirror1]);
+        mainGalleryMirror2URLInputField.text = TrimWarningPrefixedField(text_[FenvovoCommon.columnMainMirror2]);
 
-        highGalleryURLInputField.text = TrimPrefixedField(text_[15]);
-        highGalleryMirror1URLInputField.text = UnquoteField(text_[16]);
-        highGalleryMirror2URLInputField.text = UnquoteField(text_[17]);
+        highGalleryURLInputField.text = TrimPrefixedField(text_[FenvovoCommon.columnHighURL]);
+        highGalleryMirror1URLInputField.text = UnquoteField(text_[FenvovoCommon.columnHighMirror1]);
+        highGalleryMirror2URLInputField.text = UnquoteField(text_[FenvovoCommon.columnHighMirror2]);
 
-        thumb1URLInputField.text = UnquoteField(text_[18]);
-        thumb1Mirror1URLInputField.text = TrimField(text_[19]);
-        thumb1Mirror2URLInputField.text = UnquoteField(text_[20]);
+        thumb1URLInputField.text = UnquoteField(text_[FenvovoCommon.columnThumb1URL]);
+        thumb1Mirror1URLInputField.text = TrimField(text_[FenvovoCommon.columnThumb1Mirror1]);
+        thumb1Mirror2URLInputField.text = UnquoteField(text_[FenvovoCommon.columnThumb1Mirror2]);
 
-        thumb2URLInputField.text = UnquoteField(text_[21]);
-        thumb2Mirror1URLInputField.text = UnquoteField(text_[22]);
-        thumb2Mirror2URLInputField.text = StripStereoPrefix(text_[23]);
+        thumb2URLInputField.text = UnquoteField(text_[FenvovoCommon.columnThumb2URL]);
+        thumb2Mirror1URLInputField.text = UnquoteField(text_[FenvovoCommon.columnThumb2Mirror1]);
+        thumb2Mirror2URLInputField.text = StripStereoPrefix(text_[FenvovoCommon.columnThumb2Mirror2]);
 
-        thumb3URLInputField.text = TrimWarningPrefixedField(text_[24]);
-        thumb3Mirror1URLInputField.text = UnquoteField(text_[25]);
-        thumb3Mirror2URLInputField.text = UnquoteField(text_[26]);
+        thumb3URLInputField.text = TrimWarningPrefixedField(text_[FenvovoCommon.columnThumb3URL]);
+        thumb3Mirror1URLInputField.text = UnquoteField(text_[FenvovoCommon.columnThumb3Mirror1]);
+        thumb3Mirror2URLInputField.text = UnquoteField(text_[FenvovoCommon.columnThumb3Mirror2]);
 
-        md5HashInputField.text = UnquoteField(text_[33]);
-        fileSizeInputField.text = StripLeadingSlashForIcon(text_[34]);
-        numberOfImagesInputField.text = TrimField(text_[35]);
+        md5HashInputField.text = UnquoteField(text_[FenvovoCommon.columnMD5]);
+        fileSizeInputField.text = StripLeadingSlashForIcon(text_[FenvovoCommon.columnMB]);
+        numberOfImagesInputField.text = TrimField(text_[FenvovoCommon.columnNumImages]);
 
-        thumb16_9URLInputField.text = TrimSkippedFileMarker(text_[37]);
-        thumb16_9Mirror1URLInputField.text = StripStereoPrefix(text_[38]);
-        thumb16_9Mirror2URLInputField.text = UnquoteField(text_[39]);
+        thumb16_9URLInputField.text = TrimSkippedFileMarker(text_[FenvovoCommon.columnThumb16_9URL]);
+        thumb16_9Mirror1URLInputField.text = StripStereoPrefix(text_[FenvovoCommon.columnThumb16_9Mirror1]);
+        thumb16_9Mirror2URLInputField.text = UnquoteField(text_[FenvovoCommon.columnThumb16_9Mirror2]);
 
-        shortTitleInputField.text = StripStereoPrefix(text_[42]);
+        shortTitleInputField.text = StripStereoPrefix(text_[FenvovoCommon.columnShortTitle]);
     }
 
     string TrimWarningPrefixedField(string input)
@@ -606,48 +606,48 @@ public partial class CsvManager : MonoBehaviour
             return;
         }
 
-        nameInputField.text = UnquoteField(text_[0]);
-        authorInputField.text = CleanPathField(text_[1]);
-        descriptionInputField.text = UnquoteField(text_[2]);
-        languageInputField.text = TrimWarningPrefixedField(text_[3]);
-        minimumAgeInputField.text = UnquoteField(text_[4]);
-        passwordInputField.text = UnquoteField(text_[5]);
-        hashtagsInputField.text = TrimPrefixedField(text_[6]);
-        dateInputField.text = UnquoteField(text_[7]);
-        timeInputField.text = UnquoteField(text_[8]);
+        nameInputField.text = UnquoteField(text_[FenvovoCommon.columnName]);
+        authorInputField.text = CleanPathField(text_[FenvovoCommon.columnAuthor]);
+        descriptionInputField.text = UnquoteField(text_[FenvovoCommon.columnDescription]);
+        languageInputField.text = TrimWarningPrefixedField(text_[FenvovoCommon.columnLanguage]);
+        minimumAgeInputField.text = UnquoteField(text_[FenvovoCommon.columnAge]);
+        passwordInputField.text = UnquoteField(text_[FenvovoCommon.columnPassword]);
+        hashtagsInputField.text = TrimPrefixedField(text_[FenvovoCommon.columnHashtags]);
+        dateInputField.text = UnquoteField(text_[FenvovoCommon.columnDate]);
+        timeInputField.text = UnquoteField(text_[FenvovoCommon.columnTime]);
 
-        SelectDropdownOption2(icon1Dropdown, StripStereoPrefix(text_[9]));
-        SelectDropdownOptionByText3(icon2Dropdown, StripLeadingSlashForIcon(text_[10]));
-        SelectDropdownOption(icon3Dropdown, TrimSkippedFileMarker(text_[11]));
+        SelectDropdownOption2(icon1Dropdown, StripStereoPrefix(text_[FenvovoCommon.columnFormat1]));
+        SelectDropdownOptionByText3(icon2Dropdown, StripLeadingSlashForIcon(text_[FenvovoCommon.columnFormat2]));
+        SelectDropdownOption(icon3Dropdown, TrimSkippedFileMarker(text_[FenvovoCommon.columnFormat3]));
 
-        mainGalleryURLInputField.text = TrimWarningPrefixedField(text_[12]);
-        mainGalleryMirror1URLInputField.text = TrimField(text_[13]);
-        mainGalleryMirror2URLInputField.text = UnquoteField(text_[14]);
+        mainGalleryURLInputField.text = TrimWarningPrefixedField(text_[FenvovoCommon.columnMainURL]);
+        mainGalleryMirror1URLInputField.text = TrimField(text_[FenvovoCommon.columnMainMirror1]);
+        mainGalleryMirror2URLInputField.text = UnquoteField(text_[FenvovoCommon.columnMainMirror2]);
 
-        highGalleryURLInputField.text = TrimPrefixedField(text_[15]);
-        highGalleryMirror1URLInputField.text = StripLeadingSlashForIcon(text_[16]);
-        highGalleryMirror2URLInputField.text = UnquoteField(text_[17]);
+        highGalleryURLInputField.text = TrimPrefixedField(text_[FenvovoCommon.columnHighURL]);
+        highGalleryMirror1URLInputField.text = StripLeadingSlashForIcon(text_[FenvovoCommon.columnHighMirror1]);
+        highGalleryMirror2URLInputField.text = UnquoteField(text_[FenvovoCommon.columnHighMirror2]);
 
-        thumb1URLInputField.text = TrimPrefixedField(text_[18]);
-        thumb1Mirror1URLInputField.text = CleanPathField(text_[19]);
-        thumb1Mirror2URLInputField.text = UnquoteField(text_[20]);
+        thumb1URLInputField.text = TrimPrefixedField(text_[FenvovoCommon.columnThumb1URL]);
+        thumb1Mirror1URLInputField.text = CleanPathField(text_[FenvovoCommon.columnThumb1Mirror1]);
+        thumb1Mirror2URLInputField.text = UnquoteField(text_[FenvovoCommon.columnThumb1Mirror2]);
 
-        thumb2URLInputField.text = TrimWarningPrefixedField(text_[21]);
-        thumb2Mirror1URLInputField.text = TrimSkippedFileMarker(text_[22]);
-        thumb2Mirror2URLInputField.text = StripStereoPrefix(text_[23]);
+        thumb2URLInputField.text = TrimWarningPrefixedField(text_[FenvovoCommon.columnThumb2URL]);
+        thumb2Mirror1URLInputField.text = TrimSkippedFileMarker(text_[FenvovoCommon.columnThumb2Mirror1]);
+        thumb2Mirror2URLInputField.text = StripStereoPrefix(text_[FenvovoCommon.columnThumb2Mirror2]);
 
-        thumb3URLInputField.text = UnquoteField(text_[24]);
-        thumb3Mirror1URLInputField.text = CleanPathField(text_[25]);
-        thumb3Mirror2URLInputField.text = UnquoteField(text_[26]);
+        thumb3URLInputField.text = UnquoteField(text_[FenvovoCommon.columnThumb3URL]);
+        thumb3Mirror1URLInputField.text = CleanPathField(text_[FenvovoCommon.columnThumb3Mirror1]);
+        thumb3Mirror2URLInputField.text = UnquoteField(text_[FenvovoCommon.columnThumb3Mirror2]);
 
-        md5HashInputField.text = UnquoteField(text_[33]);
-        fileSizeInputField.text = UnquoteField(text_[34]);
-        numberOfImagesInputField.text = StripLeadingSlashForIcon(text_[35]);
+        md5HashInputField.text = UnquoteField(text_[FenvovoCommon.columnMD5]);
+        fileSizeInputField.text = UnquoteField(text_[FenvovoCommon.columnMB]);
+        numberOfImagesInputField.text = StripLeadingSlashForIcon(text_[FenvovoCommon.columnNumImages]);
 
-        thumb16_9URLInputField.text = TrimField(text_[37]);
-        thumb16_9Mirror1URLInputField.text = UnquoteField(text_[38]);
-        thumb16_9Mirror2URLInputField.text = CleanPathField(text_[39]);
+        thumb16_9URLInputField.text = TrimField(text_[FenvovoCommon.columnThumb16_9URL]);
+        thumb16_9Mirror1URLInputField.text = UnquoteField(text_[FenvovoCommon.columnThumb16_9Mirror1]);
+        thumb16_9Mirror2URLInputField.text = CleanPathField(text_[FenvovoCommon.columnThumb16_9Mirror2]);
 
-        shortTitleInputField.text = TrimWarningPrefixedField(text_[42]);
+        shortTitleInputField.text = TrimWarningPrefixedField(text_[FenvovoCommon.columnShortTitle]);
     }
 }
